@@ -1,0 +1,56 @@
+using System.Collections.Generic;
+using Xamarin.Essentials;
+
+namespace Garmero.Core
+{
+    public static class DebugSettings
+    {
+        private const string LOCALHOST_URL = "http://localhost:8080";
+        private const string VIRTUAL_DEVICE_URL = "";
+        private const string PHYSICAL_DEVICE_URL = "";
+
+        public static string LoginUsername => "";
+        public static string LoginPassword => "";
+
+        public static string CustomDebugUrl;
+
+        /// <summary>
+        /// An explicit custom URL wins; otherwise emulators and physical devices get separate URLs.
+        /// </summary>
+        public static string DebugUrl
+        {
+            get
+            {
+                if (!StringUtils.IsNullOrEmpty(CustomDebugUrl))
+                {
+                    return CustomDebugUrl;
+                }
+
+                if (Xamarin.Essentials.DeviceInfo.DeviceType != DeviceType.Virtual)
+                {
+                    return PHYSICAL_DEVICE_URL;
+                }
+
+                return VIRTUAL_DEVICE_URL;
+            }
+        }
+
+        /// <summary>
+        /// Rewrites any known debug host in a URL to the current server URL, applied in list order.
+        /// </summary>
+        public static string FixUrl(string url)
+        {
+            List<string> ips = new List<string>() { LOCALHOST_URL, VIRTUAL_DEVICE_URL, PHYSICAL_DEVICE_URL };
+            ips.ForEach(ip => url = url.Replace(ip, Connection.ServerUrl));
+            return url;
+        }
+
+        /// <summary>
+        /// Yields four digit numbers, so repeated calls can collide.
+        /// </summary>
+        public static string GenerateRandomEmail()
+        {
+            return "tester" + RandomUtils.GetRandomNumber(1000, 9999) + "@mail.example";
+        }
+    }
+}

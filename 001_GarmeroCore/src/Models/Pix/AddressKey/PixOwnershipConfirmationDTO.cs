@@ -1,0 +1,7 @@
+namespace Garmero.Core.Models.Pix.AddressKey
+{
+    public class PixOwnershipConfirmationDTO
+    {
+        public string Id { get; set; }
+    }
+}

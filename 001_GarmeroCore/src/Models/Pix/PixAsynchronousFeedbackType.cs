@@ -1,0 +1,17 @@
+namespace Garmero.Core.Models.Pix {
+    /// <summary>
+    /// ADDRESS_KEY_REQUESTED is 0 and the default value of a field of this type.
+    /// </summary>
+    public enum PixAsynchronousFeedbackType {
+        ADDRESS_KEY_REQUESTED,
+        ADDRESS_KEY_DELETED,
+        ADDRESS_KEY_PORTABILITY_CLAIM_REQUESTED,
+        ADDRESS_KEY_OWNERSHIP_CLAIM_REQUESTED,
+        ADDRESS_KEY_EXTERNAL_OWNERSHIP_CLAIM_APPROVED,
+        ADDRESS_KEY_EXTERNAL_OWNERSHIP_CLAIM_REJECTED,
+        ADDRESS_KEY_EXTERNAL_PORTABILITY_CLAIM_APPROVED,
+        ADDRESS_KEY_EXTERNAL_PORTABILITY_CLAIM_REJECTED,
+        QR_CODE_PAYED,
+        TRANSFER_REQUESTED
+    }
+}

@@ -1,0 +1,10 @@
+namespace Garmero.Core
+{
+    /// <summary>
+    /// Result of validating a charge before payment.
+    /// </summary>
+    public class PaymentValidateModel
+    {
+        public bool CreditCardRiskValidationNotRequired { get; set; }
+    }
+}

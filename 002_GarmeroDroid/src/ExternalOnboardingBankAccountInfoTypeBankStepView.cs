@@ -1,0 +1,57 @@
+using Android.Views;
+using Garmero.Core;
+
+namespace Garmero.Droid
+{
+	/// <summary>
+	/// Step that records whether the payout bank account is checking or savings.
+	/// </summary>
+	public class ExternalOnboardingBankAccountInfoTypeBankStepView : BaseExternalOnboardingStepView
+    {
+        private CrossRadioButton mCorrenteRadio;
+        private CrossRadioButton mPoupancaRadio;
+        private CrossRadioGroup mCrossRadioGroup;
+
+        #region Construtores
+        public ExternalOnboardingBankAccountInfoTypeBankStepView(ExternalOnboardingHostActivity activity)
+            : base(activity, Resource.Layout.ExternalOnboardingBankAccountInfoTypeBankStep)
+        {
+        }
+        #endregion
+
+        #region Funções Públicas
+        protected override void OnInitialize(View view)
+        {
+            mCrossRadioGroup = this.FindViewById<CrossRadioGroup>(2131362480);
+            mCorrenteRadio = this.FindViewById<CrossRadioButton>(Resource.Id.correntRadio);
+            mPoupancaRadio = this.FindViewById<CrossRadioButton>(2131363687);
+            // Any radio other than the checking one is stored as savings, so a new option added to
+            // this group would also be saved as savings.
+            mCrossRadioGroup.OnRadioSelected = (CrossRadioButton radioButton) =>
+            {
+                if (radioButton == mCorrenteRadio)
+                    Data.BankAccountInfo.BankAccountTypeEnum = BankAccountType.Checking;
+                else
+                    Data.BankAccountInfo.BankAccountTypeEnum = BankAccountType.SavingsAccount;
+                OnDataChanged();
+            };
+        }
+
+        public override void FillFields()
+        {
+            base.FillFields();
+            // The selection is restored only when a type was stored. With none, no radio is
+            // selected and IsAbleToProceed stays false.
+            if (!StringUtils.IsNullOrEmpty(Data.BankAccountInfo.BankAccountType))
+            {
+                if (Data.BankAccountInfo.BankAccountTypeEnum == BankAccountType.Checking)
+                    mCorrenteRadio.SetSelected(true);
+                else
+                    mPoupancaRadio.SetSelected(true);
+            }
+        }
+
+        public override bool IsAbleToProceed() => !mCrossRadioGroup.IsSelectionEmpty;
+        #endregion
+    }
+}

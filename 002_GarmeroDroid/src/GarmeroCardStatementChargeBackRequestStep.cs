@@ -1,0 +1,12 @@
+namespace Garmero.Droid
+{
+    /// <summary>
+    /// Steps of the card chargeback request flow, in order.
+    /// </summary>
+    public enum GarmeroCardStatementChargeBackRequestStep
+    {
+        INFO,
+        REPORT,
+        DOCUMENTS
+    }
+}

@@ -1,0 +1,10 @@
+namespace Garmero.Droid
+{
+    /// <summary>
+    /// Asks the host to switch to another tab.
+    /// </summary>
+    public interface ITabbedHostFragment
+    {        
+        void OnTabChangedRequested(int index);
+    }
+}

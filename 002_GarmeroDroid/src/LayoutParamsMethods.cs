@@ -1,0 +1,20 @@
+using Android.Views;
+using Garmero.Droid.Components;
+
+namespace Garmero.Droid
+{
+	public static class LayoutParamsMethods
+	{
+		public static int GetValue(this LayoutParamsType layoutParamsType)
+		{
+			// Any value other than MatchParent maps to WrapContent.
+			switch(layoutParamsType)
+			{
+				case LayoutParamsType.MatchParent:
+					return ViewGroup.LayoutParams.MatchParent;
+				default:
+					return ViewGroup.LayoutParams.WrapContent;
+			}
+		}	
+	}
+}

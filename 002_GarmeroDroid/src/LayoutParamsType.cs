@@ -1,0 +1,11 @@
+namespace Garmero.Droid
+{
+    /// <summary>
+    /// Layout parameter size modes.
+    /// </summary>
+    public enum LayoutParamsType
+    {
+        MATCH_PARENT,
+        WRAP_CONTENT
+    }
+}

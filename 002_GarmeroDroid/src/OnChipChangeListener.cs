@@ -1,0 +1,10 @@
+namespace Garmero.Droid
+{
+    public interface OnChipChangeListener
+    {
+        /// <summary>
+        /// Returns whether the chip change is accepted.
+        /// </summary>
+        bool OnChipChanged(Chip chip);
+    }
+}

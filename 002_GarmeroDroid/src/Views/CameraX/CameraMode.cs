@@ -1,0 +1,11 @@
+namespace Garmero.Droid.Views.CameraX
+{
+    /// <summary>
+    /// Whether the camera captures a still picture or a video.
+    /// </summary>
+    public enum CameraMode
+    {
+        Picture,
+        Video,
+    }
+}

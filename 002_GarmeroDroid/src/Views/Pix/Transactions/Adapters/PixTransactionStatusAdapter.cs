@@ -1,0 +1,33 @@
+using System;
+using Garmero.Core.Models.Pix.Transactions.Enums;
+
+namespace Garmero.Droid.Views.Pix.Transactions.Adapters
+{
+    /// <summary>
+    /// Maps a transaction status to its colour; pending states share the attention colour.
+    /// </summary>
+    public class PixTransactionStatusAdapter : BaseDomainStatusAdapter<PixTransactionStatus>
+    {
+        public PixTransactionStatusAdapter(Func<PixTransactionStatus> getStatus) : base(getStatus)
+        {
+        }
+
+        protected override DomainStatusItem Bind(PixTransactionStatus enumValue)
+        {
+            switch (enumValue)
+            {
+                case PixTransactionStatus.WAITING:
+                    return DomainStatusItem.Create(color: ColorUtils.ATTENTION);
+                case PixTransactionStatus.AWAITING_BALANCE:
+                    return DomainStatusItem.Create(color: ColorUtils.ATTENTION);
+                case PixTransactionStatus.DONE:
+                    return DomainStatusItem.Create(color: ColorUtils.SUCCESS);
+                case PixTransactionStatus.REFUSED:
+                    return DomainStatusItem.Create(color: ColorUtils.WARNING);
+                // Unmapped statuses return null so no status item is bound.
+                default:
+                    return null;
+            }
+        }
+    }
+}
