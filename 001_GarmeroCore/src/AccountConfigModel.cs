@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Garmero.Core.Models.Account.Configuration;
 using Garmero.Core.Models.AccountConfiguration.Information.BankSlip;
 using Garmero.Core.Models.CriticalAction.Authorization.Device.Models;
+using Garmero.Core.Models;
 
 namespace Garmero.Core
 {

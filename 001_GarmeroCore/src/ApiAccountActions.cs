@@ -51,7 +51,7 @@ namespace Garmero.Core
 
             // Only an approved commercial profile is cached in user settings; pending or rejected
             // data is returned to the caller but never stored.
-            if (objApiGenericRequest.GetResponse<CommercialInfoDTO>(out CommercialInfoDTO commercialInfo) && commercialInfo.CommercialInfoStatus == CommercialInfoStatusEnum.Approved)
+            if (objApiGenericRequest.GetResponse<CommercialInfoDTO>(out CommercialInfoDTO commercialInfo) && commercialInfo.CommercialInfoStatus == Garmero.Core.Models.AccountConfiguration.Information.Commercial.Enums.CommercialInfoStatus.APPROVED)
             {
                 UserSharedSettings.CommercialInfo = commercialInfo;
             }

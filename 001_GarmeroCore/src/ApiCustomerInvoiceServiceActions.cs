@@ -9,12 +9,12 @@ namespace Garmero.Core
     public class ApiCustomerInvoiceServiceActions
     {
         /// <summary>
-        /// The response is parsed as CustomerInvoiceModel, not as CustomerInvoiceServiceModel.
+        /// The response is parsed as CustomerInvoiceServiceModel.
         /// </summary>
         public static async Task<ApiGenericRequest> Find(CustomerInvoiceServiceModel customerInvoiceServiceModel)
         {
             ApiGenericRequest objApiGenericRequest = new ApiGenericRequest(ApiUrl.apiCustomerInvoiceServices);
-            await objApiGenericRequest.Get<CustomerInvoiceModel>(customerInvoiceServiceModel.Id.ToString());
+            await objApiGenericRequest.Get<CustomerInvoiceServiceModel>(customerInvoiceServiceModel.Id.ToString());
             return objApiGenericRequest;
         }
 

@@ -177,10 +177,10 @@ namespace Garmero.Core
             RequestMethod = RequestMethod.POST;
             Dictionary<string, object> normalValues = new Dictionary<string, object>();
             Dictionary<string, string> files = new Dictionary<string, string>();
-            // Entries whose type is neither NORMAL nor FILE are not sent.
+            // PARAMETER entries go as plain values, FILE entries as files.
             foreach (var entry in dic)
             {
-                if (entry.Value.Type == ValueTypeEnum.NORMAL)
+                if (entry.Value.Type == ValueTypeEnum.PARAMETER)
                 {
                     normalValues.Add(entry.Key, entry.Value.Value);
                 }

@@ -36,7 +36,7 @@ namespace Garmero.Core
             {
                 // Only an ACTIVE device is cached, in both the user and customer settings, and the
                 // two are kept the same.
-                if (authorizationDeviceModel.StatusEnum == Enums.AuthorizationDeviceStatus.ACTIVE)
+                if (authorizationDeviceModel.StatusEnum == StatusEnum.ACTIVE)
                 {
                     UserSharedSettings.AuthorizationDevice = authorizationDeviceModel;
                     SharedAppCustomerConfig.TokenAppAuthorizationDevice = authorizationDeviceModel;
@@ -64,7 +64,7 @@ namespace Garmero.Core
 
             if (objApiGenericRequest.GetResponse(out AuthorizationDeviceModel authorizationDeviceModel))
             {
-                if (authorizationDeviceModel.StatusEnum == Enums.AuthorizationDeviceStatus.ACTIVE)
+                if (authorizationDeviceModel.StatusEnum == StatusEnum.ACTIVE)
                 {
                     UserSharedSettings.AuthorizationDevice = authorizationDeviceModel;
                     SharedAppCustomerConfig.TokenAppAuthorizationDevice = authorizationDeviceModel;

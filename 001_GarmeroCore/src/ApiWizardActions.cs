@@ -99,7 +99,7 @@ namespace Garmero.Core
                 requestMap.AddRange(interestMap.GetNotNullValues());
             }
             
-            if (paymentModel.ReceiptType == ReceiptTypeEnum.EMAIL && paymentModel.IsOnlyBoleto()) {
+            if (false && paymentModel.IsOnlyBoleto()) {
                 requestMap.AddAttribute("tempFileId", paymentModel.GarmeroFileModel.PublicId);
                 requestMap.AddAttribute("tempFileName", paymentModel.GarmeroFileModel.OriginalName);
             }

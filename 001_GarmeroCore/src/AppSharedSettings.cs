@@ -145,8 +145,8 @@ namespace Garmero.Core {
             return Get<ExternalOnboadingStepId?>("externalOnboardingStep" + currentStep);
         }
 
-        public static void SaveExternalOnboardingPreviousStep(ExternalOnboadingStepId? currentStep, ExternalOnboadingStepId? lastStepId) {
-            Set("externalOnboardingStep" + currentStep, lastStepId);
+        public static void SaveExternalOnboardingPreviousStep(ExternalOnboadingStepId? currentStepId, ExternalOnboadingStepId? previousStepId) {
+            Set("externalOnboardingStep" + currentStepId, previousStepId);
         }
 
         /// <summary>

@@ -1,4 +1,3 @@
-using Garmero.Core.Models.CriticalAction.Authorization.Device.Constants;
 using Garmero.Core.Models.CriticalAction.Authorization.Device.Models;
 using System;
 using System.Threading.Tasks;
@@ -40,7 +39,7 @@ namespace Garmero.Core
 
             // When the device under analysis comes back enabled, it is promoted to the current
             // token device and the pending slot is cleared.
-            if (SharedAppCustomerConfig.TokenAppAuthorizationDeviceInAnalysis?.Id == authorizationDeviceModel.Id && authorizationDeviceModel.StatusEnum == AuthorizationDeviceStatus.ENABLED)
+            if (SharedAppCustomerConfig.TokenAppAuthorizationDeviceInAnalysis?.Id == authorizationDeviceModel.Id && authorizationDeviceModel.StatusEnum == StatusEnum.ACTIVE)
             {
                 SharedAppCustomerConfig.TokenAppAuthorizationDevice = SharedAppCustomerConfig.TokenAppAuthorizationDeviceInAnalysis;
                 SharedAppCustomerConfig.TokenAppAuthorizationDeviceInAnalysis = null;

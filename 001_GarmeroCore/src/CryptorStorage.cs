@@ -18,6 +18,7 @@ namespace Garmero.Core
         /// Chave Publica para Encriptar Senha
         /// </summary>
         public static string PasswordPublicKey =>
+            !string.IsNullOrEmpty(DebugSettings.CustomPasswordPublicKey) ? DebugSettings.CustomPasswordPublicKey :
             Connection.IsProduction ? PasswordPublicKeyProduction : PasswordPublicKeySandbox;
 
         /// <summary>

@@ -28,7 +28,7 @@ namespace Garmero.Core
             };
         }
 
-        public static JObject BuildTaxInfoJObject(WizardInvoiceModel wizardInvoiceModel, bool shouldUseRawTaxesParameters)
+        public static JObject BuildTaxInfoJObject(WizardInvoiceModel wizardInvoiceModel, bool shouldUseRawTaxesParameters = false)
         {
             var parameters = new ApiGlobalParameters();
 
@@ -91,7 +91,7 @@ namespace Garmero.Core
         /// </summary>
         public static JObject BuildInvoiceJObject(WizardInvoiceModel wizardInvoiceModel,
             ChargeTypeEnum chargeTypeEnum,
-            bool shouldUseRawTaxesParameters)
+            bool shouldUseRawTaxesParameters = false)
         {
             var parameters = new ApiGlobalParameters();
 

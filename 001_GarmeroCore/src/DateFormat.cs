@@ -153,7 +153,7 @@ namespace Garmero.Core
             }
         }
 
-        public static string GetDateStringFormatted(string date)
+        public static string GetDateStringFormatted(this string date)
         {
             return GetDateStringFormatted(date, null);
         }
@@ -163,7 +163,7 @@ namespace Garmero.Core
             return GetDateStringFormatted(date, "yyyy-MM-dd");
         }
 
-        public static string GetDateStringFormattedToAPI(string date)
+        public static string GetDateStringFormattedToAPI(this string date)
         {
             if (string.IsNullOrEmpty(date))
             {

@@ -15,6 +15,12 @@ namespace Garmero.Core
         public static string CustomDebugUrl;
 
         /// <summary>
+        /// The password key of the server set in CustomDebugUrl (base64 of its RSA key XML), from the
+        /// GARMERO_PASSWORD_PUBLIC_KEY environment variable unless set here.
+        /// </summary>
+        public static string CustomPasswordPublicKey = System.Environment.GetEnvironmentVariable("GARMERO_PASSWORD_PUBLIC_KEY");
+
+        /// <summary>
         /// An explicit custom URL wins; otherwise emulators and physical devices get separate URLs.
         /// </summary>
         public static string DebugUrl
@@ -41,7 +47,7 @@ namespace Garmero.Core
         public static string FixUrl(string url)
         {
             List<string> ips = new List<string>() { LOCALHOST_URL, VIRTUAL_DEVICE_URL, PHYSICAL_DEVICE_URL };
-            ips.ForEach(ip => url = url.Replace(ip, Connection.ServerUrl));
+            ips.ForEach(ip => url = string.IsNullOrEmpty(ip) ? url : url.Replace(ip, Connection.ServerUrl));
             return url;
         }
 

@@ -147,7 +147,7 @@ namespace Garmero.Core
             return GetEnum<T>(enumName?.ToString());
         }
 
-        public static T GetEnum<T>(string enumName)
+        public static T GetEnum<T>(this string enumName)
         {
             try
             {

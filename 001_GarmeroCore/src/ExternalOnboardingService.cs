@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Threading.Tasks;
-using Garmero.Core.Enum;
 using Garmero.Core.Extensions;
 using Garmero.Core.Managers;
 using Garmero.Core.Models;

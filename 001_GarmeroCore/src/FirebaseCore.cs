@@ -145,9 +145,9 @@ namespace Garmero.Core
                     return;
                 }
 
-                ApiResponse<bool> response = await ApiUserActions.RefreshMobileToken();
+                var response = await ApiUserActions.RefreshMobileToken();
 
-                if (response.ResponseRequest)
+                if (response != null && response.ResponseRequest)
                 {
                     UserSharedSettings.LastFirebaseTokenSaved = AppSharedSettings.FirebaseToken;
                 }

@@ -84,7 +84,7 @@ namespace Garmero.Core
 
         private long GetRemaingTime(long remainingTime)
         {
-            return mTimeUnit == TimeUnitEnum.MILLISECONDS ? remainingTime : remainingTime / 1000;
+            return mTimeUnit == TimeUnitEnum.Milliseconds ? remainingTime : remainingTime / 1000;
         }
 
         public void Stop()

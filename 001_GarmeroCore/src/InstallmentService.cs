@@ -1,5 +1,4 @@
 using System;
-using Garmero.Core.Enum;
 using Garmero.Core.Models;
 
 namespace Garmero.Core;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Garmero.Core.Helpers.Util;
 
 namespace Garmero.Core
 {

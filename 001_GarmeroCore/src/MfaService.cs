@@ -1,4 +1,3 @@
-using Garmero.Core.Enum.Mfa;
 
 namespace Garmero.Core;
 
@@ -12,7 +11,7 @@ public class MfaService
     {
         return mfaType switch
         {
-            MfaType.UNRECOGNIZED => false,
+            MfaType.UNKNOWN => false,
             _ => true
         };
     }

@@ -53,7 +53,7 @@ namespace Garmero.Core
 		/// </summary>
 		public static bool HasChanges<T>( T firstObj, T secondObj)
 		{
-			var properties = TypeDescriptor.GetProperties(typeof(T)).Cast<PropertyDescriptor>().Where(item => !item.HasAnnotation<IgnoreCompare>()).ToList();
+			var properties = TypeDescriptor.GetProperties(typeof(T)).OfType<PropertyDescriptor>().Where(item => !item.HasAnnotation<IgnoreCompare>()).ToList();
 
 			foreach (PropertyDescriptor propertyDescriptor in properties)
 			{

@@ -1,3 +1,5 @@
+using Garmero.Core.Models;
+
 namespace Garmero.Core {
 
     /// <summary>

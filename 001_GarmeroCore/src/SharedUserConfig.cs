@@ -1,4 +1,5 @@
 using Garmero.Core.Models.Account.Configuration;
+using Garmero.Core.Models;
 
 namespace Garmero.Core {
 

@@ -22,12 +22,12 @@ namespace Garmero.Core
 
         public bool Enabled { get; set; } = true;
 
-        public SideBarTab(SideBarTabId id, SideBarTabConfig sideBarTabConfig, Module module, bool useParentTitle)
+        public SideBarTab(SideBarTabId id, SideBarTabConfig sideBarTabConfig, Module module, bool isChildTab)
         {
             this.Id = id;
             this.Module = module;
             SubTabs = new List<SideBarTab>();
-            UseParentTitle = useParentTitle;
+            UseParentTitle = isChildTab;
             // Without a config, Icon, Title and IconColor stay null and IsRootTab stays false;
             // HasConfig tells callers which case applies.
             if (ObjectUtils.IsNotNull(sideBarTabConfig))

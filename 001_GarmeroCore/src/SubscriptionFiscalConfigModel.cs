@@ -1,4 +1,3 @@
-using GarmeroCore.tool;
 
 namespace Garmero.Core
 {

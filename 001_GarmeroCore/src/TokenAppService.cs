@@ -83,7 +83,7 @@ public class TokenAppService
             return false;
         }
 
-        return criticalActionGroupModel.StatusEnum == Garmero.Core.Enum.StatusEnum.AUTHORIZED;
+        return criticalActionGroupModel.StatusEnum == StatusEnum.AUTHORIZED;
     }
 
     /// <summary>
@@ -106,7 +106,7 @@ public class TokenAppService
     }
 
     /// <summary>
-    /// Shows the activation request only when the device is AVAILABLE, has no update under
+    /// Shows the activation request only when the device is ACTIVE, has no update under
     /// analysis, is not already secured and has an admin module. A locked device also needs selfie
     /// requests to be allowed, and the request is skipped when SMS token can be the authorization
     /// device.
@@ -114,7 +114,7 @@ public class TokenAppService
     public static bool CanShowTokenAppActivationRequest(AuthorizationDeviceModel authorizationDeviceModel, bool hasAuthorizationDeviceUpdateRequestInAnalysis)
     {
         if (authorizationDeviceModel is null) return false;
-        if (authorizationDeviceModel.StatusEnum != Garmero.Core.Enum.StatusEnum.AVAILABLE) return false;
+        if (authorizationDeviceModel.StatusEnum != StatusEnum.ACTIVE) return false;
         if (hasAuthorizationDeviceUpdateRequestInAnalysis) return false;
         if (IsSecureDevice()) return false;
         if (authorizationDeviceModel.Locked && !DeviceUpdateRequestService.CanRequestWithSelfie()) return false;

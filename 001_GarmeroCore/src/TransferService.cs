@@ -1,4 +1,3 @@
-using Garmero.Core.Enum;
 using Garmero.Core.Models;
 
 namespace Garmero.Core;

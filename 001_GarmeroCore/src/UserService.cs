@@ -1,7 +1,6 @@
 using System;
 using Garmero.Core.Actions;
 using Garmero.Core.Models;
-using Garmero.Core.Models.Onboarding;
 using System.Threading.Tasks;
 
 namespace Garmero.Core;

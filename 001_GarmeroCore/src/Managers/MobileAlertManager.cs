@@ -55,12 +55,12 @@ namespace Garmero.Core.Managers
             }
         }
 
-        public static void Alert(Exception exception, string location)
+        public static void Alert(this Exception exception, string location)
         {
             Alert(exception, location, null);
         }
 
-        public static void Alert(Exception exception, string location, string customMessage)
+        public static void Alert(this Exception exception, string location, string customMessage)
         {
             Alert(location, customMessage, exception.Message, exception.StackTrace);
         }

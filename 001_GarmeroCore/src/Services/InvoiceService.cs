@@ -1,4 +1,3 @@
-using Garmero.Core.Models.Fiscal.Taxes;
 
 namespace Garmero.Core.Services
 {

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using Garmero.Core.Api.Actions.Pix;
 using Garmero.Core.Models.Pix.Transactions;
-using Garmero.Core.Services.Shared;
 
 namespace Garmero.Core.Services
 {

@@ -14,8 +14,6 @@ using Garmero.Core.Models.Pix.AddressKey.Enums;
 using Garmero.Core.Models.Pix.AddressKey.Request;
 using Garmero.Core.Models.Pix.Transactions;
 using Garmero.Core.Models.Pix.Transactions.Enums;
-using Garmero.Core.Services.Shared;
-using Garmero.Core.Utils.DateTimes;
 using Newtonsoft.Json;
 using Xamarin.Essentials;
 

@@ -1,5 +1,4 @@
 using System.Threading.Tasks;
-using System.Web.Services;
 using Garmero.Core.Api.Actions.Pix;
 using Garmero.Core.Models.CriticalAction.Authorization;
 using Garmero.Core.Models.Pix.Transfer.Request;
@@ -89,7 +88,7 @@ namespace Garmero.Core.Services
             // PixTransferRequestDTO; otherwise the cast yields null.
             if (actionType == CriticalActionType.PIX_SAVE_MANUAL_DEBIT || actionType == CriticalActionType.PIX_SAVE_ADDRESS_KEY_DEBIT)
             {
-                return await ApiTransferActions.RequestToken(synchronousCriticalAction as PixTransferRequestDTO);
+                return await Garmero.Core.Api.Actions.Pix.ApiTransferActions.RequestToken(synchronousCriticalAction as PixTransferRequestDTO);
             }
 
             if (actionType == CriticalActionType.PIX_SAVE_QR_CODE_DEBIT)
@@ -150,7 +149,7 @@ namespace Garmero.Core.Services
             // null.
             if (actionType == CriticalActionType.PIX_SAVE_MANUAL_DEBIT || actionType == CriticalActionType.PIX_SAVE_ADDRESS_KEY_DEBIT)
             {
-                return await ApiTransferActions.Save(synchronousCriticalAction as PixTransferRequestDTO);
+                return await Garmero.Core.Api.Actions.Pix.ApiTransferActions.Save(synchronousCriticalAction as PixTransferRequestDTO);
             }
 
             if (actionType == CriticalActionType.PIX_SAVE_QR_CODE_DEBIT)

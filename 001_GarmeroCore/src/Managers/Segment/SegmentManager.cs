@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Garmero.Core.Models.Base.Enums;
 using Newtonsoft.Json;
 using Segment;
 using Segment.Model;
@@ -271,9 +270,8 @@ namespace Garmero.Core.Managers.Segment
 
         public static Dict CreateJsonProp(object value)
         {
-            // The value is serialized here and then serialized again by the overload, so it
-            // arrives as a JSON-encoded string.
-            return CreateJsonProp("object", JsonConvert.SerializeObject(value));
+            // The overload serializes the value once.
+            return CreateJsonProp("object", value);
         }
 
         public static Dict CreateJsonProp(string key, object value)

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Garmero.Core.Container;
 using Garmero.Core.Managers;
-using Garmero.Core.Model.Anticipation;
 
 namespace Garmero.Core.Managers.Segment.Trackers
 {
@@ -96,7 +94,7 @@ namespace Garmero.Core.Managers.Segment.Trackers
         private static Dictionary<string, object> BuildAnticipationParameters(AnticipationModel anticipation)
         {
             var trackProperties = new Dictionary<string, object>();
-            var chargeType = anticipation.Payment != null ? SharedGarmero.ChargeTypeEnum.DETACHED : SharedGarmero.ChargeTypeEnum.INSTALLMENT;
+            var chargeType = anticipation.Payment != null ? ChargeTypeEnum.DETACHED : ChargeTypeEnum.INSTALLMENT;
             trackProperties.Add("id", anticipation.Id);
             trackProperties.Add("value", anticipation.Value);
             trackProperties.Add("anticipateDays", anticipation.AnticipationDays);
@@ -106,7 +104,7 @@ namespace Garmero.Core.Managers.Segment.Trackers
             trackProperties.Add("chargeType", chargeType.ToString());
 
             // Only the installment branch adds installmentCount, so detached events lack that key.
-            if (chargeType == SharedGarmero.ChargeTypeEnum.DETACHED)
+            if (chargeType == ChargeTypeEnum.DETACHED)
             {
                 trackProperties.Add("billingType", anticipation.Payment.BillingType);
                 trackProperties.Add("customer", anticipation.Payment.Customer.Id);
@@ -128,7 +126,7 @@ namespace Garmero.Core.Managers.Segment.Trackers
         private static Dictionary<string, object> BuildAnticipationSimulationParameters(AnticipationSimulationModel anticipationSimulation)
         {
             var trackProperties = new Dictionary<string, object>();
-            var chargeType = anticipationSimulation.Payment != null ? SharedGarmero.ChargeTypeEnum.DETACHED : SharedGarmero.ChargeTypeEnum.INSTALLMENT;
+            var chargeType = anticipationSimulation.Payment != null ? ChargeTypeEnum.DETACHED : ChargeTypeEnum.INSTALLMENT;
 
             trackProperties.Add("paymentId", anticipationSimulation.Payment?.Id);
             trackProperties.Add("installmentId", anticipationSimulation.Installment?.Id);
@@ -140,7 +138,7 @@ namespace Garmero.Core.Managers.Segment.Trackers
 
             // As in BuildAnticipationParameters, the branch follows whether Payment is null, and
             // the chosen side must carry its customer.
-            if (chargeType == SharedGarmero.ChargeTypeEnum.DETACHED)
+            if (chargeType == ChargeTypeEnum.DETACHED)
             {
                 trackProperties.Add("billingType", anticipationSimulation.Payment.BillingType);
                 trackProperties.Add("customer", anticipationSimulation.Payment.Customer.Id);

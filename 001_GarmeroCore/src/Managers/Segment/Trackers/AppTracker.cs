@@ -1,7 +1,5 @@
-using Garmero.Core.Model.Payments;
 using Segment.Model;
-using static Garmero.Core.Managers.SharedGarmero;
-using static Garmero.Core.Managers.AppSharedSettings;
+using static Garmero.Core.AppSharedSettings;
 using Garmero.Core.Managers;
 
 namespace Garmero.Core.Managers.Segment.Trackers

@@ -1,4 +1,4 @@
-using Garmero.Core.SharedExternalOnboarding;
+using static Garmero.Core.SharedExternalOnboarding;
 using Segment.Model;
 
 namespace Garmero.Core.Managers.Segment.Trackers

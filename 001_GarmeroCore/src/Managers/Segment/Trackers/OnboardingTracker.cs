@@ -18,9 +18,9 @@ namespace Garmero.Core.Managers.Segment.Trackers
         /// Only clicks on a pending item are tracked, so clicks on finished or other-status items
         /// send nothing.
         /// </summary>
-        public static void BankAccountClick(SharedGarmero.StatusEnum status)
+        public static void BankAccountClick(StatusEnum status)
         {
-            if (status != SharedGarmero.StatusEnum.PENDING)
+            if (status != StatusEnum.PENDING)
                 return;
 
             Track("Clicou Dados Bancarios");
@@ -29,9 +29,9 @@ namespace Garmero.Core.Managers.Segment.Trackers
         /// <summary>
         /// Same pending-only rule as BankAccountClick.
         /// </summary>
-        public static void CommercialInfoClick(SharedGarmero.StatusEnum status)
+        public static void CommercialInfoClick(StatusEnum status)
         {
-            if (status != SharedGarmero.StatusEnum.PENDING)
+            if (status != StatusEnum.PENDING)
                 return;
 
             Track("Clicou Dados Comerciais");
@@ -40,9 +40,9 @@ namespace Garmero.Core.Managers.Segment.Trackers
         /// <summary>
         /// Same pending-only rule as BankAccountClick.
         /// </summary>
-        public static void DocumentsClick(SharedGarmero.StatusEnum status)
+        public static void DocumentsClick(StatusEnum status)
         {
-            if (status != SharedGarmero.StatusEnum.PENDING)
+            if (status != StatusEnum.PENDING)
                 return;
 
             Track("Clicou Documentos");

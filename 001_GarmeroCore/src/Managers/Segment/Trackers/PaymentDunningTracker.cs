@@ -1,4 +1,3 @@
-using Garmero.Core.Model.Payments;
 
 namespace Garmero.Core.Managers.Segment.Trackers
 {

@@ -1,4 +1,3 @@
-using Garmero.Core.Model.Payments;
 using Segment.Model;
 
 namespace Garmero.Core.Managers.Segment.Trackers

@@ -1,4 +1,3 @@
-using Garmero.Core.Model.Payments;
 using Segment.Model;
 using System.Linq;
 

@@ -1,4 +1,3 @@
-using Garmero.Core.Models.Drawer;
 using Segment.Model;
 
 namespace Garmero.Core.Managers.Segment.Trackers

@@ -1,7 +1,7 @@
 using Segment.Model;
 using System;
 using System.Collections.Generic;
-using static Garmero.Core.Managers.SegmentManager;
+using static Garmero.Core.Managers.Segment.SegmentManager;
 
 namespace Garmero.Core.Managers.Segment.Trackers
 {

@@ -1,4 +1,3 @@
-using Garmero.Core.Models.Customer.Notification;
 
 namespace Garmero.Core.Models.Customer.Enums
 {

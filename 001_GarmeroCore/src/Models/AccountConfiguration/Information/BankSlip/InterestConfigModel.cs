@@ -1,4 +1,3 @@
-using Garmero.Core.Models.CustomerGroup.Settings;
 using System;
 using System.Collections.Generic;
 

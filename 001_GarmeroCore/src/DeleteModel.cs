@@ -1,0 +1,12 @@
+namespace Garmero.Core
+{
+    /// <summary>
+    /// Reply of a DELETE request.
+    /// </summary>
+    public class DeleteModel
+    {
+        public string Id { get; set; }
+        public bool Deleted { get; set; }
+        public bool AwaitingCriticalActionAuthorization { get; set; }
+    }
+}

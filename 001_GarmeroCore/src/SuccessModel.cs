@@ -1,0 +1,9 @@
+namespace Garmero.Core
+{
+    /// <summary>
+    /// Reply of requests whose only result is that they succeeded.
+    /// </summary>
+    public class SuccessModel
+    {
+    }
+}
