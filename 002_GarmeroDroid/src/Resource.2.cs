@@ -7,7 +7,7 @@ namespace Garmero.Droid
             Styleable() { }
         }
 
-        public class Xml
+        public partial class Xml
         {
             public const int image_share_filepaths = 2132082688;
             public const int network_security_config = 2132082689;

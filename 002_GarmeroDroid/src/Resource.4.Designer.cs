@@ -18,7 +18,7 @@ namespace Garmero.Droid {
             }
         }
         
-        public class Menu {
+        public partial class Menu {
             
             // aapt resource value: 0x7f0e0000
             public const int action_delete = 2131623936;
@@ -49,7 +49,7 @@ namespace Garmero.Droid {
             }
         }
         
-        public class Mipmap {
+        public partial class Mipmap {
             
             // aapt resource value: 0x7f0f0000
             public const int ic_launcher = 2131689472;
