@@ -49,7 +49,13 @@ namespace Garmero.Core
         RADIO = 5,
         RECOMMENDATION = 6,
         SOCIAL_MEDIA = 7,
-        TV = 8
+        TV = 8,
+        EXTERNAL_MARKETING = 9,
+        INSTAGRAM = 10,
+        PODCAST = 11,
+        SEARCH_ENGINE = 12,
+        TUBE = 13,
+        WEBSITE = 14
     }
 }
 namespace Garmero.Core
@@ -112,7 +118,55 @@ namespace Garmero.Core
         /// <summary>
         /// Pairs with the support-access authorization call.
         /// </summary>
-        USER_IMPERSONATION_REQUEST = 49
+        USER_IMPERSONATION_REQUEST = 49,
+        ACCOUNT_TRANSFER_CANCELED = 50,
+        BANK_SLIP_CANCEL_ATTEMPT = 51,
+        BANK_SLIP_CANCEL_SUCCESS = 52,
+        BANK_SLIP_PAID = 53,
+        BANK_SLIP_REGISTERED = 54,
+        CHARGEBACK_DISPUTE = 55,
+        CHARGEBACK_RECEIVED = 56,
+        CONTRACT_CANCELED = 57,
+        CONTRACT_CHARGE_NOT_PAID = 58,
+        CONTRACT_CHARGE_OVERDUE = 59,
+        CONTRACT_CHARGE_PAID = 60,
+        CONTRACT_CREATED = 61,
+        CONTRACT_DELETED = 62,
+        CONTRACT_UPDATED = 63,
+        CUSTOMER_PAID = 64,
+        GARMERO_CARD_APPROVED = 65,
+        GARMERO_CARD_APPROVED_WITH_GARMERO_CARD_PURCHASE_ADD_UPDATE_REQUEST = 66,
+        GARMERO_CARD_DENIED = 67,
+        GARMERO_CARD_PURCHASE_ADD_UPDATE_REQUEST = 68,
+        GARMERO_CARD_USED = 69,
+        MARKDOWN_BANK_SLIP = 70,
+        MARKDOWN_CREDIT_CARD_CHARGE = 71,
+        NOTIFICATION_GARMERO_CARD_INVOICE = 72,
+        NOTIFICATION_GARMERO_CARD_INVOICE_OVERDUE = 73,
+        NOTIFICATION_PAYMENT_APPROVED = 74,
+        NOTIFICATION_PAYMENT_CAUTION = 75,
+        NOTIFICATION_PAYMENT_DANGEROUS = 76,
+        PAYMENT_PERSON_DEBIT_CARD_PAYMENT_CONFIRMED = 77,
+        PAYMENT_PERSON_DEBIT_CARD_PAYMENT_REFUNDED = 78,
+        PAYMENT_PERSON_PAYMENT_SLIP_EXPIRED = 79,
+        PAYMENT_PERSON_RECEIVED_PAYMENT_SLIP = 80,
+        PAYMENT_PIX_DEBIT_CANCELED = 81,
+        PAYMENT_PIX_DEBIT_INVALIDATED = 82,
+        PAYMENT_PIX_RECEIVED = 83,
+        PAYMENT_PIX_REFUND = 84,
+        PAYMENT_PIX_REFUNDED = 85,
+        PAYMENT_PIX_SCHEDULED = 86,
+        PAYMENT_PIX_TRANSFER_FAILED = 87,
+        PIX_CREDIT_PENDING = 88,
+        PIX_CREDIT_REFUNDED = 89,
+        PIX_CREDIT_REVERTED = 90,
+        PIX_DEBIT_CANCELLED = 91,
+        PIX_DEBIT_FAILED = 92,
+        PIX_SCHEDULED_TRANSFER_CANCEL_ATTEMPT = 93,
+        SECURITY_TOKEN_AUTHORIZATION = 94,
+        SERVICE_TRANSFER_AFFECTED = 95,
+        TRANSFER_RECEIVED = 96,
+        TRANSFER_SENT = 97
     }
 }
 namespace Garmero.Core
@@ -222,7 +276,18 @@ namespace Garmero.Core
         AWAITING_ACCOUNT_APPROVAL = 1,
         IN_TRANSIT = 2,
         ACTIVE = 3,
-        BLOCKED = 4
+        BLOCKED = 4,
+        EXPIRED = 5,
+        CANCELLED = 6,
+        SUSPENDED = 7,
+        LOCKED = 8,
+        NORMAL = 9,
+        ORDERED = 10,
+        PENDING = 11,
+        UNBLOCKED = 12,
+        PENDING_ACTIVATION = 13,
+        WAITING_ACTIVATION_IN_ACQUIRER = 14,
+        DAMAGED = 15
     }
 }
 namespace Garmero.Core
@@ -232,7 +297,11 @@ namespace Garmero.Core
         NONE = 0,
         ACESSO_CARD_MASTERCARD = 1,
         PAYSMART_ELO = 2,
-        ELO_PREPAID = 3
+        ELO_PREPAID = 3,
+        ELO_DEBIT_BUSINESS = 4,
+        ELO_DEBIT_BUSINESS_PREPAID = 5,
+        PHYSICAL = 6,
+        VIRTUAL = 7
     }
 }
 namespace Garmero.Core
@@ -311,7 +380,8 @@ namespace Garmero.Core
         BOLETO = 5,
         UNDEFINED = 6,
         DEBIT_CARD = 7,
-        PIX = 8
+        PIX = 8,
+        PIX_CREDIT_CARD = 9
     }
 }
 namespace Garmero.Core
@@ -393,7 +463,12 @@ namespace Garmero.Core
         PIX_SAVE_QR_CODE_DEBIT = 21,
         PIX_SAVE_ADDRESS_KEY_DEBIT = 22,
         PIX_SAVE_MANUAL_DEBIT = 23,
-        PIX_REFUND_CREDIT = 24
+        PIX_REFUND_CREDIT = 24,
+        NOTIFICATION_SCHEDULE = 25,
+        NOTIFICATION_DISABLE = 26,
+        NOTIFICATION_ENABLE = 27,
+        NOTIFICATION_REQUEST = 28,
+        GARMERO_CARD_BLOCK = 29
     }
 }
 namespace Garmero.Core
@@ -406,7 +481,9 @@ namespace Garmero.Core
         NONE = 0,
         CITY_NOT_INFORMED = 1,
         NOT_LEGAL_PERSON = 2,
-        CITY_NOT_SUPPORTED = 3
+        CITY_NOT_SUPPORTED = 3,
+        MISSING_LEGAL_PERSON_INFO = 4,
+        MISSING_NATURAL_PERSON_INFO = 5
     }
 }
 namespace Garmero.Core
@@ -446,7 +523,9 @@ namespace Garmero.Core
         PROCESSING_CANCELLATION = 4,
         CANCELED = 5,
         CANCELLATION_DENIED = 6,
-        ERROR = 7
+        ERROR = 7,
+        EFFECTIVE = 8,
+        PROCESSING = 9
     }
 }
 namespace Garmero.Core
@@ -585,7 +664,33 @@ namespace Garmero.Core
         DOCUMENT_SELFIE_INTRODUCTION = 30,
         DOCUMENT_SELFIE = 31,
         DOCUMENT_SELFIE_SAVED = 32,
-        END = 33
+        END = 33,
+        ADDRESS_COMPLEMENT = 34,
+        ADDRESS_HOUSE_NUMBER = 35,
+        ADDRESS_POSTAL_CODE = 36,
+        BANKS_INFO = 37,
+        BANKS_INFO_FINANCIAL_DATA = 38,
+        BANK_ACCOUNT = 39,
+        BANK_ACCOUNT_INFO = 40,
+        BUSINESS_ACTIVITY_INFO = 41,
+        DOCUMENT_BACK = 42,
+        DOCUMENT_FRONT = 43,
+        DOCUMENT_PENDING = 44,
+        FINANCIAL_DATA_INFO = 45,
+        HAS_APPLIED_FOR_LOAN = 46,
+        INTRODUCTION = 47,
+        MORE_INFORMATION_COMPANY = 48,
+        MORE_INFORMATION_COMPANY_WITH_SUGGESTION = 49,
+        MORE_INFORMATION_PERSON = 50,
+        REVIEW = 51,
+        SELFIE_DOCUMENT = 52,
+        SELFIE_DOCUMENT_FRONT = 53,
+        SELFIE_DOCUMENT_PENDING = 54,
+        SEPARATOR_1 = 55,
+        SEPARATOR_1_FINANCIAL_DATA = 56,
+        SEPARATOR_2 = 57,
+        SEPARATOR_2_FINANCIAL_DATA = 58,
+        TAX_ID = 59
     }
 }
 namespace Garmero.Core
@@ -701,7 +806,19 @@ namespace Garmero.Core
         GARMERO_CARD_TRANSACTION_WITHDRAWAL_DEBIT = 61,
         GARMERO_CARD_TRANSACTION_REFUND = 62,
         GARMERO_CARD_TRANSACTION_REFUND_CANCELLED = 63,
-        USER_IMPERSONATION_REQUEST = 64
+        USER_IMPERSONATION_REQUEST = 64,
+        ACCOUNT_PENDING_REGISTER = 65,
+        CRITICAL_ACTION_QUEUE_ALERT = 66,
+        CRITICAL_ACTION_QUEUE_UNLOCK_ALERT = 67,
+        CRITICAL_ACTION_UNLOCK_ALERT = 68,
+        INSTALLMENT_CREATED = 69,
+        INSTALLMENT_SPLIT_DEBIT = 70,
+        PAYMENT_CREATED = 71,
+        PAYMENT_DUNNING = 72,
+        PAYMENT_OVERDUE = 73,
+        PAYMENT_RECEIVED_PIX = 74,
+        PAYMENT_SPLIT_DEBIT = 75,
+        RECEIVABLE_ANTICIPATION_AVAILABLE = 76
     }
 }
 namespace Garmero.Core
@@ -809,7 +926,8 @@ namespace Garmero.Core
     public enum IdentificationDocumentType
     {
         RG = 0,
-        CNH = 1
+        CNH = 1,
+        PASSPORT = 2
     }
 }
 namespace Garmero.Core
@@ -841,7 +959,8 @@ namespace Garmero.Core
     {
         NONE = 0,
         IBPT = 1,
-        CUSTOM = 2
+        CUSTOM = 2,
+        SERVICE_CODE = 3
     }
 }
 namespace Garmero.Core
@@ -905,7 +1024,9 @@ namespace Garmero.Core
         PAYMENT_REFUNDED = 11,
         SEND_LINHA_DIGITAVEL = 12,
         CREDIT_CARD_EXPIRED = 13,
-        NONE = 14
+        NONE = 14,
+        MANUAL = 15,
+        POSTAL = 16
     }
 }
 namespace Garmero.Core
@@ -965,7 +1086,10 @@ namespace Garmero.Core
         CANCEL_SEND_BY_POSTAL_SERVICE = 16,
         RESTORE_DELETED_PAYMENT = 17,
         SYNC_INVOICE = 18,
-        RESEND_BY_POSTAL_SERVICE = 19
+        RESEND_BY_POSTAL_SERVICE = 19,
+        DETAILS = 20,
+        SEND_BY_POSTAL_SERVICE_WITH_COLLECTION_BOOK = 21,
+        SHARE_INSTALLMENT_INFO = 22
     }
 }
 namespace Garmero.Core
@@ -1020,7 +1144,9 @@ namespace Garmero.Core
         IN_NEGOTIATION = 1,
         NEGOTIATED = 2,
         PAID = 3,
-        NEGOTIATION_FAIL = 4
+        NEGOTIATION_FAIL = 4,
+        AWAITING_REANALYSIS = 5,
+        DENIED = 6
     }
 }
 namespace Garmero.Core
@@ -1039,7 +1165,14 @@ namespace Garmero.Core
         PROCESSED = 6,
         PARTIALLY_PAID = 7,
         PAID = 8,
-        CANCELLED = 9
+        CANCELLED = 9,
+        AWAITING_AUTHORIZATION = 10,
+        AWAITING_CREDIT_ANALYSIS_RETURN = 11,
+        AWAITING_RISK_ANALYSIS = 12,
+        AWAITING_START = 13,
+        FAILED = 14,
+        IN_ANALYSIS = 15,
+        QUEUED = 16
     }
 }
 namespace Garmero.Core
@@ -1050,6 +1183,8 @@ namespace Garmero.Core
     public enum PaymentDunningType
     {
         DEBT_RECOVERY_ASSISTANCE = 0,
-        CREDIT_BUREAU = 1
+        CREDIT_BUREAU = 1,
+        DUNNING = 2,
+        RECEIVABLES_ANTICIPATION = 3
     }
 }

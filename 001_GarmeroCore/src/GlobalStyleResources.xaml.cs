@@ -8,6 +8,7 @@ namespace Garmero.Core
     {
         NONE,
         PENDING,
-        RECEIVED
+        RECEIVED,
+        DEBITED
     }
 }

@@ -7,6 +7,7 @@ namespace Garmero.Core
     {
         MANUAL,
         PHONE_CONTACTS,
-        GARMERO_CONTACTS
+        GARMERO_CONTACTS,
+        SEND
     }
 }

@@ -10,6 +10,7 @@ namespace Garmero.Core
         REGISTERED,
         PAYMENT_RECEIVED,
         VALIDATED,
-        INVALID
+        INVALID,
+        REMOVED
     }
 }

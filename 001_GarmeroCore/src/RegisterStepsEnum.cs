@@ -9,6 +9,7 @@ namespace Garmero.Core
         ACTIVATION,
         COMMERCIAL_INFO,
         BANK_ACCOUNT,
-        DOCUMENTS
+        DOCUMENTS,
+        NONE
     }
 }

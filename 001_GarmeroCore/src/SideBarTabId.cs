@@ -44,6 +44,8 @@ namespace Garmero.Core
         CUSTOMER_INVOICE,
         DELETE_ACCOUNT,
         SYS_ADMIN,
-        HOME
+        HOME,
+        CHANGE_CARD_PASSWORD,
+        TUTORIAL_INSTANT_PAYMENT
     }
 }

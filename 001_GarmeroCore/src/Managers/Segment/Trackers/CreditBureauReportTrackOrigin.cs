@@ -6,6 +6,8 @@ namespace Garmero.Core.Managers.Segment.Trackers
     public enum CreditBureauReportTrackOrigin
     {
         CUSTOMER_ACCOUNT_DETAIL,
-        INDEX
+        INDEX,
+        EMPTY_STATE,
+        INFORMATIVE_STATE
     }
 }

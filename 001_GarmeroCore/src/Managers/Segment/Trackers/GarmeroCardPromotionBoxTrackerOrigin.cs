@@ -6,6 +6,7 @@ namespace Garmero.Core.Managers.Segment.Trackers
     public enum GarmeroCardPromotionBoxTrackerOrigin
     {
         HOME,
-        DASHBOARD
+        DASHBOARD,
+        DEBT
     }
 }

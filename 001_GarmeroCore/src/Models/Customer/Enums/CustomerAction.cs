@@ -8,6 +8,7 @@ namespace Garmero.Core.Models.Customer.Enums
     {
         DELETE,
         REQUEST_CREDIT_BUREAU_REPORT,
-        EDIT
+        EDIT,
+        RESTORE
     }
 }

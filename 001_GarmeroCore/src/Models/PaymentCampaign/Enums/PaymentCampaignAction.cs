@@ -9,6 +9,7 @@ namespace Garmero.Core.Models.PaymentCampaign.Enums
         ENABLE,
         SHARE,
         DELETE,
-        RESTORE
+        RESTORE,
+        EDIT
     }
 }

@@ -7,6 +7,7 @@ namespace Garmero.Core.Models.Pix.Transactions.Enums {
         AWAITING_REQUEST,
         REQUESTED,
         DONE,
-        REFUSED
+        REFUSED,
+        AWAITING_BALANCE
     }
 }

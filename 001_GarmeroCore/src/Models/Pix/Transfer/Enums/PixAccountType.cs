@@ -5,6 +5,8 @@ namespace Garmero.Core.Models.Pix.Transfer.Enums {
     public enum PixAccountType {
         TRANSACIONAL_ACCOUNT,
         SALARY_ACCOUNT,
-        INVESTIMENT_ACCOUNT
+        INVESTIMENT_ACCOUNT,
+        CHECKING_ACCOUNT,
+        SAVINGS_ACCOUNT
     }
 }

@@ -8,6 +8,7 @@ namespace Garmero.Core.Models.AccountConfiguration.Information.Commercial.Enums 
         AWAITING_ACTION_AUTHORIZATION,
         DENIED,
         REJECTED,
-        PENDING
+        PENDING,
+        ANALYZING
     }
 }

@@ -8,7 +8,8 @@ namespace Garmero.Core.Models.CriticalAction.Authorization.Device.Enums {
     public enum AuthorizationDeviceType {
         NONE,
         SMS_TOKEN,
-        MOBILE_APP_TOKEN
+        MOBILE_APP_TOKEN,
+        SELFIE_SMS
     }
 
     /// <summary>
