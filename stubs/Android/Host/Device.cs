@@ -1,0 +1,1111 @@
+// Part of the Android stand-in (the device itself: Mono.Android's activity manager and window
+// manager): boots the app, keeps the activity stack, shows dialogs/toasts/snackbars on top, prints
+// the screen and acts on views by their id names.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using Android.App;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+
+namespace Android.Host
+{
+    /// <summary>
+    /// The device the host plays. Boot the app, then drive it by id names (the names of
+    /// Garmero.Droid.Resource.Id constants) and print the screen:
+    /// <code>
+    /// Device.Boot(typeof(GarmeroAndroid).Assembly);
+    /// Console.Write(Device.Screen());
+    /// Device.Type("emailText", "a@b.c"); Device.Click("loginButton"); Device.Back();
+    /// </code>
+    /// Every action runs on the main loop and pumps it until idle afterwards.
+    /// Pseudo ids: "dialog_positive", "dialog_negative", "dialog_neutral" (buttons of an
+    /// AlertDialog built with AlertDialog.Builder), "snackbar_action" (a snackbar's action button),
+    /// "home" (the toolbar's up button, for Menu).
+    /// </summary>
+    public static class Device
+    {
+        public enum ActivityState
+        {
+            None,
+            Created,
+            PostCreated,
+            Started,
+            Restarted,
+            Resumed,
+            PostResumed,
+            Paused,
+            Stopped,
+            Destroyed,
+            NewIntent,
+        }
+
+        public const int DialogPositiveId = 0x01020019;
+        public const int DialogNegativeId = 0x0102001a;
+        public const int DialogNeutralId = 0x0102001b;
+        public const int SnackbarActionId = 0x7f0f_fff1;
+        public const int HomeId = 0x0102002c;
+
+        private static readonly Dictionary<string, int> pseudoIds = new Dictionary<string, int>
+        {
+            ["dialog_positive"] = DialogPositiveId,
+            ["dialog_negative"] = DialogNegativeId,
+            ["dialog_neutral"] = DialogNeutralId,
+            ["snackbar_action"] = SnackbarActionId,
+            ["home"] = HomeId,
+        };
+
+        private static readonly List<Activity> stack = new List<Activity>();
+        private static readonly List<Dialog> dialogs = new List<Dialog>();
+        private static readonly List<Toast> toasts = new List<Toast>();
+        private static readonly List<IOverlay> overlays = new List<IOverlay>();
+        private static readonly Dictionary<Activity, (int RequestCode, object Requester)> requests = new Dictionary<Activity, (int, object)>();
+        private static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> receivers = new List<(BroadcastReceiver, IntentFilter, Context)>();
+
+        /// <summary>Something drawn above the activity (a snackbar): its root view and how it prints.</summary>
+        public interface IOverlay
+        {
+            View OverlayView { get; }
+
+            /// <summary>True for timed bars: the host's next action dismisses them (Expire).</summary>
+            bool ExpiresOnNextAction { get; }
+
+            void Expire();
+
+            string Describe();
+        }
+
+        public static Application Application { get; private set; }
+
+        public static MainLoop Loop => MainLoop.Instance;
+
+        /// <summary>Activities, bottom first.</summary>
+        public static IReadOnlyList<Activity> Activities => stack.ToList();
+
+        /// <summary>The activity on top (not finishing), or null when the app is closed.</summary>
+        public static Activity CurrentActivity => stack.LastOrDefault(a => !a.IsFinishing) ?? stack.LastOrDefault();
+
+        public static IReadOnlyList<Dialog> Dialogs => dialogs.ToList();
+
+        public static IReadOnlyList<Toast> Toasts => toasts.ToList();
+
+        /// <summary>Intents no activity of the app handles (browser, share, dial…); they are refused.</summary>
+        public static List<Intent> ExternalIntents { get; } = new List<Intent>();
+
+        /// <summary>Services started by the app (nothing runs them beyond OnCreate/OnStartCommand).</summary>
+        public static List<Service> Services { get; } = new List<Service>();
+
+        /// <summary>Whether runtime permission requests are granted. Default: denied (the plain device has no camera, phone or location).</summary>
+        public static bool GrantPermissions { get; set; }
+
+        public static bool PermissionGranted(string permission) => GrantPermissions;
+
+        /// <summary>Errors the app's code threw on the main loop.</summary>
+        public static IReadOnlyList<Exception> Errors
+        {
+            get
+            {
+                lock (Loop.Errors)
+                {
+                    return Loop.Errors.ToList();
+                }
+            }
+        }
+
+        public static ActivityState ActivityStateOf(Activity activity) => activity.State;
+
+        internal static AndroidX.Lifecycle.Lifecycle.State ToLifecycle(ActivityState state)
+        {
+            switch (state)
+            {
+                case ActivityState.Created:
+                case ActivityState.PostCreated:
+                case ActivityState.Stopped:
+                    return AndroidX.Lifecycle.Lifecycle.State.Created;
+                case ActivityState.Started:
+                case ActivityState.Paused:
+                    return AndroidX.Lifecycle.Lifecycle.State.Started;
+                case ActivityState.Resumed:
+                case ActivityState.PostResumed:
+                    return AndroidX.Lifecycle.Lifecycle.State.Resumed;
+                case ActivityState.Destroyed:
+                    return AndroidX.Lifecycle.Lifecycle.State.Destroyed;
+                default:
+                    return AndroidX.Lifecycle.Lifecycle.State.Initialized;
+            }
+        }
+
+        /// <summary>Boots the app in <paramref name="appAssembly"/>: creates its [Application] class and opens the launcher activity.</summary>
+        public static void Boot(Assembly appAssembly)
+        {
+            var types = SafeTypes(appAssembly);
+            var applicationType = types.FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null)
+                ?? types.FirstOrDefault(t => typeof(Application).IsAssignableFrom(t) && !t.IsAbstract);
+            Boot(appAssembly, applicationType);
+        }
+
+        public static void Boot(Type applicationType)
+        {
+            Boot(applicationType.Assembly, applicationType);
+        }
+
+        private static void Boot(Assembly appAssembly, Type applicationType)
+        {
+            AppResources.AppAssembly = appAssembly;
+            var loop = Loop;
+            loop.Run(() =>
+            {
+                Application app;
+                if (applicationType == null)
+                {
+                    app = new Application();
+                }
+                else
+                {
+                    var ctor = applicationType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { typeof(IntPtr), typeof(Android.Runtime.JniHandleOwnership) }, null);
+                    app = ctor != null
+                        ? (Application)ctor.Invoke(new object[] { IntPtr.Zero, Android.Runtime.JniHandleOwnership.DoNotTransfer })
+                        : (Application)Activator.CreateInstance(applicationType, true);
+                }
+                Application = app;
+                Application.Context = app;
+                app.OnCreate();
+            });
+            loop.Pump();
+            var launcher = SafeTypes(appAssembly).FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            if (launcher == null)
+            {
+                throw new HostException("The app has no activity with MainLauncher = true.");
+            }
+            loop.Run(() =>
+            {
+                var intent = new Intent(Application, launcher);
+                intent.SetAction(Intent.ActionMain);
+                intent.AddCategory(Intent.CategoryLauncher);
+                Launch(intent, null, -1, null);
+            });
+            loop.Pump();
+        }
+
+        private static Type[] SafeTypes(Assembly assembly)
+        {
+            try
+            {
+                return assembly.GetTypes();
+            }
+            catch (ReflectionTypeLoadException ex)
+            {
+                return ex.Types.Where(t => t != null).ToArray();
+            }
+        }
+
+        public static void Pump()
+        {
+            Loop.Pump();
+        }
+
+        /// <summary>The activity type an intent names (by type, full class name, [Activity(Name)] or simple name), or null.</summary>
+        public static Type FindActivityType(Intent intent)
+        {
+            var component = intent?.Component;
+            if (component == null)
+            {
+                return null;
+            }
+            if (component.Type != null)
+            {
+                return component.Type;
+            }
+            var name = component.ClassName;
+            var type = Inflater.FindType(name);
+            if (type != null && (typeof(Activity).IsAssignableFrom(type) || typeof(Service).IsAssignableFrom(type)))
+            {
+                return type;
+            }
+            var assembly = AppResources.AppAssembly;
+            if (assembly == null)
+            {
+                return null;
+            }
+            var simple = name.Substring(name.LastIndexOf('.') + 1);
+            return SafeTypes(assembly).FirstOrDefault(t => (typeof(Activity).IsAssignableFrom(t) || typeof(Service).IsAssignableFrom(t))
+                && (string.Equals(t.GetCustomAttribute<ActivityAttribute>()?.Name, name, StringComparison.OrdinalIgnoreCase) || t.Name == simple));
+        }
+
+        /// <summary>Starts the activity the intent names (posted, as on the device). Implicit intents go to ExternalIntents and are refused.</summary>
+        public static void StartActivity(Context from, Intent intent, int requestCode, Bundle options, object requester = null)
+        {
+            var type = FindActivityType(intent);
+            if (type == null)
+            {
+                ExternalIntents.Add(intent);
+                throw new ActivityNotFoundException("No Activity found to handle " + intent);
+            }
+            if (typeof(Service).IsAssignableFrom(type))
+            {
+                StartService(from, intent);
+                return;
+            }
+            var caller = from as Activity;
+            Loop.Post(() => Launch(intent, caller, requestCode, requester));
+        }
+
+        private static void Launch(Intent intent, Activity caller, int requestCode, object requester)
+        {
+            var type = FindActivityType(intent);
+            var flags = intent.Flags;
+            if ((flags & ActivityFlags.ClearTask) != 0 && (flags & ActivityFlags.NewTask) != 0)
+            {
+                foreach (var old in stack.ToList())
+                {
+                    old.IsFinishing = true;
+                }
+            }
+            else if ((flags & ActivityFlags.ClearTop) != 0)
+            {
+                var existing = stack.LastOrDefault(a => a.GetType() == type && !a.IsFinishing);
+                if (existing != null)
+                {
+                    foreach (var above in stack.Skip(stack.IndexOf(existing) + 1).ToList())
+                    {
+                        above.IsFinishing = true;
+                    }
+                    if ((flags & ActivityFlags.SingleTop) != 0)
+                    {
+                        existing.Intent = intent;
+                        Teardown();
+                        existing.CallLifecycle(ActivityState.NewIntent, null);
+                        return;
+                    }
+                    existing.IsFinishing = true;
+                }
+            }
+            var previous = stack.LastOrDefault(a => !a.IsFinishing);
+            if (previous != null && previous.State >= ActivityState.Resumed && previous.State <= ActivityState.PostResumed)
+            {
+                Move(previous, ActivityState.Paused);
+            }
+            var activity = (Activity)Activator.CreateInstance(type, true);
+            activity.Intent = intent;
+            if (requestCode >= 0 && caller != null)
+            {
+                activity.Caller = caller;
+                activity.RequestCodeFromCaller = requestCode;
+                requests[activity] = (requestCode, requester);
+            }
+            stack.Add(activity);
+            Move(activity, ActivityState.Created);
+            if (!activity.IsFinishing)
+            {
+                Move(activity, ActivityState.Started);
+                activity.CallLifecycle(ActivityState.PostCreated, null);
+                Move(activity, ActivityState.Resumed);
+                activity.CallLifecycle(ActivityState.PostResumed, null);
+                Loop.Post(() => CreateOptionsMenu(activity));
+            }
+            if (previous != null && !previous.IsFinishing && previous.State == ActivityState.Paused)
+            {
+                Move(previous, ActivityState.Stopped);
+                if (IsNoHistory(previous))
+                {
+                    previous.IsFinishing = true;
+                }
+            }
+            Teardown();
+        }
+
+        private static bool IsNoHistory(Activity activity)
+        {
+            return activity.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true
+                || (activity.Intent != null && (activity.Intent.Flags & ActivityFlags.NoHistory) != 0);
+        }
+
+        private static void Move(Activity activity, ActivityState state)
+        {
+            activity.State = state;
+            activity.CallLifecycle(state, null);
+            activity.HostStateChanged(state);
+        }
+
+        /// <summary>Runs the application's activity lifecycle callbacks (called from the base Activity.OnXxx).</summary>
+        internal static void NotifyLifecycle(Activity activity, ActivityState state, Bundle bundle)
+        {
+            var callbacks = Application?.Callbacks ?? Enumerable.Empty<Application.IActivityLifecycleCallbacks>();
+            foreach (var c in callbacks)
+            {
+                switch (state)
+                {
+                    case ActivityState.Created:
+                        c.OnActivityCreated(activity, bundle);
+                        break;
+                    case ActivityState.Started:
+                        c.OnActivityStarted(activity);
+                        break;
+                    case ActivityState.Resumed:
+                        c.OnActivityResumed(activity);
+                        break;
+                    case ActivityState.Paused:
+                        c.OnActivityPaused(activity);
+                        break;
+                    case ActivityState.Stopped:
+                        c.OnActivityStopped(activity);
+                        break;
+                    case ActivityState.Destroyed:
+                        c.OnActivityDestroyed(activity);
+                        break;
+                }
+            }
+        }
+
+        internal static void AttachContent(Activity activity)
+        {
+            activity.Window.DecorView.DispatchAttached();
+        }
+
+        internal static void Finish(Activity activity)
+        {
+            if (activity.IsFinishing)
+            {
+                return;
+            }
+            activity.IsFinishing = true;
+            Loop.Post(Teardown);
+        }
+
+        internal static void FinishAll(Activity activity)
+        {
+            foreach (var other in stack.ToList())
+            {
+                other.IsFinishing = true;
+            }
+            Loop.Post(Teardown);
+        }
+
+        internal static bool MoveTaskToBack(Activity activity)
+        {
+            var top = CurrentActivity;
+            if (top != null && top.State >= ActivityState.Resumed && top.State <= ActivityState.PostResumed)
+            {
+                Move(top, ActivityState.Paused);
+                Move(top, ActivityState.Stopped);
+            }
+            return true;
+        }
+
+        internal static void Recreate(Activity activity)
+        {
+            Loop.Post(() =>
+            {
+                var index = stack.IndexOf(activity);
+                if (index < 0)
+                {
+                    return;
+                }
+                var intent = activity.Intent;
+                activity.IsFinishing = true;
+                Destroy(activity);
+                var fresh = (Activity)Activator.CreateInstance(activity.GetType(), true);
+                fresh.Intent = intent;
+                stack.Insert(index, fresh);
+                Move(fresh, ActivityState.Created);
+                Move(fresh, ActivityState.Started);
+                Move(fresh, ActivityState.Resumed);
+                Loop.Post(() => CreateOptionsMenu(fresh));
+            });
+        }
+
+        /// <summary>Removes finishing activities: pauses/stops/destroys them, delivers results and resumes the new top.</summary>
+        private static void Teardown()
+        {
+            var finishing = stack.Where(a => a.IsFinishing).ToList();
+            if (finishing.Count == 0)
+            {
+                return;
+            }
+            foreach (var activity in finishing.AsEnumerable().Reverse())
+            {
+                if (activity.State >= ActivityState.Resumed && activity.State <= ActivityState.PostResumed)
+                {
+                    Move(activity, ActivityState.Paused);
+                }
+            }
+            foreach (var activity in finishing.AsEnumerable().Reverse())
+            {
+                stack.Remove(activity);
+                DeliverResult(activity);
+            }
+            var top = stack.LastOrDefault(a => !a.IsFinishing);
+            if (top != null && top.State != ActivityState.Resumed && top.State != ActivityState.PostResumed)
+            {
+                if (top.State == ActivityState.Stopped)
+                {
+                    top.CallLifecycle(ActivityState.Restarted, null);
+                    Move(top, ActivityState.Started);
+                }
+                Move(top, ActivityState.Resumed);
+                top.CallLifecycle(ActivityState.PostResumed, null);
+                Loop.Post(() => CreateOptionsMenu(top));
+            }
+            foreach (var activity in finishing)
+            {
+                Destroy(activity);
+            }
+        }
+
+        private static void DeliverResult(Activity activity)
+        {
+            if (!requests.TryGetValue(activity, out var request))
+            {
+                return;
+            }
+            requests.Remove(activity);
+            var caller = activity.Caller;
+            if (caller != null && stack.Contains(caller))
+            {
+                caller.HostActivityResult(request.RequestCode, activity.ResultCode, activity.ResultData, request.Requester);
+            }
+        }
+
+        private static void Destroy(Activity activity)
+        {
+            if (activity.State == ActivityState.Destroyed)
+            {
+                return;
+            }
+            if (activity.State >= ActivityState.Resumed && activity.State <= ActivityState.PostResumed)
+            {
+                Move(activity, ActivityState.Paused);
+            }
+            if (activity.State != ActivityState.Stopped && activity.State != ActivityState.Created && activity.State != ActivityState.None)
+            {
+                Move(activity, ActivityState.Stopped);
+            }
+            foreach (var dialog in dialogs.Where(d => d.Context == activity).ToList())
+            {
+                HideDialog(dialog);
+            }
+            Move(activity, ActivityState.Destroyed);
+            activity.Window.DecorView.DispatchDetached();
+            stack.Remove(activity);
+        }
+
+        internal static void InvalidateOptionsMenu(Activity activity)
+        {
+            Loop.Remove(activity, "menu");
+            Loop.Post(() => CreateOptionsMenu(activity), 0, activity, "menu");
+        }
+
+        private static void CreateOptionsMenu(Activity activity)
+        {
+            if (activity.State == ActivityState.Destroyed)
+            {
+                return;
+            }
+            var menu = new HostMenu();
+            if (activity.OnCreateOptionsMenu(menu))
+            {
+                foreach (var fragment in activity.HostFragments().Where(f => f.HasOptionsMenu && f.MenuVisibility && f.IsAdded && !f.IsHidden).ToList())
+                {
+                    fragment.OnCreateOptionsMenu(menu, activity.MenuInflater);
+                }
+                activity.OnPrepareOptionsMenu(menu);
+                activity.OptionsMenu = menu;
+            }
+            else
+            {
+                activity.OptionsMenu = null;
+            }
+        }
+
+        internal static ComponentName StartService(Context from, Intent intent)
+        {
+            var type = FindActivityType(intent);
+            if (type == null || !typeof(Service).IsAssignableFrom(type))
+            {
+                ExternalIntents.Add(intent);
+                return null;
+            }
+            var service = Services.FirstOrDefault(s => s.GetType() == type);
+            if (service == null)
+            {
+                service = (Service)Activator.CreateInstance(type, true);
+                Services.Add(service);
+                service.OnCreate();
+            }
+            service.OnStartCommand(intent, 0, Services.Count);
+            return new ComponentName(from, type);
+        }
+
+        internal static void StopService(Service service)
+        {
+            if (Services.Remove(service))
+            {
+                service.OnDestroy();
+            }
+        }
+
+        internal static void RegisterReceiver(Context context, BroadcastReceiver receiver, IntentFilter filter)
+        {
+            receivers.Add((receiver, filter, context));
+        }
+
+        internal static void UnregisterReceiver(BroadcastReceiver receiver)
+        {
+            receivers.RemoveAll(r => r.Receiver == receiver);
+        }
+
+        internal static void SendBroadcast(Context from, Intent intent)
+        {
+            foreach (var entry in receivers.Where(r => r.Filter == null || r.Filter.HasAction(intent.Action)).ToList())
+            {
+                Loop.Post(() => entry.Receiver.OnReceive(entry.Context, intent));
+            }
+        }
+
+        internal static void RequestPermissions(Activity activity, string[] permissions, int requestCode, object requester = null)
+        {
+            var results = permissions.Select(p => PermissionGranted(p) ? Permission.Granted : Permission.Denied).ToArray();
+            Loop.Post(() => activity.HostRequestPermissionsResult(requestCode, permissions, results, requester));
+        }
+
+        internal static void ShowDialog(Dialog dialog)
+        {
+            if (!dialogs.Contains(dialog))
+            {
+                dialogs.Add(dialog);
+            }
+            dialog.Window.DecorView.DispatchAttached();
+        }
+
+        internal static void HideDialog(Dialog dialog)
+        {
+            if (dialogs.Remove(dialog))
+            {
+                dialog.Window.DecorView.DispatchDetached();
+            }
+        }
+
+        public static int DialogButtonId(int which)
+        {
+            switch (which)
+            {
+                case DialogInterface.ButtonPositive:
+                    return DialogPositiveId;
+                case DialogInterface.ButtonNegative:
+                    return DialogNegativeId;
+                default:
+                    return DialogNeutralId;
+            }
+        }
+
+        internal static void ShowToast(Toast toast)
+        {
+            if (!toasts.Contains(toast))
+            {
+                toasts.Add(toast);
+            }
+        }
+
+        internal static void HideToast(Toast toast)
+        {
+            toasts.Remove(toast);
+        }
+
+        /// <summary>Shows an overlay (a snackbar) above the screen until HideOverlay.</summary>
+        public static void ShowOverlay(IOverlay overlay)
+        {
+            if (!overlays.Contains(overlay))
+            {
+                overlays.Add(overlay);
+                overlay.OverlayView?.DispatchAttached();
+            }
+        }
+
+        public static void HideOverlay(IOverlay overlay)
+        {
+            if (overlays.Remove(overlay))
+            {
+                overlay.OverlayView?.DispatchDetached();
+            }
+        }
+
+        public static bool IsOverlayShown(IOverlay overlay) => overlays.Contains(overlay);
+
+        /// <summary>The layers the user sees, top first: overlays, dialogs (last shown first), the current activity.</summary>
+        private static IEnumerable<View> Layers()
+        {
+            foreach (var overlay in overlays.AsEnumerable().Reverse())
+            {
+                if (overlay.OverlayView != null)
+                {
+                    yield return overlay.OverlayView;
+                }
+            }
+            foreach (var dialog in dialogs.AsEnumerable().Reverse())
+            {
+                yield return dialog.Window.DecorView;
+            }
+            var activity = CurrentActivity;
+            if (activity != null)
+            {
+                yield return activity.Window.DecorView;
+            }
+        }
+
+        /// <summary>The resource id of an id name (Resource.Id.NAME, or a pseudo id).</summary>
+        public static int IdOf(string name)
+        {
+            if (pseudoIds.TryGetValue(name, out var pseudo))
+            {
+                return pseudo;
+            }
+            var id = AppResources.IdOf("Id", name);
+            if (id == 0)
+            {
+                throw new HostException("No id named " + name + " in Resource.Id.");
+            }
+            return id;
+        }
+
+        public static string NameOf(int id)
+        {
+            var pseudo = pseudoIds.FirstOrDefault(p => p.Value == id);
+            if (pseudo.Key != null)
+            {
+                return pseudo.Key;
+            }
+            return AppResources.NameOf("Id", id);
+        }
+
+        private static bool Visible(View view)
+        {
+            for (var v = view; v != null; v = v.Parent as View)
+            {
+                if (v.Visibility != ViewStates.Visible)
+                {
+                    return false;
+                }
+            }
+            return true;
+        }
+
+        /// <summary>The first visible view with this id name, top layer first; null if none.</summary>
+        public static View Find(string idName)
+        {
+            var id = IdOf(idName);
+            foreach (var layer in Layers())
+            {
+                var found = layer.Descendants().FirstOrDefault(v => v.Id == id && Visible(v));
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
+        }
+
+        private static View Require(string idName)
+        {
+            var view = Find(idName);
+            if (view == null)
+            {
+                throw new HostException("No visible view " + idName + " on the screen.");
+            }
+            return view;
+        }
+
+        private static T Inner<T>(View view) where T : View
+        {
+            return view as T ?? view.Descendants().OfType<T>().FirstOrDefault(Visible) ?? throw new HostException(NameOf(view.Id) + " is a " + view.GetType().Name + ", not a " + typeof(T).Name + ".");
+        }
+
+        private static void Act(Action action)
+        {
+            toasts.Clear();
+            var seen = overlays.Where(o => o.ExpiresOnNextAction).ToList();
+            Loop.Run(action);
+            Loop.Run(() =>
+            {
+                foreach (var overlay in seen.Where(overlays.Contains))
+                {
+                    overlay.Expire();
+                }
+                foreach (var layer in Layers().ToList())
+                {
+                    layer.ScheduleLayout();
+                }
+            });
+            Loop.Pump();
+        }
+
+        /// <summary>Types text into an edit text (or the first edit text inside the view): focus, then the text is set (TextChanged etc.).</summary>
+        public static void Type(string idName, string text)
+        {
+            Act(() =>
+            {
+                var edit = Inner<EditText>(Require(idName));
+                if (!edit.Enabled)
+                {
+                    throw new HostException(idName + " is disabled.");
+                }
+                edit.RequestFocus();
+                edit.Text = text;
+                edit.SetSelection(edit.Text.Length);
+            });
+        }
+
+        /// <summary>Presses the IME action key (Done/Go/Next…) on an edit text.</summary>
+        public static void Enter(string idName, Android.Views.InputMethods.ImeAction action = Android.Views.InputMethods.ImeAction.Done)
+        {
+            Act(() => Inner<TextView>(Require(idName)).OnEditorAction(action));
+        }
+
+        /// <summary>Taps a view (PerformClick).</summary>
+        public static void Click(string idName)
+        {
+            Act(() =>
+            {
+                var view = Require(idName);
+                if (!view.Enabled)
+                {
+                    throw new HostException(idName + " is disabled.");
+                }
+                view.PerformClick();
+            });
+        }
+
+        /// <summary>Taps a check box, switch or radio button (or the first one inside the view).</summary>
+        public static void Check(string idName)
+        {
+            Act(() =>
+            {
+                var button = Inner<CompoundButton>(Require(idName));
+                if (!button.Enabled)
+                {
+                    throw new HostException(idName + " is disabled.");
+                }
+                button.PerformClick();
+            });
+        }
+
+        /// <summary>Picks item <paramref name="position"/> of a spinner (or the first spinner inside the view).</summary>
+        public static void Select(string idName, int position)
+        {
+            Act(() =>
+            {
+                var spinner = Inner<AbsSpinner>(Require(idName));
+                if (position < 0 || position >= spinner.Count)
+                {
+                    throw new HostException(idName + " has " + spinner.Count + " items.");
+                }
+                spinner.SetSelection(position);
+            });
+        }
+
+        /// <summary>Taps row <paramref name="position"/> of a list view or recycler view, or tab <paramref name="position"/> of a tab layout.</summary>
+        public static void Item(string idName, int position)
+        {
+            Act(() =>
+            {
+                var view = Require(idName);
+                switch (view)
+                {
+                    case AbsListView list:
+                        var row = list.GetChildAt(position) ?? throw new HostException(idName + " has " + list.ChildCount + " rows.");
+                        list.PerformItemClick(row, position, list.Adapter?.GetItemId(position) ?? position);
+                        break;
+                    case AndroidX.RecyclerView.Widget.RecyclerView recycler:
+                        var item = recycler.GetChildAt(position) ?? throw new HostException(idName + " has " + recycler.ChildCount + " rows.");
+                        item.PerformClick();
+                        break;
+                    case Google.Android.Material.Tabs.TabLayout tabs:
+                        (tabs.GetTabAt(position) ?? throw new HostException(idName + " has " + tabs.TabCount + " tabs.")).Select();
+                        break;
+                    case AbsSpinner spinner:
+                        spinner.SetSelection(position);
+                        break;
+                    default:
+                        var inner = view.Descendants().FirstOrDefault(v => v is AbsListView || v is AndroidX.RecyclerView.Widget.RecyclerView);
+                        if (inner is AbsListView innerList)
+                        {
+                            innerList.PerformItemClick(innerList.GetChildAt(position), position, position);
+                        }
+                        else if (inner != null)
+                        {
+                            ((ViewGroup)inner).GetChildAt(position).PerformClick();
+                        }
+                        else
+                        {
+                            ((ViewGroup)view).GetChildAt(position).PerformClick();
+                        }
+                        break;
+                }
+            });
+        }
+
+        /// <summary>
+        /// Selects a menu item by id name: a navigation view's item (its listener), a toolbar's item,
+        /// else the activity's options menu (item listener, OnOptionsItemSelected, then the fragments').
+        /// </summary>
+        public static void Menu(string idName)
+        {
+            Act(() =>
+            {
+                var id = IdOf(idName);
+                var activity = CurrentActivity ?? throw new HostException("No activity.");
+                foreach (var layer in Layers())
+                {
+                    foreach (var navigation in layer.Descendants().OfType<IMenuHost>())
+                    {
+                        if (navigation.SelectMenuItem(id))
+                        {
+                            return;
+                        }
+                    }
+                }
+                var item = activity.OptionsMenu?.FindItem(id) as HostMenuItem ?? new HostMenuItem(0, id, 0, idName);
+                if (!item.IsVisible || !item.IsEnabled)
+                {
+                    throw new HostException("Menu item " + idName + " is not available.");
+                }
+                if (item.InvokeClickListener())
+                {
+                    return;
+                }
+                if (activity.OnMenuItemSelected(0, item))
+                {
+                    return;
+                }
+                foreach (var fragment in activity.HostFragments().Where(f => f.HasOptionsMenu && f.IsAdded && !f.IsHidden).ToList())
+                {
+                    if (fragment.OnOptionsItemSelected(item))
+                    {
+                        return;
+                    }
+                }
+            });
+        }
+
+        /// <summary>The back key: the top dialog gets it first, else the current activity.</summary>
+        public static void Back()
+        {
+            Act(() =>
+            {
+                var dialog = dialogs.LastOrDefault();
+                if (dialog != null)
+                {
+                    dialog.DispatchBack();
+                    return;
+                }
+                var activity = CurrentActivity ?? throw new HostException("No activity.");
+                activity.DispatchKeyEvent(new KeyEvent(KeyEventActions.Down, Keycode.Back));
+            });
+        }
+
+        /// <summary>
+        /// Runs one command line of the start program: "type ID TEXT", "click ID", "check ID",
+        /// "select ID N", "item ID N", "menu ID", "enter ID", "back", "screen". Returns false for an
+        /// unknown command. Host errors (no such view…) are thrown as HostException.
+        /// </summary>
+        public static bool Execute(string line)
+        {
+            var parts = (line ?? string.Empty).Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0)
+            {
+                return false;
+            }
+            int Number(int index)
+            {
+                if (parts.Length <= index || !int.TryParse(parts[index], out var n))
+                {
+                    throw new HostException("Usage: " + parts[0] + " ID N");
+                }
+                return n;
+            }
+            string Id()
+            {
+                if (parts.Length < 2)
+                {
+                    throw new HostException("Usage: " + parts[0] + " ID");
+                }
+                return parts[1];
+            }
+            switch (parts[0].ToLowerInvariant())
+            {
+                case "type":
+                    Type(Id(), parts.Length > 2 ? parts[2] : string.Empty);
+                    return true;
+                case "click":
+                    Click(Id());
+                    return true;
+                case "check":
+                    Check(Id());
+                    return true;
+                case "select":
+                    Select(Id(), Number(2));
+                    return true;
+                case "item":
+                    Item(Id(), Number(2));
+                    return true;
+                case "menu":
+                    Menu(Id());
+                    return true;
+                case "enter":
+                    Enter(Id());
+                    return true;
+                case "back":
+                    Back();
+                    return true;
+                case "screen":
+                    Pump();
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>The errors the app's code threw since the last call, removed from the list.</summary>
+        public static IReadOnlyList<Exception> TakeErrors()
+        {
+            lock (Loop.Errors)
+            {
+                var errors = Loop.Errors.ToList();
+                Loop.Errors.Clear();
+                return errors;
+            }
+        }
+
+        /// <summary>
+        /// The screen as text: the current activity's name, then each visible view (indented by depth:
+        /// id name, type, text, state), then dialogs, snackbars and toasts on top.
+        /// </summary>
+        public static string Screen()
+        {
+            var text = new StringBuilder();
+            var activity = CurrentActivity;
+            text.Append("activity: ").Append(activity == null ? "(closed)" : activity.GetType().Name).Append('\n');
+            if (activity != null)
+            {
+                DumpView(text, activity.Window.DecorView, 1);
+                var menu = activity.OptionsMenu?.AllItems().Where(i => i.IsVisible).ToList();
+                if (menu != null && menu.Count > 0)
+                {
+                    text.Append("menu:");
+                    foreach (var item in menu)
+                    {
+                        text.Append(' ').Append(NameOf(item.ItemId) ?? "?").Append(" \"").Append(item.Title).Append('"');
+                    }
+                    text.Append('\n');
+                }
+            }
+            foreach (var dialog in dialogs)
+            {
+                text.Append("dialog: ").Append(dialog.GetType().Name).Append('\n');
+                DumpView(text, dialog.Window.DecorView, 1);
+            }
+            foreach (var overlay in overlays)
+            {
+                text.Append(overlay.Describe()).Append('\n');
+            }
+            foreach (var toast in toasts)
+            {
+                text.Append("toast: \"").Append(toast).Append("\"\n");
+            }
+            return text.ToString();
+        }
+
+        private static void DumpView(StringBuilder text, View view, int depth)
+        {
+            if (view.Visibility != ViewStates.Visible)
+            {
+                return;
+            }
+            var line = Describe(view);
+            if (line != null)
+            {
+                text.Append(' ', depth * 2).Append(line).Append('\n');
+                depth++;
+            }
+            if (view is ViewGroup group)
+            {
+                foreach (var child in group.Children)
+                {
+                    DumpView(text, child, depth);
+                }
+            }
+        }
+
+        private static string Describe(View view)
+        {
+            var name = view.Id == View.NoId ? null : NameOf(view.Id);
+            var body = new StringBuilder();
+            if (view is TextView textView)
+            {
+                var value = textView.Text;
+                if (textView.TransformationMethod is Android.Text.Method.PasswordTransformationMethod)
+                {
+                    value = new string('•', value.Length);
+                }
+                if (!string.IsNullOrEmpty(value))
+                {
+                    body.Append(" \"").Append(value.Replace("\n", "\\n")).Append('"');
+                }
+                else if (!string.IsNullOrEmpty(textView.Hint) && view is EditText)
+                {
+                    body.Append(" (").Append(textView.Hint).Append(')');
+                }
+                if (!string.IsNullOrEmpty(textView.Error))
+                {
+                    body.Append(" !").Append(textView.Error);
+                }
+            }
+            if (view is CompoundButton compound)
+            {
+                body.Append(compound.Checked ? " [x]" : " [ ]");
+            }
+            if (view is IHostDescribed described)
+            {
+                var extra = described.HostDescription;
+                if (!string.IsNullOrEmpty(extra))
+                {
+                    body.Append(' ').Append(extra);
+                }
+            }
+            if (!view.Enabled)
+            {
+                body.Append(" (disabled)");
+            }
+            if (name == null && body.Length == 0)
+            {
+                return null;
+            }
+            return (name ?? "-") + " " + view.GetType().Name + body;
+        }
+    }
+
+    /// <summary>An action the host was asked for cannot be done (no such view, disabled…); thrown to the caller.</summary>
+    public class HostException : InvalidOperationException
+    {
+        public HostException(string message)
+            : base(message)
+        {
+        }
+    }
+
+    /// <summary>A view that selects menu items itself (navigation views, toolbars).</summary>
+    public interface IMenuHost
+    {
+        bool SelectMenuItem(int id);
+    }
+
+    /// <summary>A view that adds to its line of the screen dump (e.g. a tab layout's tabs, a text field's hint).</summary>
+    public interface IHostDescribed
+    {
+        string HostDescription { get; }
+    }
+}

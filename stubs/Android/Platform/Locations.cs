@@ -1,0 +1,77 @@
+// Stands in for Mono.Android's Android.Locations: a location manager with no providers. Nothing
+// is ever located; listeners are kept and never called.
+using System.Collections.Generic;
+
+namespace Android.Locations
+{
+    public enum Availability
+    {
+        OutOfService = 0,
+        TemporarilyUnavailable = 1,
+        Available = 2
+    }
+
+    public interface ILocationListener : Android.Runtime.IJavaObject
+    {
+        void OnLocationChanged(Location location);
+
+        void OnProviderDisabled(string provider);
+
+        void OnProviderEnabled(string provider);
+
+        void OnStatusChanged(string provider, Availability status, Android.OS.Bundle extras);
+    }
+
+    public class Location : Java.Lang.Object
+    {
+        public Location(string provider)
+        {
+            Provider = provider;
+        }
+
+        public string Provider { get; }
+        public double Latitude { get; set; }
+        public double Longitude { get; set; }
+        public float Accuracy { get; set; }
+        public long Time { get; set; }
+    }
+
+    public class LocationProvider : Java.Lang.Object
+    {
+        public LocationProvider(string name)
+        {
+            Name = name;
+        }
+
+        public string Name { get; }
+    }
+
+    public class LocationManager : Java.Lang.Object
+    {
+        public const string GpsProvider = "gps";
+        public const string NetworkProvider = "network";
+        public const string PassiveProvider = "passive";
+
+        private readonly List<ILocationListener> mListeners = new List<ILocationListener>();
+
+        public IReadOnlyList<ILocationListener> Listeners => mListeners;
+
+        /// <summary>No provider exists on the stand-in.</summary>
+        public virtual LocationProvider GetProvider(string name) => null;
+
+        public virtual bool IsProviderEnabled(string provider) => false;
+
+        public virtual Location GetLastKnownLocation(string provider) => null;
+
+        public virtual void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
+        {
+            if (listener != null && !mListeners.Contains(listener))
+                mListeners.Add(listener);
+        }
+
+        public virtual void RemoveUpdates(ILocationListener listener)
+        {
+            mListeners.Remove(listener);
+        }
+    }
+}
