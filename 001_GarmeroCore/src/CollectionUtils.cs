@@ -22,9 +22,27 @@ namespace Garmero.Core
             return source == null || !source.Any();
         }
 
-        public static bool IsLast<T>(List<T> list, T item)
+        public static bool IsLast<T>(this List<T> list, T item)
         {
             return list != null && list.Count > 0 && EqualityComparer<T>.Default.Equals(list[list.Count - 1], item);
+        }
+
+        public static bool IsFirst<T>(this List<T> list, T item)
+        {
+            return list != null && list.Count > 0 && EqualityComparer<T>.Default.Equals(list[0], item);
+        }
+
+        /// <summary>
+        /// Position 1 is the top of the stack, 2 the entry below it.
+        /// </summary>
+        public static T Peek<T>(this Stack<T> stack, int position)
+        {
+            return stack.ElementAt(position - 1);
+        }
+
+        public static bool IsNotNullOrEmpty<T>(this IEnumerable<T> source)
+        {
+            return !source.IsNullOrEmpty();
         }
 
         /// <summary>

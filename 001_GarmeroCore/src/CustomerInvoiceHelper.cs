@@ -158,7 +158,7 @@ namespace Garmero.Core
         /// For "ERROR" this gives a phrase like "com erro"; any other status uses the lowercased
         /// text as it is. A null statusTranslated throws.
         /// </summary>
-        public static string GetInvoiceStatusTextFixed(string status, string statusTranslated)
+        public static string GetInvoiceStatusTextFixed(this string status, string statusTranslated)
         {
             statusTranslated = statusTranslated.ToLower();
 

@@ -15,7 +15,7 @@ namespace Garmero.Core
             return dateTime.ToString(format, DefaultCulture.Culture);
         }
 
-        public static string GetDateFormatted(DateTime date)
+        public static string GetDateFormatted(this DateTime date)
         {
             Thread.CurrentThread.CurrentCulture = DefaultCulture.Culture;
             return date.ToString("d", Thread.CurrentThread.CurrentCulture);
@@ -25,7 +25,7 @@ namespace Garmero.Core
         /// The month is zero-based because it is incremented first: (y, 0, 15) gives January 15.
         /// Passing 12 throws ArgumentOutOfRangeException.
         /// </summary>
-        public static DateTime GetDateFormatted(int year, int month, int day)
+        public static DateTime GetDateFormatted(this int year, int month, int day)
         {
             Thread.CurrentThread.CurrentCulture = DefaultCulture.Culture;
             ++month;
@@ -68,7 +68,7 @@ namespace Garmero.Core
         /// <summary>
         /// Unparseable or null input returns the current moment instead of throwing.
         /// </summary>
-        public static DateTime GetDateWithTimeFromString(string date)
+        public static DateTime GetDateWithTimeFromString(this string date)
         {
             Thread.CurrentThread.CurrentCulture = DefaultCulture.Culture;
 
@@ -87,7 +87,7 @@ namespace Garmero.Core
         /// back to today. Five-character input is read as "MM/yy", giving the first day of that
         /// month.
         /// </summary>
-        public static DateTime GetDateFromString(string date)
+        public static DateTime GetDateFromString(this string date)
         {
             if (string.IsNullOrWhiteSpace(date))
             {
@@ -138,7 +138,7 @@ namespace Garmero.Core
         /// <summary>
         /// Drops the time part. On failure it returns today at midnight.
         /// </summary>
-        public static DateTime GetDateWithoutTimeFromString(string date)
+        public static DateTime GetDateWithoutTimeFromString(this string date)
         {
             Thread.CurrentThread.CurrentCulture = DefaultCulture.Culture;
 
@@ -158,7 +158,7 @@ namespace Garmero.Core
             return GetDateStringFormatted(date, null);
         }
 
-        public static string GetDateStringFormattedToAPI(DateTime date)
+        public static string GetDateStringFormattedToAPI(this DateTime date)
         {
             return GetDateStringFormatted(date, "yyyy-MM-dd");
         }
@@ -176,7 +176,7 @@ namespace Garmero.Core
         /// <summary>
         /// Goes through the short "d" string first, so the time part is lost before formatting.
         /// </summary>
-        public static string GetDateStringFormatted(DateTime dateTime, string format)
+        public static string GetDateStringFormatted(this DateTime dateTime, string format)
         {
             return GetDateStringFormatted(GetDateFormatted(dateTime), format);
         }

@@ -8,5 +8,6 @@ namespace Garmero.Core
         public string Id { get; set; }
         public bool Deleted { get; set; }
         public bool AwaitingCriticalActionAuthorization { get; set; }
+        public Models.CriticalAction.Authorization.CriticalActionModel CriticalAction { get; set; }
     }
 }

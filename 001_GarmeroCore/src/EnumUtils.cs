@@ -137,12 +137,12 @@ namespace Garmero.Core
             return listEnum;
         }
 
-        public static T GetEnum<T>(int enumValue)
+        public static T GetEnum<T>(this int enumValue)
         {
             return ObjectUtils.Cast<T>(enumValue);
         }
 
-        public static T GetEnum<T>(object enumName)
+        public static T GetEnum<T>(this object enumName)
         {
             return GetEnum<T>(enumName?.ToString());
         }

@@ -7,5 +7,6 @@ namespace Garmero.Core
     {
         public string Code { get; set; }
         public string Message { get; set; }
+        public string Description { get; set; }
     }
 }

@@ -8,5 +8,6 @@ namespace Garmero.Core
     public class ErrorsModel
     {
         public List<ErrorModel> Errors { get; set; }
+        public string ErrorMessage { get; set; }
     }
 }

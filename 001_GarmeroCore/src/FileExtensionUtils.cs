@@ -51,7 +51,7 @@ namespace Garmero.Core
             return IsExtension(Path.GetExtension(path), VIDEO_EXTENSIONS);
         }
 
-        public static bool IsImage(string extension)
+        public static bool IsImage(this string extension)
         {
             return IsExtension(extension, IMAGES_EXTENSIONS);
         }

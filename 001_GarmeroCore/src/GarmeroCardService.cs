@@ -96,7 +96,7 @@ namespace Garmero.Core
             return availableActions;
         }
 
-        public static bool CanRequestRecharge(GarmeroCardModel garmeroCardModel, GarmeroCardExtraDataModel extraDataModel)
+        public static bool CanRequestRecharge(this GarmeroCardModel garmeroCardModel, GarmeroCardExtraDataModel extraDataModel)
         {
             return GarmeroCardStatusMethods.IsActive(garmeroCardModel.StatusEnum) && extraDataModel.CanUseGarmeroCard;
         }

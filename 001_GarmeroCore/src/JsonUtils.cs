@@ -36,7 +36,7 @@ namespace Garmero.Core
         /// Null content or any parse failure returns CreateNullObject&lt;T&gt;() instead of
         /// throwing.
         /// </summary>
-        public static T TryDeserializeObject<T>(string content)
+        public static T TryDeserializeObject<T>(this string content)
         {
             try
             {
@@ -53,7 +53,7 @@ namespace Garmero.Core
             }
         }
 
-        public static string TrySerializeObject(object content)
+        public static string TrySerializeObject(this object content)
         {
             try
             {

@@ -162,7 +162,7 @@ namespace Garmero.Core
 		}
 
 		[Obsolete]
-		public static void Clone(object from, object to)
+		public static void Clone(this object from, object to)
 		{
 			foreach (PropertyDescriptor fromProperty in TypeDescriptor.GetProperties(from))
 			{
@@ -178,7 +178,7 @@ namespace Garmero.Core
 		}
 
 		[Obsolete]
-		public static void Clone(object from, object[] to)
+		public static void Clone(object from, params object[] to)
 		{
 			foreach (object o in to)
 			{
@@ -434,7 +434,7 @@ namespace Garmero.Core
 
 		}
 
-		public static bool ParseBoolean(object obj)
+		public static bool ParseBoolean(this object obj)
 		{
 			if (obj.IsNull())
 				return false;

@@ -44,6 +44,11 @@ namespace Garmero.Core
             return string.Empty;
         }
 
+        public override Task<string> Replace(T currentObj)
+        {
+            return Task.FromResult<string>(null);
+        }
+
         protected abstract Color GetStrokeColor();
 
         protected abstract (string, Color) GetStatus();

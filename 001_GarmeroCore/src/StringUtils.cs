@@ -83,6 +83,14 @@ namespace Garmero.Core
             return value.Trim().Split(new[] { ' ', '\t', '\n', '\r' }, StringSplitOptions.RemoveEmptyEntries)[0];
         }
 
+        /// <summary>
+        /// "PaymentStatusEnum" gives Payment, Status and Enum.
+        /// </summary>
+        public static string[] SplitInCapitalLetters(this string value)
+        {
+            return Regex.Split(value, "(?<!^)(?=[A-Z])");
+        }
+
         public static string ReturnNullCaseEmpty(string value)
         {
             return string.IsNullOrEmpty(value) ? null : value;

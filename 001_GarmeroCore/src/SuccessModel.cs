@@ -5,5 +5,6 @@ namespace Garmero.Core
     /// </summary>
     public class SuccessModel
     {
+        public bool Success { get; set; }
     }
 }

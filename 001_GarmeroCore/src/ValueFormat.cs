@@ -12,11 +12,11 @@ namespace Garmero.Core
 
         /// <summary>
         /// isNegative only prepends "-". The sign of the value itself is handled by the currency
-        /// format.
+        /// format. showCents false gives no decimal places.
         /// </summary>
-        public static string FormatWithCurrencySymbol(this decimal value, bool isNegative = false)
+        public static string FormatWithCurrencySymbol(this decimal value, bool isNegative = false, bool showCents = true)
         {
-            string formatted = DecimalUtils.ToCurrencyString(value);
+            string formatted = DecimalUtils.ToCurrencyString(value, showCents ? 2 : 0);
 
             if (isNegative)
             {

@@ -2217,6 +2217,57 @@ namespace Garmero.Droid
             public const int wizardSummarySubscriptionEndDate = 2131366100;
             public const int wrong_phone_number_text = 2131366101;
             public const int zxingQrCodeOptionView = 2131366102;
+            public const int city_name_text = 2131366103;
+            public const int customer_fiscal_info_inscription_title = 2131366104;
+            public const int customer_fiscal_info_simples_nacional_switch = 2131366105;
+            public const int empty_text = 2131366106;
+            public const int input_text_customer_fiscal_info_email = 2131366107;
+            public const int input_text_customer_fiscal_info_inscription = 2131366108;
+            public const int input_text_customer_fiscal_info_lote_number = 2131366109;
+            public const int input_text_customer_fiscal_info_password = 2131366110;
+            public const int input_text_customer_fiscal_info_rps_number = 2131366111;
+            public const int input_text_customer_fiscal_info_rps_serie = 2131366112;
+            public const int input_text_customer_fiscal_info_username = 2131366113;
+            public const int invoice_service_picker_error_text = 2131366114;
+            public const int invoice_service_picker_iss_text = 2131366115;
+            public const int invoice_service_picker_retain_iss_checkbox = 2131366116;
+            public const int invoice_service_picker_service_text = 2131366117;
+            public const int invoice_taxes_input_cofins = 2131366118;
+            public const int invoice_taxes_input_cofins_value = 2131366119;
+            public const int invoice_taxes_input_csll = 2131366120;
+            public const int invoice_taxes_input_csll_value = 2131366121;
+            public const int invoice_taxes_input_inss = 2131366122;
+            public const int invoice_taxes_input_inss_value = 2131366123;
+            public const int invoice_taxes_input_ir = 2131366124;
+            public const int invoice_taxes_input_ir_value = 2131366125;
+            public const int invoice_taxes_input_pis = 2131366126;
+            public const int invoice_taxes_input_pis_value = 2131366127;
+            public const int location_not_found_cancel_button = 2131366128;
+            public const int location_not_found_try_again_button = 2131366129;
+            public const int notification_created_email = 2131366130;
+            public const int notification_created_sms = 2131366131;
+            public const int notification_duedate_warning_email = 2131366132;
+            public const int notification_duedate_warning_sms = 2131366133;
+            public const int notification_overdue_email = 2131366134;
+            public const int notification_overdue_sms = 2131366135;
+            public const int notification_received_email = 2131366136;
+            public const int notification_received_sms = 2131366137;
+            public const int payment_document_upload_group_items = 2131366138;
+            public const int payment_document_upload_group_title = 2131366139;
+            public const int payment_document_upload_item_cancel = 2131366140;
+            public const int payment_document_upload_item_edit = 2131366141;
+            public const int payment_document_upload_item_name = 2131366142;
+            public const int payment_document_upload_item_progress = 2131366143;
+            public const int payment_document_upload_item_status = 2131366144;
+            public const int payment_document_upload_item_try_again = 2131366145;
+            public const int payment_document_view_add_button = 2131366146;
+            public const int payment_document_view_documents = 2131366147;
+            public const int payment_document_view_edit_button = 2131366148;
+            public const int payment_document_view_empty_text = 2131366149;
+            public const int wizard_anticipation_message = 2131366150;
+            public const int wizard_anticipation_radio_group = 2131366151;
+            public const int wizard_anticipation_radio_no = 2131366152;
+            public const int wizard_anticipation_radio_yes = 2131366153;
         }
 
         public partial class Layout
@@ -2607,6 +2658,7 @@ namespace Garmero.Droid
             public const int view_step = 2131559509;
             public const int view_step_item = 2131559510;
             public const int webview_layout = 2131559511;
+            public const int list_item_subscription = 2131559512;
         }
 
         public partial class Menu
@@ -3816,6 +3868,50 @@ namespace Garmero.Droid
             public const int permission_CAMERA_WRITE_EXTERNAL_STORAGE = 2131889771;
             public const int permission_RECORD_AUDIO_WRITE_EXTERNAL_STORAGE = 2131889772;
             public const int permission_request_message_CAMERA_WRITE_EXTERNAL_STORAGE = 2131889773;
+            public const int Bankslip = 2131889774;
+            public const int BillingTypeTransferDeposit = 2131889775;
+            public const int ClientPaymentDate = 2131889776;
+            public const int CreditCard = 2131889777;
+            public const int CurrentDate = 2131889778;
+            public const int Custom = 2131889779;
+            public const int DateCreated = 2131889780;
+            public const int DatePaid = 2131889781;
+            public const int DeliveryFailed = 2131889782;
+            public const int DueDate = 2131889783;
+            public const int ErrorMessageSelectGroupFilter = 2131889784;
+            public const int FilterInvoice = 2131889785;
+            public const int FilterInvoiceNotViewed = 2131889786;
+            public const int FilterInvoiceViewed = 2131889787;
+            public const int FilterPaymentGroupAll = 2131889788;
+            public const int FilterPaymentInvoiceAuthorized = 2131889789;
+            public const int FilterPaymentInvoiceCanceled = 2131889790;
+            public const int FilterPaymentInvoiceProcessingCancellation = 2131889791;
+            public const int FilterPaymentInvoiceScheduled = 2131889792;
+            public const int FilterPaymentPeriodAll = 2131889793;
+            public const int FilterPaymentStatusAll = 2131889794;
+            public const int FilterShowRemoved = 2131889795;
+            public const int Group = 2131889796;
+            public const int InviteFriends = 2131889797;
+            public const int InvitedMessage = 2131889798;
+            public const int NotSent = 2131889799;
+            public const int PaymentType = 2131889800;
+            public const int Period = 2131889801;
+            public const int PostalServiceSendStatus = 2131889802;
+            public const int PostalServiceSendStatusInconsistentData = 2131889803;
+            public const int PostalServiceSendStatusPending = 2131889804;
+            public const int PostalServiceSendStatusToBeProcessed = 2131889805;
+            public const int PromotionalHeaderReferral = 2131889806;
+            public const int PromotionalHeaderReferralShortened = 2131889807;
+            public const int RECEIVED_IN_CASH_STATUS = 2131889808;
+            public const int REFUND_REQUESTED = 2131889809;
+            public const int Referral = 2131889810;
+            public const int ReferralResendError = 2131889811;
+            public const int ReferralResendSuccess = 2131889812;
+            public const int STATUS_CHARGEBACK = 2131889813;
+            public const int Status = 2131889814;
+            public const int StatusPending = 2131889815;
+            public const int Undefined = 2131889816;
+            public const int WasSend = 2131889817;
         }
 
         public partial class Style

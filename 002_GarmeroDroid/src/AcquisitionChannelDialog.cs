@@ -90,16 +90,16 @@ namespace Garmero.Droid
             {
                 GarmeroSnackbar.Build(mActivity)
                     .WithText("É necessário selecionar uma opção.")
-                    .Show(indefiniteTime: true);
+                    .WithLength(GarmeroSnackbarLength.INDEFINITE).Show();
                 return;
             }
 
             // "Other" needs typed text. Other options send whatever is in the text field.
-            if (mAcquisitionChannelOption == AcquisitionChannelOption.OTHER && StringUtils.IsNullOrEmpty(mOtherDescriptionText.Text))
+            if (mAcquisitionChannelOption == AcquisitionChannelOption.OTHERS && StringUtils.IsNullOrEmpty(mOtherDescriptionText.Text))
             {
                 GarmeroSnackbar.Build(mActivity)
                     .WithText("É necessário digitar uma opção.")
-                    .Show(indefiniteTime: true);
+                    .WithLength(GarmeroSnackbarLength.INDEFINITE).Show();
                 return;
             }
 
@@ -116,7 +116,7 @@ namespace Garmero.Droid
 
                 GarmeroSnackbar.Build(mActivity)
                     .WithText("Obrigado por responder, sua colaboração é muito importante para nós.")
-                    .Show(indefiniteTime: true);
+                    .WithLength(GarmeroSnackbarLength.INDEFINITE).Show();
             }
             else
             {
@@ -156,7 +156,7 @@ namespace Garmero.Droid
                     mAcquisitionChannelOption = AcquisitionChannelOption.INSTAGRAM;
                     break;
                 case Resource.Id.other_radio_button:
-                    mAcquisitionChannelOption = AcquisitionChannelOption.OTHER;
+                    mAcquisitionChannelOption = AcquisitionChannelOption.OTHERS;
                     break;
                 case Resource.Id.podcast_radio_button:
                     mAcquisitionChannelOption = AcquisitionChannelOption.PODCAST;
@@ -177,7 +177,7 @@ namespace Garmero.Droid
 
             // The description field is shown and focused only for "Other". Otherwise it is hidden
             // and the keyboard is closed.
-            if (mAcquisitionChannelOption == AcquisitionChannelOption.OTHER)
+            if (mAcquisitionChannelOption == AcquisitionChannelOption.OTHERS)
             {
                 mOtherDescriptionText.SetParentVisible(true);
                 mOtherDescriptionText.RequestFocus();

@@ -3,7 +3,7 @@ using Android.OS;
 
 namespace Garmero.Droid
 {
-    public static class ActionUtils
+    public static partial class ActionUtils
     {
         [Obsolete]
         public static void RunAfter(this Action action, int millis)

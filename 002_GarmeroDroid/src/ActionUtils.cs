@@ -3,16 +3,19 @@ using Android.OS;
 
 namespace Garmero.Droid
 {
-    public class ActionUtils
+    public static partial class ActionUtils
     {
-        public static void RunAfter(Action toRun, long delayMillis)
+        /// <summary>
+        /// Without a delay given, waits 300 ms.
+        /// </summary>
+        public static void RunAfter(Action toRun, long delayMilliseconds = 300)
         {
             try
             {
                 // A Handler built without a looper binds to the calling thread's looper, so this
                 // must run on a thread that has one; otherwise construction throws and the failure
                 // is only reported.
-                new Handler().PostDelayed(toRun, delayMillis);
+                new Handler().PostDelayed(toRun, delayMilliseconds);
             }
             catch (Exception e)
             {

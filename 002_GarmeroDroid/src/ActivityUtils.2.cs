@@ -10,11 +10,10 @@ using Android.Views.InputMethods;
 using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers;
-using Garmero.Droid.Commons;
 
 namespace Garmero.Droid
 {
-    public class ActivityUtils
+    public static partial class ActivityUtils
     {
         /// <summary>
         /// Static and shared by every activity; any caller may overwrite it.
@@ -110,7 +109,7 @@ namespace Garmero.Droid
                 // fragment is never shown.
                 SideBarTabId tabId = (SideBarTabId)Enum.Parse(typeof(SideBarTabId), firstBundle.GetString("tab"));
                 // The back stack is popped to the requested tab before the new fragment is pushed.
-                GarmeroAndroid.NavigationActivityOrDefault.mFragmentManager.PopBackStackWhileMatching(tabId);
+                GarmeroAndroid.NavigationActivityInstance.mFragmentManager.PopBackStackWhileMatching(tabId);
             }
 
             if (fragment != null)
@@ -130,7 +129,7 @@ namespace Garmero.Droid
                 {
                     if (firstBundle.ContainsKey("parentFragment"))
                     {
-                        GarmeroAndroid.NavigationActivityOrDefault.mFragmentManager.ShowHideFragment(typeof(FragmentType), firstBundle.GetString("parentFragment"), fragment.mTempBundle);
+                        GarmeroAndroid.NavigationActivityInstance.mFragmentManager.ShowHideFragment(typeof(FragmentType), firstBundle.GetString("parentFragment"), fragment.mTempBundle);
                         // Cleared after the fragment manager has received the bundle, so
                         // mTempBundle starts empty on the next reuse.
                         fragment.mTempBundle.Clear();
@@ -144,7 +143,7 @@ namespace Garmero.Droid
                         BaseFragment.CurrentFragment.mTempBundle.PutBoolean("fromWizard", true);
                         BaseFragment.CurrentFragment.Arguments = BaseFragment.CurrentFragment.mTempBundle;
 
-                        GarmeroAndroid.NavigationActivityOrDefault.mFragmentManager.ShowHideParentAndChild(BaseFragment.CurrentFragment, fragment, firstBundle.GetString("loadWithParent"));
+                        GarmeroAndroid.NavigationActivityInstance.mFragmentManager.ShowHideParentAndChild(BaseFragment.CurrentFragment, fragment, firstBundle.GetString("loadWithParent"));
                         fragment.mTempBundle.Clear();
                         return;
                     }
@@ -152,7 +151,7 @@ namespace Garmero.Droid
                 // Cleared before ChangeFragment; Arguments already refers to the same Bundle
                 // instance.
                 fragment.mTempBundle.Clear();
-                GarmeroAndroid.NavigationActivityOrDefault.ChangeFragment(fragment);
+                GarmeroAndroid.NavigationActivityInstance.ChangeFragment(fragment);
             }
         }
 
@@ -197,36 +196,6 @@ namespace Garmero.Droid
             }
         }
         
-        /// <summary>
-        /// Does nothing if the navigation activity is absent or no fragment of T's name resolves to
-        /// an activity.
-        /// </summary>
-        public static void RunAfterPosted<T>(Action<T> toRun) where T : Activity
-        {
-            if (GarmeroAndroid.NavigationActivityInstance != null)
-            {
-                var activity = GetActivity<T>();
-                var handler = ActionUtils.CreateHandlerBound();
-                if (activity != null)
-                {
-                    try
-                    {
-                        handler.Post(() =>
-                        {
-                            toRun.Invoke(activity);
-                        });
-                    }
-                    catch (Exception e)
-                    {
-                        MobileAlertManager.Alert(e, "ActivityUtils.RunAfterPosted");
-                        // If posting throws, the action runs inline on the calling thread instead,
-                        // so it still runs once.
-                        toRun.Invoke(activity);
-                    }
-                }
-            }
-        }
-
         public static void SetNavigationBarColor(Activity activity)
         {
             if (activity.Window != null && activity.Window.DecorView != null)

@@ -10,7 +10,7 @@ using Object = Java.Lang.Object;
 
 namespace Garmero.Droid
 {
-    public static class ActivityUtils
+    public static partial class ActivityUtils
     {
         public static void OpenFromTheBottom(this Activity activity)
         {

@@ -10,7 +10,7 @@ namespace Garmero.Droid
     /// </summary>
     public static class AndroidString
     {
-        public static string Get(int resId)
+        public static string Get(this int resId)
         {
             return GarmeroAndroid.Context.GetString(resId);
         }

@@ -35,7 +35,7 @@ namespace Garmero.Droid
             // needs entries in both tables.
             statusText.Text = Locales.Translate($"receivable_anticipation_{anticipationModel.Status}");
 
-            if (anticipationModel.StatusEnum == StatusEnum.WAITING_FOR_ANALYSIS)
+            if (anticipationModel.StatusEnum == StatusEnum.AWAITING_APPROVAL)
             {
                 statusText.SetTextColor(ColorUtils.ATTENTION);
             }

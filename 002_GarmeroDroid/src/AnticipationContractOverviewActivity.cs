@@ -4,9 +4,6 @@ using Android.Content;
 using Android.OS;
 using Garmero.Core;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Utils.Activities;
-using Garmero.Droid.Utils.Android;
-using Garmero.Droid.Utils.Android.Graphics;
 using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid

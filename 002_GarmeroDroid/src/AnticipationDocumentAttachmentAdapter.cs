@@ -43,7 +43,7 @@ namespace Garmero.Droid
             return DirectoryManager.AnticipationDocuments;
         }
 
-        protected override (string statusText, System.Drawing.Color statusColor) GetStatus()
+        protected override (string, System.Drawing.Color) GetStatus()
         {
             return ("Anexado", ColorUtils.BLACK_54.ToSystemColor());
         }
@@ -65,7 +65,7 @@ namespace Garmero.Droid
 
         public override async Task<List<string>> PickFiles()
         {
-            return (await MediaPickerManager.PickFiles(mContext, ActionPermission.UPLOAD_DOCUMENTS)).filePaths;
+            return (await MediaPickerManager.PickFiles(mContext, ActionPermission.UPLOAD_DOCUMENTS)).Paths;
         }
 
         public override Task<string> PickFile()

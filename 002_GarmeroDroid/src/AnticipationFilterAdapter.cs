@@ -1,9 +1,6 @@
 using Android.Runtime;
 using Com.Leavjenn.Smoothdaterangepicker.Date;
 using Garmero.Core;
-using Garmero.Core.Localizations;
-using Garmero.Droid.Activities;
-using Garmero.Droid.Localizations;
 using System;
 
 namespace Garmero.Droid

@@ -5,13 +5,13 @@ using AndroidX.SwipeRefreshLayout.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers;
 using Garmero.Core.Managers.Segment.Trackers;
-using Garmero.Droid.GarmeroComponents;
-using Garmero.Droid.Components.Shimmer;
 using Garmero.Droid.Components.SnackBar;
-using Garmero.Droid.Filters.Anticipation;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
 using Humanizer;
+using Garmero.Droid.Views.Components;
+using Garmero.Droid.Components;
+using Garmero.Droid.Components.Lists;
 
 namespace Garmero.Droid
 {
@@ -356,7 +356,7 @@ namespace Garmero.Droid
             mFullScreenEmptyStateButton.OnClick = () => WizardUtils.StartWizardActivity(Activity);
 
             // Records that the request-anticipation button is hidden, together with why.
-            AnticipationTracker.OnRequestAnticipationButtonVisibilityChanged(false, AnticipationButtonDisabledReason.I_DONT_HAVE_PAYMENTS);
+            AnticipationTracker.OnRequestAnticipationButtonVisibilityChanged(false, AnticipationButtonDisabledReason.WITHOUT_PAYMENTS_TO_ANTICIPATE);
         }
 
         private void ShowAccountPendingApprovalFullScreenEmptyState()
@@ -371,7 +371,7 @@ namespace Garmero.Droid
             mFullScreenEmptyStateButton.SetText(Resource.String.go_back_to_default_tab);
             mFullScreenEmptyStateButton.OnClick = () => HostActivity.OpenDefaultFragment();
 
-            AnticipationTracker.OnRequestAnticipationButtonVisibilityChanged(false, AnticipationButtonDisabledReason.ACCOUNT_PENDING_APPROVAL);
+            AnticipationTracker.OnRequestAnticipationButtonVisibilityChanged(false, AnticipationButtonDisabledReason.ACCOUNT_NOT_FULLY_APPROVED);
         }
 
         private void ShowAccountPendingApprovalCardEmptyState()
@@ -390,7 +390,7 @@ namespace Garmero.Droid
             cardButtonAction.SetText(Resource.String.go_back_to_default_tab);
             cardButtonAction.OnClick = () => HostActivity.OpenDefaultFragment();
 
-            AnticipationTracker.OnRequestAnticipationButtonVisibilityChanged(false, AnticipationButtonDisabledReason.ACCOUNT_PENDING_APPROVAL);
+            AnticipationTracker.OnRequestAnticipationButtonVisibilityChanged(false, AnticipationButtonDisabledReason.ACCOUNT_NOT_FULLY_APPROVED);
         }
 
         public override void OnUpdateNecessary()
@@ -417,7 +417,7 @@ namespace Garmero.Droid
                 if (anticipationModel.AllAnticipationsFailed)
                 {
                     MobileAlertManager.TrackAction(nameof(AnticipationFragment), "OnActivityResult 1");
-                    GarmeroSnackbar.Build(this).WithText("Não foi possível solicitar as antecipações").WithAction("Verificar", () => { HostActivity.ChangeFragment(SideBarTabId.RECEIVABLE_ANTICIPATIONS); }).Show(true);
+                    GarmeroSnackbar.Build(this).WithText("Não foi possível solicitar as antecipações").WithAction("Verificar", () => { HostActivity.ChangeFragment(SideBarTabId.ANTICIPATION); }).Show(true);
                     // When every anticipation failed, the screen is not reloaded; the snackbar's
                     // action switches to the anticipations tab instead.
                     return;
@@ -429,7 +429,7 @@ namespace Garmero.Droid
                 else
                 {
                     MobileAlertManager.TrackAction(nameof(AnticipationFragment), "OnActivityResult 2");
-                    GarmeroSnackbar.Build(this).WithText($"{anticipationModel.SentSuccessfulCount} antecipações foram solicitadas com sucesso. {anticipationModel.SentFailedCount} antecipações não foram solicitadas.").WithAction("Verificar", () => { HostActivity.ChangeFragment(SideBarTabId.RECEIVABLE_ANTICIPATIONS); }).Show(true);
+                    GarmeroSnackbar.Build(this).WithText($"{anticipationModel.SentSuccessfulCount} antecipações foram solicitadas com sucesso. {anticipationModel.SentFailedCount} antecipações não foram solicitadas.").WithAction("Verificar", () => { HostActivity.ChangeFragment(SideBarTabId.ANTICIPATION); }).Show(true);
                 }
 
                 MobileAlertManager.TrackAction(nameof(AnticipationFragment), nameof(OnActivityResult));

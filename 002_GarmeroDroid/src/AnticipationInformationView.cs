@@ -26,7 +26,7 @@ namespace Garmero.Droid
             var anticipationDate = FindViewById<GarmeroDisplayText>(Resource.Id.anticipation_information_view_anticipation_date);
             // The anticipation date row appears only for scheduled items. For any other status the
             // whole parent row is hidden, not just left empty.
-            if (simulationModel.StatusEnum == StatusEnum.Scheduled)
+            if (simulationModel.StatusEnum == StatusEnum.SCHEDULED)
             {
                 anticipationDate.Text = DateFormat.GetDateStringFormatted(simulationModel.AnticipationDate);
                 // Visibility is set on the parent so that the label and the value show or hide
@@ -51,7 +51,7 @@ namespace Garmero.Droid
         public void Fill(AnticipationModel anticipationModel)
         {
             var anticipationDate = FindViewById<GarmeroDisplayText>(Resource.Id.anticipation_information_view_anticipation_date);
-            if (anticipationModel.StatusEnum == StatusEnum.Scheduled)
+            if (anticipationModel.StatusEnum == StatusEnum.SCHEDULED)
             {
                 anticipationDate.Text = DateFormat.GetDateStringFormatted(anticipationModel.AnticipationDate);
                 ViewVisibilityUtils.SetParentVisible(anticipationDate, true);

@@ -7,6 +7,7 @@ using Garmero.Core;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils.Views;
 using System;
+using Garmero.Droid.Components;
 
 namespace Garmero.Droid
 {
@@ -51,12 +52,12 @@ namespace Garmero.Droid
             if (anticipationModel.Payment != null)
             {
                 due_date_with_link.Hint = AndroidString.Get(Resource.String.anticipation_receivable_due_date);
-                due_date_with_link.SetLinkText(anticipationModel.Payment.InvoiceNumber, onClick: onOriginLinkClicked);
+                due_date_with_link.SetLinkText(anticipationModel.Payment.InvoiceNumber, true, onOriginLinkClicked);
             }
             if (anticipationModel.Installment != null)
             {
                 due_date_with_link.Hint = "Parcelamento";
-                due_date_with_link.SetLinkText(InstallmentService.BuildInstallmentDescription(anticipationModel.Installment), onClick: onOriginLinkClicked);
+                due_date_with_link.SetLinkText(InstallmentService.BuildInstallmentDescription(anticipationModel.Installment), true, onOriginLinkClicked);
             }
         }
 

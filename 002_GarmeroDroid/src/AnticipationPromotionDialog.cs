@@ -4,13 +4,10 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.App;
 using Garmero.Core;
-using Garmero.Core.Localizations;
 using Garmero.Core.Managers;
 using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Localizations;
 using AndroidX.VectorDrawable.Graphics.Drawable;
-using Garmero.Core.Configs;
 using System;
 
 namespace Garmero.Droid

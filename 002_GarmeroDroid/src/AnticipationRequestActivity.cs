@@ -8,9 +8,6 @@ using Garmero.Core;
 using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Droid.Components.Attachment;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Utils.Activities;
-using Garmero.Droid.Utils.Android;
-using Garmero.Droid.Utils.Android.Graphics;
 using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid
@@ -73,7 +70,7 @@ namespace Garmero.Droid
         {
             // A pending-schedule simulation reuses this screen as a scheduling screen, so only the
             // button text and title differ.
-            if (mAnticipationSimulationModel.StatusEnum == StatusEnum.PendingSchedule)
+            if (mAnticipationSimulationModel.StatusEnum == StatusEnum.PENDING_SCHEDULE)
             {
                 mAdvanceButton.Text = "Agendar antecipação";
                 SetToolbarTitle(Resource.String.schedule_anticipation_title);

@@ -9,9 +9,6 @@ using Garmero.Droid.Components.Attachment;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils;
-using Garmero.Droid.Utils.Activities;
-using Garmero.Droid.Utils.Android;
-using Garmero.Droid.Utils.Android.Graphics;
 using Garmero.Droid.Utils.Views;
 using AndroidX.SwipeRefreshLayout.Widget;
 
@@ -65,14 +62,14 @@ namespace Garmero.Droid
             // status needs a matching color entry and translation.
             var statusColor = ColorUtils.GetColorFromData("receivableAnticipation." + mAnticipationModel.Status);
             var statusText = Locales.Translate("receivable_anticipation_" + mAnticipationModel.Status);
-            FindViewById<GarmeroDisplayText>(Resource.Id.textView_status).SetText(statusText, color: statusColor);
+            FindViewById<GarmeroDisplayText>(Resource.Id.textView_status).SetText(statusText, false, false, statusColor);
 
             GarmeroDisplayText.Set(View, Resource.Id.textView_date, DateFormat.GetDateStringFormatted(mAnticipationModel.RequestDate));
 
             // Only a denied anticipation shows the denial card; the toolbar elevation is removed
             // then and restored in every other state, because FillFields runs again after refresh
             // and cancel.
-            if (mAnticipationModel.StatusEnum == StatusEnum.Denied)
+            if (mAnticipationModel.StatusEnum == StatusEnum.DENIED)
             {
                 RemoveToolbarElevation();
                 mDeniedReasonView.SetBody(mAnticipationModel.DenialObservation);
@@ -123,15 +120,15 @@ namespace Garmero.Droid
         {
             // The null-conditional covers the menu being created before the model is read;
             // cancelling is offered only for a pending schedule.
-            if (mAnticipationModel?.StatusEnum == StatusEnum.PendingSchedule)
-                ToolbarMenuUtils.AddDropdownOption(menu, AnticipationActionEnum.Cancel);
+            if (mAnticipationModel?.StatusEnum == StatusEnum.PENDING_SCHEDULE)
+                ToolbarMenuUtils.AddDropdownOption(menu, AnticipationActionEnum.CANCEL);
 
             return base.OnCreateOptionsMenu(menu);
         }
 
         public override bool OnOptionsItemSelected(IMenuItem item)
         {
-            if (item.ItemId == AnticipationActionEnum.Cancel.ToInt())
+            if (item.ItemId == AnticipationActionEnum.CANCEL.ToInt())
             {
                 GarmeroMainThread.InvokeOnMainThreadAsync(CancelAnticipation);
             }

@@ -4,7 +4,6 @@ using Android.Util;
 using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers.Segment.Trackers;
-using Garmero.Droid.Builders.MaterialDialogBuilder;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Utils.Views.LayoutParams;
@@ -64,7 +63,7 @@ namespace Garmero.Droid
             mBoletoLimitIncrementInfoText = FindViewById<CustomTextView>(Resource.Id.mBoletoLimitIncrementInfoText);
             mBoletoLimitIncrementInfoText.SetOnClickListener(new SafeOnClickListener(() =>
             {
-                FragmentViewActivity.Start(GarmeroAndroid.CurrentActivity, SideBarTabId.LinkToBankAccountBoleto, -1);
+                FragmentViewActivity.Start(GarmeroAndroid.CurrentActivity, SideBarTabId.INFORMATIONS, -1);
             }));
             mBoletoHelpImage = FindViewById<ImageView>(Resource.Id.mBoletoHelpImage);
             mBoletoHelpImage.SetOnClickListener(() =>
@@ -158,7 +157,7 @@ namespace Garmero.Droid
             }
             else
             {
-                AnticipationTracker.OnRequestAnticipationButtonVisibilityChanged(false, AnticipationButtonDisabledReason.NoLimitToAnticipate);
+                AnticipationTracker.OnRequestAnticipationButtonVisibilityChanged(false, AnticipationButtonDisabledReason.WITHOUT_LIMIT_TO_ANTICIPATE);
             }
 
             // Assigning OnClick replaces the handler from any earlier SetModel call, so the button

@@ -13,7 +13,6 @@ using Math = Java.Lang.Math;
 using Android.Graphics.Drawables;
 using Android.Content.PM;
 using Garmero.Droid.Utils.Views;
-using Garmero.Core.Camera;
 
 namespace Garmero.Droid
 {

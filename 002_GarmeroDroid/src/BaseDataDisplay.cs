@@ -10,7 +10,6 @@ using Garmero.Core;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Components;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Resources;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Components.CustomViews;
 using Garmero.Droid.Components.ImageViews;

@@ -38,9 +38,9 @@ namespace Garmero.Droid
         private ExternalOnboardingDocumentOverlayView mOverlayView;
         private CameraViewFragment mCameraViewFragment;
 
-        protected abstract DocumentType DocumentType { get; }
+        protected abstract Core.DocumentType DocumentType { get; }
 
-        private bool IsSelfieDocument => DocumentType == DocumentType.Selfie;
+        private bool IsSelfieDocument => DocumentType == Core.DocumentType.IDENTIFICATION_SELFIE;
 
         protected BaseExternalOnboardingDocumentIdentificationStepView(ExternalOnboardingHostActivity activity) : base(activity, 2131559078)
         {
@@ -57,7 +57,7 @@ namespace Garmero.Droid
                 {
                     // Each capture writes to a fresh unique file in the cache folder, so earlier
                     // captures are never overwritten.
-                    mCameraViewFragment.CaptureImage(new Java.IO.File(FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg")));
+                    mCameraViewFragment.CaptureImage(new Java.IO.File(Core.FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg")));
                 };
                 mOverlayView.OnCancelClick = () => { OnBackRequested(); };
                 // mLastPath is set by OnCaptureCompleted, so confirming is only meaningful after a
@@ -232,9 +232,9 @@ namespace Garmero.Droid
                         {
                             // Intermediate Uploading progress is ignored. Only a final state
                             // completes the wait.
-                            if (e.StatusEnum == RemoteFileStatusEnum.Uploading) return;
+                            if (e.StatusEnum == RemoteFileStatusEnum.STARTED) return;
 
-                            if (e.StatusEnum == RemoteFileStatusEnum.Success)
+                            if (e.StatusEnum == RemoteFileStatusEnum.SUCCESS)
                             {
                                 // The retry's parsed result overwrites garmeroFileModel, which
                                 // line 215 then reads.
@@ -282,8 +282,8 @@ namespace Garmero.Droid
             {
                 // Decoding and compressing happen on the UI-thread callback. The compressed copy
                 // in a new cache file, not the raw capture, becomes mLastPath.
-                using var bitmap = await file.AbsolutePath.ToBitmapAsync(useCentering: true);
-                var compressAndSave = await bitmap.CompressAndSave(FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg"));
+                using var bitmap = await BitmapUtils.ToBitmapAsync(file.AbsolutePath, true);
+                var compressAndSave = await BitmapUtils.CompressAndSave(bitmap, Core.FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg"), 75);
 
                 mLastPath = compressAndSave;
                 mOverlayView.SetCapture(bitmap);
@@ -328,7 +328,7 @@ namespace Garmero.Droid
 
             string message;
             if (IsSelfieDocument) message = "Para continuar precisamos que voc\u00ea tire uma selfie no passo a seguir.";
-            else if (Data.IdentificationDocumentType == IdentificationDocumentType.Passport) message = "Para continuar precisamos que voc\u00ea tire uma foto do seu documento aberto no passo a seguir.";
+            else if (Data.IdentificationDocumentType == IdentificationDocumentType.PASSPORT) message = "Para continuar precisamos que voc\u00ea tire uma foto do seu documento aberto no passo a seguir.";
             else if (mDocumentPaths.Count == 0) message = "Para continuar precisamos que voc\u00ea tire uma foto da frente do seu documento no passo a seguir.";
             else message = "Para continuar precisamos que voc\u00ea tire uma foto do verso do seu documento no passo a seguir.";
 
@@ -340,7 +340,7 @@ namespace Garmero.Droid
             if (await CrossMedia.Current.Initialize())
             {
                 // DefaultCamera is always Front here, even for documents.
-                var mediaFile = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions { DefaultCamera = CameraDevice.Front });
+                var mediaFile = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions { DefaultCamera = Plugin.Media.Abstractions.CameraDevice.Front });
                 if (mediaFile != null)
                 {
                     mDocumentPaths.Add(mediaFile.Path);

@@ -29,11 +29,12 @@ namespace Garmero.Droid
         public IFragmentManager HostActivity;
 
         public View view;
+        public Bundle mTempBundle = new Bundle();
         ToolbarSearch mToolbarSearch;
                         
         protected abstract int LayoutResource { get; }
 
-        public static Fragment CurrentFragment => GarmeroAndroid.NavigationActivityInstance?.CurrentFragment;
+        public static BaseFragment CurrentFragment => GarmeroAndroid.NavigationActivityInstance?.CurrentFragment;
 
         protected IMenuItem FilterItem { get; set; }
         public IMenuItem SaveItem { get; set; }

@@ -5,6 +5,7 @@ namespace Garmero.Droid
     using AndroidX.ViewPager.Widget;
     using System;
     using System.Collections.Generic;
+    using Garmero.Core;
 
     public abstract class BaseFragmentStatePagerAdapter : FragmentStatePagerAdapter
     {

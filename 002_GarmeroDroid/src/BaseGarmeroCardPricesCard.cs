@@ -6,7 +6,6 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Droid.Utils.Views;
 using static Android.Views.View;
-using static Garmero.Droid.Utils.Utils;
 
 namespace Garmero.Droid
 {

@@ -6,7 +6,6 @@ using Android.Views;
 using AndroidX.CardView.Widget;
 using Garmero.Core;
 using static Android.Views.View;
-using static Garmero.Droid.Utils.Utils;
 
 namespace Garmero.Droid
 {

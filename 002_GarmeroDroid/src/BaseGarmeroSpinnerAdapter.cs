@@ -7,7 +7,6 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers;
 using Garmero.Droid.Utils;
-using Garmero.Droid.Utils.Drawables;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.LayoutParams;
 
@@ -85,6 +84,12 @@ namespace Garmero.Droid
 
             OnItemSelected?.Invoke(this[position]);
         }
+
+        public void SetClosed()
+        {
+        }
+
+        public int GetSelectedItemPosition() => CurrentPosition;
 
         public bool HasPrompt => !string.IsNullOrEmpty(PromptText);
         public T CurrentItem

@@ -6,10 +6,6 @@ using Android.OS;
 using Garmero.Core;
 using Garmero.Droid.Components.Attachment;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Components.ToolBar;
-using Garmero.Droid.Utils.Activities;
-using Garmero.Droid.Utils.Android;
-using Garmero.Droid.Utils.Android.Graphics;
 using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid

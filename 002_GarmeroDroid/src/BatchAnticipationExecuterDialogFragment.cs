@@ -2,14 +2,12 @@ using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Garmero.Core;
-using Garmero.Core.Localizations;
-using Garmero.Droid.Activities;
-using Garmero.Droid.Localizations;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
 using System;
 using System.Threading;
 using System.Threading.Tasks;
+using Garmero.Core.Managers.Segment.Trackers;
 
 namespace Garmero.Droid
 {

@@ -10,9 +10,6 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Utils.Activities;
-using Garmero.Droid.Utils.Android;
-using Garmero.Droid.Utils.Android.Graphics;
 using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid
@@ -82,7 +79,7 @@ namespace Garmero.Droid
             mSearchPaymentsButton.OnClick = () =>
             {
                 // Rejects an empty amount or one that parses to zero before the balance check.
-                if (mValueEditText.IsInvalid(this, text => !DecimalUtils.IsZero(text.ToDecimal()), validateIsNotNullOrWhiteSpace: true, invalidTextResId: Resource.String.validation_amount_to_withdraw_zero)) return;
+                if (mValueEditText.IsInvalid(this, text => !DecimalUtils.IsZero(text.ToDecimal()), true, Resource.String.validation_amount_to_withdraw_zero)) return;
 
                 // Amounts above the total available balance are refused, and the available-balance
                 // text turns to the warning color until the next edit.
@@ -136,7 +133,7 @@ namespace Garmero.Droid
             // The amount is parsed from masked text, so ToDecimal must accept the currency format
             // produced by ApplyMoneyMask.
             var value = mValueEditText.Text.ToDecimal();
-            var billingType = BillingTypeEnum.Undefined;
+            var billingType = BillingTypeEnum.UNDEFINED;
 
             if (mBillingTypeSpinnerAdapter.IsNotNull())
             {

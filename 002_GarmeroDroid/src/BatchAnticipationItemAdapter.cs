@@ -1,9 +1,7 @@
 using Android.Views;
 using Android.Widget;
 using Garmero.Core;
-using Garmero.Core.Localizations;
 using Garmero.Droid.Components.Pagination.RecyclerViews;
-using Garmero.Droid.Localizations;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
 

@@ -35,7 +35,7 @@ namespace Garmero.Droid
             return DirectoryManager.AnticipationDocuments;
         }
 
-        protected override (string statusText, System.Drawing.Color statusColor) GetStatus()
+        protected override (string, System.Drawing.Color) GetStatus()
         {
             return ("Anexado", ColorUtils.BLACK_54.ToSystemColor());
         }
@@ -52,7 +52,7 @@ namespace Garmero.Droid
 
         public override async Task<List<string>> PickFiles()
         {
-            return (await MediaPickerManager.PickFiles(mContext, ActionPermission.UPLOAD_DOCUMENTS)).filePaths;
+            return (await MediaPickerManager.PickFiles(mContext, ActionPermission.UPLOAD_DOCUMENTS)).Paths;
         }
 
         public override Task<string> PickFile()

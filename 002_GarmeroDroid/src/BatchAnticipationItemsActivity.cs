@@ -4,16 +4,14 @@ using Android.OS;
 using Android.Widget;
 using AndroidX.RecyclerView.Widget;
 using Garmero.Core;
-using Garmero.Core.DeviceConfig;
-using Garmero.Core.Localizations;
-using Garmero.Droid.Activities;
 using Garmero.Droid.Components.Pagination.RecyclerViews;
-using Garmero.Droid.Localizations;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Views.LayoutParams;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Garmero.Droid.Utils.Views;
+using Garmero.Droid.Components.Attachment;
 
 namespace Garmero.Droid
 {

@@ -385,23 +385,23 @@ namespace Garmero.Droid
             var bill = billObject.Bill;
             var billActionEnum = billObject.ItemName.GetEnum<BillActionsEnum>();
 
-            if (billActionEnum == BillActionsEnum.Details)
+            if (billActionEnum == BillActionsEnum.VIEW)
                 ActivityUtils.StartActivityForResult(typeof(BillDetailActivity), BundleUtils.CreateModel(billObject.Bill));
-            if (billActionEnum == BillActionsEnum.Receipt)
+            if (billActionEnum == BillActionsEnum.VIEW_RECEIPT)
             {
                 var bundle = new Bundle();
                 bundle.PutString("url", billObject.Bill.TransactionReceiptUrl);
 
                 ActivityUtils.StartActivityForResult(typeof(WebViewActivity), bundle);
             }
-            if (billActionEnum == BillActionsEnum.Share)
+            if (billActionEnum == BillActionsEnum.SHARE_RECEIPT)
             {
                 var description = string.IsNullOrEmpty(bill.Description) ? "" : " (" + bill.Description + ")";
                 var body = AndroidString.Format(Resource.String.notification_share_bill, description, ValueFormat.FormatWithCurrencySymbol(bill.Value), bill.TransactionReceiptUrl);
 
                 ActivityUtils.StartActivity(ShareIntent.Create(AndroidString.Get(Resource.String.body_confirmation), body));
             }
-            if (billActionEnum == BillActionsEnum.Delete)
+            if (billActionEnum == BillActionsEnum.DELETE)
             {
                 var dialog = MaterialDialogManager.Create(Context, Resource.String.message_cancel_user_invoice, Resource.String.body_cancel_user_invoice);
 

@@ -56,7 +56,7 @@ namespace Garmero.Droid
 		{
 			// This status text names the authorization device type, so it uses a formatted
 			// resource instead of the locale table.
-			if (status == StatusEnum.WAITING_FOR_TOTP_APPROVAL)
+			if (status == StatusEnum.AWAITING_ACTION_AUTHORIZATION)
 				return AndroidString.Get(Resource.String.gratuity_status_waiting_for_app_approval, AuthorizationDeviceService.DeviceTypeName);
 			return Locales.Translate($"bill_{status}");
 		}

@@ -91,12 +91,12 @@ namespace Garmero.Droid
 				var option1 = EnumUtils.GetEnum<BillActionsEnum>(option.ItemName);
 
 				// The cast throws if CanBeCancelled is null.
-				if (option1 == BillActionsEnum.Cancelar && !(bool)billModel.CanBeCancelled)
+				if (option1 == BillActionsEnum.DELETE && !(bool)billModel.CanBeCancelled)
 					continue;
 
 				// Second copy and payment receipt both need a receipt URL, so they are hidden when
 				// it is missing.
-				if ((option1 == BillActionsEnum.SegundaVia || option1 == BillActionsEnum.ComprovanteDePagamento) && billModel.TransactionReceiptUrl == null)
+				if ((option1 == BillActionsEnum.SHARE_RECEIPT || option1 == BillActionsEnum.VIEW_RECEIPT) && billModel.TransactionReceiptUrl == null)
 					continue;
 
 				// Links the option back to this row so the click handler can reach it.

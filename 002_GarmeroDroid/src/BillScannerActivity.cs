@@ -7,17 +7,8 @@ using Android.OS;
 using Android.Text;
 using Android.Widget;
 using Garmero.Core;
-using Garmero.Core.Helpers;
 using Garmero.Core.Managers;
-using Garmero.Droid.Decorations;
-using Garmero.Droid.Fragment;
-using Garmero.Droid.Models;
-using Garmero.Droid.Services;
-using Garmero.Droid.Tasks;
 using Garmero.Droid.Utils;
-using Garmero.Droid.Utils.Helpers;
-using Garmero.Droid.Utils.Logger;
-using Garmero.Droid.Utils.ViewModels;
 using Garmero.Droid.Utils.Views;
 using AndroidX.AppCompat.Widget;
 using Xamarin.Essentials;
@@ -315,6 +306,28 @@ namespace Garmero.Droid
 			materialDialog.SetNegativeButton(GetString(Resource.String.dialog_button_cancel));
 		}
 
+		/// <summary>
+		/// Schedules the payment; when the server asks for it, the critical action is authorized
+		/// before the bill detail opens.
+		/// </summary>
+		private async Task Proceed()
+		{
+			var progressDialog = FullScreenCrossLoading.Create(this, "Agendando pagamento");
+			var response = await ApiBillActions.Post(mBillSimulationModel);
+
+			if (response.GetResponse(out BillModel billModel))
+			{
+				var billCriticalActionSingleAuthorizationManager = new Views.Bill.Managers.BillCriticalActionSingleAuthorizationManager(this, billModel, progressDialog.SetMessage);
+				await billCriticalActionSingleAuthorizationManager.Authorize(billModel.CriticalAction);
+			}
+			else
+			{
+				Components.SnackBar.GarmeroSnackbar.Show(this, response);
+			}
+
+			progressDialog.Dismiss();
+		}
+
 		private bool ValidateFields()
 		{
 			// Syncs the flag from the switch, since the CheckedChange handler skips updates while
@@ -604,7 +617,7 @@ namespace Garmero.Droid
 						return;
 
 					var hasDashboardFragment = GarmeroAndroid.NavigationActivityInstance.CurrentFragment is DashboardFragment;
-					var launchCode = (int)SideBarTabId.BillsScanner;
+					var launchCode = (int)SideBarTabId.BILL;
 					// From the dashboard, the navigation switches to the bills-scanner tab after a
 					// 2000 ms delay, while this screen opens.
 					if (hasDashboardFragment)

@@ -51,7 +51,7 @@ namespace Garmero.Droid
             return bundle;
         }
 
-        public static Bundle CreateModel(object model)
+        public static Bundle CreateModel(this object model)
         {
             // The model is stored as JSON under the shared model key; GetModel reads it back from
             // that same key.

@@ -9,6 +9,7 @@ using AndroidX.CardView.Widget;
 using Garmero.Core;
 using Garmero.Droid.Components.ImageViews;
 using Garmero.Droid.Utils.Views;
+using Garmero.Droid.Utils.Views.LayoutParams;
 
 namespace Garmero.Droid
 {

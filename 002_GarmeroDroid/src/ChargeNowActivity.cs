@@ -8,6 +8,7 @@ using Android.Content.PM;
 using Android.Graphics.Drawables;
 using Android.Runtime;
 using Android.Views;
+using Android.Views.InputMethods;
 using Android.Widget;
 using Newtonsoft.Json;
 using AndroidX.CardView.Widget;
@@ -15,7 +16,6 @@ using Garmero.Core;
 using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Utils.Views.LayoutParams;
-using Garmero.Droid.Utils.Views.Transition;
 using Google.Android.Material.TextField;
 using Object = Java.Lang.Object;
 using Entities = Android.Provider.ContactsContract.Intents.Insert;
@@ -726,7 +726,7 @@ namespace Garmero.Droid
             // brand is found or no drawable exists for it.
             CreditCardBrandEnum brand = CreditCardModel.ExtractBrand(e.Text.ToString());
 
-            if (brand != CreditCardBrandEnum.INVALID)
+            if (brand != CreditCardBrandEnum.NONE)
             {
                 string creditCardBrandToString = "payment." + brand.ToString();
 

@@ -173,7 +173,7 @@ namespace Garmero.Droid
         {
             CreditCardBrandEnum cardBrand = CreditCardModel.ExtractBrand(creditCard.Number);
 
-            if (cardBrand != CreditCardBrandEnum.Unknow && DesignValues.ExistsValue("payment." + cardBrand.ToString()))
+            if (cardBrand != CreditCardBrandEnum.NONE && DesignValues.ExistsValue("payment." + cardBrand.ToString()))
             {
                 creditCardFlag.SetImageDrawable(DrawableUtils.GetDrawableFromData("payment." + cardBrand.ToString()));
                 creditCardFlag.Visibility = Android.Views.ViewStates.Visible;
@@ -240,7 +240,7 @@ namespace Garmero.Droid
                         }
                         else
                         {
-                            GarmeroAndroid.NavigationActivityInstance?.ChangeFragment(SideBarTabId.BILLING_SUBSCRIPTION, -1);
+                            GarmeroAndroid.NavigationActivityInstance?.ChangeFragment(SideBarTabId.SUBSCRIPTION, -1);
                         }
 
                         FinalizePayNow();
@@ -254,7 +254,7 @@ namespace Garmero.Droid
                     {
                         MobileAlertManager.TrackAction("ChargeNowSummaryActivity", "Pay - INSTALLMENT");
 
-                        GarmeroAndroid.NavigationActivityInstance?.ChangeFragment(SideBarTabId.BILLING_INSTALLMENT, -1);
+                        GarmeroAndroid.NavigationActivityInstance?.ChangeFragment(SideBarTabId.INSTALLMENT, -1);
 
                         // Built from NavigationActivity, not this activity, so the detail screen
                         // outlives the flow being closed below.
@@ -276,7 +276,7 @@ namespace Garmero.Droid
                     {
                         MobileAlertManager.TrackAction("ChargeNowSummaryActivity", "Pay - PAYMENT_ALL");
 
-                        GarmeroAndroid.NavigationActivityInstance?.ChangeFragment(SideBarTabId.BILLING_PAYMENT, -1);
+                        GarmeroAndroid.NavigationActivityInstance?.ChangeFragment(SideBarTabId.PAYMENT_ALL, -1);
 
                         PaymentViewActivity.Start(this.NavigationActivity, paymentCreated, true);
                     }
@@ -300,7 +300,7 @@ namespace Garmero.Droid
                     MaterialDialogManager.Create(this, GetString(Resource.String.attention), "Houveram problemas com sua conexão de internet. Antes de tentar novamente, acesse o cliente e verique se a transação foi autorizada.")
                         .SetPositiveButton(GetString(Resource.String.i_know), (sender, e) =>
                         {
-                            GarmeroAndroid.NavigationActivityInstance?.ChangeFragment<PaymentFragment>(SideBarTabId.BILLING_PAYMENT, (PaymentFragment fragment) =>
+                            GarmeroAndroid.NavigationActivityInstance?.ChangeFragment<PaymentFragment>(SideBarTabId.PAYMENT_ALL, (PaymentFragment fragment) =>
                             {
                                 fragment.SetSearch(payment.Customer);
                             });

@@ -96,6 +96,18 @@ namespace Garmero.Droid
             set => checkbox.Checked = value;
         }
 
+        public bool IsChecked
+        {
+            get => Checked;
+            set => Checked = value;
+        }
+
+        public event EventHandler<CompoundButton.CheckedChangeEventArgs> CheckedChange
+        {
+            add => checkbox.CheckedChange += value;
+            remove => checkbox.CheckedChange -= value;
+        }
+
         /// <summary>
         /// Redirected to the checkbox so the whole view shares its enabled state.
         /// </summary>

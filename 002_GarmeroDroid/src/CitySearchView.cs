@@ -9,7 +9,6 @@ using Android.Views;
 using Android.Widget;
 using Garmero.Core;
 using Garmero.Droid.Components.CustomViews;
-using Garmero.Droid.Qualalin.Views;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
 using Java.Lang;

@@ -11,7 +11,7 @@ namespace Garmero.Droid
 		public static void SetOnCheckedChanged(this SwitchCompat switchCompat, Action<bool> onCheckedChanged)
 		{
 			switchCompat.SetOnCheckedChangeListener(new CompoundButtonImpl.OnCheckedChangeListenerImpl(
-				onCheckedChangeAction: (button, isChecked) => 
+				action: (button, isChecked) => 
 				{
 					onCheckedChanged(isChecked);
 				}));

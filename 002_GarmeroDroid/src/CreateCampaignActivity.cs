@@ -303,7 +303,7 @@ namespace Garmero.Droid
             // Both boxes unchecked gives UNDEFINED, which ValidateFields rejects before
             // proceeding.
             if (mBoletoCheckBox.Checked && mCreditCardCheckBox.Checked)
-                mPaymentCampaign.BillingTypeEnum = BillingTypeEnum.BOLETO_AND_CREDITCARD;
+                mPaymentCampaign.BillingTypeEnum = BillingTypeEnum.UNDEFINED;
             else if (mBoletoCheckBox.Checked)
                 mPaymentCampaign.BillingTypeEnum = BillingTypeEnum.BOLETO;
             else if (mCreditCardCheckBox.Checked)
@@ -311,7 +311,7 @@ namespace Garmero.Droid
             else
                 mPaymentCampaign.BillingTypeEnum = BillingTypeEnum.UNDEFINED;
 
-            if (mPaymentCampaign.BillingTypeEnum == BillingTypeEnum.BOLETO_AND_CREDITCARD
+            if (mPaymentCampaign.BillingTypeEnum == BillingTypeEnum.UNDEFINED
                 || mPaymentCampaign.BillingTypeEnum == BillingTypeEnum.BOLETO)
             {
                 ViewVisibilityUtils.SetVisible(mBoletoPaymentAvaiableInRootLayout, true);
@@ -404,7 +404,7 @@ namespace Garmero.Droid
         private Boolean ValidateFields()
         {
             // The minimum-value rule only applies when a fixed amount is chosen.
-            if (mFixedValueRadioButton.Checked && !EditTextUtils.ValidateField(mValueText, () => mPaymentCampaign.Value >= mPaymentCampaign.GetMinValue(), showErrorMessage: true, customErrorMessage: String.Format(GetString(Resource.String.cannot_create_new_campaign_with_value_lte_than_min), ValueFormat.FormatWithCurrencySymbol(mPaymentCampaign.GetMinValue(), showCents: false))))
+            if (mFixedValueRadioButton.Checked && !EditTextUtils.ValidateField(mValueText, () => mPaymentCampaign.Value >= mPaymentCampaign.GetMinValue(), true, String.Format(GetString(Resource.String.cannot_create_new_campaign_with_value_lte_than_min), ValueFormat.FormatWithCurrencySymbol(mPaymentCampaign.GetMinValue(), showCents: false))))
                 return false;
 
             if (!EditTextUtils.ValidateField(mNameText))

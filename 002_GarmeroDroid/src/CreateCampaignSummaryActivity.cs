@@ -140,7 +140,7 @@ namespace Garmero.Droid
 
             TextViewUtils.SetBillingType(View, Resource.Id.payment_type_text, mPaymentCampaign.BillingTypeEnum);
 
-            if (mPaymentCampaign.BillingTypeEnum == BillingTypeEnum.BOLETO_AND_CREDITCARD || mPaymentCampaign.BillingTypeEnum == BillingTypeEnum.BOLETO)
+            if (mPaymentCampaign.BillingTypeEnum == BillingTypeEnum.UNDEFINED || mPaymentCampaign.BillingTypeEnum == BillingTypeEnum.BOLETO)
                 TextViewUtils.SetTextViewText(View, Resource.Id.avaiable_until_in_days_text, mPaymentCampaign.DueDateLimitDaysDescription);
             else
                 SetParentVisible(Resource.Id.avaiable_until_in_days_text, false);
@@ -164,7 +164,7 @@ namespace Garmero.Droid
                 // The local picture files are deleted only after the server accepted the campaign,
                 // so a failed post keeps them for a retry.
                 if (mImagesPaths.Any())
-                    mImagesPaths.ForEach(FileUtils.Delete);
+                    mImagesPaths.ForEach(Core.FileUtils.Delete);
 
                 CloseAllExceptHome();
 
@@ -172,7 +172,7 @@ namespace Garmero.Droid
                 // opens the detail on top of it. Otherwise the detail is started from this screen.
                 if (ObjectUtils.IsNotNull(GarmeroAndroid.NavigationActivityInstance))
                 {
-                    GarmeroAndroid.NavigationActivityInstance.ChangeFragment(Core.SideBarTabId.HomeCampaignsTab);
+                    GarmeroAndroid.NavigationActivityInstance.ChangeFragment(Core.SideBarTabId.PAYMENT_CAMPAIGN);
                     PaymentCampaignDetailActivity.Start(GarmeroAndroid.NavigationActivityInstance, (PaymentCampaignDTO)request.ResponsePost);
                 }
                 else

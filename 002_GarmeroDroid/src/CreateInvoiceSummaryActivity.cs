@@ -10,6 +10,7 @@ using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.LayoutParams;
 using Java.Net;
 using Xamarin.Essentials;
+using Garmero.Droid.Components;
 
 namespace Garmero.Droid
 {
@@ -401,7 +402,7 @@ namespace Garmero.Droid
                         else
                         {
                             GarmeroSnackbar.Build( NavigationActivity )
-                                .WithText( CustomerInvoiceHelper.GetStandaloneCreationSuccessText( mCreateInvoiceModel ) )
+                                .WithText( Core.CustomerInvoiceHelper.GetStandaloneCreationSuccessText( mCreateInvoiceModel ) )
                                 .WithLength( GarmeroSnackbarLength.INDEFINITE )
                                 .WithActionText( Resource.String.label_see_invoice )
                                 .Show();

@@ -194,11 +194,11 @@ namespace Garmero.Droid
                 description = string.IsNullOrEmpty(payment.Description) ? GetString(Resource.String.no_description) : payment.Description;
 
                 if (payment.Subscription != null)
-                    paymentType = Locales.Translate(ChargeTypeEnum.SUBSCRIPTION);
+                    paymentType = Locales.Translate(ChargeTypeEnum.RECURRENT);
                 else if (payment.Installment != null)
                     paymentType = Locales.Translate(ChargeTypeEnum.INSTALLMENT);
                 else
-                    paymentType = Locales.Translate(ChargeTypeEnum.BILLING);
+                    paymentType = Locales.Translate(ChargeTypeEnum.DETACHED);
 
             }
             else if (jsonInstallment != null)
@@ -225,7 +225,7 @@ namespace Garmero.Droid
                 subscription = JsonConvert.DeserializeObject<SubscriptionModel>(jsonSubscription);
                 // For example a monthly subscription shows the subscription type followed by the
                 // translated cycle in parentheses.
-                paymentType = Locales.Translate(ChargeTypeEnum.SUBSCRIPTION) + " (" + Locales.Translate(subscription.Cycle) + ")";
+                paymentType = Locales.Translate(ChargeTypeEnum.RECURRENT) + " (" + Locales.Translate(subscription.Cycle) + ")";
 
                 ViewVisibilityUtils.SetVisible(recurrentInformationText, true);
             }
@@ -423,7 +423,7 @@ namespace Garmero.Droid
             {
                 var brand = CreditCardModel.ExtractBrand(e.Text.ToString());
 
-                if (brand != CreditCardBrandEnum.NULL)
+                if (brand != CreditCardBrandEnum.NONE)
                 {
                     var creditCardName = "payment." + brand.ToString();
                     if (DesignValues.ExistsValue(creditCardName))

@@ -39,7 +39,7 @@ namespace Garmero.Droid
 
         private CustomTextView mBottomText;
 
-        protected abstract (int width, int height) ImageSize { get; }
+        protected abstract (int Width, int Height) ImageSize { get; }
 
         protected abstract int ImageResId { get; }
 
@@ -134,7 +134,7 @@ namespace Garmero.Droid
         void BuildImageView()
         {
             mImageView = mContentView.FindViewById<ImageView>(Resource.Id.image);
-            LayoutParametersUtils.SetLayoutParamsInDp(mImageView, (float) ImageSize.width, (float) ImageSize.height);
+            LayoutParametersUtils.SetLayoutParamsInDp(mImageView, (float) ImageSize.Width, (float) ImageSize.Height);
             mImageView.SetImageDrawable(DrawableUtils.GetDrawable(ImageResId));
         }
 

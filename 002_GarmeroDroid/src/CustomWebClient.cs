@@ -70,7 +70,7 @@ namespace Garmero.Droid
 
         public override bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request)
         {
-            var formattedUrl = UriUtils.PrepareForMobileAccess(request.Url.ToString());
+            var formattedUrl = Core.UriUtils.PrepareForMobileAccess(request.Url.ToString());
 
             // URLs already in mobile form load as usual; any other URL is cancelled and its
             // rewritten form is loaded instead.

@@ -8,6 +8,7 @@ using AndroidX.Fragment.App;
 using Garmero.Core;
 using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Droid.Components.SnackBar;
+using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid
 {
@@ -108,18 +109,18 @@ namespace Garmero.Droid
         private void OnEstimatedTaxTypeSelected(InvoiceEstimatedTaxesTypeEnum obj)
         {
             mFiscalConfigModel.EstimatedTaxesType = obj.ToString();
-            if (obj == InvoiceEstimatedTaxesTypeEnum.None)
+            if (obj == InvoiceEstimatedTaxesTypeEnum.NONE)
             {
                 mEstimatedTaxText.SetParentVisible(false);
                 mEstimatedTaxPreviewText.SetVisible(false);
             }
-            if (obj == InvoiceEstimatedTaxesTypeEnum.Custom)
+            if (obj == InvoiceEstimatedTaxesTypeEnum.CUSTOM)
             {
                 mEstimatedTaxText.SetParentVisible(true);
                 mEstimatedTaxPreviewText.SetVisible(true);
                 UpdateCustomTaxEstimatedPercentagePreviewText();
             }
-            if (obj == InvoiceEstimatedTaxesTypeEnum.ServiceCode)
+            if (obj == InvoiceEstimatedTaxesTypeEnum.SERVICE_CODE)
             {
                 mEstimatedTaxText.SetParentVisible(false);
                 mEstimatedTaxPreviewText.SetVisible(true);
@@ -145,7 +146,7 @@ namespace Garmero.Droid
                 // "12,50" becomes 12.50.
                 mFiscalConfigModel.EstimatedTaxesPercentage = mEstimatedTaxText.Text.ToDecimal();
                 
-                if (mFiscalConfigModel.EstimatedTaxesTypeEnum == InvoiceEstimatedTaxesTypeEnum.Custom)
+                if (mFiscalConfigModel.EstimatedTaxesTypeEnum == InvoiceEstimatedTaxesTypeEnum.CUSTOM)
                 {
                     UpdateCustomTaxEstimatedPercentagePreviewText();
                 }

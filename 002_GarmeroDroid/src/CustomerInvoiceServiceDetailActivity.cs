@@ -269,7 +269,7 @@ namespace Garmero.Droid
 
             // The check reads the parsed IssTax, not the text, and rejects rates above
             // Global.MaxIssTax.
-            if (EditTextUtils.IsInvalid(mIssText, this, (text) => mInvoiceServiceModel.IssTax <= Global.MaxIssTax, message: "O valor máximo da alíquota de ISS é " + Global.MaxIssTax.FormatPercentage(2)))
+            if (EditTextUtils.IsInvalid(mIssText, this, (text) => mInvoiceServiceModel.IssTax <= Global.MaxIssTax, true, "O valor máximo da alíquota de ISS é " + Global.MaxIssTax.FormatPercentage(2)))
             {
                 return false;
             }

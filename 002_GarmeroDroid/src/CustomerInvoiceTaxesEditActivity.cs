@@ -97,7 +97,7 @@ namespace Garmero.Droid
             if (SaveItem.IsVisible)
             {
                var dialog = MaterialDialogManager.Create(this, Resource.String.dialog_unsaved_title, Resource.String.dialog_unsaved_message);
-                dialog.SetPositiveButton(Resource.String.button_quit, delegate
+                dialog.SetPositiveButton(Resource.String.button_quit, () =>
                 {
                     ActivityUtils.CloseActivityToRight(this);
                 });

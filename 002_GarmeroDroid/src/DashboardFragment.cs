@@ -7,52 +7,20 @@ using Android.Views;
 using Android.Widget;
 using AndroidX.SwipeRefreshLayout.Widget;
 using AndroidX.ViewPager.Widget;
-using Garmero.Components;
-using GarmeroBase;
-using GarmeroBase.Components.Activity.Onboarding.Views;
-using GarmeroBase.Components.CustomViews;
-using GarmeroBase.Components.Drawables;
 using GarmeroBase.Components.Filter.Adapters;
-using GarmeroBase.Components.Progress;
-using GarmeroLib;
 using System;
 using System.Linq;
 using System.Threading.Tasks;
-using Garmero.Droid.Components.Card;
 using Garmero.Droid.Components.CustomViews;
-using Garmero.Droid.Components.Empty;
-using Garmero.Droid.Components.Errors.Screens;
-using Garmero.Droid.Components.FabView;
-using Garmero.Droid.Components.Indicators.Loading;
-using Garmero.Droid.Components.Progress;
 using Garmero.Droid.Components.SnackBar;
-using Garmero.Droid.Components.Toasts;
-using Garmero.Droid.Extensions.Int;
-using Garmero.Droid.Extensions.String;
-using Garmero.Droid.Interfaces.Listeners;
-using Garmero.Droid.Kernel.Colors;
-using Garmero.Droid.Kernel.Dialog;
 using Garmero.Droid.Managers;
-using Garmero.Droid.Utils.Connectivity;
-using Garmero.Droid.Utils.Extensions;
-using Garmero.Droid.Utils.Helpers.BuildInBackground;
-using Garmero.Droid.Utils.Helpers.Intent;
-using Garmero.Droid.Utils.Helpers.LayoutParams;
-using Garmero.Droid.Utils.Helpers.Permission;
-using Garmero.Droid.Utils.Helpers.Resource;
 using Garmero.Droid.Utils.Views;
-using Garmero.Droid.Utils.Views.Fabs;
 using Garmero.Droid.Utils.Views.LayoutParams;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.TokenApp.Views;
 using Garmero.Droid.Views.Home.Adapters;
 using Garmero.Droid.Views.Home.Views;
 using Garmero.Droid.Views.LayoutParams;
-using Garmero.Droid.Views.ValidateDocument;
-using Garmero.Droid.Components.Activity.Onboarding.Util;
-using Garmero.Droid.Managers.Analytics;
-using GarmeroBase.Redesign.Managers.Analytics;
 using Plugin.CurrentActivity;
-using GarmeroBase.Redesign.Managers;
 using Garmero.Core;
 using Garmero.Core.Managers;
 using Garmero.Core.Managers.Segment.Trackers;
@@ -173,7 +141,7 @@ namespace Garmero.Droid
 
             mGarmeroCardPromotionView.OnRequestGarmeroCardButtonClicked += () =>
             {
-                HostActivity.ChangeFragment(SideBarTabId.GarmeroCardApply);
+                HostActivity.ChangeFragment(SideBarTabId.CARD);
             };
 
             fabMenu = FabUtils.CreatePaymentCharge(Activity, view, AndroidString.Get(Resource.String.dashboard_fab_new_charge));
@@ -483,7 +451,7 @@ namespace Garmero.Droid
             // stale cards. In that case the card container keeps its previous visibility.
             cardList.RemoveAllViews();
 
-            var response = await ApiGarmeroCardActions.List(GarmeroCardType.Prepaid);
+            var response = await ApiGarmeroCardActions.List(GarmeroCardType.ELO_PREPAID);
 
             if (response.GetResponse(out ObjectListModel<GarmeroCardModel> objListModel))
             {
@@ -637,7 +605,7 @@ namespace Garmero.Droid
                 return;
             }
 
-            mNavigationActivity.ChangeFragment(SideBarTabId.Balance);
+            mNavigationActivity.ChangeFragment(SideBarTabId.EXTRACT);
         }
 
         /// <summary>
@@ -800,7 +768,7 @@ namespace Garmero.Droid
 
             if (view.Equals(expectedView) || view.Equals(expectedPaymentsView))
             {
-                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.Receipts, fragment =>
+                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.PAYMENT_ALL, fragment =>
                 {
                     fragment.SetDatePeriodFilter(startTime, endTime);
                 });
@@ -808,35 +776,35 @@ namespace Garmero.Droid
 
             if (view.Equals(confirmedView))
             {
-                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.Receipts, fragment =>
+                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.PAYMENT_ALL, fragment =>
                 {
                     fragment.SetDatePeriodFilter(startTime, endTime);
-                    fragment.SetFilterStatus(StatusEnum.Confirmed);
+                    fragment.SetFilterStatus(StatusEnum.CONFIRMED);
                 });
             }
 
             if (view.Equals(receivedView) || view.Equals(receivedPaymentsView))
             {
-                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.Receipts, fragment =>
+                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.PAYMENT_ALL, fragment =>
                 {
                     fragment.SetDatePeriodFilter(startTime, endTime);
-                    fragment.SetFilterStatus(StatusEnum.Received);
+                    fragment.SetFilterStatus(StatusEnum.RECEIVED);
                 });
             }
 
             if (view.Equals(overduePaymentsView))
             {
-                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.Receipts, fragment =>
+                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.PAYMENT_ALL, fragment =>
                 {
                     fragment.SetDatePeriodFilter(startTime, endTime);
-                    fragment.SetFilterStatus(StatusEnum.Overdue);
+                    fragment.SetFilterStatus(StatusEnum.OVERDUE);
                 });
             }
 
             if (view.Equals(customerInDayView))
             {
                 HostActivity.ChangeFragment<Views.MyCustomers.Customer.Index.Fragments.CustomerListFragment>(
-                    SideBarTabId.MyCustomers, fragment =>
+                    SideBarTabId.CUSTOMER_INDEX, fragment =>
                 {
                     // The boolean selects overdue customers; false opens the paying customers.
                     fragment.SetDatePeriodFilter(false, startTime, endTime);
@@ -846,7 +814,7 @@ namespace Garmero.Droid
             if (view.Equals(customerDefaulterView))
             {
                 HostActivity.ChangeFragment<Views.MyCustomers.Customer.Index.Fragments.CustomerListFragment>(
-                    SideBarTabId.MyCustomers, fragment =>
+                    SideBarTabId.CUSTOMER_INDEX, fragment =>
                 {
                     fragment.SetDatePeriodFilter(true, startTime, endTime);
                 });

@@ -11,6 +11,7 @@ using Garmero.Droid.Components.EditTexts.MaterialTextInput;
 using Garmero.Droid.Utils.Views;
 using static Android.Views.View;
 using Resource = Garmero.Droid.Resource;
+using Garmero.Droid.Components;
 
 namespace Garmero.Droid
 {
@@ -85,7 +86,7 @@ namespace Garmero.Droid
 
             mTextInputLayout.PlaceholderText = TypedArrayUtils.GetString(array, (int) Resource.Styleable.DateTextView_placeholderText, string.Empty);
 
-            var hint = TypedArrayUtils.GetString(array, (int) Resource.Styleable.DateTextView_hint);
+            var hint = TypedArrayUtils.GetString(array, (int) Resource.Styleable.DateTextView_hint, string.Empty);
 
             if (!string.IsNullOrEmpty(hint))
                 SetHint(hint);

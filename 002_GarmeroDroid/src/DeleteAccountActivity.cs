@@ -6,12 +6,10 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Models.CriticalAction.Authorization;
 using Garmero.Core.Models.CriticalAction.Authorization.Device.Models;
-using Garmero.Droid.Components.Buttons;
 using Garmero.Droid.Components.Dialogs;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.Activities;
-using Garmero.Droid.Views.AccountConfiguration.Device.Models;
 
 namespace Garmero.Droid
 {
@@ -60,7 +58,7 @@ namespace Garmero.Droid
                 contentView.FindViewById<Components.TextViews.CustomTextView>(Resource.Id.authorizationInfoText)
                     .SetOnClickListener(new SafeOnClickListener(() => {
                         DialogUtils.TryDismiss(materialDialog);
-                        FragmentViewActivity.Start(this, SideBarTabId.ManageAccount, -1);
+                        FragmentViewActivity.Start(this, SideBarTabId.CONFIGURATIONS, -1);
                 }));
 
                 materialDialog.SetContentView(contentView);

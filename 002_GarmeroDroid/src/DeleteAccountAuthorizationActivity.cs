@@ -86,7 +86,7 @@ namespace Garmero.Droid
 
             ViewUtils.SetOnClickListener(contactSupportButton, () =>
             {
-                FragmentViewActivity.Start(this, SideBarTabId.ContactSupport, -1);
+                FragmentViewActivity.Start(this, SideBarTabId.HELP_CENTER, -1);
             });
         }
 

@@ -9,14 +9,11 @@ using Garmero.Core.Managers;
 using Garmero.Core.Models.CriticalAction.Authorization.Device;
 using Garmero.Core.Models.CriticalAction.Authorization.Device.Models;
 using Garmero.Droid.Components;
-using Garmero.Droid.Components.Buttons;
-using Garmero.Droid.Components.Navigation.BottomNavigationBar;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views.LayoutParams;
-using Garmero.Droid.Views.AccountConfiguration.Device;
-using Garmero.Droid.Views.AccountConfiguration.Device.Models;
 using AView = Android.Views.View;
+using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid
 {
@@ -43,7 +40,7 @@ namespace Garmero.Droid
             mContinueButton = FindViewById<GarmeroButton>(Resource.Id.continueButton);
 
             mAccountManagerText.SetOnClickListener(new SafeOnClickListener(() => {
-                FragmentViewActivity.Start(Activity, SideBarTabId.ManageAccount, -1);
+                FragmentViewActivity.Start(Activity, SideBarTabId.CONFIGURATIONS, -1);
             }));
 
             // Hidden until the required actions are loaded, then enabled only when every action is
@@ -159,27 +156,27 @@ namespace Garmero.Droid
 
             if (type.IsAccountManagerAction())
             {
-                FragmentViewActivity.Start(Activity, SideBarTabId.ManageAccount, -1);
+                FragmentViewActivity.Start(Activity, SideBarTabId.CONFIGURATIONS, -1);
             }
             else if (type.IsAnticipationAction())
             {
-                mNavigationActivity.ChangeFragment(SideBarTabId.Anticipation, -1);
+                mNavigationActivity.ChangeFragment(SideBarTabId.ANTICIPATION, -1);
             }
             else if (type.IsGarmeroCardAction())
             {
-                mNavigationActivity.ChangeFragment(SideBarTabId.Card, -1);
+                mNavigationActivity.ChangeFragment(SideBarTabId.CARD, -1);
             }
             else if (type.IsBillAction())
             {
-                mNavigationActivity.ChangeFragment(SideBarTabId.Bill, -1);
+                mNavigationActivity.ChangeFragment(SideBarTabId.BILL, -1);
             }
             else if (type.IsTranferAction())
             {
-                mNavigationActivity.ChangeFragment(SideBarTabId.Transfer, -1);
+                mNavigationActivity.ChangeFragment(SideBarTabId.TRANSFER, -1);
             }
             else if (type.IsInvoiceAction())
             {
-                mNavigationActivity.ChangeFragment(SideBarTabId.Invoice, -1);
+                mNavigationActivity.ChangeFragment(SideBarTabId.CUSTOMER_INVOICE, -1);
             }
             else if (type.IsAwaitingCriticalAction())
             {

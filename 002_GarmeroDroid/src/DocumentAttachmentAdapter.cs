@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using System.Linq;
 using Garmero.Core.Managers;
-using Garmero.Droid.Adapters;
 using Xamarin.Essentials;
 
 namespace Garmero.Droid

@@ -43,14 +43,14 @@ namespace Garmero.Droid
                     SetCustomView(mPreviewBackground);
                     mPreviewBackground.SetOnClickListener(this);
 
-                    if (mDocumentType == DocumentType.RG_CNH_DIGITALIZADA)
+                    if (mDocumentType == DocumentType.RG_CNH)
                     {
                         mPreviewBackground.ShowRgInfoFront();
                     }
                 }
             };
 
-            if (mDocumentType == DocumentType.RG_CNH_DIGITALIZADA)
+            if (mDocumentType == DocumentType.RG_CNH)
             {
                 howToView.SetRgCnhDocumentType();
             }
@@ -89,7 +89,7 @@ namespace Garmero.Droid
 
                 // RG/CNH takes two photos: the first confirm switches to back-side instructions,
                 // and the second closes the screen.
-                if (mDocumentType == DocumentType.RG_CNH_DIGITALIZADA)
+                if (mDocumentType == DocumentType.RG_CNH)
                 {
                     if (!mPreviewBackground.RgBackTaked)
                     {

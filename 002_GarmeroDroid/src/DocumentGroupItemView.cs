@@ -37,7 +37,7 @@ namespace Garmero.Droid
 
             // Documents that cannot be viewed get no click handler and their dropdown area is
             // hidden.
-            if (documentModel.CanView) SetOnClickListener(() => OnClick?.Invoke());
+            if (documentModel.CanView) this.SetOnClickListener(() => OnClick?.Invoke());
             else mDropdownView.SetVisible(false);
         }
 

@@ -38,12 +38,12 @@ namespace Garmero.Droid
                 if (documents.IndexOf(document) == documents.Count - 1)
                 {
                     documentView.RunAfterLayoutChanged(
-                        () => ViewMarginUtils.SetMarginsInPx(documentView.GetCardView(), top: PixelConvert.DpToPx(1), bottom: PixelConvert.DpToPx(16)));
+                        () => ViewMarginUtils.SetMarginsInPx(documentView.GetCardView(), 0, PixelConvert.DpToPx(1), 0, PixelConvert.DpToPx(16)));
                     continue;
                 }
 
                 documentView.RunAfterLayoutChanged(
-                    () => ViewMarginUtils.SetMarginsInPx(documentView.GetCardView(), top: PixelConvert.DpToPx(1), bottom: 0));
+                    () => ViewMarginUtils.SetMarginsInPx(documentView.GetCardView(), 0, PixelConvert.DpToPx(1), 0, 0));
             }
         }
 

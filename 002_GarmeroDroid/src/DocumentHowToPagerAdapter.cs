@@ -132,7 +132,7 @@ namespace Garmero.Droid
 
         private int[] GetPages()
         {
-            if (mDocumentType == DocumentType.RG_CNH_DIGITALIZADA)
+            if (mDocumentType == DocumentType.RG_CNH)
             {
                 return mPagesRg;
             }

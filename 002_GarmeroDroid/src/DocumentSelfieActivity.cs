@@ -59,7 +59,7 @@ namespace Garmero.Droid
             base.OnCameraOpen(garmeroCamera);
         }
 
-        public override void OnFileConfirmed(Java.IO.File javaFile)
+        public override void OnFileConfirmed(JavaFile javaFile)
         {
             try
             {

@@ -4,7 +4,6 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Garmero.Droid.Managers.Medias;
-using Garmero.Droid.Resources.Assemblers;
 using Garmero.Droid.Utils.Views;
 using System;
 

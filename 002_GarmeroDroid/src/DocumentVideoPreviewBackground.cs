@@ -90,7 +90,7 @@ namespace Garmero.Droid
             // 5 s countdown with 1 s ticks. Ticks above 3 s show the caption in small text, then
             // 3, 2, 1 are shown in large text. Runs on the UI thread.
             mBeginRecordingCountDown = CountDownTimerBuilder.With(5000, 1000).
-                OnTick(TimeUnitEnum.Second, (remainingTime) => ViewUtils.RunOnUiThread(() =>
+                OnTick(TimeUnitEnum.Seconds, (remainingTime) => ViewUtils.RunOnUiThread(() =>
                 {
                     if (remainingTime > 3)
                     {

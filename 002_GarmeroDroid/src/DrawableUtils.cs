@@ -233,7 +233,7 @@ namespace Garmero.Droid
         /// <summary>
         /// Prefers VectorDrawableCompat so vector icons load on old devices as well.
         /// </summary>
-        public static Android.Graphics.Drawables.Drawable GetDrawableCompat(int resId, Color? color = null)
+        public static Android.Graphics.Drawables.Drawable GetDrawableCompat(this int resId, Color? color = null)
         {
             Context context = GarmeroAndroid.Context;
 

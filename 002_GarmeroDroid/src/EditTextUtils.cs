@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using Garmero.Core;
-using Garmero.Core.Helpers;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils.Views.Enums;
 using Java.Lang;
@@ -78,7 +77,7 @@ namespace Garmero.Droid
 		{
 			editText.TextChanged -= onTextChangedAction;
 
-			editText.Text = CurrencyMask.Apply(editText.Text, allowsNegativeValues: false);
+			editText.Text = CurrencyMask.Apply(editText.Text);
 
 			editText.TextChanged += onTextChangedAction;
 			editText.SetSelection(editText.Text.Length);
@@ -88,7 +87,7 @@ namespace Garmero.Droid
 		{
 			editText.TextChanged -= onTextChangedAction;
 
-			editText.Text = PercentageMask.Apply(editText.Text, decimalCases: 2);
+			editText.Text = PercentageMask.Apply(editText.Text, decimalPlaces: 2);
 
 			editText.TextChanged += onTextChangedAction;
 			// The caret goes one before the end, so it stays in front of the last character the
@@ -347,6 +346,14 @@ namespace Garmero.Droid
 		{
 			ViewUtils.ForceFocusOnScrollView(editText);
 			editText.SetSelection(editText.Text.Length);
+		}
+
+		/// <summary>
+		/// The text as typed; fields without a mask give it unchanged.
+		/// </summary>
+		public static string RealText(this EditText editText)
+		{
+			return editText.Text;
 		}
 
 		public static void SetSelectionAtEnd(this EditText editText)

@@ -106,7 +106,7 @@ namespace Garmero.Droid
         /// </summary>
         public static void OpenUri(Activity activity, Uri uri)
         {
-            if (FileUtils.Exists(uri.Path))
+            if (Core.FileUtils.Exists(uri.Path))
             {
                 OpenFile(activity, uri.Path);
                 return;

@@ -119,7 +119,7 @@ namespace Garmero.Droid
             mAccountText.Text = Data.BankAccountInfo.Account;
             mAccountDigitText.Text = Data.BankAccountInfo.AccountDigit;
 
-            if (Data.PersonType == PersonTypeEnum.NaturalPerson)
+            if (Data.PersonType == PersonTypeEnum.FISICA)
             {
                 FillForFisica();
             }
@@ -144,7 +144,7 @@ namespace Garmero.Droid
         {
             // Limited companies are always sent as third-party accounts, and the name falls back
             // to the applicant's name when it was left blank.
-            if (Data.GetCompanyType() == CompanyType.Limited)
+            if (Data.GetCompanyType() == CompanyType.LIMITED)
             {
                 Data.BankAccountInfo.ThirdPartyAccount = true;
                 if (Data.BankAccountInfo.Name.IsNullOrEmpty()) Data.BankAccountInfo.Name = Data.Name;
@@ -229,7 +229,7 @@ namespace Garmero.Droid
         {
             // A natural person's own account uses the stored, read-only document, so there is
             // nothing to check. A third party needs a valid CPF.
-            if (Data.PersonType == PersonTypeEnum.NaturalPerson)
+            if (Data.PersonType == PersonTypeEnum.FISICA)
             {
                 if (Data.IsThirdPartyBankAccountInfo == true)
                 {

@@ -5,7 +5,6 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers;
 using Garmero.Droid.Components.SnackBar;
-using static Garmero.Core.FontUtils;
 
 namespace Garmero.Droid
 {

@@ -33,7 +33,7 @@ namespace Garmero.Droid
             {
                 GarmeroSnackbar.Build(Activity)
                     .WithText(Resource.String.occurred_error)
-                    .Show(indefiniteTime: true);
+                    .WithLength(GarmeroSnackbarLength.INDEFINITE).Show();
             }
 
             // The step advances only when the server returned an answer. A null answer shows an

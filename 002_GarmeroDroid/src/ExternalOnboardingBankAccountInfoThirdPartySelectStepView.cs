@@ -5,7 +5,6 @@ using Android.Graphics;
 using Android.Views;
 using Android.Widget;
 using Garmero.Core;
-using static Garmero.Core.FontUtils;
 
 namespace Garmero.Droid
 {
@@ -38,7 +37,7 @@ namespace Garmero.Droid
         {
             base.FillFields();
 
-            if (Data.PersonType == PersonTypeEnum.NaturalPerson)
+            if (Data.PersonType == PersonTypeEnum.FISICA)
             {
                 FillForFisica();
             }
@@ -77,7 +76,7 @@ namespace Garmero.Droid
 
         private void FillForJuridica()
         {
-            if (Data.GetCompanyType() == CompanyType.Meosc)
+            if (Data.GetCompanyType() == CompanyType.ASSOCIATION)
             {
                 mNotThirdPartyAccountRadio.SetTitle("Minha conta empresarial");
                 mNotThirdPartyAccountRadio.SetSubtitle("Conta vinculada ao CNPJ");
@@ -88,7 +87,7 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (Data.GetCompanyType() == CompanyType.Meeireli)
+            if (Data.GetCompanyType() == CompanyType.INDIVIDUAL)
             {
                 mNotThirdPartyAccountRadio.SetTitle("Minha conta empresarial");
                 mNotThirdPartyAccountRadio.SetSubtitle("Conta vinculada ao CNPJ");

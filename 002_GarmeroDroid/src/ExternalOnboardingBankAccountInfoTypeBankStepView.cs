@@ -30,9 +30,9 @@ namespace Garmero.Droid
             mCrossRadioGroup.OnRadioSelected = (CrossRadioButton radioButton) =>
             {
                 if (radioButton == mCorrenteRadio)
-                    Data.BankAccountInfo.BankAccountTypeEnum = BankAccountType.Checking;
+                    Data.BankAccountInfo.BankAccountTypeEnum = BankAccountType.CONTA_CORRENTE;
                 else
-                    Data.BankAccountInfo.BankAccountTypeEnum = BankAccountType.SavingsAccount;
+                    Data.BankAccountInfo.BankAccountTypeEnum = BankAccountType.CONTA_POUPANCA;
                 OnDataChanged();
             };
         }
@@ -44,7 +44,7 @@ namespace Garmero.Droid
             // selected and IsAbleToProceed stays false.
             if (!StringUtils.IsNullOrEmpty(Data.BankAccountInfo.BankAccountType))
             {
-                if (Data.BankAccountInfo.BankAccountTypeEnum == BankAccountType.Checking)
+                if (Data.BankAccountInfo.BankAccountTypeEnum == BankAccountType.CONTA_CORRENTE)
                     mCorrenteRadio.SetSelected(true);
                 else
                     mPoupancaRadio.SetSelected(true);

@@ -63,8 +63,8 @@ namespace Garmero.Droid
 				mOthersDescriptionText.Text = null;
 			}
 
-			mProductText.Hint = Data.BusinessActivityType == BusinessActivityType.Product ? "Selecione um produto" : "Selecione um serviço";
-			mOthersDescriptionText.Hint = Data.BusinessActivityType == BusinessActivityType.Product ? "Descreva seu produto" : "Descreva seu serviço";
+			mProductText.Hint = Data.BusinessActivityType == BusinessActivityType.PRODUCT ? "Selecione um produto" : "Selecione um serviço";
+			mOthersDescriptionText.Hint = Data.BusinessActivityType == BusinessActivityType.PRODUCT ? "Descreva seu produto" : "Descreva seu serviço";
 
 			mOthersDescriptionText.SetVisible(Data.BusinessActivity?.IsOther ?? false);
 		}
@@ -96,7 +96,7 @@ namespace Garmero.Droid
 		{
 			if (IsOthersDescriptionMandatory())
 			{
-				mOthersDescriptionText.ErrorMessage = $"É necessário descrever seu {(Data.BusinessActivity.TypeEnum == BusinessActivityType.Product ? "produto" : "serviço")}.";
+				mOthersDescriptionText.ErrorMessage = $"É necessário descrever seu {(Data.BusinessActivity.TypeEnum == BusinessActivityType.PRODUCT ? "produto" : "serviço")}.";
 			}
 		}
 

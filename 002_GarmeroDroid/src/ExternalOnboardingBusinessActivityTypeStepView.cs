@@ -24,11 +24,11 @@ namespace Garmero.Droid
 			{
 				if (radio == mProductsRadio)
 				{
-					Data.BusinessActivityType = BusinessActivityType.Product;
+					Data.BusinessActivityType = BusinessActivityType.PRODUCT;
 				}
 				else
 				{
-					Data.BusinessActivityType = BusinessActivityType.Service;
+					Data.BusinessActivityType = BusinessActivityType.SERVICE;
 				}
 
 				OnDataChanged();
@@ -66,7 +66,7 @@ namespace Garmero.Droid
 		{
 			if (Data.BusinessActivityType.HasValue)
 			{
-				if (Data.BusinessActivityType == BusinessActivityType.Product)
+				if (Data.BusinessActivityType == BusinessActivityType.PRODUCT)
 				{
 					mProductsRadio.SetSelected(true);
 				}

@@ -57,7 +57,7 @@ namespace Garmero.Droid
             {
                 GarmeroSnackbar.Build(Activity)
                     .WithText(Resource.String.occurred_error)
-                    .Show(indefiniteTime: true);
+                    .WithLength(GarmeroSnackbarLength.INDEFINITE).Show();
 
                 SetNextButtonLoading(false);
                 return false;

@@ -34,7 +34,7 @@ namespace Garmero.Droid
         public override void FillFields()
         {
             mEmailText.Text = Data.Email;
-            var isCompany = Data.PersonType == PersonTypeEnum.Company;
+            var isCompany = Data.PersonType == PersonTypeEnum.JURIDICA;
             ViewVisibilityUtils.SetVisible(mNameText, !isCompany);
             ViewVisibilityUtils.SetVisible(mBirthDateText, !isCompany);
             ViewVisibilityUtils.SetVisible(mCompanyNameText, isCompany);

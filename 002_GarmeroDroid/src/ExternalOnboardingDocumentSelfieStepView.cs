@@ -8,7 +8,7 @@ namespace Garmero.Droid
 	/// </summary>
 	public class ExternalOnboardingDocumentSelfieStepView : BaseExternalOnboardingDocumentIdentificationStepView
     {
-        protected override DocumentType DocumentType => DocumentType.Selfie;
+        protected override Core.DocumentType DocumentType => Core.DocumentType.IDENTIFICATION_SELFIE;
 
         #region Custructors
         public ExternalOnboardingDocumentSelfieStepView(ExternalOnboardingHostActivity activity) : base(activity)

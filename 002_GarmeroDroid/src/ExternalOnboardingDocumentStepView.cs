@@ -10,7 +10,7 @@ namespace Garmero.Droid
         /// is taken open in one shot.
         /// </summary>
         private bool mIsRgBack;
-        protected override DocumentType DocumentType => DocumentType.DocumentPhoto;
+        protected override Core.DocumentType DocumentType => Core.DocumentType.IDENTIFICATION;
 
         #region Construtores
         public ExternalOnboardingDocumentStepView(ExternalOnboardingHostActivity activity)
@@ -26,9 +26,9 @@ namespace Garmero.Droid
         /// </summary>
         protected override void OnFileConfirmed(Action takeAgainAction)
         {
-            if (Data.IdentificationDocumentType == IdentificationDocumentType.Cnh || mIsRgBack)
+            if (Data.IdentificationDocumentType == IdentificationDocumentType.CNH || mIsRgBack)
                 OnProceedRequested();
-            if (Data.IdentificationDocumentType == IdentificationDocumentType.Rg && !mIsRgBack)
+            if (Data.IdentificationDocumentType == IdentificationDocumentType.RG && !mIsRgBack)
             {
                 mIsRgBack = true;
                 takeAgainAction();
@@ -46,7 +46,7 @@ namespace Garmero.Droid
         {
             if (isPreviewMode)
                 return "A foto ficou boa?\nTodas as informações ficaram legíveis?";
-            else if (Data.IdentificationDocumentType == IdentificationDocumentType.Cnh)
+            else if (Data.IdentificationDocumentType == IdentificationDocumentType.CNH)
                 return "Centralize o seu documento aberto\ndentro da moldura.";
             else if (!mIsRgBack)
                 return "Centralize a frente do seu documento \ndentro da moldura.";
@@ -56,7 +56,7 @@ namespace Garmero.Droid
 
         protected override int GetMask()
         {
-            if (Data.IdentificationDocumentType == IdentificationDocumentType.Rg)
+            if (Data.IdentificationDocumentType == IdentificationDocumentType.RG)
             {
                 if (mIsRgBack)
                     return Resource.Drawable.document_back_camera_mask;

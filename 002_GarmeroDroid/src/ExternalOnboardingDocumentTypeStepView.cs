@@ -29,9 +29,9 @@ namespace Garmero.Droid
             mCrossRadioGroup.OnRadioSelected = (CrossRadioButton radioButton) =>
             {
                 if (radioButton == mCnhRadio)
-                    Data.IdentificationDocumentType = IdentificationDocumentType.Cnh;
+                    Data.IdentificationDocumentType = IdentificationDocumentType.CNH;
                 else
-                    Data.IdentificationDocumentType = IdentificationDocumentType.Rg;
+                    Data.IdentificationDocumentType = IdentificationDocumentType.RG;
                 OnDataChanged();
             };
         }
@@ -42,7 +42,7 @@ namespace Garmero.Droid
             // With no stored type, both radios stay unselected and the step cannot proceed.
             if (Data.IdentificationDocumentType != null)
             {
-                if (Data.IdentificationDocumentType== IdentificationDocumentType.Rg) 
+                if (Data.IdentificationDocumentType== IdentificationDocumentType.RG) 
                     mRgRadio.SetSelected(true);
                 else
                     mCnhRadio.SetSelected(true);

@@ -67,6 +67,14 @@ namespace Garmero.Droid
         }
 
         /// <summary>
+        /// Keeps the selected page, when it is an image, as the current slider image.
+        /// </summary>
+        private void SetImageView(int position)
+        {
+            mCurrentSliderImageView = mViewPager.GetChildAt(position) as ImageView;
+        }
+
+        /// <summary>
         /// The logo is added in code, centered on the root view. This relies on the root being a
         /// ViewGroup.
         /// </summary>

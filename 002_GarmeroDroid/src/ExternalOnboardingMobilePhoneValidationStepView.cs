@@ -119,7 +119,7 @@ namespace Garmero.Droid
             GarmeroSnackbar.Build(Activity)
                 .WithText("É necessário informar o código que enviamos para seu celular.")
                 .WithActionText(Resource.String.unit_ok)
-                .Show(indefiniteTime: true);
+                .WithLength(GarmeroSnackbarLength.INDEFINITE).Show();
         }
     }
 }

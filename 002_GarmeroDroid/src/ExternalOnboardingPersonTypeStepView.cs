@@ -57,7 +57,7 @@ namespace Garmero.Droid
             // With no stored type, neither card is selected and the step cannot proceed.
             if (Data.PersonType != null)
             {
-                if (Data.PersonType.Value == PersonTypeEnum.NaturalPerson)
+                if (Data.PersonType.Value == PersonTypeEnum.FISICA)
                     SetViewSelected(mFisicaView, true);
                 else
                     SetViewSelected(mJuridicaView, true);
@@ -94,9 +94,9 @@ namespace Garmero.Droid
             {
                 mSelectedView = view;
                 if (view == mFisicaView)
-                    Data.PersonType = PersonTypeEnum.NaturalPerson;
+                    Data.PersonType = PersonTypeEnum.FISICA;
                 else
-                    Data.PersonType = PersonTypeEnum.Company;
+                    Data.PersonType = PersonTypeEnum.JURIDICA;
                 OnDataChanged();
                 titleText.SetTextColor(ColorUtils.PRIMARY);
                 descriptionText.SetTextColor(ColorUtils.PRIMARY);

@@ -20,7 +20,7 @@ namespace Garmero.Droid
             if ( data.PersonType.IsNull() )
                 return ExternalOnboadingStepId.PERSON_TYPE;
 
-            if ( data.PersonType == PersonTypeEnum.Individual )
+            if ( data.PersonType == PersonTypeEnum.FISICA )
             {
                 if ( data.Cpf.IsNullOrEmpty() )
                     return ExternalOnboadingStepId.TAX_ID;
@@ -176,7 +176,7 @@ namespace Garmero.Droid
 
         private static ExternalOnboadingStepId NextStepFromPersonType()
         {
-            if ( SharedExternalOnboarding.Data.PersonType == PersonTypeEnum.Individual )
+            if ( SharedExternalOnboarding.Data.PersonType == PersonTypeEnum.FISICA )
                 return ExternalOnboadingStepId.TAX_ID;
 
             return ExternalOnboadingStepId.MORE_INFORMATION_COMPANY;

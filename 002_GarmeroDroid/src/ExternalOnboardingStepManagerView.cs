@@ -7,12 +7,7 @@ using Android.Views;
 using Android.Widget;
 using Garmero.Core;
 using Garmero.Droid.Components;
-using Garmero.Droid.Components.Base;
 using Garmero.Droid.Components.ImageViews;
-using Garmero.Droid.Components.RecyclerView;
-using Garmero.Droid.Components.RecyclerView.DiffCallbacks.BaseDiffCallbacks;
-using Garmero.Droid.Extensions;
-using Garmero.Droid.Interfaces;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.Authentication.Login.Activities;
@@ -322,7 +317,7 @@ namespace Garmero.Droid
             var nextStepId = ExternalOnboardingStepManagerHelper.GetNextStepId();
 
             // UNKNOWN means there is no next step; ChangeStep then does nothing.
-            if (nextStepId == ExternalOnboadingStepId.UNKNOWN) return null;
+            if (nextStepId == ExternalOnboadingStepId.NONE) return null;
 
             mLastExternalOnboardingStepId = SharedExternalOnboarding.CurrentStep;
 
@@ -427,6 +422,21 @@ namespace Garmero.Droid
             if (externalOnboardingStepViewModel.Id != mLastExternalOnboardingStepId) HideLastStepViewIfNecessary();
 
             SetButtonMode(externalOnboardingStepViewModel);
+        }
+
+        /// <summary>
+        /// The previous step's view fades out and then leaves the layout, so only the new step
+        /// stays; nothing happens when there is no previous step.
+        /// </summary>
+        private void HideLastStepViewIfNecessary()
+        {
+            var lastStepView = GetStep(mLastExternalOnboardingStepId)?.GetView();
+
+            if (lastStepView == null) return;
+
+            lastStepView.Enabled = false;
+            ViewAnimator.Create(lastStepView).WithDuration(200)
+                        .WithEndAction(() => lastStepView.DetachFromParent()).AnimateAlpha(0);
         }
 
         private float GetButtonWidth()

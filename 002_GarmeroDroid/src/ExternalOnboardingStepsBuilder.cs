@@ -72,7 +72,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.Welcome,
+                Id = ExternalOnboadingStepId.WELCOME,
                 RightButtonTitle = Resource.String.forward_confirm,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingWelcomeStepView(mActivity); },
                 ShouldHideCloseButton = true
@@ -87,7 +87,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.PersonType,
+                Id = ExternalOnboadingStepId.PERSON_TYPE,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingPersonTypeStepView(mActivity); },
                 CanBackToPreviousStep = false
@@ -98,7 +98,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.Cpf,
+                Id = ExternalOnboadingStepId.CPF,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingCpfStepView(mActivity); }
@@ -109,7 +109,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.Cnpj,
+                Id = ExternalOnboadingStepId.CNPJ,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingCnpjStepView(mActivity); }
@@ -120,7 +120,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.Company,
+                Id = ExternalOnboadingStepId.COMPANY,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingCompanyStepView(mActivity); }
@@ -131,7 +131,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.BirthDate,
+                Id = ExternalOnboadingStepId.BIRTH_DATE,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingBirthDateStepView(mActivity); }
@@ -146,7 +146,7 @@ namespace Garmero.Droid
         {
             var model = new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.Email,
+                Id = ExternalOnboadingStepId.EMAIL,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingEmailStepView(mActivity); },
                 ShouldHideCloseButton = true
@@ -168,7 +168,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.Name,
+                Id = ExternalOnboadingStepId.NAME,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingNameStepView(mActivity); }
@@ -183,7 +183,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.DataConfirmation,
+                Id = ExternalOnboadingStepId.DATA_CONFIRMATION,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.correct_data,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingDataConfirmationStepView(mActivity); }
@@ -194,7 +194,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.PostalCode,
+                Id = ExternalOnboadingStepId.POSTAL_CODE,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingPostalCodeStepView(mActivity); }
@@ -205,7 +205,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.Address,
+                Id = ExternalOnboadingStepId.ADDRESS,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.correct_data,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingAddressStepView(mActivity); }
@@ -216,7 +216,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.BusinessActivityType,
+                Id = ExternalOnboadingStepId.BUSINESS_ACTIVITY_TYPE,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc =
@@ -232,7 +232,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.LoginRegister,
+                Id = ExternalOnboadingStepId.LOGIN_REGISTER,
                 LeftButtonTitle = Resource.String.fragment_external_onboarding_login_register_button_register,
                 RightButtonTitle = Resource.String.fragment_external_onboarding_login_register_button_access_account,
                 VerticalButton = true,
@@ -245,7 +245,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.BusinessActivity,
+                Id = ExternalOnboadingStepId.BUSINESS_ACTIVITY,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingBusinessActivityStepView(mActivity); }
@@ -256,7 +256,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.Password,
+                Id = ExternalOnboadingStepId.PASSWORD,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 ShouldHideCloseButton = true,
@@ -272,7 +272,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.MobilePhone,
+                Id = ExternalOnboadingStepId.MOBILE_PHONE,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingMobilePhoneStepView(mActivity); }
             };
@@ -282,7 +282,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.MobilePhoneValidation,
+                Id = ExternalOnboadingStepId.MOBILE_PHONE_VALIDATION,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc =
@@ -298,7 +298,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.MobilePhoneValidationSuccess,
+                Id = ExternalOnboadingStepId.MOBILE_PHONE_VALIDATION_SUCCESS,
                 RightButtonTitle = Resource.String.forward,
                 CanBackToPreviousStep = false,
                 BuildBaseStepViewFunc =
@@ -310,7 +310,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.MobilePhoneValidationSkipped,
+                Id = ExternalOnboadingStepId.MOBILE_PHONE_VALIDATION_SKIPPED,
                 RightButtonTitle = Resource.String.forward,
                 CanBackToPreviousStep = false,
                 BuildBaseStepViewFunc =
@@ -326,7 +326,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.BankAccountInfoIntroduction,
+                Id = ExternalOnboadingStepId.BANK_ACCOUNT_INFO_INTRODUCTION,
                 RightButtonTitle = Resource.String.external_onboarding_registration_continue,
                 CanBackToPreviousStep = false,
                 BuildBaseStepViewFunc =
@@ -338,7 +338,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.BankAccountInfoSelectBank,
+                Id = ExternalOnboadingStepId.BANK_ACCOUNT_INFO_SELECT_BANK,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingBankAccountInfoSelectBankStepView(mActivity); }
@@ -349,7 +349,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.BankAccountInfoThirdParty,
+                Id = ExternalOnboadingStepId.BANK_ACCOUNT_INFO_THIRD_PARTY,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingBankAccountInfoThirdPartySelectStepView(mActivity); }
@@ -360,7 +360,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.BankAccountInfoType,
+                Id = ExternalOnboadingStepId.BANK_ACCOUNT_INFO_TYPE,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc =
@@ -372,7 +372,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.BankAccountInfoData,
+                Id = ExternalOnboadingStepId.BANK_ACCOUNT_INFO_DATA,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc =
@@ -384,7 +384,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.BankAccountInfoSaved,
+                Id = ExternalOnboadingStepId.BANK_ACCOUNT_INFO_SAVED,
                 RightButtonTitle = Resource.String.forward,
                 CanBackToPreviousStep = false,
                 BuildBaseStepViewFunc =
@@ -396,7 +396,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.DocumentIntroduction,
+                Id = ExternalOnboadingStepId.DOCUMENT_INTRODUCTION,
                 RightButtonTitle = Resource.String.forward,
                 CanBackToPreviousStep = false,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingDocumentIntroductionStepView(mActivity); }
@@ -407,7 +407,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.DocumentType,
+                Id = ExternalOnboadingStepId.DOCUMENT_TYPE,
                 LeftButtonTitle = Resource.String.back,
                 RightButtonTitle = Resource.String.forward,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingDocumentTypeStepView(mActivity); }
@@ -422,7 +422,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.Document,
+                Id = ExternalOnboadingStepId.DOCUMENT,
                 RightButtonTitle = Resource.String.forward,
                 ShouldHideBottomButtons = true,
                 IgnoreInteractionBlockDialog = true,
@@ -435,7 +435,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.DocumentSaved,
+                Id = ExternalOnboadingStepId.DOCUMENT_SAVED,
                 RightButtonTitle = Resource.String.forward,
                 CanBackToPreviousStep = false,
                 BuildBaseStepViewFunc =
@@ -447,7 +447,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.DocumentSelfieIntroduction,
+                Id = ExternalOnboadingStepId.DOCUMENT_SELFIE_INTRODUCTION,
                 RightButtonTitle = Resource.String.forward,
                 CanBackToPreviousStep = false,
                 BuildBaseStepViewFunc =
@@ -459,7 +459,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.DocumentSelfie,
+                Id = ExternalOnboadingStepId.DOCUMENT_SELFIE,
                 RightButtonTitle = Resource.String.forward,
                 ShouldHideBottomButtons = true,
                 IgnoreInteractionBlockDialog = true,
@@ -473,7 +473,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.DocumentSelfieSaved,
+                Id = ExternalOnboadingStepId.DOCUMENT_SELFIE_SAVED,
                 RightButtonTitle = Resource.String.forward,
                 CanBackToPreviousStep = false,
                 BuildBaseStepViewFunc =
@@ -489,7 +489,7 @@ namespace Garmero.Droid
         {
             return new ExternalOnboardingStepViewModel
             {
-                Id = ExternalOnboadingStepId.End,
+                Id = ExternalOnboadingStepId.END,
                 RightButtonTitle = "Acessar o Garmero",
                 CanBackToPreviousStep = false,
                 ShouldHideCloseButton = true,

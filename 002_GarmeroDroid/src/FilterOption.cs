@@ -8,7 +8,6 @@ using Android.Widget;
 using Android.Views;
 using Garmero.Core;
 using Garmero.Droid;
-using Garmero.Droid.Adapter;
 using Garmero.Droid.Utils.Views;
 using Object = Java.Lang.Object;
 

@@ -9,7 +9,6 @@ using Android.Util;
 using AndroidX.RecyclerView.Widget;
 using Garmero.Core;
 using Garmero.Droid;
-using Garmero.Droid.Adapter;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
 using Android.Widget;

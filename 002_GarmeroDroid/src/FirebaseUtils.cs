@@ -1,7 +1,6 @@
 using System;
 using Android.App;
 using Android.Content;
-using Android.Gms.Extensions;
 using Android.OS;
 using Garmero.Core;
 using Garmero.Core.Managers;
@@ -12,6 +11,7 @@ using Garmero.Droid.Views.Pix.Transactions.Activities;
 using Firebase.Analytics;
 using Firebase.RemoteConfig;
 using Newtonsoft.Json;
+using Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRequest.Activities;
 
 namespace Garmero.Droid
 {
@@ -100,11 +100,11 @@ namespace Garmero.Droid
             {
                 if (BundleUtils.GetBoolString(bundle, "hasPendingDocuments", false))
                 {
-                    navigationActivity.ChangeFragment(SideBarTabId.ACCOUNT_CONFIGURATION_DOCUMENTS);
+                    navigationActivity.ChangeFragment(SideBarTabId.DOCUMENT);
                 }
                 else
                 {
-                    navigationActivity.ChangeFragment(SideBarTabId.ACCOUNT_CONFIGURATION);
+                    navigationActivity.ChangeFragment(SideBarTabId.INFORMATIONS);
                 }
 
                 return;
@@ -112,79 +112,79 @@ namespace Garmero.Droid
 
             if (FirebaseActionMethods.IsBankAccountInformation(firebaseAction))
             {
-                navigationActivity.ChangeFragment(SideBarTabId.ACCOUNT_CONFIGURATION, 1);
+                navigationActivity.ChangeFragment(SideBarTabId.INFORMATIONS, 1);
                 return;
             }
 
             if (FirebaseActionMethods.IsDocumentAnalysis(firebaseAction))
             {
-                navigationActivity.ChangeFragment(SideBarTabId.ACCOUNT_CONFIGURATION_DOCUMENTS);
+                navigationActivity.ChangeFragment(SideBarTabId.DOCUMENT);
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.AccountPendingRegister)
+            if (firebaseAction == FirebaseActionEnum.ACCOUNT_PENDING_REGISTER)
             {
-                navigationActivity.ChangeFragment(SideBarTabId.WHO_I_AM);
+                navigationActivity.ChangeFragment(SideBarTabId.INFORMATIONS);
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.AccountRejected)
+            if (firebaseAction == FirebaseActionEnum.GENERAL_APPROVAL_REJECTED)
             {
-                navigationActivity.ChangeFragment(SideBarTabId.REPRESENTATIVE_INFO);
+                navigationActivity.ChangeFragment(SideBarTabId.INFORMATIONS);
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.PaymentCreated)
+            if (firebaseAction == FirebaseActionEnum.PAYMENT_CREATED)
             {
-                OpenPaymentFragment(navigationActivity, bundle, StatusEnum.PendingPayment);
+                OpenPaymentFragment(navigationActivity, bundle, StatusEnum.PENDING);
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.PaymentConfirmed)
+            if (firebaseAction == FirebaseActionEnum.PAYMENT_CONFIRMED)
             {
-                OpenPaymentFragment(navigationActivity, bundle, StatusEnum.ConfirmedPayment);
+                OpenPaymentFragment(navigationActivity, bundle, StatusEnum.CONFIRMED);
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.InstallmentCreated)
+            if (firebaseAction == FirebaseActionEnum.INSTALLMENT_CREATED)
             {
                 OpenInstallmentFragment(navigationActivity, bundle);
                 return;
             }
 
             // Overdue payments open the same pending filter as newly created payments.
-            if (firebaseAction == FirebaseActionEnum.PaymentOverdue)
+            if (firebaseAction == FirebaseActionEnum.PAYMENT_OVERDUE)
             {
-                OpenPaymentFragment(navigationActivity, bundle, StatusEnum.PendingPayment);
+                OpenPaymentFragment(navigationActivity, bundle, StatusEnum.PENDING);
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.ReceivableAnticipationAvailable)
+            if (firebaseAction == FirebaseActionEnum.RECEIVABLE_ANTICIPATION_AVAILABLE)
             {
-                navigationActivity.ChangeFragment(SideBarTabId.RECEIVABLE_ANTICIPATION);
+                navigationActivity.ChangeFragment(SideBarTabId.ANTICIPATION);
                 return;
             }
 
             // All four critical-action alerts open the same activity.
-            if (firebaseAction == FirebaseActionEnum.CriticalActionUnlockAlert)
+            if (firebaseAction == FirebaseActionEnum.CRITICAL_ACTION_UNLOCK_ALERT)
             {
                 ActivityUtils.StartActivityForResult(typeof(CriticalActionActivity));
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.CriticalActionAlert)
+            if (firebaseAction == FirebaseActionEnum.CRITICAL_ACTIONS_AWAITING_AUTHORIZATION)
             {
                 ActivityUtils.StartActivityForResult(typeof(CriticalActionActivity));
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.CriticalActionQueueAlert)
+            if (firebaseAction == FirebaseActionEnum.CRITICAL_ACTION_QUEUE_ALERT)
             {
                 ActivityUtils.StartActivityForResult(typeof(CriticalActionActivity));
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.CriticalActionQueueUnlockAlert)
+            if (firebaseAction == FirebaseActionEnum.CRITICAL_ACTION_QUEUE_UNLOCK_ALERT)
             {
                 ActivityUtils.StartActivityForResult(typeof(CriticalActionActivity));
                 return;
@@ -196,15 +196,15 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.PaymentReceivedPix)
+            if (firebaseAction == FirebaseActionEnum.PAYMENT_RECEIVED_PIX)
             {
-                OpenPaymentFragment(navigationActivity, bundle, StatusEnum.ReceivedPayment);
+                OpenPaymentFragment(navigationActivity, bundle, StatusEnum.RECEIVED);
                 return;
             }
 
             // PaymentReceived goes to the installment route. PaymentReceivedPix instead opens the
             // payment list with the received filter.
-            if (firebaseAction == FirebaseActionEnum.PaymentReceived)
+            if (firebaseAction == FirebaseActionEnum.PAYMENT_RECEIVED)
             {
                 OpenInstallmentFragment(navigationActivity, bundle);
                 return;
@@ -216,7 +216,7 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.GarmeroCardNotDelivered)
+            if (firebaseAction == FirebaseActionEnum.GARMERO_CARD_DELIVERY_FAILED)
             {
                 // The card lookup is awaited on the main thread. The dialog shows only when a card
                 // comes back.
@@ -232,19 +232,19 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.PaymentDunning)
+            if (firebaseAction == FirebaseActionEnum.PAYMENT_DUNNING)
             {
                 PaymentDunningViewActivity.Start(navigationActivity, objectId);
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.PaymentSplitDebit)
+            if (firebaseAction == FirebaseActionEnum.PAYMENT_SPLIT_DEBIT)
             {
                 PaymentViewActivity.Start(navigationActivity, objectId);
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.InstallmentSplitDebit)
+            if (firebaseAction == FirebaseActionEnum.INSTALLMENT_SPLIT_DEBIT)
             {
                 InstallmentDetailActivity.Start(navigationActivity, objectId);
                 return;
@@ -252,7 +252,7 @@ namespace Garmero.Droid
 
             if (FirebaseActionMethods.IsAuthorizationDeviceUpdateRequestApproved(firebaseAction))
             {
-                navigationActivity.ChangeFragment(SideBarTabId.AUTHORIZED_DEVICE);
+                navigationActivity.ChangeFragment(SideBarTabId.CRITICAL_ACTION);
                 return;
             }
 
@@ -281,7 +281,7 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (firebaseAction == FirebaseActionEnum.UserImpersonationRequest)
+            if (firebaseAction == FirebaseActionEnum.USER_IMPERSONATION_REQUEST)
             {
                 // objectId must hold a whole number that fits in a long here, or long.Parse
                 // throws.
@@ -307,7 +307,7 @@ namespace Garmero.Droid
             Action changeFragment = () =>
             {
                 navigationActivity.ChangeFragment<PaymentFragment>(
-                    SideBarTabId.PAYMENT,
+                    SideBarTabId.PAYMENT_ALL,
                     (fragment) =>
                     {
                         fragment.SetFilterStatus(filter);

@@ -1,14 +1,12 @@
 using Android.App;
 using Android.Graphics.Drawables;
 using Garmero.Core;
-using Garmero.Core.Models.PaymentKey;
 using Garmero.Droid.Utils;
 using Humanizer;
 using Humanizer.Localisation;
 using Newtonsoft.Json;
 using Android.Views;
 using Garmero.Droid.Components.SnackBar;
-using Garmero.Core.Exceptions;
 using Android.Webkit;
 using Garmero.Droid.Views.Bill.Managers;
 using Android.Content.PM;

@@ -81,11 +81,11 @@ namespace Garmero.Droid
 
         (BaseFragment, string) GetViewData(SideBarTabId sideBarTabId)
         {
-            if (sideBarTabId == SideBarTabId.HelpCenter) 
+            if (sideBarTabId == SideBarTabId.HELP_CENTER) 
             {
                 return (new HelpCenterFragment(), GetString(Resource.String.help_center));
             }
-            else if (sideBarTabId == SideBarTabId.HumanResourceAccess) 
+            else if (sideBarTabId == SideBarTabId.CRITICAL_ACTION) 
             {
                 // The title depends on whether a token already exists: change versus create.
                 var stringId = TokenAppService.HasTokenAppEnabled()
@@ -94,15 +94,15 @@ namespace Garmero.Droid
 
                 return (new CriticalActionHostFragment(), GetString(stringId));
             }
-            else if (sideBarTabId == SideBarTabId.MobileOption)
+            else if (sideBarTabId == SideBarTabId.INFORMATIONS)
             {
                 return (new Views.AccountConfiguration.Information.InformationFragment(), GetString(Resource.String.activate_mobile));
             }
-            else if (sideBarTabId == SideBarTabId.Documents)
+            else if (sideBarTabId == SideBarTabId.DOCUMENT)
             {
                 return (new DocumentFragment(), GetString(Resource.String.documents));
             }
-            else if (sideBarTabId == SideBarTabId.Pix)
+            else if (sideBarTabId == SideBarTabId.PIX)
             {
                 return (new PixIndexFragment(), GetString(Resource.String.pix));
             }

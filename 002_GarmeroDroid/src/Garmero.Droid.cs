@@ -439,7 +439,7 @@ namespace Garmero.Droid
                 return false;
             if (ObjectUtils.IsNull(SharedUserConfig.CustomerRegisterStatus))
                 return false;
-            return SharedCustomerRegisterStatus.GeneralApproval == StatusEnum.Disable;
+            return SharedCustomerRegisterStatus.GeneralApproval == StatusEnum.INACTIVE;
         }
     }
 }
@@ -539,7 +539,7 @@ namespace Garmero.Droid
             {
                 var dialog = MaterialDialogManager.Create(this,  Resource.String.sure,  $"Você não finalizou o envio de {mDocumentAttachmentAdapter.NewFiles.Count} documento(s). Tem certeza deseja que sair desta tela mesmo assim?");
                 dialog.SetNegativeButton(Resource.String.cancel);
-                dialog.SetPositiveButton(Resource.String.goOut,  delegate {
+                dialog.SetPositiveButton(Resource.String.goOut, () => {
                     ActivityUtils.CloseActivityToRight(this);
                 });
             }

@@ -17,7 +17,6 @@ using AndroidX.Lifecycle;
 using Garmero.Core.Managers;
 using Garmero.Core.Managers.Segment;
 using Garmero.Core.Managers.Segment.Trackers;
-using Garmero.Core.Models.Addresses;
 using Garmero.Droid.Managers;
 
 namespace Garmero.Droid
@@ -79,7 +78,7 @@ namespace Garmero.Droid
             InstallReferrerManager.TrackInstallIfNecessary(this);
 
             MobileAlertManager.SendPendingAlert();
-            MobileAlertManager.TrackAction(eClassName: "GarmeroAndroid", eMethodName: "OnCreate");
+            MobileAlertManager.TrackAction(tag: "GarmeroAndroid", text: "OnCreate");
         }
 
         public override void OnTerminate()
@@ -97,16 +96,16 @@ namespace Garmero.Droid
 
             AppTracker.ScreenTrack(activity.GetType().Name);
 
-            MobileAlertManager.TrackAction(eClassName: "ActivityCreated",
-                                           eMethodName: activity.GetType().Name);
+            MobileAlertManager.TrackAction(tag: "ActivityCreated",
+                                           text: activity.GetType().Name);
         }
 
         public void OnActivityResumed(Activity activity)
         {
             CrossCurrentActivity.Current.Activity = activity;
 
-            MobileAlertManager.TrackAction(eClassName: "ActivityResumed",
-                                           eMethodName: activity.GetType().Name);
+            MobileAlertManager.TrackAction(tag: "ActivityResumed",
+                                           text: activity.GetType().Name);
         }
 
         public void OnActivityStarted(Activity activity)
@@ -116,8 +115,8 @@ namespace Garmero.Droid
 
         public void OnActivityPaused(Activity activity)
         {
-            MobileAlertManager.TrackAction(eClassName: "ActivityPaused", 
-                                           eMethodName: activity.GetType().Name);
+            MobileAlertManager.TrackAction(tag: "ActivityPaused", 
+                                           text: activity.GetType().Name);
         }
 
         public void OnActivityStopped(Activity activity)
@@ -126,8 +125,8 @@ namespace Garmero.Droid
 
         public void OnActivityDestroyed(Activity activity)
         {
-            MobileAlertManager.TrackAction(eClassName: "ActivityDestroyed", 
-                                           eMethodName: activity.GetType().Name);
+            MobileAlertManager.TrackAction(tag: "ActivityDestroyed", 
+                                           text: activity.GetType().Name);
         }
 
         public void OnActivitySaveInstanceState(Activity activity, Bundle outState)
@@ -179,7 +178,7 @@ namespace Garmero.Droid
 
                 // The crash is only saved here. SendPendingAlert in OnCreate sends it on a later
                 // start.
-                MobileAlertManager.SavePendingAlert(screenName: screenName, message: te.Message, stackTrace: te.StackTrace);
+                MobileAlertManager.SavePendingAlert(location: screenName, exceptionMessage: te.Message, stacktrace: te.StackTrace);
             }
             catch (Exception ex)
             {

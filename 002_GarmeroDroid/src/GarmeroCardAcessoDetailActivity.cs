@@ -234,7 +234,7 @@ namespace Garmero.Droid
         {
             // A damaged card cannot open or close the top-up panel, but the insert button is still
             // handled below.
-            if (mGarmeroCardModel.StatusEnum != Damaged)
+            if (mGarmeroCardModel.StatusEnum != DAMAGED)
             {
                 if (v == imageButtonInsertBalance || v == cancelButton)
                 {
@@ -395,7 +395,7 @@ namespace Garmero.Droid
 
         private void ActionSelected(GarmeroCardAction option)
         {
-            if (option == GarmeroCardAction.Block)
+            if (option == GarmeroCardAction.BLOCK)
             {
                 GarmeroCardAcessoUtils.BlockCard(mGarmeroCardModel, (blockedGarmeroCard) =>
                 {
@@ -404,7 +404,7 @@ namespace Garmero.Droid
                 });
             }
 
-            if (option == Remove)
+            if (option == REMOVE)
             {
                 GarmeroCardAcessoUtils.RemoveCard(mGarmeroCardModel, () =>
                 {
@@ -413,7 +413,7 @@ namespace Garmero.Droid
                 });
             }
 
-            if (option == ChangePassword)
+            if (option == CHANGE_PIN)
             {
                 GarmeroCardAcessoUtils.ForgotPasswordDialog(mGarmeroCardModel, (updatedGarmeroCardModel) =>
                 {
@@ -422,7 +422,7 @@ namespace Garmero.Droid
                     Garmero.Droid.Components.SnackBar.GarmeroSnackbar.Build(this).WithText(AndroidString.Format(Resource.String.change_password_success, mGarmeroCardModel.GetName())).Show(true);
                 }, () =>
                 {
-                    FragmentViewActivity.Start(this, SideBarTabId.ChangeCardPassword);
+                    FragmentViewActivity.Start(this, SideBarTabId.CHANGE_CARD_PASSWORD);
                 });
             }
         }

@@ -38,10 +38,10 @@ namespace Garmero.Droid
         {
             // The model type read here must match what the caller stored for each action type. An
             // unlisted type yields null.
-            if (CriticalActionType == CriticalActionType.CARD_ACTIVATION_REQUEST) return IntentUtils.GetModel<GarmeroCardActivationRequestModel>(Intent);
-            if (CriticalActionType == CriticalActionType.CARD_PIN_CHANGE) return IntentUtils.GetModel<GarmeroCardPinChangeRequestModel>(Intent);
-            if (CriticalActionType == CriticalActionType.CARD_BLOCK) return IntentUtils.GetModel<SynchronousCriticalAction>(Intent);
-            if (CriticalActionType == CriticalActionType.CARD_DELETE) return IntentUtils.GetModel<SynchronousCriticalAction>(Intent);
+            if (CriticalActionType == CriticalActionType.GARMERO_CARD_ACTIVATE) return IntentUtils.GetModel<GarmeroCardActivationRequestModel>(Intent);
+            if (CriticalActionType == CriticalActionType.GARMERO_CARD_CHANGE_PIN) return IntentUtils.GetModel<GarmeroCardPinChangeRequestModel>(Intent);
+            if (CriticalActionType == CriticalActionType.GARMERO_CARD_BLOCK) return IntentUtils.GetModel<SynchronousCriticalAction>(Intent);
+            if (CriticalActionType == CriticalActionType.GARMERO_CARD_DELETE) return IntentUtils.GetModel<SynchronousCriticalAction>(Intent);
 
             return null;
         }

@@ -32,7 +32,7 @@ namespace Garmero.Droid
             {
                 // The action is built from the card id stored by Start. No card model is needed
                 // here.
-                await GarmeroCardUtils.ResolveCriticalAction(this, CriticalActionType.CARD_DELETE, new SynchronousCriticalAction(IntentUtils.GetModelId(Intent)));
+                await GarmeroCardUtils.ResolveCriticalAction(this, CriticalActionType.GARMERO_CARD_DELETE, new SynchronousCriticalAction(IntentUtils.GetModelId(Intent)));
             };
         }
 

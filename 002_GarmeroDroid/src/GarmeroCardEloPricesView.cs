@@ -1,7 +1,5 @@
 using Android.Content;
 using Android.Util;
-using static Garmero.Droid.Inner_Features.Wallet.WalletFee.BaseWalletConfigView;
-using static Garmero.Droid.Utils.Utils;
 using Garmero.Core;
 using static Garmero.Core.GarmeroCardService;
 using System;

@@ -4,7 +4,6 @@ using Garmero.Core;
 using Garmero.Droid.Components.TextViews;
 using Android.Widget;
 using static Android.Views.View;
-using static Garmero.Droid.Utils.Utils;
 using Garmero.Droid.Utils.Views;
 using System;
 using AndroidX.VectorDrawable.Graphics.Drawable;
@@ -82,11 +81,11 @@ namespace Garmero.Droid
         {
             switch (status)
             {
-                case GarmeroCardStatus.Blocked_2:
+                case GarmeroCardStatus.BLOCKED:
                     mBalanceLayout.SetVisible(false);
                     mDisabledView.SetInvisible(false);
                     break;
-                case GarmeroCardStatus.Expired_4:
+                case GarmeroCardStatus.EXPIRED:
                     mBalanceLayout.SetVisible(false);
                     mDisabledView.SetInvisible(false);
                     break;

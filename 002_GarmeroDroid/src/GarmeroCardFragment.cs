@@ -178,8 +178,8 @@ namespace Garmero.Droid
                 mGarmeroCardExtraDataModel = GarmeroCardExtraDataModel.Build(listModel);
                 mHasMore = listModel.HasMore;
                 ExtractFragment.Instance?.SetAccountBalanceValue(mGarmeroCardExtraDataModel.Balance);
-                _pendingAccountApprovalCard = listModel.Data.FirstOrDefault(card => card.StatusEnum == GarmeroCardStatus.PendingAccountApproval);
-                _pendingActivationCard = listModel.Data.FirstOrDefault(card => card.StatusEnum == GarmeroCardStatus.PendingActivation);
+                _pendingAccountApprovalCard = listModel.Data.FirstOrDefault(card => card.StatusEnum == GarmeroCardStatus.AWAITING_ACCOUNT_APPROVAL);
+                _pendingActivationCard = listModel.Data.FirstOrDefault(card => card.StatusEnum == GarmeroCardStatus.PENDING_ACTIVATION);
                 // Must run after the fields above are set, since the list, button and banners read
                 // them.
                 await ProcessResponse(listModel.Data);
@@ -348,7 +348,7 @@ namespace Garmero.Droid
                     if (garmeroCardModel.TypeEnum.IsEloPrepaid())
                         GarmeroCardRechargeRequestActivity.Start(Activity, garmeroCardModel);
                     else
-                        GarmeroCardAcessoDetailActivity.Start(Activity, garmeroCardModel, mGarmeroCardExtraDataModel, portalAccessRequest: true);
+                        GarmeroCardAcessoDetailActivity.Start(Activity, garmeroCardModel, mGarmeroCardExtraDataModel, withRechargeViewOpened: true);
 
                     break;
             }
@@ -357,7 +357,7 @@ namespace Garmero.Droid
         private void OpenCardDetail(GarmeroCardModel garmeroCardModel)
         {
             if (garmeroCardModel.TypeEnum.IsAcesso())
-                GarmeroCardAcessoDetailActivity.Start(Activity, garmeroCardModel, mGarmeroCardExtraDataModel);
+                GarmeroCardAcessoDetailActivity.Start(Activity, garmeroCardModel, mGarmeroCardExtraDataModel, false);
             else
                 GarmeroCardDetailActivity.Start(Activity, garmeroCardModel, mGarmeroCardExtraDataModel.IsAuthorizationDeviceActiveAndUnlocked);
         }

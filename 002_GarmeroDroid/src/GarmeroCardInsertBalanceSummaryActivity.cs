@@ -10,6 +10,7 @@ using Android.Widget;
 
 using Garmero.Core;
 using Garmero.Droid.Views.GarmeroCard.Managers;
+using Garmero.Droid.Utils.Views;
 using static Garmero.Core.ApiGarmeroCardRechargeActions;
 
 namespace Garmero.Droid
@@ -85,9 +86,9 @@ namespace Garmero.Droid
             {
                 GarmeroCardRechargeCriticalActionSingleAuthorizationManager garmeroCardRechargeSingleAuthorizationManager = new GarmeroCardRechargeCriticalActionSingleAuthorizationManager(
                     activity: this,
-                    model: model,
+                    rechargeModel: model,
                     estimatedDaysInfoModel: estimatedDaysInfoModel,
-                    onLoadingProgress: progressDialog.SetMessage
+                    setMessageFunc: progressDialog.SetMessage
                 );
 
                 await garmeroCardRechargeSingleAuthorizationManager.Authorize(model.CriticalAction);
@@ -124,7 +125,7 @@ namespace Garmero.Droid
             {
                 GarmeroProgressDialog progressDialog = GarmeroProgressDialog.Create(activity);
 
-                ApiGenericRequest apiResponse = await ApiGarmeroCardRechargeActions.GetEstimatedCreditDate(value, GarmeroCardType.Virtual);
+                ApiGenericRequest apiResponse = await ApiGarmeroCardRechargeActions.GetEstimatedCreditDate(value, GarmeroCardType.VIRTUAL);
 
                 DialogUtils.TryDismiss(progressDialog);
 

@@ -1,6 +1,7 @@
 using System;
 using Android.App;
 using Android.Content;
+using Android.OS;
 using Android.Views;
 using Android.Widget;
 using Garmero.Core;
@@ -119,7 +120,7 @@ namespace Garmero.Droid
             // added to its parent.
             garmeroCardView.Post(() =>
             {
-                ViewMarginUtils.SetMarginsInDp(garmeroCardView, left: 24, right: 24, bottom: 12);
+                ViewMarginUtils.SetMarginsInDp(garmeroCardView, 24, 0, 24, 12);
             });
             return garmeroCardView;
         }

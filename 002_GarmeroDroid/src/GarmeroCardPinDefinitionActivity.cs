@@ -107,13 +107,13 @@ namespace Garmero.Droid
 
                         // Activation sends the PIN and its confirmation. The authorization
                         // screen's result comes back through OnActivityResult.
-                        await GarmeroCardUtils.ResolveCriticalAction(this, CriticalActionType.CARD_ACTIVATION_REQUEST, mActivationRequestModel);
+                        await GarmeroCardUtils.ResolveCriticalAction(this, CriticalActionType.GARMERO_CARD_ACTIVATE, mActivationRequestModel);
                     }
                     else
                     {
                         // A PIN change sends only the new PIN; the confirmation is checked
                         // locally.
-                        await GarmeroCardUtils.ResolveCriticalAction(this, CriticalActionType.CARD_PIN_CHANGE, new GarmeroCardPinChangeRequestModel(mGarmeroCardModel.Id)
+                        await GarmeroCardUtils.ResolveCriticalAction(this, CriticalActionType.GARMERO_CARD_CHANGE_PIN, new GarmeroCardPinChangeRequestModel(mGarmeroCardModel.Id)
                         {
                             Pin = mPasswordEditText.Text
                         });

@@ -29,7 +29,7 @@ namespace Garmero.Droid
                 // Must be assigned before the request button is tapped, because it is invoked
                 // without a null check.
                 OnRequestGarmeroCardButtonClicked();
-                GarmeroCardPromotionBoxTracker.OnRequestClicked(GarmeroCardPromotionBoxTrackerOrigin.Debt);
+                GarmeroCardPromotionBoxTracker.OnRequestClicked(GarmeroCardPromotionBoxTrackerOrigin.DEBT);
             };
 
             ViewUtils.SetOnClickListener(FindViewById(Resource.Id.btnCloseGarmeroCardPromotionOnDashboard), () =>
@@ -41,7 +41,7 @@ namespace Garmero.Droid
             });
 
             // Counts a show each time Init runs, whether or not the box is on screen.
-            GarmeroCardPromotionBoxTracker.OnShow(GarmeroCardPromotionBoxTrackerOrigin.Debt);
+            GarmeroCardPromotionBoxTracker.OnShow(GarmeroCardPromotionBoxTrackerOrigin.DEBT);
         }
     }
 }

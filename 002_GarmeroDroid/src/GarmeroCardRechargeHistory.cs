@@ -7,11 +7,8 @@ using Android.Views;
 using Android.Widget;
 using Garmero.Core;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Extensions;
-using Garmero.Droid.Utils.Preferences;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.LayoutParams;
-using static Garmero.Droid.Utils.Utils;
 using static Android.Views.View;
 namespace Garmero.Droid
 {
@@ -33,7 +30,7 @@ namespace Garmero.Droid
         /// True if any loaded top-up still awaits SMS token authorization, ignoring cancelled ones;
         /// reads only pages already loaded.
         /// </summary>
-        public bool AwaitingCriticalActionAuthorization => rechargeModeList.Any( obj => obj.AwaitingCriticalActionAuthorization && obj.StatusEnum != StatusEnum.Cancelled_15 );
+        public bool AwaitingCriticalActionAuthorization => rechargeModeList.Any( obj => obj.AwaitingCriticalActionAuthorization && obj.StatusEnum != StatusEnum.CANCELLED );
         private string GarmeroCardId;
         private bool inLoading;
         private int maxItems;
@@ -208,8 +205,8 @@ namespace Garmero.Droid
             {
                 subStatus = "- Aguardando Token SMS";
             }
-            else if (garmeroCardRechargeModel.StatusEnum != StatusEnum.Funded_39
-                      && garmeroCardRechargeModel.StatusEnum != StatusEnum.Cancelled_15)
+            else if (garmeroCardRechargeModel.StatusEnum != StatusEnum.CREDITED
+                      && garmeroCardRechargeModel.StatusEnum != StatusEnum.CANCELLED)
             {
                 subStatus = "- prevista para " + DateFormat.GetDateStringFormatted(garmeroCardRechargeModel.CreditDate, "dd/MM");
             }
@@ -275,8 +272,8 @@ namespace Garmero.Droid
             {
                 subStatus = "- Aguardando Token SMS";
             }
-            else if (garmeroCardRechargeModel.StatusEnum != StatusEnum.Funded_39
-                      && garmeroCardRechargeModel.StatusEnum != StatusEnum.Cancelled_15)
+            else if (garmeroCardRechargeModel.StatusEnum != StatusEnum.CREDITED
+                      && garmeroCardRechargeModel.StatusEnum != StatusEnum.CANCELLED)
             {
                 subStatus = "- prevista para " + DateFormat.GetDateStringFormatted(garmeroCardRechargeModel.CreditDate, "dd/MM");
             }

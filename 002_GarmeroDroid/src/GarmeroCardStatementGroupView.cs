@@ -4,7 +4,6 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Droid.Components.TextViews;
 using static Android.Views.View;
-using static Garmero.Droid.Utils.Utils;
 using ProviderView = Garmero.Droid.Components.TextViews.CustomTextView;
 using Android.Views;
 using Garmero.Droid.Utils.Views;
@@ -83,6 +82,15 @@ namespace Garmero.Droid
         #endregion
 
         #region Private methods
+        /// <summary>
+        /// The year is left out for dates in the current year, as in the recharge history.
+        /// </summary>
+        private void SetDaySpendingValue()
+        {
+            var day = Date.IsThisYear() ? Date.ToString("dd/MM") : Date.ToString("dd/MM/yy");
+            mDaySpendingText.Text = $"Gastos em {day}: {mCurrentTotalSpending.FormatWithCurrencySymbol()}";
+        }
+
         /// <summary>
         /// Builds one purchase row; the tap opens its detail.
         /// </summary>

@@ -25,7 +25,7 @@ namespace Garmero.Droid
 
             FindViewById<GarmeroButton>(Resource.Id.activityGarmeroCardUnblockRequestSendRequestButton).OnClick = async () =>
             {
-                await GarmeroCardUtils.ResolveCriticalAction(this, CriticalActionType.UNBLOCK_GARMERO_CARD, new SynchronousCriticalAction(IntentUtils.GetModelId(Intent)));
+                await GarmeroCardUtils.ResolveCriticalAction(this, CriticalActionType.GARMERO_CARD_UNBLOCK, new SynchronousCriticalAction(IntentUtils.GetModelId(Intent)));
             };
         }
 

@@ -64,7 +64,7 @@ namespace Garmero.Droid {
         }
 
         private void InitAnim(Context context) {
-            rotationAnim = AnimationUtils.LoadAnimation(context, Resource.Animation.rotate);
+            rotationAnim = Android.Views.Animations.AnimationUtils.LoadAnimation(context, Resource.Animation.rotate);
             rotationAnim.RepeatCount = Animation.Infinite;
             rotationAnim.RepeatMode = RepeatMode.Restart;
             rotationAnim.SetInterpolator(context, Android.Resource.Animation.LinearInterpolator);

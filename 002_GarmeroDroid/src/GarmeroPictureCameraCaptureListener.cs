@@ -68,7 +68,7 @@ namespace Garmero.Droid
             
             switch (garmeroCamera.State)
             {
-                case GarmeroPictureCamera.STATE_WAITING_LOCK:
+                case GarmeroCameraStates.STATE_WAITING_LOCK:
                     Core.Managers.MobileAlertManager.TrackAction("GarmeroPictureCameraCaptureListener.Process", "STATE_WAITING_LOCK");
                     
                     //Undetermined? Camera don't have auto-focus
@@ -83,7 +83,7 @@ namespace Garmero.Droid
                         var afState = (Java.Lang.Integer) result.Get(CaptureResult.ControlAeState);
                         if (afState == null || afState.IntValue() == (int) ControlAFState.FocusedLocked)
                         {
-                            garmeroCamera.State = GarmeroPictureCamera.STATE_PICTURE_TAKEN;
+                            garmeroCamera.State = GarmeroCameraStates.STATE_PICTURE_TAKEN;
                             garmeroCamera.CaptureStillPicture(PreviewId);
                         }
                         else
@@ -94,7 +94,7 @@ namespace Garmero.Droid
                         }
                     }
                     break;
-                case GarmeroPictureCamera.STATE_WAITING_PRECAPTURE:
+                case GarmeroCameraStates.STATE_WAITING_PRECAPTURE:
                     Core.Managers.MobileAlertManager.TrackAction("GarmeroPictureCameraCaptureListener.Process", "STATE_WAITING_PRECAPTURE");
                     
                     //Undetermined state, CONTROL AE state turns null when it takes too long to capture an image (photo going to gallery mode)
@@ -105,10 +105,10 @@ namespace Garmero.Droid
                        || aeState.IntValue() == (int) ControlAEState.Precapture
                        || aeState.IntValue() == (int) ControlAEState.FlashRequired)
                     {
-                        garmeroCamera.State = GarmeroPictureCamera.STATE_WAITING_NON_PRECAPTURE;
+                        garmeroCamera.State = GarmeroCameraStates.STATE_WAITING_NON_PRECAPTURE;
                     }
                     break;
-                case GarmeroPictureCamera.STATE_WAITING_NON_PRECAPTURE:
+                case GarmeroCameraStates.STATE_WAITING_NON_PRECAPTURE:
                     Core.Managers.MobileAlertManager.TrackAction("GarmeroPictureCameraCaptureListener.Process", "STATE_WAITING_NON_PRECAPTURE");
                     
                     var state = (Java.Lang.Integer) result.Get(CaptureResult.ControlAeState);
@@ -116,7 +116,7 @@ namespace Garmero.Droid
                     // STATE_PICTURE_TAKEN stops any further captures.
                     if (state == null || state.IntValue() != (int) ControlAEState.Precapture)
                     {
-                        garmeroCamera.State = GarmeroPictureCamera.STATE_PICTURE_TAKEN;
+                        garmeroCamera.State = GarmeroCameraStates.STATE_PICTURE_TAKEN;
                         garmeroCamera.CaptureStillPicture(PreviewId);
                     }
                     break;

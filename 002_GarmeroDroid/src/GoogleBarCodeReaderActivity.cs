@@ -13,8 +13,6 @@ using Android.Widget;
 using AndroidX.Fragment.App;
 using Garmero.Core;
 using Garmero.Core.Managers;
-using Garmero.Droid.AndroidTouch;
-using Garmero.Droid.Listeners;
 using Garmero.Droid.Managers;
 using Garmero.Droid.Utils;
 using TimerTask = Java.Util.TimerTask;

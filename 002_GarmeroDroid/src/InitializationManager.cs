@@ -9,10 +9,6 @@ using Garmero.Core.Managers.Segment;
 using Garmero.Core.Services;
 using Garmero.Core.Api.Actions;
 using Garmero.Core.Models;
-using Garmero.Core.Repositories;
-using Segment.Analytics;
-using Garmero.Droid.Views.ApiFailInformation.Constants;
-using Garmero.Droid.Views.Authentication.Onboarding.Activities;
 using Garmero.Droid.Views.Authentication.Reauthentication.Activities;
 
 namespace Garmero.Droid
@@ -39,7 +35,7 @@ namespace Garmero.Droid
 
             Intent intent = null;
 
-            if (currentStep == InitializationStep.Splash)
+            if (currentStep == InitializationStep.SPLASH_SCREEN)
             {
                 MobileAlertManager.TrackAction("SplashActivity", SharedCurrentUser.Logged ? "Logged" : "Not Logged");
 
@@ -86,7 +82,7 @@ namespace Garmero.Droid
                 return GetIntent(typeof(ExternalOnboardingHostActivity));
             }
 
-            if (initializationStep == InitializationStep.Splash && AccountSecurityService.ShouldRequestReauthentication())
+            if (initializationStep == InitializationStep.SPLASH_SCREEN && AccountSecurityService.ShouldRequestReauthentication())
             {
                 return GetIntent(typeof(AuthenticationActivity));
             }

@@ -13,19 +13,13 @@ using Garmero.Core.Model;
 using Garmero.Core.Model.Installment;
 using Garmero.Core.Services;
 using Garmero.Droid;
-using Garmero.Droid.Components.Context;
 using Garmero.Droid.Components.CustomViews;
-using Garmero.Droid.Components.DialogFragments.InvoiceOriginRemove;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.Spinners;
-using Garmero.Droid.StateViewers;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Phone;
-using Garmero.Droid.Utils.Redirect;
-using Garmero.Droid.Utils.Threads;
 using Garmero.Droid.Utils.Views;
 using Clans.Fab;
-using com.refractored.monodroidtoolkit;
 using Humanizer;
 using Newtonsoft.Json;
 using System;
@@ -197,7 +191,7 @@ namespace Garmero.Droid
 
                     ActionUtils.RunAfter(() =>
                     {
-                        NavigationActivity?.ChangeFragment(SideBarTabId.ReceivableModule, -1);
+                        NavigationActivity?.ChangeFragment(SideBarTabId.ANTICIPATION, -1);
                     }, 1000);
                 }
 
@@ -293,7 +287,7 @@ namespace Garmero.Droid
             descriptionText.Text = !string.IsNullOrEmpty(installment.Description) ? installment.Description : GetString(Resource.String.installment_without_description);
             postalServiceCheck.Checked = installment.PostalService;
 
-            postalServiceCheck.SetVisible(installment.BillingType != BillingTypeEnum.MANAGED_BY_PROVIDER.ToString());
+            postalServiceCheck.SetVisible(installment.BillingType != BillingTypeEnum.CREDIT_CARD.ToString());
 
             if (!installment.CanEdit)
             {
@@ -309,11 +303,11 @@ namespace Garmero.Droid
             {
                 checkBoleto.Checked = true;
             }
-            else if (installment.BillingType == BillingTypeEnum.MANAGED_BY_PROVIDER.ToString())
+            else if (installment.BillingType == BillingTypeEnum.CREDIT_CARD.ToString())
             {
                 checkCreditCard.Checked = true;
             }
-            else if (installment.BillingType == BillingTypeEnum.BOLETO_CARTAO.ToString())
+            else if (installment.BillingType == BillingTypeEnum.UNDEFINED.ToString())
             {
                 checkBoleto.Checked = true;
                 checkCreditCard.Checked = true;
@@ -548,7 +542,7 @@ namespace Garmero.Droid
                 {
                     if (checkCreditCard.Checked)
                     {
-                        installment.BillingType = BillingTypeEnum.BOLETO_CARTAO.ToString();
+                        installment.BillingType = BillingTypeEnum.UNDEFINED.ToString();
                     }
                     else
                     {
@@ -559,7 +553,7 @@ namespace Garmero.Droid
                 {
                     if (checkCreditCard.Checked)
                     {
-                        installment.BillingType = BillingTypeEnum.MANAGED_BY_PROVIDER.ToString();
+                        installment.BillingType = BillingTypeEnum.CREDIT_CARD.ToString();
                     }
                     else
                     {
@@ -575,11 +569,11 @@ namespace Garmero.Droid
                 {
                     if (checkBoleto.Checked)
                     {
-                        installment.BillingType = BillingTypeEnum.BOLETO_CARTAO.ToString();
+                        installment.BillingType = BillingTypeEnum.UNDEFINED.ToString();
                     }
                     else
                     {
-                        installment.BillingType = BillingTypeEnum.MANAGED_BY_PROVIDER.ToString();
+                        installment.BillingType = BillingTypeEnum.CREDIT_CARD.ToString();
                     }
                 }
                 else
@@ -652,7 +646,7 @@ namespace Garmero.Droid
                     {
                         var invoiceStatus = installment.InvoiceInfo?.Status;
 
-                        message += CustomerInvoiceHelper.BuildEditWarningText(installment, invoiceStatus == null ? null : Locales.Translate(
+                        message += Core.CustomerInvoiceHelper.BuildEditWarningText(installment, invoiceStatus == null ? null : Locales.Translate(
                             invoiceStatus, "customer_invoice_status_"));
 
                         message += "\n\n";

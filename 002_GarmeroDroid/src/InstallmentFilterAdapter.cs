@@ -1,7 +1,6 @@
 using Android.Content;
 using Garmero.Core;
 using Garmero.Droid;
-using Garmero.Droid.Adapter;
 
 namespace Garmero.Droid
 {
@@ -20,12 +19,12 @@ namespace Garmero.Droid
             // the default, and selecting it shows the row unhighlighted.
             filterStatus = FilterItem.Create(Context, Resource.String.title_filter_with_pending_overdue, "withPendingOrOverduePayments", this);
             FilterOption.Create(Resource.String.all, filterStatus);
-            FilterOption.Create(Resource.String.title_filter_only_overdue, StatusEnum.INADIMPLENTE, filterStatus);
-            FilterOption.Create(Resource.String.title_filter_only_pending, StatusEnum.PENDENTE, filterStatus);
+            FilterOption.Create(Resource.String.title_filter_only_overdue, StatusEnum.OVERDUE, filterStatus);
+            FilterOption.Create(Resource.String.title_filter_only_pending, StatusEnum.PENDING, filterStatus);
 
             filterBillingType = FilterItem.Create(Context, Resource.String.title_installments_icon, "billingType", this);
             FilterOption.Create(Resource.String.all, filterBillingType);
-            FilterOption.Create(Resource.String.credit_card, BillingTypeEnum.CARTAO, filterBillingType);
+            FilterOption.Create(Resource.String.credit_card, BillingTypeEnum.CREDIT_CARD, filterBillingType);
             FilterOption.Create(Resource.String.ticket, BillingTypeEnum.BOLETO, filterBillingType);
             FilterOption.Create(Resource.String.pix, BillingTypeEnum.PIX, filterBillingType);
 

@@ -44,7 +44,7 @@ namespace Garmero.Droid
             var enabled = installmentPopupObject.Enabled;
             var installment = installmentPopupObject.Installment;
 
-            if (selectedOption == InstallmentAction.GenerateNoteInvoice)
+            if (selectedOption == InstallmentAction.CREATE_INVOICE)
             {
                 WizardInvoiceActivity.Start(activity, installment);
             }
@@ -63,7 +63,7 @@ namespace Garmero.Droid
                     ShowConfirmDeleteInstallmentDialog(activity, installment, installmentFragment);
                 }
             }
-            else if (selectedOption == InstallmentAction.Anticipate)
+            else if (selectedOption == InstallmentAction.ANTICIPATE_INSTALLMENT)
             {
                 if (enabled)
                 {
@@ -82,7 +82,7 @@ namespace Garmero.Droid
 
                 Track.Installment(AnalyticsEvents.InstallmentAnticipate, installment);
             }
-            else if (selectedOption == InstallmentAction.PayWithCreditCard)
+            else if (selectedOption == InstallmentAction.PAY_BILLING_WITH_CREDIT_CARD)
             {
                 if (enabled)
                 {
@@ -97,34 +97,34 @@ namespace Garmero.Droid
                     {
                         CustomToast.Create(activity.GetString(Resource.String.text_installment_paid), ToastLength.Long);
                     }
-                    else if (installment.BillingType != BillingTypeEnum.CreditCard.ToString())
+                    else if (installment.BillingType != BillingTypeEnum.CREDIT_CARD.ToString())
                     {
                         CustomToast.Create(activity.GetString(Resource.String.text_warning_only_add_price_to_bill), ToastLength.Long);
                     }
                 }
             }
-            else if (selectedOption == InstallmentAction.Share)
+            else if (selectedOption == InstallmentAction.SHARE_INVOICE)
             {
                 string message = string.Format(activity.GetString(Resource.String.text_share_checkout_message_one_year), ValueFormat.FormatWithCurrencySymbol(installment.Value, false), installment.InstallmentCount, installment.ExpirationDay, installment.InvoiceUrl);
                 ActivityUtils.StartActivity(ShareIntent.Create(activity.GetString(Resource.String.text_app_name), message));
                 Track.Installment(AnalyticsEvents.InstallmentShare, installment);
             }
-            else if (selectedOption == InstallmentAction.OpenCheckout)
+            else if (selectedOption == InstallmentAction.VIEW_INVOICE)
             {
                 WebViewHelper.ShowPaymentCheckout(activity, installment);
             }
-            else if (selectedOption == InstallmentAction.OpenReceipt)
+            else if (selectedOption == InstallmentAction.VIEW_TRANSACTION_RECEIPT)
             {
                 var intentWebView = new Intent(activity, typeof(WebViewActivity));
                 intentWebView.PutExtra("url", installment.TransactionReceiptUrl);
                 activity.StartActivity(intentWebView);
             }
-            else if (selectedOption == InstallmentAction.ShareReceipt)
+            else if (selectedOption == InstallmentAction.SHARE_TRANSACTION_RECEIPT)
             {
                 string message = string.Format(activity.GetString(Resource.String.text_share_installment_receipt_message), ValueFormat.FormatWithCurrencySymbol(installment.Value, false), installment.InstallmentCount, installment.TransactionReceiptUrl);
                 ActivityUtils.StartActivity(ShareIntent.Create(activity.GetString(Resource.String.text_app_name), message));
             }
-            else if (selectedOption == InstallmentAction.Refund)
+            else if (selectedOption == InstallmentAction.REFUND)
             {
                 var dialog = MaterialDialogManager.Create(activity, AndroidString.Format(Resource.String.text_refund_installment_dialog_title, installment.InstallmentCount), AndroidString.Format(Resource.String.text_refund_installment_dialog_message_one_year, installment.InstallmentCount, ValueFormat.FormatWithCurrencySymbol(installment.Value, false)));
 
@@ -205,7 +205,7 @@ namespace Garmero.Droid
             var option = EnumUtils.GetEnum<InstallmentAction>(installmentPopupObject.ItemName);
             var billingType = EnumUtils.GetEnum<BillingTypeEnum>(installmentModel.BillingType);
 
-            if (option == InstallmentAction.GenerateNoteInvoice)
+            if (option == InstallmentAction.CREATE_INVOICE)
             {
                 if (InvoiceService.CanCreateFiscal())
                 {
@@ -223,7 +223,7 @@ namespace Garmero.Droid
                     installmentPopupObject.Enabled = false;
                 }
             }
-            else if (option == InstallmentAction.Anticipate)
+            else if (option == InstallmentAction.ANTICIPATE_INSTALLMENT)
             {
                 if (!installmentModel.CanAnticipate || !SharedModules.HasFinancial())
                 {
@@ -234,11 +234,11 @@ namespace Garmero.Droid
                     installmentPopupObject.Enabled = true;
                 }
             }
-            else if (option == InstallmentAction.PayWithCreditCard)
+            else if (option == InstallmentAction.PAY_BILLING_WITH_CREDIT_CARD)
             {
                 // Card payment needs a credit-card billing type, editable installment and at least
                 // one remaining payment; zero remaining disables it.
-                if (billingType != BillingTypeEnum.CreditCard || !installmentModel.CanEdit || installmentModel.RemainingPaymentsCount == 0)
+                if (billingType != BillingTypeEnum.CREDIT_CARD || !installmentModel.CanEdit || installmentModel.RemainingPaymentsCount == 0)
                 {
                     installmentPopupObject.Enabled = false;
                 }
@@ -247,7 +247,7 @@ namespace Garmero.Droid
                     installmentPopupObject.Enabled = true;
                 }
             }
-            else if (option == InstallmentAction.OpenReceipt || option == InstallmentAction.ShareReceipt)
+            else if (option == InstallmentAction.VIEW_TRANSACTION_RECEIPT || option == InstallmentAction.SHARE_TRANSACTION_RECEIPT)
             {
                 // Open and share receipt both depend on a receipt URL; null or empty disables
                 // both.
@@ -260,7 +260,7 @@ namespace Garmero.Droid
                     installmentPopupObject.Enabled = true;
                 }
             }
-            else if (option == InstallmentAction.Refund)
+            else if (option == InstallmentAction.REFUND)
             {
                 if (!installmentModel.ShowCreditCardRefundButtonForProvider || installmentModel.RefundDisabledReason != null)
                 {

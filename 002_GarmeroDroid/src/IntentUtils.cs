@@ -140,7 +140,7 @@ namespace Garmero.Droid
         /// Falls back to defaultValue for a missing or empty extra; otherwise the text is parsed
         /// with ToDecimal.
         /// </summary>
-        public static decimal GetDecimalExtra(this Intent intent, string key, decimal defaultValue)
+        public static decimal GetDecimalExtra(this Intent intent, string key, decimal defaultValue = 0)
         {
             string extra = intent.GetStringExtra(key);
 

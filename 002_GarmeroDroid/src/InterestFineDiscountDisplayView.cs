@@ -24,7 +24,7 @@ namespace Garmero.Droid
 
             // Editing needs both the charge's own permission and a cash receipt that was not
             // undone; either one alone is not enough.
-            this.SetEditEnabled(condition: paymentModel.CanEdit && paymentModel.StatusEnum != StatusEnum.RECEIVED_IN_CASH_UNDONE);
+            this.SetEditEnabled(enabled: paymentModel.CanEdit && paymentModel.StatusEnum != StatusEnum.RECEIVED_IN_CASH_UNDONE);
             this.SetInterest(interest: paymentModel.Interest);
             this.SetFine(fine: paymentModel.Fine);
             this.SetDiscount(discount: paymentModel.Discount);
@@ -45,16 +45,16 @@ namespace Garmero.Droid
             if (ObjectUtils.IsNotNull(discount))
             {
 
-                this.Set(id: Resource.Id.row_type, value: Locales.Translate(@enum: discount.TypeEnum));
-                this.Set(id: Resource.Id.row_value, value: this.GetValueFormatted(typeEnum: discount.TypeEnum, value: discount.Value));
+                this.Set(resId: Resource.Id.row_type, value: Locales.Translate(value: discount.TypeEnum));
+                this.Set(resId: Resource.Id.row_value, value: this.GetValueFormatted(typeEnum: discount.TypeEnum, value: discount.Value));
 
             }
             else
             {
 
                 // With no discount set, the row still shows a type and a zero, as a percentage.
-                this.Set(id: Resource.Id.row_type, value: Locales.Translate(@enum: TypeEnum.PERCENTAGE));
-                this.Set(id: Resource.Id.row_value, value: this.GetValueFormatted(typeEnum: TypeEnum.PERCENTAGE, value: 0));
+                this.Set(resId: Resource.Id.row_type, value: Locales.Translate(value: TypeEnum.PERCENTAGE));
+                this.Set(resId: Resource.Id.row_value, value: this.GetValueFormatted(typeEnum: TypeEnum.PERCENTAGE, value: 0));
 
             }
 
@@ -66,15 +66,15 @@ namespace Garmero.Droid
             if (ObjectUtils.IsNotNull(fine))
             {
 
-                this.Set(id: Resource.Id.row_type_fine, value: Locales.Translate(@enum: fine.TypeEnum));
-                this.Set(id: Resource.Id.row_value_fine, value: this.GetValueFormatted(typeEnum: fine.TypeEnum, value: fine.Value));
+                this.Set(resId: Resource.Id.row_type_fine, value: Locales.Translate(value: fine.TypeEnum));
+                this.Set(resId: Resource.Id.row_value_fine, value: this.GetValueFormatted(typeEnum: fine.TypeEnum, value: fine.Value));
 
             }
             else
             {
 
-                this.Set(id: Resource.Id.row_type_fine, value: Locales.Translate(@enum: TypeEnum.PERCENTAGE));
-                this.Set(id: Resource.Id.row_value_fine, value: this.GetValueFormatted(typeEnum: TypeEnum.PERCENTAGE, value: 0));
+                this.Set(resId: Resource.Id.row_type_fine, value: Locales.Translate(value: TypeEnum.PERCENTAGE));
+                this.Set(resId: Resource.Id.row_value_fine, value: this.GetValueFormatted(typeEnum: TypeEnum.PERCENTAGE, value: 0));
 
             }
 
@@ -88,13 +88,13 @@ namespace Garmero.Droid
 
                 // Interest is always shown as a percentage and has no type row, so any type it
                 // carries is never read here.
-                this.Set(id: Resource.Id.row_value_interest, value: this.GetValueFormatted(typeEnum: TypeEnum.PERCENTAGE, value: interest.Value));
+                this.Set(resId: Resource.Id.row_value_interest, value: this.GetValueFormatted(typeEnum: TypeEnum.PERCENTAGE, value: interest.Value));
 
             }
             else
             {
 
-                this.Set(id: Resource.Id.row_value_interest, value: this.GetValueFormatted(typeEnum: TypeEnum.PERCENTAGE, value: 0));
+                this.Set(resId: Resource.Id.row_value_interest, value: this.GetValueFormatted(typeEnum: TypeEnum.PERCENTAGE, value: 0));
 
             }
 
@@ -106,13 +106,13 @@ namespace Garmero.Droid
             if (typeEnum == TypeEnum.PERCENTAGE)
             {
 
-                return ValueFormat.FormatPercentage(value: value, decimals: 2);
+                return ValueFormat.FormatPercentage(value: value, decimalPlaces: 2);
 
             }
             else if (typeEnum == TypeEnum.FIXED)
             {
 
-                return ValueFormat.FormatWithCurrencySymbol(value: value, removeDecimals: false);
+                return ValueFormat.FormatWithCurrencySymbol(value: value);
 
             }
 

@@ -80,12 +80,12 @@ namespace Garmero.Droid
 
             // The fine and discount spinners share this adapter, so their items and indexes are
             // the same. Interest uses its own adapter, which offers only "PERCENTAGE".
-            mSpinnerAdapter = new SpinnerAdapterV2<string>(Context, new List<string> { "PERCENTAGE", "FIXED" }, shouldApplyDefaultPaddingToTextView: true) {
+            mSpinnerAdapter = new SpinnerAdapterV2<string>(Context, new List<string> { "PERCENTAGE", "FIXED" }) {
                 CustomTextStyle = Resource.Style.GarmeroTextviewStyle_TertiaryColor_14sp
             };
             mSpinnerAdapter.SetCustomDropdownItem(Resource.Layout.spinner_dropdown_item);
 
-            var spinnerInterestAdapter = new SpinnerAdapterV2<string>(Context, new List<string>() { "PERCENTAGE" }, shouldApplyDefaultPaddingToTextView: true) {
+            var spinnerInterestAdapter = new SpinnerAdapterV2<string>(Context, new List<string>() { "PERCENTAGE" }) {
                 CustomTextStyle = Resource.Style.GarmeroTextviewStyle_TertiaryColor_14sp
             };
 
@@ -127,14 +127,14 @@ namespace Garmero.Droid
                 // stored values must follow whichever type is currently selected.
                 var selectedType = EnumUtils.GetEnum<Core.TypeEnum>(mSpinnerAdapter[mSpinnerDiscount.SelectedItemPosition]);
                 
-                if (selectedType == TypeEnum.Percentage)
+                if (selectedType == TypeEnum.PERCENTAGE)
                 {
                     editText.Text = PercentageMask.Apply(editText.Text);
                     // For a percentage, the caret goes before the last character; for a currency
                     // amount it goes to the end.
                     editText.SetSelection(editText.Text.Length - 1);
                 }
-                else if (selectedType == TypeEnum.Fixed)
+                else if (selectedType == TypeEnum.FIXED)
                 {
                     editText.Text = CurrencyMask.Apply(editText.Text);
                     editText.SetSelection(editText.Text.Length);
@@ -148,12 +148,12 @@ namespace Garmero.Droid
             {
                 var selectedType = EnumUtils.GetEnum<Core.TypeEnum>(mSpinnerAdapter[mSpinnerFine.SelectedItemPosition]);
                 
-                if (selectedType == TypeEnum.Percentage)
+                if (selectedType == TypeEnum.PERCENTAGE)
                 {
                     editText.Text = PercentageMask.Apply(editText.Text);
                     editText.SetSelection(editText.Text.Length - 1);
                 }
-                else if (selectedType == TypeEnum.Fixed)
+                else if (selectedType == TypeEnum.FIXED)
                 {
                     editText.Text = CurrencyMask.Apply(editText.Text);
                     editText.SetSelection(editText.Text.Length);
@@ -186,7 +186,7 @@ namespace Garmero.Droid
 
             if (sender == mSpinnerFine)
             {
-                if (selectedType == TypeEnum.Fixed)
+                if (selectedType == TypeEnum.FIXED)
                 {
                     mFineValueText.Text = CurrencyMask.Apply(mFineValueText.Text, false);
                 }
@@ -198,7 +198,7 @@ namespace Garmero.Droid
 
             if (sender == mSpinnerDiscount)
             {
-                if (selectedType == TypeEnum.Fixed)
+                if (selectedType == TypeEnum.FIXED)
                 {
                     mDiscountValueText.Text = CurrencyMask.Apply(mDiscountValueText.Text, false);
                 }

@@ -66,10 +66,10 @@ namespace Garmero.Droid
             oldMap = new Map();
             saveMap = new Map();
 
-            fineValueText = ViewFinderUtils.FindViewById<GarmeroEditText>(view, Resource.Id.fineValueText, OnTextChangedAction);
-            interestValueText = ViewFinderUtils.FindViewById<GarmeroEditText>(view, Resource.Id.interestValueText, OnTextChangedAction);
+            fineValueText = ViewFinderUtils.FindViewById(view, Resource.Id.fineValueText, OnTextChangedAction);
+            interestValueText = ViewFinderUtils.FindViewById(view, Resource.Id.interestValueText, OnTextChangedAction);
             interestTitleText = view.FindViewById<GarmeroEditText>(Resource.Id.interestTitleText);
-            discountValueText = ViewFinderUtils.FindViewById<GarmeroEditText>(view, Resource.Id.discountValueText, OnTextChangedAction);
+            discountValueText = ViewFinderUtils.FindViewById(view, Resource.Id.discountValueText, OnTextChangedAction);
             discountNotAvaiableText = view.FindViewById<TextView>(Resource.Id.discountNotAvaiableText);
             spinnerDiscount = view.FindViewById<Spinner>(Resource.Id.spinnerDiscount);
             spinnerFine = view.FindViewById<Spinner>(Resource.Id.spinnerFine);

@@ -11,6 +11,7 @@ using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Droid.Components.ImageViews;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Views.LayoutParams;
+using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid
 {
@@ -42,7 +43,7 @@ namespace Garmero.Droid
 
             mHelpText.SetOnClickListener(() =>
             {
-                FragmentViewActivity.Start(mActivity, SideBarTabId.FAQ);
+                FragmentViewActivity.Start(mActivity, SideBarTabId.COMMON_QUESTIONS);
             });
         }
 
@@ -189,7 +190,7 @@ namespace Garmero.Droid
             mContinueButton.OnClick = () =>
             {
                 InternalOnboardingTracker.StepClick("comercial");
-                FragmentViewActivity.Start(mActivity, SideBarTabId.MyAccount);
+                FragmentViewActivity.Start(mActivity, SideBarTabId.INFORMATIONS);
             };
 
             if (mRegisterStatusModel.CommercialInfoStatusEnum.IsPending())
@@ -221,7 +222,7 @@ namespace Garmero.Droid
                 InternalOnboardingTracker.StepClick("bank");
                 // The extra argument 1 is passed to the MyAccount screen, while the commercial
                 // step opens the same tab without it.
-                FragmentViewActivity.Start(mActivity, SideBarTabId.MyAccount, 1);
+                FragmentViewActivity.Start(mActivity, SideBarTabId.INFORMATIONS, 1);
             };
 
             if (mRegisterStatusModel.BankAccountInfoStatusEnum.IsPending())
@@ -251,7 +252,7 @@ namespace Garmero.Droid
             mContinueButton.OnClick = () =>
             {
                 InternalOnboardingTracker.StepClick("documentacao");
-                FragmentViewActivity.Start(mActivity, SideBarTabId.Documents);
+                FragmentViewActivity.Start(mActivity, SideBarTabId.DOCUMENT);
             };
 
             if (mRegisterStatusModel.DocumentStatusEnum.IsPending())

@@ -158,12 +158,10 @@ namespace Garmero.Droid
                 var invites = new List<Dictionary<string, object>>();
                 selected.ForEach(x =>
                 {
-                    var item = new Map
-                    {
-                        { "name", x.Name },
-                        { "email", x.Email },
-                        { "phone", x.MobilePhone }
-                    };
+                    var item = new Map();
+                    item.Add("name", x.Name);
+                    item.Add("email", x.Email);
+                    item.Add("phone", x.MobilePhone);
 
                     invites.Add(item.GetValues());
                 });
@@ -199,7 +197,7 @@ namespace Garmero.Droid
             var apiRequest = await ApiReferralActions.GetCanBeInvitedList();
             if (mLoadingLayout.GetRequestResponse(apiRequest))
             {
-                foreach (var item in apiRequest.ResponseList.Data)
+                foreach (var item in ((ObjectListModel<ReferralModel>)apiRequest.ResponseList).Data)
                 {
                     // long.Parse throws if a returned account id is not numeric, which would abort
                     // the whole load.

@@ -82,7 +82,7 @@ namespace Garmero.Droid
                     // hand to keep one option selected; clearing fires CheckedChange with id -1,
                     // which re-checks this radio rather than unchecking it.
                     mRadioGroup.ClearCheck();
-                    SelectedPeriod = InvoiceCreationPeriodEnum.BeforeDueDate;
+                    SelectedPeriod = InvoiceCreationPeriodEnum.BEFORE_PAYMENT_DUE_DATE;
                 }
             };
 
@@ -123,10 +123,10 @@ namespace Garmero.Droid
         {
             switch (invoiceCreationPeriodEnum)
             {
-                case InvoiceCreationPeriodEnum.OnCreation:
+                case InvoiceCreationPeriodEnum.ON_PAYMENT_CREATION:
                     mOnCreationRadio.Checked = true;
                     break;
-                case InvoiceCreationPeriodEnum.BeforeDueDate:
+                case InvoiceCreationPeriodEnum.BEFORE_PAYMENT_DUE_DATE:
                     // Zero days before the due date is the same as "on the due date", so that
                     // radio is checked instead of the spinner option.
                     if (daysBeforeDueDate == 0)
@@ -138,13 +138,13 @@ namespace Garmero.Droid
                     mBeforePaymentDueDate.Checked = true;
                     mDaysBeforeSpinner.SetSelected(daysBeforeDueDate, true);
                     break;
-                case InvoiceCreationPeriodEnum.OnPaymentConfirmation:
+                case InvoiceCreationPeriodEnum.ON_PAYMENT_CONFIRMATION:
                     mOnPaymentConfirmationRadio.Checked = true;
                     break;
-                case InvoiceCreationPeriodEnum.OnDueDateMonth:
+                case InvoiceCreationPeriodEnum.ON_DUE_DATE_MONTH:
                     mOnDueMonthStartRadio.Checked = true;
                     break;
-                case InvoiceCreationPeriodEnum.FirstMonthAfterCharge:
+                case InvoiceCreationPeriodEnum.ON_NEXT_MONTH:
                     mOnNextMonthDueDateRadio.Checked = true;
                     break;
             }
@@ -158,27 +158,27 @@ namespace Garmero.Droid
         {
             if (e.CheckedId == mOnCreationRadio.Id)
             {
-                SelectedPeriod = InvoiceCreationPeriodEnum.OnCreation;
+                SelectedPeriod = InvoiceCreationPeriodEnum.ON_PAYMENT_CREATION;
             }
 
             if (e.CheckedId == mOnDueDateRadio.Id)
             {
-                SelectedPeriod = InvoiceCreationPeriodEnum.BeforeDueDate;
+                SelectedPeriod = InvoiceCreationPeriodEnum.BEFORE_PAYMENT_DUE_DATE;
             }
 
             if (e.CheckedId == mOnPaymentConfirmationRadio.Id)
             {
-                SelectedPeriod = InvoiceCreationPeriodEnum.OnPaymentConfirmation;
+                SelectedPeriod = InvoiceCreationPeriodEnum.ON_PAYMENT_CONFIRMATION;
             }
 
             if (e.CheckedId == mOnNextMonthDueDateRadio.Id)
             {
-                SelectedPeriod = InvoiceCreationPeriodEnum.FirstMonthAfterCharge;
+                SelectedPeriod = InvoiceCreationPeriodEnum.ON_NEXT_MONTH;
             }
 
             if (e.CheckedId == mOnDueMonthStartRadio.Id)
             {
-                SelectedPeriod = InvoiceCreationPeriodEnum.OnDueDateMonth;
+                SelectedPeriod = InvoiceCreationPeriodEnum.ON_DUE_DATE_MONTH;
             }
 
             // An id of -1 means the group was cleared, which only happens when the "days before"
@@ -222,7 +222,7 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.Single)
+            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.DETACHED)
             {
                 mInvoiceStartDateText.SetVisible(false);
                 return;
@@ -255,7 +255,7 @@ namespace Garmero.Droid
         {
             // Single charges, and instalments invoiced once for all payments, never offer the
             // first-payment checkbox.
-            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.Single || (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.Installment && mInvoiceOnceForAllPayments))
+            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.DETACHED || (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.INSTALLMENT && mInvoiceOnceForAllPayments))
             {
                 mInvoiceFirstPaymentOnCreationCheckBox.SetVisible(false);
                 return;
@@ -275,7 +275,7 @@ namespace Garmero.Droid
 
             // Outside the wizard a recurrent charge hides the checkbox, so it shows only in the
             // wizard for recurrent charges that are not issued on creation.
-            if (!mCreateInvoiceModel.IsWizard && mCreateInvoiceModel.ChargeType == ChargeTypeEnum.Recurrent)
+            if (!mCreateInvoiceModel.IsWizard && mCreateInvoiceModel.ChargeType == ChargeTypeEnum.RECURRENT)
             {
                 mInvoiceFirstPaymentOnCreationCheckBox.SetVisible(false);
                 return;
@@ -299,7 +299,7 @@ namespace Garmero.Droid
 
             string textForTitle = string.Empty;
 
-            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.Single)
+            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.DETACHED)
             {
                 mInvoiceFirstPaymentOnCreationCheckBox.SetVisible(false);
                 mOnCreationRadio.SetVisible(true);
@@ -307,7 +307,7 @@ namespace Garmero.Droid
                 textForTitle = "Esta nota será emitida";
             }
 
-            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.Recurrent)
+            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.RECURRENT)
             {
                 mOnCreationRadio.SetVisible(false);
                 // Recurrent charges hide "on creation", so a choice left over from another charge
@@ -323,7 +323,7 @@ namespace Garmero.Droid
                 textForTitle = "Estas notas serão emitidas";
             }
 
-            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.Installment)
+            if (mCreateInvoiceModel.ChargeType == ChargeTypeEnum.INSTALLMENT)
             {
                 mOnCreationRadio.SetVisible(true);
 
@@ -347,7 +347,7 @@ namespace Garmero.Droid
 
             ShowInvoiceStartDateInfoIfNecessary();
 
-            mInvoiceFirstPaymentOnCreationCheckBox.Text = AndroidString.Get(Resource.String.first_invoice_on_payment_creation, mCreateInvoiceModel.ChargeType == ChargeTypeEnum.Installment ? "parcela" : "cobrança");
+            mInvoiceFirstPaymentOnCreationCheckBox.Text = AndroidString.Get(Resource.String.first_invoice_on_payment_creation, mCreateInvoiceModel.ChargeType == ChargeTypeEnum.INSTALLMENT ? "parcela" : "cobrança");
             mOnTitleUpdateNecessary?.Invoke(textForTitle);
         }
 

@@ -12,7 +12,6 @@ using AndroidX.CardView.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers;
 using Garmero.Droid;
-using Garmero.Droid.Extensions;
 using Garmero.Droid.Managers.Medias.Pickers;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
@@ -309,7 +308,7 @@ namespace Garmero.Droid
             }
 
             // Observations are shown only for status R, with a default text when none is given.
-            if (invoiceConfig.Status == StatusEnum.R.ToString())
+            if (invoiceConfig.Status == StatusEnum.REJECTED.ToString())
             {
                 observations.SetVisible(true);
                 if (invoiceConfig.Observations != null)
@@ -674,7 +673,7 @@ namespace Garmero.Droid
                 {
                     // A copy of the picked image goes to the logo directory. The config keeps the
                     // picked URL.
-                    await FileUtils.CopyToAsync(url, DirectoryManager.PaymentCheckoutLogo);
+                    await Core.FileUtils.CopyToAsync(url, DirectoryManager.PaymentCheckoutLogo);
 
                     logoImage.SetImageBitmap(BitmapUtils.DecodeFile(url));
 

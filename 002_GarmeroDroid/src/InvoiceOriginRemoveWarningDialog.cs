@@ -28,7 +28,7 @@ namespace Garmero.Droid
             mInvoiceInfoText = mContentView.FindViewById<CustomTextView>(Resource.Id.invoice_info_text_view);
             CustomTextView billingInfoTextView = mContentView.FindViewById<CustomTextView>(Resource.Id.billing_info_text_view);
             // The billing-info link opens the customer invoices screen.
-            billingInfoTextView.Click += (sender, args) => FragmentViewActivity.Start(activity, SideBarTabId.CUSTOMER_INVOICES);
+            billingInfoTextView.Click += (sender, args) => FragmentViewActivity.Start(activity, SideBarTabId.CUSTOMER_INVOICE);
         }
 
         public void Show(PaymentModel paymentModel)

@@ -36,13 +36,13 @@ namespace Garmero.Droid
             dialogMessageText.Click += (sender, args) =>
             {
                 DialogUtils.TryDismiss(materialDialog);
-                GarmeroAndroid.NavigationActivityInstance.ChangeFragment(SideBarTabId.CUSTOMER_INVOICES);
+                GarmeroAndroid.NavigationActivityInstance.ChangeFragment(SideBarTabId.CUSTOMER_INVOICE);
             };
             if (mDeniedReasonModel.ReasonEnum == CustomerFiscalInconsistenciesEnum.MISSING_LEGAL_PERSON_INFO)
             {
                 materialDialog.SetPositiveButton(Resource.String.update_address, () =>
                 {
-                    GarmeroAndroid.NavigationActivityInstance.ChangeFragment(SideBarTabId.CUSTOMER_INFO);
+                    GarmeroAndroid.NavigationActivityInstance.ChangeFragment(SideBarTabId.INFORMATIONS);
                 });
                 materialDialog.SetNegativeButton(Resource.String.LBL_I_UNDERSTAND, () =>
                 {
@@ -67,7 +67,7 @@ namespace Garmero.Droid
             {
                 return AndroidString.Get(Resource.String.invoice_customer_info_inconsistency_body_cnpj);
             }
-            if (mDeniedReasonModel.ReasonEnum == CustomerFiscalInconsistenciesEnum.PROHIBITED_BY_CITY)
+            if (mDeniedReasonModel.ReasonEnum == CustomerFiscalInconsistenciesEnum.CITY_NOT_SUPPORTED)
             {
                 // "seu cadastro" is used when no city name is known.
                 return AndroidString.Get(Resource.String.invoice_customer_info_inconsistency_body_city, SharedCustomerInfo.CityNameWithStateCode ?? "seu cadastro");

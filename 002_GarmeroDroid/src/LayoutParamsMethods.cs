@@ -10,7 +10,7 @@ namespace Garmero.Droid
 			// Any value other than MatchParent maps to WrapContent.
 			switch(layoutParamsType)
 			{
-				case LayoutParamsType.MatchParent:
+				case LayoutParamsType.MATCH_PARENT:
 					return ViewGroup.LayoutParams.MatchParent;
 				default:
 					return ViewGroup.LayoutParams.WrapContent;

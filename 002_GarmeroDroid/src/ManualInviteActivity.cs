@@ -81,7 +81,7 @@ namespace Garmero.Droid
         {
             var garmeroProgress = GarmeroProgressDialog.Create(this);
 
-            AppTracker.ReferralInvite(ReferralInviteType.MANUALLY, false);
+            AppTracker.ReferralInvite(ReferralInviteType.MANUAL, false);
             var apiRequest = await ApiReferralActions.Invite(mNameText.Text, mCellPhoneText.Text, mEmailText.Text);
             DialogUtils.DelayedDismiss(garmeroProgress, 200);
 

@@ -1,8 +1,5 @@
 using Garmero.Core;
-using Garmero.Droid.Views.MyMoney.Bill.Fragments;
 using Garmero.Droid.Views.MyMoney.Extract.Fragments;
-using Garmero.Droid.Views.MyMoney.Transfer.Fragments;
-using Garmero.Droid.Views.MyMoney.GarmeroCard.Fragments;
 using AndroidX.Fragment.App;
 using System;
 

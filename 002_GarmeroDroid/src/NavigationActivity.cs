@@ -17,24 +17,16 @@ using Garmero.Core;
 using Garmero.Core.Managers;
 using Garmero.Core.Managers.Segment;
 using Garmero.Core.Managers.Segment.Trackers;
-using Garmero.Droid.Components.Dialogs.Managers;
-using Garmero.Droid.Components.PickerDatePeriod;
-using Garmero.Droid.Components.RatingBar.Dialogs;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Managers;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.Configuration.Fragments;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.Index;
 using Garmero.Droid.Views.AccountConfiguration.Information;
-using Garmero.Droid.Views.Documents.Customer.Index.Fragments;
 using Garmero.Droid.Views.Home.Fragments;
 using Garmero.Droid.Views.MyCustomers.Customer.Index.Fragments;
 using Garmero.Droid.Views.MyCustomers.CreditBureauReport.Index.Fragments;
 using Garmero.Droid.Views.Pix.Home.Fragments;
-using Garmero.Droid.Views.Subscription.Invoice.Fragments;
-using Garmero.Droid.Views.Wizard;
-using Garmero.Droid.Views.Wizard.ChargeNow;
-using Garmero.Droid.Views.WebView;
 using Google.Android.Material.Navigation;
 using Java.Lang;
 using Xamarin.Essentials;
@@ -204,8 +196,8 @@ namespace Garmero.Droid
                     tvPromotionContainer.SetVisible(true);
                     tvPromotionContainer.SetOnClickListener(() =>
                     {
-                        SidebarTracker.OnPromotionClicked(DrawerPromotionType.ANTICIPATION_FROM_SUCCESSFUL_PAYMENTS);
-                        ChangeFragment(SideBarTabId.Anticipation);
+                        SidebarTracker.OnPromotionClicked(DrawerPromotionType.ANTICIPATION);
+                        ChangeFragment(SideBarTabId.ANTICIPATION);
                     });
                     txtView.Text = $"Você possui ~bold!{ValueFormat.FormatWithCurrencySymbol(SharedUserConfig.AnticipationPromotionInfo.TotalValueAvailableForAnticipation)}!bold~ disponíveis para antecipar. Toque para saber mais.";
                     return;
@@ -217,8 +209,8 @@ namespace Garmero.Droid
                     tvPromotionContainer.SetVisible(true);
                     tvPromotionContainer.SetOnClickListener(() =>
                     {
-                        SidebarTracker.OnPromotionClicked(DrawerPromotionType.BANK_SLIP_REFERRAL);
-                        ChangeFragment(SideBarTabId.Referral);
+                        SidebarTracker.OnPromotionClicked(DrawerPromotionType.REFERRAL);
+                        ChangeFragment(SideBarTabId.REFERRAL);
                     });
                     // A negative RemainingDays selects the expired wording, which shows only the
                     // discount value.
@@ -257,7 +249,7 @@ namespace Garmero.Droid
             foreach (var tab in navigation.Tabs)
             {
                 // Inserting at index 0 puts Help first for accounts with no confirmed transfer.
-                if (tab.Id == SideBarTabId.Help && !SharedUserConfig.HasConfirmedTransfer)
+                if (tab.Id == SideBarTabId.COMMON_QUESTIONS && !SharedUserConfig.HasConfirmedTransfer)
                     mNavigationList.Insert(0, tab);
                 else
                     mNavigationList.Add(tab);
@@ -395,6 +387,61 @@ namespace Garmero.Droid
             });
         }
 
+        /// <summary>
+        /// Shows a fragment made by the caller (ActivityUtils' fragment changes) rather than one
+        /// named by a side bar tab; the back history keeps the tab that was on top unless
+        /// shouldRemoveAllPreviousFragments, which leaves only that one.
+        /// </summary>
+        public void ChangeFragment(BaseFragment fragment, int enterAnimation = -1, int exitAnimation = -1, bool shouldRemoveAllPreviousFragments = false)
+        {
+            if (shouldRemoveAllPreviousFragments)
+                mFragmentManager.PopBackStackWhileMatching(null);
+
+            SetFragment(fragment, SupportActionBar?.Title);
+        }
+
+        public NavigationFragmentManager mFragmentManager => new NavigationFragmentManager(this);
+
+        /// <summary>
+        /// The fragment changes ActivityUtils asks of this screen by fragment type or tag.
+        /// </summary>
+        public class NavigationFragmentManager
+        {
+            private readonly NavigationActivity mActivity;
+
+            public NavigationFragmentManager(NavigationActivity activity)
+            {
+                mActivity = activity;
+            }
+
+            /// <summary>
+            /// Drops the back history above the given tab (all but the first entry when none).
+            /// </summary>
+            public void PopBackStackWhileMatching(SideBarTabId? sideBarTabId)
+            {
+                while (mActivity.mFragmentStack.Count > 1 && mActivity.mFragmentStack.Peek().id != sideBarTabId)
+                    mActivity.mFragmentStack.Pop();
+            }
+
+            public void ShowHideFragment(Type fragmentType, string parentFragment, Bundle arguments)
+            {
+                var fragment = (BaseFragment)Activator.CreateInstance(fragmentType);
+                fragment.Arguments = new Bundle(arguments);
+                mActivity.SetFragment(fragment, parentFragment);
+            }
+
+            public void ShowHideParentAndChild(BaseFragment parent, BaseFragment child, string parentTag)
+            {
+                mActivity.SetFragment(child, parentTag);
+            }
+
+            public Fragment GetFragment(string tag, bool includeChildren)
+            {
+                var fragment = mActivity.SupportFragmentManager.FindFragmentByTag(tag);
+                return fragment ?? (includeChildren ? mActivity.CurrentFragment?.ChildFragmentManager.FindFragmentByTag(tag) : null);
+            }
+        }
+
         private void AddFragmentOnStack(SideBarTabId sideBarTabId, int tabIndex)
         {
             // Reopening the screen already on top (or any MyMoney id while a MyMoney id is on top)
@@ -466,15 +513,15 @@ namespace Garmero.Droid
 
         private int GetIndexFromSideBarId(SideBarTabId sideBarTabId)
         {
-            if (sideBarTabId == SideBarTabId.MyMoneyCompanys)
+            if (sideBarTabId == SideBarTabId.EXTRACT)
             {
                 return 0;
             }
-            else if (sideBarTabId == SideBarTabId.MyMoneyCards)
+            else if (sideBarTabId == SideBarTabId.TRANSFER)
             {
                 return 1;
             }
-            else if (sideBarTabId == SideBarTabId.MyMoneyPromotionalCodes)
+            else if (sideBarTabId == SideBarTabId.BILL)
             {
                 return 2;
             }
@@ -530,114 +577,114 @@ namespace Garmero.Droid
         {
             // Help starts a web view and returns no fragment, so the current screen stays in
             // place.
-            if (id == SideBarTabId.Help)//Ajuda
+            if (id == SideBarTabId.COMMON_QUESTIONS)//Ajuda
             {
                 SegmentManager.Track(AnalyticsEvents.CommonQuestionsClick);
                 
                 WebViewActivity.Start(this, AndroidString.Get(Resource.String.invoice_fragment_text_common_questions), GarmeroInfo.CommonQuestionsUrl, false, 450, false);
             }
 
-            if (id == SideBarTabId.Dashboard)//Dashboard
+            if (id == SideBarTabId.DASHBOARD)//Dashboard
                 return new DashboardFragment();
 
-            if (id == SideBarTabId.HomeB)//Home
+            if (id == SideBarTabId.HOME)//Home
                 return new HomeFragment();
 
-            if (id == SideBarTabId.Pix)//Pix
+            if (id == SideBarTabId.PIX)//Pix
                 return new PixIndexFragment();
 
-            if (id == SideBarTabId.Customer)//Minhas cobranças e Clientes
+            if (id == SideBarTabId.CUSTOMER_INDEX)//Minhas cobranças e Clientes
                 return new CustomerListFragment();
 
-            if (id == SideBarTabId.CreditBureauReport)//Consulta de CPF
+            if (id == SideBarTabId.CREDIT_BUREAU_REPORT_INDEX)//Consulta de CPF
                 return new CreditBureauReportIndexFragment();
 
-            if (id == SideBarTabId.ChargeNow)//Cobrar Agora
-                ChargeNowActivity.Start(this);
+            if (id == SideBarTabId.CHARGE_NOW)//Cobrar Agora
+                ChargeNowActivity.Start(this, false);
 
-            if (id == SideBarTabId.PaymentCampaign)
+            if (id == SideBarTabId.CREATE_CAMPAIGN)
                 Garmero.Droid.Views.PaymentCampaign.Request.PaymentCampaignRequestHelper.OpenRequestWizard(this, false);
 
-            if (id == SideBarTabId.ActiveCampaigns)
+            if (id == SideBarTabId.PAYMENT_CAMPAIGN)
                 return new Garmero.Droid.Views.PaymentCampaign.Detail.Fragments.PaymentCampaignListFragment();
 
-            if (id == SideBarTabId.PaymentDunning)
+            if (id == SideBarTabId.PAYMENT_DUNNING)
                 return new PaymentDunningFragment();
-            if (id == SideBarTabId.Anticipation)
+            if (id == SideBarTabId.ANTICIPATION)
                 return new AnticipationFragment();
 
-            if (id == SideBarTabId.Installments)
+            if (id == SideBarTabId.INSTALLMENT)
                 return new InstallmentFragment();
 
-            if (id == SideBarTabId.NewCharge)
+            if (id == SideBarTabId.WIZARD)
                 WizardUtils.StartWizardActivity(this);
 
-            if (id == SideBarTabId.Payment)
+            if (id == SideBarTabId.PAYMENT_ALL)
                 return new PaymentFragment();
 
-            if (id == SideBarTabId.Payment_Boleto)
+            if (id == SideBarTabId.PAYMENT_DETACHED)
             {
                 var fragment = new PaymentFragment();
-                fragment.SetChargeType(ChargeTypeEnum.Boleto);
+                fragment.SetChargeType(ChargeTypeEnum.DETACHED);
                 return fragment;
             }
 
-            if (id == SideBarTabId.Payment_CreditCard)
+            if (id == SideBarTabId.PAYMENT_SUBSCRIPTION)
             {
                 var fragment = new PaymentFragment();
-                fragment.SetChargeType(ChargeTypeEnum.CreditCard);
+                fragment.SetChargeType(ChargeTypeEnum.RECURRENT);
                 return fragment;
             }
 
-            if (id == SideBarTabId.Payment_Undefined)
+            if (id == SideBarTabId.PAYMENT_INSTALLMENT)
             {
                 var fragment = new PaymentFragment();
-                fragment.SetChargeType(ChargeTypeEnum.Undefined);
+                fragment.SetChargeType(ChargeTypeEnum.INSTALLMENT);
                 return fragment;
             }
 
             if (id.IsMyMoney())
                 return new MyMoneyFragment();
 
-            if (id == SideBarTabId.Subscriptions)
+            if (id == SideBarTabId.SUBSCRIPTION)
                 return new SubscriptionFragment();
 
-            if (id == SideBarTabId.Information)
+            if (id == SideBarTabId.INFORMATIONS)
                 return new InformationFragment();
 
-            if (id == SideBarTabId.Documents)
+            if (id == SideBarTabId.DOCUMENT)
                 return new DocumentFragment();
 
-            if (id == SideBarTabId.ChangePassword)
+            if (id == SideBarTabId.CHANGE_PASSWORD)
                 return new ChangePasswordFragment();
 
-            if (id == SideBarTabId.CriticalAction)
+            if (id == SideBarTabId.CRITICAL_ACTION)
                 return new CriticalActionHostFragment();
 
-            if (id == SideBarTabId.Customization)
+            if (id == SideBarTabId.CUSTOMIZATION)
                 return new CustomizationFragment();
 
-            if (id == SideBarTabId.InvoiceHost)
+            if (id == SideBarTabId.CUSTOMER_INVOICE)
                 return new InvoiceHostFragment();
 
-            if (id == SideBarTabId.BoletoRequest)
+            if (id == SideBarTabId.SEGUNDA_VIA)
             {
                 WebViewActivity.Start(this, AndroidString.Get(Resource.String.segunda_via_title), GarmeroInfo.SegundaViaUrl, true, 0, false);
             }
 
-            if (id == SideBarTabId.Referral)
+            if (id == SideBarTabId.REFERRAL)
                 return new ReferralFragment();
 
-            if (id == SideBarTabId.HelpCenter)
+            if (id == SideBarTabId.HELP_CENTER)
                 return new HelpCenterFragment();
 
-            if (id == SideBarTabId.DeleteAccount)
+            if (id == SideBarTabId.DELETE_ACCOUNT)
                 return new DeleteAccountFragment();
             
-            if (id == SideBarTabId.SysAdmin)
+            if (id == SideBarTabId.SYS_ADMIN)
                 return new SysAdminActionsFragment();
 
-            if (id == SideBarTabId.Logout)
+            if (id == SideBarTabId.LOGOUT)
                 MessageLogout();
 
             return null;
@@ -651,12 +698,12 @@ namespace Garmero.Droid
             // The default is HomeB or Dashboard by A/B variant; when neither is in the menu and
             // Customer is, Customer opens instead, otherwise the first tab other than a leading
             // Help.
-            var defaultFragment = AbTestService.HasHomeBVariant() ? SideBarTabId.HomeB : SideBarTabId.Dashboard;
+            var defaultFragment = AbTestService.HasHomeBVariant() ? SideBarTabId.HOME : SideBarTabId.DASHBOARD;
             if (mNavigationList.All(arg => arg.Id != defaultFragment))
             {
-                if (mNavigationList.Any(arg => arg.Id == SideBarTabId.Customer))
+                if (mNavigationList.Any(arg => arg.Id == SideBarTabId.CUSTOMER_INDEX))
                 {
-                    var customerItem = mNavigationList.Single(arg => arg.Id == SideBarTabId.Customer);
+                    var customerItem = mNavigationList.Single(arg => arg.Id == SideBarTabId.CUSTOMER_INDEX);
                     ChangeFragment(customerItem.Id);
                     return;
                 }
@@ -669,7 +716,7 @@ namespace Garmero.Droid
         {
             // Help is moved to the top of the list when no transfer is confirmed, so it is skipped
             // here; with Help as the only tab, index 1 throws.
-            if (mNavigationList.First().Id == SideBarTabId.Help)
+            if (mNavigationList.First().Id == SideBarTabId.COMMON_QUESTIONS)
                 return mNavigationList[1];
 
             return mNavigationList[0];
@@ -797,7 +844,7 @@ namespace Garmero.Droid
                 BuildNavigationList(true);
 
                 if (CurrentFragment is TokenConfigurationFragment)
-                    ChangeFragment(SideBarTabId.CriticalAction);
+                    ChangeFragment(SideBarTabId.CRITICAL_ACTION);
             }
 
             base.OnActivityResult(requestCode, resultCode, data);

@@ -4,7 +4,6 @@ using Android.App;
 using Android.Views;
 using Android.Widget;
 using Garmero.Core;
-using Garmero.Droid.Main;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Utils.Views.LayoutParams;
@@ -93,7 +92,7 @@ namespace Garmero.Droid
             {
                 image.SetImageDrawable(DrawableUtils.GetDrawable(tab.Icon.Cast<int>(), ColorUtils.BLACK_54));
             }
-            texto.SetText(tab.Title);
+            texto.SetText(tab.GetTitle<int>());
         }
 
         public void SetViewPaddingByPosition(View view, int position, int listCount)

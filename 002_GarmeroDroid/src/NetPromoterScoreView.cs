@@ -351,7 +351,7 @@ namespace Garmero.Droid
                     TextViewUtils.Clear(emailText);
                     TextViewUtils.Clear(mobilePhoneText);
 
-                    Core.Managers.Segment.Trackers.AppTracker.ReferralInvite(ReferralInviteType.send);
+                    Core.Managers.Segment.Trackers.AppTracker.ReferralInvite(ReferralInviteType.SEND);
                 }
             };
 

@@ -65,12 +65,12 @@ namespace Garmero.Droid
 			// The activation row reads ANALYSIS when no activation is requested, and ParseStatus
 			// turns that into CONFIRMED, so the row shows a check mark.
 			var activeAccountStatus = mShouldRequestAccountActivation
-				? StatusEnum.ACCOUNT_ACTIVATION_NEEDED
-				: StatusEnum.ANALYSIS;
+				? StatusEnum.AWAITING_ACTIVATION
+				: StatusEnum.AWAITING_APPROVAL;
 
 			notificationsList.Add(new OnboardingTimelineViewItemModel(Resource.String.title_active_account, RegisterStepsEnum.NONE, activeAccountStatus, "Ative e libere todos os recursos"));
 			notificationsList.Add(new OnboardingTimelineViewItemModel(Resource.String.title_commercial_information, RegisterStepsEnum.COMMERCIAL_INFO, mRegisterStatusModel.CommercialInfoStatusEnum, "Informações que aparecerão nas faturas"));
-			notificationsList.Add(new OnboardingTimelineViewItemModel(Resource.String.title_account_bank_data, RegisterStepsEnum.BANK_ACCOUNT_INFO, mRegisterStatusModel.BankAccountInfoStatusEnum, "Conta para depositarmos seu dinheiro"));
+			notificationsList.Add(new OnboardingTimelineViewItemModel(Resource.String.title_account_bank_data, RegisterStepsEnum.BANK_ACCOUNT, mRegisterStatusModel.BankAccountInfoStatusEnum, "Conta para depositarmos seu dinheiro"));
 			notificationsList.Add(new OnboardingTimelineViewItemModel(Resource.String.title_account_document, RegisterStepsEnum.DOCUMENTS, mRegisterStatusModel.DocumentStatusEnum, "Documentos para análise cadastral"));
 
 			return notificationsList;
@@ -130,7 +130,7 @@ namespace Garmero.Droid
 				line.LayoutParameters.Height = -1;
 
 				// Verify if item must be expanded
-				if (timelineViewItemModel.Status == StatusEnum.WARNING)
+				if (timelineViewItemModel.Status == StatusEnum.NEED_ATTENTION)
 				{
 					// Delayed so the auto-expansion runs after layout, when heights are measured.
 					// The check inside means only the first WARNING row expands, and nothing
@@ -147,7 +147,7 @@ namespace Garmero.Droid
 					additionalButton.Text = mActivity.GetString(Resource.String.title_other_demand);
 					statusOrDescription.SetTextColor(ColorUtils.GetColor(ColorString.WARNING));
 				}
-				else if (timelineViewItemModel.Status == StatusEnum.ACCOUNT_ACTIVATION_NEEDED)
+				else if (timelineViewItemModel.Status == StatusEnum.AWAITING_ACTIVATION)
 				{
 					// A row that needs attention (WARNING) takes priority for auto-expansion over
 					// a row that only needs activation.
@@ -229,7 +229,7 @@ namespace Garmero.Droid
 				return false;
 			}
 
-			if (timelineViewItemModel.Status != StatusEnum.WARNING && timelineViewItemModel.Status != StatusEnum.ACCOUNT_ACTIVATION_NEEDED)
+			if (timelineViewItemModel.Status != StatusEnum.NEED_ATTENTION && timelineViewItemModel.Status != StatusEnum.AWAITING_ACTIVATION)
 			{
 				return false;
 			}
@@ -239,12 +239,12 @@ namespace Garmero.Droid
 				return false;
 			}
 
-			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.BANK_ACCOUNT_INFO && mRegisterStatusModel.CommercialInfoStatusEnum == StatusEnum.ACCOUNT_ACTIVATION_NEEDED)
+			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.BANK_ACCOUNT && mRegisterStatusModel.CommercialInfoStatusEnum == StatusEnum.AWAITING_ACTIVATION)
 			{
 				return false;
 			}
 
-			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.DOCUMENTS && mRegisterStatusModel.BankAccountInfoStatusEnum == StatusEnum.ACCOUNT_ACTIVATION_NEEDED && timelineViewItemModel.Status == StatusEnum.ACCOUNT_ACTIVATION_NEEDED)
+			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.DOCUMENTS && mRegisterStatusModel.BankAccountInfoStatusEnum == StatusEnum.AWAITING_ACTIVATION && timelineViewItemModel.Status == StatusEnum.AWAITING_ACTIVATION)
 			{
 				return false;
 			}
@@ -262,7 +262,7 @@ namespace Garmero.Droid
 			var status = timelineViewItemModel.Status;
 			var description = timelineViewItemModel.Description;
 
-			if (timelineViewItemModel.Status == StatusEnum.ACCOUNT_ACTIVATION_NEEDED)
+			if (timelineViewItemModel.Status == StatusEnum.AWAITING_ACTIVATION)
 			{
 				statusOrDescription.Text = description;
 			}
@@ -271,13 +271,13 @@ namespace Garmero.Droid
 				statusOrDescription.Text = Locales.Translate(status);
 			}
 
-			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.DOCUMENTS && mRegisterStatusModel.BankAccountInfoStatusEnum == StatusEnum.ACCOUNT_ACTIVATION_NEEDED && timelineViewItemModel.Status == StatusEnum.ACCOUNT_ACTIVATION_NEEDED)
+			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.DOCUMENTS && mRegisterStatusModel.BankAccountInfoStatusEnum == StatusEnum.AWAITING_ACTIVATION && timelineViewItemModel.Status == StatusEnum.AWAITING_ACTIVATION)
 			{
 				timelineViewItemModel.CanOpen = false;
 				return ColorUtils.GetColor(ColorString.BLACK_54);
 			}
 
-			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.BANK_ACCOUNT_INFO && mRegisterStatusModel.CommercialInfoStatusEnum == StatusEnum.ACCOUNT_ACTIVATION_NEEDED)
+			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.BANK_ACCOUNT && mRegisterStatusModel.CommercialInfoStatusEnum == StatusEnum.AWAITING_ACTIVATION)
 			{
 				timelineViewItemModel.CanOpen = false;
 				return ColorUtils.GetColor(ColorString.BLACK_54);
@@ -292,7 +292,7 @@ namespace Garmero.Droid
 			// The cast assumes the panel is hosted by a NavigationActivity.
 			var homeActivity = (NavigationActivity)mActivity;
 
-			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.NONE)
+			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.ACTIVATION)
 			{
 				var intent = new Intent(mActivity, typeof(ActivationActivity));
 				homeActivity.StartActivityFromHomeForResult(intent, 0);
@@ -300,19 +300,19 @@ namespace Garmero.Droid
 
 			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.COMMERCIAL_INFO)
 			{
-				homeActivity.ChangeFragment(SideBarTabId.MyAccount, 0);
+				homeActivity.ChangeFragment(SideBarTabId.INFORMATIONS, 0);
 				OnboardingTracker.CommercialInfoClick(mRegisterStatusModel.CommercialInfoStatusEnum);
 			}
 
-			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.BANK_ACCOUNT_INFO)
+			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.BANK_ACCOUNT)
 			{
-				homeActivity.ChangeFragment(SideBarTabId.MyAccount, 1);
+				homeActivity.ChangeFragment(SideBarTabId.INFORMATIONS, 1);
 				OnboardingTracker.BankAccountClick(mRegisterStatusModel.BankAccountInfoStatusEnum);
 			}
 
 			if (timelineViewItemModel.RegisterStep == RegisterStepsEnum.DOCUMENTS)
 			{
-				homeActivity.ChangeFragment(SideBarTabId.ViewDocuments, -1);
+				homeActivity.ChangeFragment(SideBarTabId.DOCUMENT, -1);
 				OnboardingTracker.DocumentsClick(mRegisterStatusModel.DocumentStatusEnum);
 			}
 
@@ -328,7 +328,7 @@ namespace Garmero.Droid
 
 		bool HasNeedAttentionNotification()
 		{
-			return mBuildedNotificationsList.Where(notification => notification.Status == StatusEnum.WARNING).Any();
+			return mBuildedNotificationsList.Where(notification => notification.Status == StatusEnum.NEED_ATTENTION).Any();
 		}
 
 		void ExpandView(View view)
@@ -471,19 +471,19 @@ namespace Garmero.Droid
 
 		StatusEnum ParseStatus(StatusEnum statusEnum)
 		{
-			if (statusEnum == StatusEnum.ANALYSIS || statusEnum == StatusEnum.AWAITING)
+			if (statusEnum == StatusEnum.AWAITING_APPROVAL || statusEnum == StatusEnum.AWAITING_APPROVAL)
 			{
 				return StatusEnum.CONFIRMED;
 			}
 
-			if (statusEnum == StatusEnum.CHANGES_NEEDED || statusEnum == StatusEnum.REPROVED)
+			if (statusEnum == StatusEnum.NEED_ATTENTION || statusEnum == StatusEnum.REJECTED)
 			{
-				return StatusEnum.WARNING;
+				return StatusEnum.NEED_ATTENTION;
 			}
 
 			if (statusEnum == StatusEnum.APPROVED)
 			{
-				return StatusEnum.ACCOUNT_ACTIVATION_NEEDED;
+				return StatusEnum.AWAITING_ACTIVATION;
 			}
 
 			return statusEnum;

@@ -24,7 +24,7 @@ namespace Garmero.Droid
     {
         private List<string> urls;
         /// <summary>
-        /// Limit in megabytes, compared with file.Size.ToMB().
+        /// Limit in megabytes, compared with ByteConverter.ToMB(file.Size).
         /// </summary>
         readonly int MAX_FILE_SIZE = 20;
         private List<JavaFile> files = new List<JavaFile>();
@@ -121,7 +121,7 @@ namespace Garmero.Droid
 
                 // Oversized files are only counted for the warning. They get no item and are not
                 // added to files.
-                if (file.Size.ToMB() > MAX_FILE_SIZE)
+                if (ByteConverter.ToMB(file.Size) > MAX_FILE_SIZE)
                 {
                     exceededFiles.Add(file);
                 }

@@ -6,12 +6,8 @@ using Android.Content.PM;
 using Android.OS;
 using Garmero.Core;
 using Garmero.Core.Managers;
-using Garmero.Droid.AbstractClasses;
-using Garmero.Droid.Components.Buttons;
 using Garmero.Droid.Managers;
-using Garmero.Droid.UIUtils;
 using Garmero.Droid.Components.PaymentDocumentUpload;
-using Garmero.Droid.UIUtils.Views.Animations;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
 using Newtonsoft.Json;
@@ -75,7 +71,7 @@ namespace Garmero.Droid
 
                 // Any document in error keeps the user here and only shakes the groups that have
                 // items. The activity closes only when nothing has failed.
-                if (GetPaymentDocumentUploadItems().Any(arg => arg.PaymentDocumentModel.Status == StatusEnum.error))
+                if (GetPaymentDocumentUploadItems().Any(arg => arg.PaymentDocumentModel.Status == StatusEnum.ERROR))
                 {
                     if (failedGroup.ItemCount > 0)
                     {
@@ -106,9 +102,9 @@ namespace Garmero.Droid
                 // empty list is true and the screen closes.
                 paymentDocumentUploadItem.OnUploadCompleted = () => {
                     completedGroup.AddItem(paymentDocumentUploadItem);
-                    paymentDocumentModel.Status = StatusEnum.completed;
+                    paymentDocumentModel.Status = StatusEnum.COMPLETED;
 
-                    var allComplete = paymentDocumentItems.All(paymentDocument => paymentDocument.Status == StatusEnum.completed);
+                    var allComplete = paymentDocumentItems.All(paymentDocument => paymentDocument.Status == StatusEnum.COMPLETED);
                     if (allComplete)
                     {
                         CloseActivity<PaymentDocumentEditActivity>();
@@ -117,7 +113,7 @@ namespace Garmero.Droid
 
 
                 paymentDocumentUploadItem.OnUploadFailed = (string ErrorCode, string ErrorMessage) => {
-                    paymentDocumentModel.Status = StatusEnum.error;
+                    paymentDocumentModel.Status = StatusEnum.ERROR;
                     // The failed group's title depends on connectivity, not on the error code.
                     if (ConnectionUtils.IsNetworkAvailable())
                     {
@@ -142,7 +138,7 @@ namespace Garmero.Droid
                         // continue button and the back dialog treat it as in flight again.
                         paymentDocumentUploadItem.OnUploadTryAgain = () => {
 							sendingGroup.AddItem(paymentDocumentUploadItem);
-                            paymentDocumentModel.Status = StatusEnum.loading;
+                            paymentDocumentModel.Status = StatusEnum.UPLOADING;
                             paymentDocumentUploadItem.CanUploadAgain = false;
 						};
 
@@ -172,7 +168,7 @@ namespace Garmero.Droid
 				paymentDocumentUploadItem.OnUploadFinished = () => {
                     // The button is unlocked once no document is loading. It is never locked again
                     // here, even when a retry later starts another upload.
-                    if (!paymentDocumentItems.Any(arg => arg.Status == StatusEnum.loading))
+                    if (!paymentDocumentItems.Any(arg => arg.Status == StatusEnum.UPLOADING))
                     {
                         continueButton.Clickable = true;
                         continueButton.Touch -= OnTouch;
@@ -226,14 +222,14 @@ namespace Garmero.Droid
         {
             // Returns true only when a dialog was shown. With nothing loading it closes at once
             // and returns false.
-            var paymentDocumentStillWaiting = paymentDocumentItems.Any(arg => arg.Status == StatusEnum.loading);
+            var paymentDocumentStillWaiting = paymentDocumentItems.Any(arg => arg.Status == StatusEnum.UPLOADING);
             if (paymentDocumentStillWaiting)
             {
                 var dialog = MaterialDialogManager.Create(this, Resource.String.attention, Resource.String.stillUploadingDocuments);
                 dialog.SetPositiveButton(Resource.String.cancelUpload, (sender, e) => {
                     // Only loading items are cancelled, with false passed to CancelUpload, before
                     // closing with whatever state remains.
-                    GetPaymentDocumentUploadItems().Where(arg => arg.PaymentDocumentModel.Status == StatusEnum.loading).ToList().ForEach(obj => {
+                    GetPaymentDocumentUploadItems().Where(arg => arg.PaymentDocumentModel.Status == StatusEnum.UPLOADING).ToList().ForEach(obj => {
                         obj.CancelUpload(false);
                     });
                     CloseActivity();
@@ -266,7 +262,7 @@ namespace Garmero.Droid
             // the button is disabled. The plural text is used for more than one loading document.
             if (e.Event.Action == MotionEventActions.Up)
             {
-                var message = paymentDocumentItems.Where(arg => arg.Status == StatusEnum.loading)
+                var message = paymentDocumentItems.Where(arg => arg.Status == StatusEnum.UPLOADING)
                 .ToList().Count > 1 ? Resource.String.rejectedDocumentsStillLoading : Resource.String.rejectedDocumentsStillLoadingSingular;
 
                 var dialog = MaterialDialogManager.Create(this, Resource.String.attention, message);

@@ -24,7 +24,7 @@ namespace Garmero.Droid
                     return DomainStatusItem.Create(0, ColorUtils.ATTENTION);
                 case PaymentDunningDocumentStatus.APPROVED:
                     return DomainStatusItem.Create(0, ColorUtils.SUCCESS);
-                case PaymentDunningDocumentStatus.REJECTED:
+                case PaymentDunningDocumentStatus.DENIED:
                     return DomainStatusItem.Create(0, ColorUtils.WARNING);
                 // Unmapped values return null.
                 default:

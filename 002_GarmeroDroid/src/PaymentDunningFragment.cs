@@ -8,6 +8,7 @@ using Garmero.Droid.EmptyState;
 using Garmero.Droid.Utils.Views;
 using Google.Android.Material.FloatingActionButton;
 using System;
+using Garmero.Droid.Views.Components;
 
 namespace Garmero.Droid
 {

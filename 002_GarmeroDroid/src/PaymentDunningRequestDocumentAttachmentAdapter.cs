@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.Content;
 using Garmero.Core;
-using Garmero.Core.Enums;
 using Garmero.Core.Managers;
 using Garmero.Droid.Components.Dialogs.BottomSheet;
 using Xamarin.Essentials;

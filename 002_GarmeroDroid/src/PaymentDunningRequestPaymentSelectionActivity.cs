@@ -83,7 +83,7 @@ namespace Garmero.Droid
                 
                 // Every request started from this screen uses the receivables-anticipation dunning
                 // type.
-                PaymentDunningRequestSelectedPaymentViewActivity.Start(this, mSelectedPayment, PaymentDunningType.ReceivablesAnticipation);
+                PaymentDunningRequestSelectedPaymentViewActivity.Start(this, mSelectedPayment, PaymentDunningType.RECEIVABLES_ANTICIPATION);
             };
             
             this.SetBottomReachedListener(recyclerView);

@@ -1,7 +1,6 @@
 using Android.App;
 using Garmero.Core;
 using Garmero.Core.Services;
-using Garmero.Core.ViewModels.Models.MultiCriteria;
 using Garmero.Droid.Utils.Views;
 using Com.Leavjenn.Smoothdaterangepicker.Date;
 using System;
@@ -29,68 +28,68 @@ namespace Garmero.Droid
         {
             // Options without a value act as the "all" choice of their item; the date item starts
             // on "all dates".
-            filterDate = FilterItem.Create(Context, R.String.CurrentDate, "filterDate", this);
-            allDatesOption = FilterOption.Create(R.String.FilterPaymentPeriodAll, filterDate);
-            FilterOption.Create(R.String.DateCreated, "dateCreated", filterDate);
-            FilterOption.Create(R.String.DueDate, "dueDate", filterDate);
-            FilterOption.Create(R.String.DatePaid, "paymentDate", filterDate);
-            FilterOption.Create(R.String.ClientPaymentDate, "clientPaymentDate", filterDate);
+            filterDate = FilterItem.Create(Context, Resource.String.CurrentDate, "filterDate", this);
+            allDatesOption = FilterOption.Create(Resource.String.FilterPaymentPeriodAll, filterDate);
+            FilterOption.Create(Resource.String.DateCreated, "dateCreated", filterDate);
+            FilterOption.Create(Resource.String.DueDate, "dueDate", filterDate);
+            FilterOption.Create(Resource.String.DatePaid, "paymentDate", filterDate);
+            FilterOption.Create(Resource.String.ClientPaymentDate, "clientPaymentDate", filterDate);
 
             // The period item has no key, so its value comes only from the startDate and
             // finishDate set on the chosen range option.
-            filterPeriod = FilterItem.Create(Context, R.String.Period, this);
-            periodOption = FilterOption.Create(R.String.Custom, filterPeriod);
+            filterPeriod = FilterItem.Create(Context, Resource.String.Period, this);
+            periodOption = FilterOption.Create(Resource.String.Custom, filterPeriod);
             // Hidden at start because "all dates" is the initial date choice; selecting a concrete
             // date type shows it.
             filterPeriod.SetStartVisible(false);
 
-            filterStatus = FilterItem.Create(Context, R.String.Status, "status", this);
-            FilterOption.Create(R.String.FilterPaymentStatusAll, filterStatus);
-            FilterOption.Create(R.String.RECEIVED, "RECEIVED", filterStatus);
-            FilterOption.Create(R.String.CONFIRMED, "CONFIRMED", filterStatus);
-            FilterOption.Create(R.String.RECEIVED_IN_CASH_STATUS, "RECEIVED_IN_CASH", filterStatus);
-            FilterOption.Create(R.String.StatusPending, "PENDING", filterStatus);
-            FilterOption.Create(R.String.OVERDUE, "OVERDUE", filterStatus);
-            FilterOption.Create(R.String.REFUNDED, "REFUNDED", filterStatus);
-            FilterOption.Create(R.String.REFUND_REQUESTED, "REFUND_REQUESTED", filterStatus);
-            FilterOption.Create(R.String.STATUS_CHARGEBACK, "CHARGEBACK", filterStatus);
+            filterStatus = FilterItem.Create(Context, Resource.String.Status, "status", this);
+            FilterOption.Create(Resource.String.FilterPaymentStatusAll, filterStatus);
+            FilterOption.Create(Resource.String.RECEIVED, "RECEIVED", filterStatus);
+            FilterOption.Create(Resource.String.CONFIRMED, "CONFIRMED", filterStatus);
+            FilterOption.Create(Resource.String.RECEIVED_IN_CASH_STATUS, "RECEIVED_IN_CASH", filterStatus);
+            FilterOption.Create(Resource.String.StatusPending, "PENDING", filterStatus);
+            FilterOption.Create(Resource.String.OVERDUE, "OVERDUE", filterStatus);
+            FilterOption.Create(Resource.String.REFUNDED, "REFUNDED", filterStatus);
+            FilterOption.Create(Resource.String.REFUND_REQUESTED, "REFUND_REQUESTED", filterStatus);
+            FilterOption.Create(Resource.String.STATUS_CHARGEBACK, "CHARGEBACK", filterStatus);
 
-            filterBillingType = FilterItem.Create(Context, R.String.PaymentType, "billingType", this);
-            FilterOption.Create(R.String.FilterPaymentStatusAll, filterBillingType);
-            FilterOption.Create(R.String.Bankslip, "BOLETO", filterBillingType);
-            FilterOption.Create(R.String.CreditCard, "CREDIT_CARD", filterBillingType);
-            FilterOption.Create(R.String.Undefined, "UNDEFINED", filterBillingType);
-            FilterOption.Create(R.String.BillingTypeTransferDeposit, "DEPOSIT", filterBillingType);
-            FilterOption.Create(R.String.PIX, "TRANSFER", filterBillingType);
+            filterBillingType = FilterItem.Create(Context, Resource.String.PaymentType, "billingType", this);
+            FilterOption.Create(Resource.String.FilterPaymentStatusAll, filterBillingType);
+            FilterOption.Create(Resource.String.Bankslip, "BOLETO", filterBillingType);
+            FilterOption.Create(Resource.String.CreditCard, "CREDIT_CARD", filterBillingType);
+            FilterOption.Create(Resource.String.Undefined, "UNDEFINED", filterBillingType);
+            FilterOption.Create(Resource.String.BillingTypeTransferDeposit, "DEPOSIT", filterBillingType);
+            FilterOption.Create(Resource.String.PIX, "TRANSFER", filterBillingType);
 
-            filterPostalServiceStatus = FilterItem.Create(Context, R.String.PostalServiceSendStatus, "postalServiceStatus", this);
-            FilterOption.Create(R.String.FilterPaymentStatusAll, filterPostalServiceStatus);
-            FilterOption.Create(R.String.NotSent, "NOT_SENT", filterPostalServiceStatus);
-            FilterOption.Create(R.String.PostalServiceSendStatusPending, "PENDING", filterPostalServiceStatus);
-            FilterOption.Create(R.String.PostalServiceSendStatusToBeProcessed, "AWAITING_TO_BE_PROCESSED", filterPostalServiceStatus);
-            FilterOption.Create(R.String.WasSend, "PROCESSED", filterPostalServiceStatus);
-            FilterOption.Create(R.String.DeliveryFailed, "DELIVERY_FAILED", filterPostalServiceStatus);
-            FilterOption.Create(R.String.PostalServiceSendStatusInconsistentData, "WITH_INCONSISTENCIES", filterPostalServiceStatus);
+            filterPostalServiceStatus = FilterItem.Create(Context, Resource.String.PostalServiceSendStatus, "postalServiceStatus", this);
+            FilterOption.Create(Resource.String.FilterPaymentStatusAll, filterPostalServiceStatus);
+            FilterOption.Create(Resource.String.NotSent, "NOT_SENT", filterPostalServiceStatus);
+            FilterOption.Create(Resource.String.PostalServiceSendStatusPending, "PENDING", filterPostalServiceStatus);
+            FilterOption.Create(Resource.String.PostalServiceSendStatusToBeProcessed, "AWAITING_TO_BE_PROCESSED", filterPostalServiceStatus);
+            FilterOption.Create(Resource.String.WasSend, "PROCESSED", filterPostalServiceStatus);
+            FilterOption.Create(Resource.String.DeliveryFailed, "DELIVERY_FAILED", filterPostalServiceStatus);
+            FilterOption.Create(Resource.String.PostalServiceSendStatusInconsistentData, "WITH_INCONSISTENCIES", filterPostalServiceStatus);
 
-            filterGroup = FilterItem.Create(Context, R.String.Group, "customerAccountGroup", this);
-            FilterOption.Create(R.String.FilterPaymentGroupAll, filterGroup);
+            filterGroup = FilterItem.Create(Context, Resource.String.Group, "customerAccountGroup", this);
+            FilterOption.Create(Resource.String.FilterPaymentGroupAll, filterGroup);
 
-            filterInvoiceViewed = FilterItem.Create(Context, R.String.FilterInvoiceViewed, "invoiceViewed", this);
-            FilterOption.Create(R.String.FilterPaymentGroupAll, filterInvoiceViewed);
-            FilterOption.Create(R.String.FilterInvoiceViewed, true, filterInvoiceViewed);
-            FilterOption.Create(R.String.FilterInvoiceNotViewed, false, filterInvoiceViewed);
+            filterInvoiceViewed = FilterItem.Create(Context, Resource.String.FilterInvoiceViewed, "invoiceViewed", this);
+            FilterOption.Create(Resource.String.FilterPaymentGroupAll, filterInvoiceViewed);
+            FilterOption.Create(Resource.String.FilterInvoiceViewed, true, filterInvoiceViewed);
+            FilterOption.Create(Resource.String.FilterInvoiceNotViewed, false, filterInvoiceViewed);
 
-            var filterInvoice = FilterItem.Create(Context, R.String.FilterInvoice, "invoiceStatus", this);
-            FilterOption.Create(R.String.FilterPaymentStatusAll, filterInvoice);
-            FilterOption.Create("Sem nota fiscal", CustomerInvoiceStatusEnum.NoInvoice, filterInvoice);
-            FilterOption.Create(R.String.FilterPaymentInvoiceScheduled, CustomerInvoiceStatusEnum.Scheduled, filterInvoice);
-            FilterOption.Create(R.String.FilterPaymentInvoiceAuthorized, CustomerInvoiceStatusEnum.Authorized, filterInvoice);
-            FilterOption.Create(R.String.FilterPaymentInvoiceProcessingCancellation, CustomerInvoiceStatusEnum.ProcessingCancellation, filterInvoice);
-            FilterOption.Create(R.String.FilterPaymentInvoiceCanceled, CustomerInvoiceStatusEnum.Canceled, filterInvoice);
+            var filterInvoice = FilterItem.Create(Context, Resource.String.FilterInvoice, "invoiceStatus", this);
+            FilterOption.Create(Resource.String.FilterPaymentStatusAll, filterInvoice);
+            FilterOption.Create("Sem nota fiscal", CustomerInvoiceStatusEnum.NONE, filterInvoice);
+            FilterOption.Create(Resource.String.FilterPaymentInvoiceScheduled, CustomerInvoiceStatusEnum.SCHEDULED, filterInvoice);
+            FilterOption.Create(Resource.String.FilterPaymentInvoiceAuthorized, CustomerInvoiceStatusEnum.AUTHORIZED, filterInvoice);
+            FilterOption.Create(Resource.String.FilterPaymentInvoiceProcessingCancellation, CustomerInvoiceStatusEnum.PROCESSING_CANCELLATION, filterInvoice);
+            FilterOption.Create(Resource.String.FilterPaymentInvoiceCanceled, CustomerInvoiceStatusEnum.CANCELED, filterInvoice);
             
             // Created without the adapter as listener, so this item is not wired to
             // OnOptionSelected here.
-            filterPaymentRemoved = FilterItem.Create(Context, R.String.FilterShowRemoved, "deleted");
+            filterPaymentRemoved = FilterItem.Create(Context, Resource.String.FilterShowRemoved, "deleted");
 
             base.OnCreate(filterDate, filterPeriod, filterStatus, filterBillingType, filterPostalServiceStatus, filterGroup,
                 filterInvoiceViewed, filterInvoice, filterPaymentRemoved);
@@ -141,7 +140,7 @@ namespace Garmero.Droid
             }
             else if (option.Item == filterGroup && filterGroup.GetOptions().Count == 1)
             {
-                CustomToast.Create(R.String.ErrorMessageSelectGroupFilter);
+                CustomToast.Create(Resource.String.ErrorMessageSelectGroupFilter);
             }
             else
             {

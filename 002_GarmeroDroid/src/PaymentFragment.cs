@@ -53,7 +53,7 @@ namespace Garmero.Droid
             mListAdapter = new PaymentListAdapter(Activity);
             mListAdapter.OnPopupItemClicked = async (PopupObject<PaymentModel> popupItem) =>
             {
-                PaymentTracker.OnActionSelected(popupItem.Model, popupItem.EnumAction.Cast<PaymentActionEnum>());
+                PaymentTracker.OnActionSelected(popupItem.Model, popupItem.EnumAction.Cast<PaymentActionEnum>(), false);
                 await PaymentUserActions.OnPaymentActionSelected(BaseActivity, this, popupItem);
             };
             mListAdapter.OnItemClicked += (PaymentModel paymentModel) =>

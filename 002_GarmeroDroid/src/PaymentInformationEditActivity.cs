@@ -10,10 +10,8 @@ using AndroidX.AppCompat.Widget;
 using Garmero.Core;
 using Garmero.Core.Services;
 using Garmero.Droid.Components.CustomViews;
-using Garmero.Droid.Components.Spinner;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils;
-using Garmero.Droid.Utils.Menu;
 using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid
@@ -369,7 +367,7 @@ namespace Garmero.Droid
         {
             // On success the model is replaced by the server response, and that response is what
             // CloseActivity hands back to the caller.
-            ApiGenericRequest paymentRequest = await ApiPaymentActions.Post(mPaymentModel, null);
+            ApiGenericRequest paymentRequest = await ApiPaymentActions.Post(mPaymentModel, (Map)null);
             if (paymentRequest.ResponseRequest)
             {
                 mPaymentModel = (PaymentModel)paymentRequest.ResponsePost;
@@ -439,7 +437,7 @@ namespace Garmero.Droid
             // Two checkboxes map to one billing type; both unchecked gives NONE, which
             // ValidateFields rejects on save.
             if (mCheckBoleto.Checked && mCheckCreditCard.Checked)
-                mPaymentModel.BillingTypeEnum = BillingTypeEnum.BOLETO_CARTAO;
+                mPaymentModel.BillingTypeEnum = BillingTypeEnum.UNDEFINED;
             else if (mCheckBoleto.Checked)
                 mPaymentModel.BillingTypeEnum = BillingTypeEnum.BOLETO;
             else if (mCheckCreditCard.Checked)
@@ -494,7 +492,7 @@ namespace Garmero.Droid
                     // placed before the usual confirmation text.
                     if (mPaymentModel.InvoiceInfo?.OriginTypeEnum == CustomerInvoiceOriginTypeEnum.PAYMENT)
                     {
-                        message += CustomerInvoiceHelper.BuildEditWarningText(mPaymentModel, Locales.Translate($"customer_invoice_status_{mPaymentModel.InvoiceInfo.Status}"));
+                        message += Core.CustomerInvoiceHelper.BuildEditWarningText(mPaymentModel, Locales.Translate($"customer_invoice_status_{mPaymentModel.InvoiceInfo.Status}"));
                         message += "\n\n";
                     }
 

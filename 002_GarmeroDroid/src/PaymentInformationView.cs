@@ -220,13 +220,13 @@ namespace Garmero.Droid
             // translation. Boleto and credit card stay visible and are only checked or unchecked.
             switch (mPaymentModel.BillingTypeEnum)
             {
-                case Core.BillingTypeEnum.Pix:
+                case Core.BillingTypeEnum.PIX:
                     ViewVisibilityUtils.SetVisible(pix, true);
-                    pix.SetText(Core.BillingTypeEnum.Pix.Translate());
+                    pix.SetText(Core.BillingTypeEnum.PIX.Translate());
                     return;
-                case Core.BillingTypeEnum.Pix_Credit_Card:
+                case Core.BillingTypeEnum.PIX_CREDIT_CARD:
                     ViewVisibilityUtils.SetVisible(pix, true);
-                    pix.SetText(Core.BillingTypeEnum.Pix_Credit_Card.Translate());
+                    pix.SetText(Core.BillingTypeEnum.PIX_CREDIT_CARD.Translate());
                     return;
                 default:
                     ViewVisibilityUtils.SetVisible(pix, false);
@@ -281,14 +281,14 @@ namespace Garmero.Droid
                 // The dates are compared as strings. If both hold the same value and the item is
                 // not NotCredited, a single "credited" row replaces the payment and
                 // estimated-credit pair.
-                if (mPaymentModel.PaymentDate == mPaymentModel.CreditDate && mPaymentModel.ReceivingItemStatusEnum != PaymentReceivingItemStatus.NotCredited)
+                if (mPaymentModel.PaymentDate == mPaymentModel.CreditDate && mPaymentModel.ReceivingItemStatusEnum != PaymentReceivingItemStatus.PENDING)
                 {
                     SetCreditDateInfo(confirmedDateArea, Resource.String.payment_label_creditedDate, mPaymentModel.CreditDate);
                     return;
                 }
 
                 SetCreditDateInfo(confirmedDateArea, Resource.String.payment_label_paymentDate, mPaymentModel.PaymentDate);
-                if (mPaymentModel.ReceivingItemStatusEnum != PaymentReceivingItemStatus.NotCredited)
+                if (mPaymentModel.ReceivingItemStatusEnum != PaymentReceivingItemStatus.PENDING)
                 {
                     SetCreditDateInfo(estimatedCreditDateArea, Resource.String.payment_label_estimatedCreditDate, mPaymentModel.CreditDate);
                 }
@@ -314,7 +314,7 @@ namespace Garmero.Droid
             if (mPaymentModel.ConfirmedDate != null)
             {
                 SetCreditDateInfo(confirmedDateArea, Resource.String.payment_label_paymentDate, mPaymentModel.ConfirmedDate);
-                if (mPaymentModel.ReceivingItemStatusEnum != PaymentReceivingItemStatus.NotCredited)
+                if (mPaymentModel.ReceivingItemStatusEnum != PaymentReceivingItemStatus.PENDING)
                 {
                     SetCreditDateInfo(estimatedCreditDateArea, Resource.String.payment_label_estimatedCreditDate, mPaymentModel.EstimatedCreditDate);
                 }

@@ -98,10 +98,10 @@ namespace Garmero.Droid
 
             // Details is added in front when it is not among the allowed actions. It is enabled
             // only if the charge can be anticipated.
-            if (actions.Contains(PaymentActionEnum.Details) == false)
+            if (actions.Contains(PaymentActionEnum.DETAILS) == false)
             {
                 var popupObj = new PopupObject<PaymentModel>(paymentModel,
-                    PaymentActionEnum.Details.ToString(), PaymentActionEnum.Details) {Enabled = paymentModel.CanAnticipate};
+                    PaymentActionEnum.DETAILS.ToString(), PaymentActionEnum.DETAILS) {Enabled = paymentModel.CanAnticipate};
 
                 popupObjects.Add(popupObj);
             }

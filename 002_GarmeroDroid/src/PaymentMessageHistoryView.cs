@@ -63,7 +63,7 @@ namespace Garmero.Droid
             foreach(List<TimelineEventModel> dayEventsGroup in timelineEvents)
             {
                 // Remove e-mail opened integration and not allowed events
-                dayEventsGroup.RemoveAll(timelineEvent => timelineEvent.ActionEnum == TimelineActionEnum.EmailOpenedIntegration || !NotificationEventMethods.IsAllowed(timelineEvent.NotificationTypeEnum));
+                dayEventsGroup.RemoveAll(timelineEvent => timelineEvent.ActionEnum == TimelineActionEnum.EMAIL_OPENED_INTEGRATION || !NotificationEventMethods.IsAllowed(timelineEvent.NotificationTypeEnum));
                 
                 // Filtering runs after grouping, so a day whose events were all removed gets no
                 // header and no card section.
@@ -129,32 +129,32 @@ namespace Garmero.Droid
 
         string GetNotificationTitle(TimelineEventModel timelineEvent)
         {
-            if (timelineEvent.ActionEnum == TimelineActionEnum.HasArrived)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.HAS_ARRIVED)
             {
                 return AndroidString.Get(Resource.String.textViewPaymentMessageSentFromEmailTitle);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.DeliveryFail)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.PAYMENT_POSTAL_SERVICE_DELIVERY_FAIL)
             {
                 return AndroidString.Get(Resource.String.textViewPaymentMessageSentFromSmsTitle);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceReturned)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_RETURNED)
             {
                 return AndroidString.Get(Resource.String.textViewPaymentMessagePostalServiceReturned);
             }
 
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceDelivered)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_DELIVERED)
             {
                 return AndroidString.Get(Resource.String.textViewPaymentMessagePostalServiceDelivered);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceWaitingSignature)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_WAITING_SIGNATURE)
             {
                 return AndroidString.Get(Resource.String.textViewPaymentMessageWaitingSignatureTitle);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceSigned)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_SIGNED)
             {
                 return AndroidString.Get(Resource.String.textViewPaymentMessageSignedTitle);
             }
@@ -162,35 +162,35 @@ namespace Garmero.Droid
             // Fallback title built from two translated keys joined by a space. For example, object
             // "payment", action "sent" and type "email" translate "payment.sent" and
             // "payment.email".
-            string actionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, timelineEvent.@object, timelineEvent.Action));
-            string notificationTypeLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, timelineEvent.@object, timelineEvent.NotificationType));
-            return StringUtils.Join(SeparatorEnum.WhiteSpace, actionLangKey, notificationTypeLangKey);
+            string actionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, timelineEvent.@object, timelineEvent.Action));
+            string notificationTypeLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, timelineEvent.@object, timelineEvent.NotificationType));
+            return StringUtils.Join(SeparatorEnum.SPACE, actionLangKey, notificationTypeLangKey);
         }
     
         Drawable GetNotificationIcon(TimelineEventModel timelineEvent)
         {
-            if (timelineEvent.ActionEnum == TimelineActionEnum.HasArrived)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.HAS_ARRIVED)
             {
                 return DrawableUtils.GetDrawable(Resource.Drawable.ic_notification_check_24_px, ColorString.PRIMARY);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.DeliveryFail)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.PAYMENT_POSTAL_SERVICE_DELIVERY_FAIL)
             {
                 return DrawableUtils.GetDrawable(Resource.Drawable.ic_notification_check_24_px, ColorString.WARNING);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceReturned)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_RETURNED)
             {
                 return DrawableUtils.GetDrawable(Resource.Drawable.ic_postal_service_returned_24, ColorString.WARNING);
             }
 
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceDelivered)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_DELIVERED)
             {
                 return DrawableUtils.GetDrawable(Resource.Drawable.ic_smartphone_24_px, ColorString.PRIMARY);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceWaitingSignature ||
-                timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceSigned)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_WAITING_SIGNATURE ||
+                timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_SIGNED)
             {
                 return DrawableUtils.GetDrawable(Resource.Drawable.ic_postal_service_delivery_24_px, ColorString.PRIMARY);
             }
@@ -242,8 +242,8 @@ namespace Garmero.Droid
             if(!(timelineEvent.Payment is null))
             {
                 paymentInvoice = timelineEvent.Payment.InvoiceNumber;
-                paymentValue = ValueFormat.FormatWithCurrencySymbol(timelineEvent.Payment.Value, useDollarForRealCurrency: false);
-                paymentOriginalValue = ValueFormat.FormatWithCurrencySymbol(timelineEvent.Payment.OriginalValue, useDollarForRealCurrency: false);
+                paymentValue = ValueFormat.FormatWithCurrencySymbol(timelineEvent.Payment.Value);
+                paymentOriginalValue = ValueFormat.FormatWithCurrencySymbol(timelineEvent.Payment.OriginalValue);
                 paymentEstimatedDelivery = DateFormat.GetDateStringFormatted(timelineEvent.Payment.EstimatedDeliveryDate);
             }
 
@@ -253,7 +253,7 @@ namespace Garmero.Droid
             }
             
             string emailTypeKey;
-            if (timelineEvent.NotificationTypeEnum == NotificationEventEnum.Postal)
+            if (timelineEvent.NotificationTypeEnum == NotificationEventEnum.POSTAL)
             {
                 emailTypeKey = AndroidString.Get(Resource.String.textViewPaymentMessageSubscriberPhysicalAddress);
             }
@@ -264,57 +264,57 @@ namespace Garmero.Droid
 
             // SentToBank is checked before the notification type, so it uses the action-only key
             // even for Postal or Manual types.
-            if (timelineEvent.ActionEnum == TimelineActionEnum.SentToBank)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.SENT_TO_BANK)
             {
-                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.Action));
+                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.Action));
 
                 return string.Format(paymentActionLangKey, emailTypeKey, email);
             }
             
             // Postal and Manual types return here. The postal action branches below are therefore
             // only reached when the notification type is something else.
-            if (timelineEvent.NotificationTypeEnum == NotificationEventEnum.Postal || timelineEvent.NotificationTypeEnum == NotificationEventEnum.Manual)
+            if (timelineEvent.NotificationTypeEnum == NotificationEventEnum.POSTAL || timelineEvent.NotificationTypeEnum == NotificationEventEnum.MANUAL)
             {
-                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.NotificationType, timelineEvent.Action));
+                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.NotificationType, timelineEvent.Action));
                 
                 // The key is "timelineEvent_message.{type}.{action}". Arguments fill {0}
                 // subscriber, {1} contact and {2} address kind.
                 return string.Format(paymentActionLangKey, subscriber, email, emailTypeKey);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceReturned)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_RETURNED)
             {
-                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.Action));
+                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.Action));
                 
                 // This template takes {0} address kind, {1} current value and {2} original value,
                 // not the subscriber.
                 return string.Format(paymentActionLangKey, emailTypeKey, paymentValue, paymentOriginalValue);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceDelivered)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_DELIVERED)
             {
-                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.Action));
+                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.Action));
                 
                 return string.Format(paymentActionLangKey, subscriber, email, emailTypeKey);
             }
 
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceWaitingSignature)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_WAITING_SIGNATURE)
             {
-                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.Action));
+                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.Action));
                 
                 return string.Format(paymentActionLangKey, subscriber, email, emailTypeKey);
             }
 
-            if (timelineEvent.ActionEnum == TimelineActionEnum.PostalServiceSigned)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.POSTAL_SERVICE_SIGNED)
             {
-                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.Action));
+                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.Action));
                 
                 return string.Format(paymentActionLangKey, subscriber, email, emailTypeKey);
             }
             
-            if (timelineEvent.ActionEnum == TimelineActionEnum.HasArrived)
+            if (timelineEvent.ActionEnum == TimelineActionEnum.HAS_ARRIVED)
             {
-                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.Action));
+                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.Action));
                 
                 // The arguments are the payment book label and the estimated delivery date. That
                 // date is empty when there is no payment.
@@ -322,16 +322,16 @@ namespace Garmero.Droid
             }
             
             // A DeliveryFail with no payment falls through to the generic message at the end.
-            if (timelineEvent.ActionEnum == TimelineActionEnum.DeliveryFail && !(timelineEvent.Payment is null))
+            if (timelineEvent.ActionEnum == TimelineActionEnum.PAYMENT_POSTAL_SERVICE_DELIVERY_FAIL && !(timelineEvent.Payment is null))
             {
-                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.Action));
+                string paymentActionLangKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.Action));
                 
-                string paymentDeliveryFailReason = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_delivery_fail_reason", timelineEvent.Payment.DeliveryFailReason));
+                string paymentDeliveryFailReason = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_delivery_fail_reason", timelineEvent.Payment.DeliveryFailReason));
                 
                 // InvalidAddress is passed as the bare translated reason. Any other reason is
                 // wrapped in the fail-reason template and gets a leading space to separate it from
                 // the preceding text.
-                if (timelineEvent.Payment.DeliveryFailReason != PostalServiceDeliveryFailReason.InvalidAddress.ToString())
+                if (timelineEvent.Payment.DeliveryFailReason != PostalServiceDeliveryFailReason.INCORRECT_ADDRESS.ToString())
                 {
                     paymentDeliveryFailReason = " " + string.Format(AndroidString.Get(Resource.String.textViewPaymentMessagePostalServiceFailReason), paymentDeliveryFailReason);
                 }
@@ -341,8 +341,8 @@ namespace Garmero.Droid
             
             // Generic case: the type and the action are translated separately. The action text is
             // the format string and the type text is inserted as an argument.
-            string notificationTypeKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.NotificationType));
-            string actionKey = Locales.Translate(StringUtils.Join(SeparatorEnum.Point, "timelineEvent_message", timelineEvent.Action));
+            string notificationTypeKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.NotificationType));
+            string actionKey = Locales.Translate(StringUtils.Join(SeparatorEnum.DOT, "timelineEvent_message", timelineEvent.Action));
 
             // Argument order must match the placeholders in every generic template: {0}
             // subscriber, {1} contact, {2} translated notification type, {3} address kind.

@@ -39,7 +39,7 @@ namespace Garmero.Droid
             BaseCompatActivity baseActivity, 
             PaymentFragment paymentFragment, 
             PopupObject<PaymentModel> paymentPopupObject,
-            int requestCode)
+            int? requestCode = null)
         {
             var selectedAction = paymentPopupObject.ItemName.GetEnum<PaymentActionEnum>();
 
@@ -47,7 +47,7 @@ namespace Garmero.Droid
             // reason carried on the model, and every other disabled action returns silently.
             if (!paymentPopupObject.Enabled)
             {
-                if (selectedAction == PaymentActionEnum.RequestReceivableAnticipation)
+                if (selectedAction == PaymentActionEnum.ANTICIPATE)
                     MaterialDialogManager.Create(
                             baseActivity, 
                             "Antecipação indisponível", 
@@ -59,7 +59,7 @@ namespace Garmero.Droid
 
             // Details is handled here and not in the overload below, so the tracker there never
             // records a details selection.
-            if (selectedAction == PaymentActionEnum.SeeDetails)
+            if (selectedAction == PaymentActionEnum.DETAILS)
             {
                 PaymentViewActivity.Start(baseActivity, paymentPopupObject.Model);
                 return;
@@ -79,7 +79,7 @@ namespace Garmero.Droid
             PaymentFragment paymentFragment, 
             PaymentModel paymentModel,
             PaymentActionEnum selectedOption,
-            int requestCode)
+            int? requestCode = null)
         {
             // The second argument records whether the action came from outside a list, that is,
             // when no fragment was passed.
@@ -87,7 +87,7 @@ namespace Garmero.Droid
             
             var paymentHelper = new PaymentHelper(baseActivity);
             
-            if (selectedOption == PaymentActionEnum.ConfirmReceivedInCash)
+            if (selectedOption == PaymentActionEnum.CONFIRM_RECEIVING_BY_CASH)
             {
                 ConfirmReceivedInCashAction(
                     baseActivity, 
@@ -97,7 +97,7 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.RequestRefund)
+            if (selectedOption == PaymentActionEnum.REFUND)
             {
                 RequestRefund(
                     baseActivity, 
@@ -107,19 +107,19 @@ namespace Garmero.Droid
                 return;
             }
             
-            if (selectedOption == PaymentActionEnum.SendWarning)
+            if (selectedOption == PaymentActionEnum.RESEND_NOTIFICATION)
             {
                 await paymentHelper.SendDueDateWarning(paymentModel);
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.PayWithGestorPro)
+            if (selectedOption == PaymentActionEnum.PAY_BILLING_WITH_CREDIT_CARD)
             {
                 CreditCardActivity.Start(baseActivity, paymentModel);
                 return;
             }
             
-            if (selectedOption == PaymentActionEnum.ViewBankSlip)
+            if (selectedOption == PaymentActionEnum.DOWNLOAD_BANK_SLIP)
             {
                 // The download runs whatever value hasPermission has, because the callback ignores
                 // it.
@@ -134,20 +134,20 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.ViewInvoice)
+            if (selectedOption == PaymentActionEnum.VIEW_INVOICE)
             {
                 WebViewHelper.ShowPaymentCheckout(baseActivity, paymentModel);
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.Share)
+            if (selectedOption == PaymentActionEnum.SHARE_INVOICE)
             {
                 SharePayment(AndroidString.Format(Resource.String.payment_share_link_with_message, paymentModel.Value.FormatWithCurrencySymbol(), 
                         paymentModel.DueDate, paymentModel.InvoiceUrl));
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.ViewReceiptUrl)
+            if (selectedOption == PaymentActionEnum.VIEW_TRANSACTION_RECEIPT)
             {
                 var intent = new Intent(baseActivity, typeof(WebViewActivity));
                 intent.PutExtra("url", paymentModel.TransactionReceiptUrl);
@@ -158,7 +158,7 @@ namespace Garmero.Droid
             // The message starts as the plain charge text. It is replaced by the installment
             // wording only when the installment lookup succeeds, so a failed or missing lookup
             // still shares the single-charge link.
-            if (selectedOption == PaymentActionEnum.ShareInstallmentInfo)
+            if (selectedOption == PaymentActionEnum.SHARE_INSTALLMENT_INFO)
             {
                 var message = string.Format(baseActivity.GetString(Resource.String.payment_export_share_title),
                     paymentModel.Value.FormatWithCurrencySymbol(),
@@ -186,7 +186,7 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.SendByPostalService)
+            if (selectedOption == PaymentActionEnum.SEND_BY_POSTAL_SERVICE)
             {
                 var success = await paymentHelper.SendByPostalService(paymentModel, false);
                 
@@ -198,7 +198,7 @@ namespace Garmero.Droid
                 return;
             }
             
-            if (selectedOption == PaymentActionEnum.SendByPostalServiceWithCollectionBook)
+            if (selectedOption == PaymentActionEnum.SEND_BY_POSTAL_SERVICE_WITH_COLLECTION_BOOK)
             {
                 var success = await paymentHelper.SendByPostalService(paymentModel, true);
                 
@@ -208,13 +208,13 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.RequestReceivableAnticipation)
+            if (selectedOption == PaymentActionEnum.ANTICIPATE)
             {
-                await AnticipationHelper.OpenRequestActivity(baseActivity, paymentModel);
+                await AnticipationHelper.OpenRequestActivity(baseActivity, paymentModel, null);
                 return;
             }
             
-            if (selectedOption == PaymentActionEnum.CancelSendByPostalService)
+            if (selectedOption == PaymentActionEnum.CANCEL_SEND_BY_POSTAL_SERVICE)
             {
                 var success = await paymentHelper.CancelSendByPostalService(paymentModel);
                 
@@ -224,7 +224,7 @@ namespace Garmero.Droid
                 return;
             }
             
-            if (selectedOption == PaymentActionEnum.DeletePayment)
+            if (selectedOption == PaymentActionEnum.DELETE)
             {
                 PaymentHelper.DeletePayment(baseActivity, paymentModel, async () =>
                 {
@@ -235,7 +235,7 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.UndoReceive)
+            if (selectedOption == PaymentActionEnum.UNDO_RECEIVED_IN_CASH)
             {
                 var dialog = MaterialDialogManager.Create(baseActivity, 
                     Resource.String.payment_undo_receiving, 
@@ -266,13 +266,13 @@ namespace Garmero.Droid
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.RequestDunning)
+            if (selectedOption == PaymentActionEnum.REQUEST_DUNNING)
             {
                 RequestDunningAction(baseActivity, paymentModel);
                 return;
             }
 
-            if (selectedOption == PaymentActionEnum.RestorePayment)
+            if (selectedOption == PaymentActionEnum.RESTORE_DELETED_PAYMENT)
             {
                 PaymentHelper.RestorePayment(baseActivity, paymentModel, async restoredPayment =>
                 {
@@ -284,7 +284,7 @@ namespace Garmero.Droid
             
             // Update and reissue both open the invoice wizard with the caller's request code. Any
             // action not matched by an earlier branch falls through and does nothing.
-            if (selectedOption == PaymentActionEnum.UpdatePayment || selectedOption == PaymentActionEnum.ReissueCharge)
+            if (selectedOption == PaymentActionEnum.EDIT || selectedOption == PaymentActionEnum.EDIT)
                 WizardInvoiceActivity.Start(baseActivity, paymentModel, requestCode);
         }
         
@@ -304,7 +304,7 @@ namespace Garmero.Droid
                 var dialog = MaterialDialogManager.Create(activity, "Solicitar recuperação", 
                     description);
                 
-                dialog.SetPositiveButton(Resource.String.request, delegate
+                dialog.SetPositiveButton(Resource.String.request, () =>
                 {
                     PaymentDunningHelper.OpenRequestActivity(activity, paymentModel);
                 });
@@ -438,7 +438,7 @@ namespace Garmero.Droid
             {
                 var pixRefundRequest = new PixRefundRequest(paymentModel.Id);
                 
-                SynchronousAuthorizationHelper.ResolveAction<PaymentSynchronousAuthorizationActivity, PixRefundRequest>(activity, CriticalActionType.PIX_REFUND, pixRefundRequest, _ =>
+                SynchronousAuthorizationHelper.ResolveAction<PaymentSynchronousAuthorizationActivity, PixRefundRequest>(activity, CriticalActionType.PIX_REFUND_CREDIT, pixRefundRequest, _ =>
                 {
                     GarmeroMainThread.InvokeOnMainThreadAsync(async () => {
                         if (paymentFragment != null)

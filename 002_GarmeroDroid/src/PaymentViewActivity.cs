@@ -9,20 +9,11 @@ using Android.Widget;
 using AndroidX.SwipeRefreshLayout.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers.Segment.Trackers;
-using Garmero.Droid.Components.Helpers;
-using Garmero.Droid.Components.MaterialDialogs;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
-using Garmero.Droid.Views.Anticipation;
-using Garmero.Droid.Views.General.Base;
-using Garmero.Droid.Views.InterestFineDiscount.Activities;
-using Garmero.Droid.Views.Invoice.Activities;
 using Garmero.Droid.Views.MyCustomers.Customer.Detail.Activities;
 using Garmero.Droid.Views.Payment.Components;
-using Garmero.Droid.Views.Payment.Fragments;
-using Garmero.Droid.Views.Subscription.Activities;
-using Garmero.Droid.Views.Utils;
 using Clans.Fab;
 
 namespace Garmero.Droid
@@ -65,7 +56,7 @@ namespace Garmero.Droid
             
             if (ChangeToParentFragmentIsNeeded())
             {
-                ChangeToParentFragment(SideBarTabId.Payment);
+                ChangeToParentFragment(SideBarTabId.PAYMENT_ALL);
             }
 
             // The dialog is created once and hidden straight away. The handlers below only call
@@ -417,7 +408,7 @@ namespace Garmero.Droid
         
         private void SendOpenChargeAnticipationPromoPopupEventIfCan()
         {
-            if (SharedModules.HasFinancial() && mPaymentModel.AnticipationInfo.IsNotNull() && mPaymentModel.AnticipationInfo.StatusEnum == StatusEnum.PendingDocumentationSigning)
+            if (SharedModules.HasFinancial() && mPaymentModel.AnticipationInfo.IsNotNull() && mPaymentModel.AnticipationInfo.StatusEnum == StatusEnum.AWAITING_CONTRACT_AGREEMENT)
             {
                 MaterialDialog dialog = MaterialDialogManager.Create(this, Resource.String.payment_anticipation_need_sign, "Esta cobrança possui uma antecipação aguardando sua assinatura");
                 dialog?.SetPositiveButton(Resource.String.promotional_campaign_charge_anticipation_signature_pending_detail_button_title,  new Action(() =>

@@ -36,7 +36,7 @@ namespace Garmero.Droid
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            SetToolbarTitle(R.String.Referral);
+            SetToolbarTitle(Resource.String.Referral);
             // Reset on every view creation so a recreated view does not append to rows from a
             // previous one.
             mData = new List<ReferralModel>();
@@ -58,7 +58,7 @@ namespace Garmero.Droid
             mInvitedCardContent = view.FindViewById<LinearLayout>(Resource.Id.InvitedCardContent);
 
             view.FindViewById(Resource.Id.TextInfo).Click += (object sender, EventArgs args) => {
-                FragmentViewActivity.Start(Activity, SideBarTabId.Referral);
+                FragmentViewActivity.Start(Activity, SideBarTabId.REFERRAL);
             };
 
             mBtnInviteTop = view.FindViewById<Button>(Resource.Id.BtnInviteTop);
@@ -76,7 +76,7 @@ namespace Garmero.Droid
 
         void SetButton(Button button)
         {
-            button.Text = GetString(R.String.InviteFriends);
+            button.Text = GetString(Resource.String.InviteFriends);
 
             button.Click += (object sender, EventArgs args) =>
             {
@@ -99,17 +99,17 @@ namespace Garmero.Droid
                 // discount value.
                 if (SharedBankSlipFee.RemainingDays >= 0)
                 {
-                    promotionalInviterMessage = GetString(R.String.PromotionalHeaderReferral);
+                    promotionalInviterMessage = GetString(Resource.String.PromotionalHeaderReferral);
                     promotionalInviterMessage = string.Format(promotionalInviterMessage, ValueFormat.FormatWithCurrencySymbol(SharedBankSlipFee.DefaultValue, false),
                         ValueFormat.FormatWithCurrencySymbol(SharedBankSlipFee.DiscountValue, false), SharedBankSlipFee.RemainingDays);
                 }
                 else
                 {
-                    promotionalInviterMessage = string.Format(GetString(R.String.PromotionalHeaderReferralShortened), ValueFormat.FormatWithCurrencySymbol(SharedBankSlipFee.DiscountValue, false));
+                    promotionalInviterMessage = string.Format(GetString(Resource.String.PromotionalHeaderReferralShortened), ValueFormat.FormatWithCurrencySymbol(SharedBankSlipFee.DiscountValue, false));
                 }
 
                 tvInvitedPromotionalHeader.Text = promotionalInviterMessage;
-                tvInvitedMessage.Text = AndroidString.Get(R.String.InvitedMessage, ValueFormat.FormatWithCurrencySymbol(SharedBankSlipFee.DiscountValueInvited, false), 
+                tvInvitedMessage.Text = AndroidString.Get(Resource.String.InvitedMessage, ValueFormat.FormatWithCurrencySymbol(SharedBankSlipFee.DiscountValueInvited, false), 
                     ValueFormat.FormatWithCurrencySymbol(SharedBankSlipFee.DiscountValue, false));
             }
             else
@@ -142,7 +142,7 @@ namespace Garmero.Droid
 
             if (mLoadingLayout.GetRequestResponse(request))
             {
-                ObjectListModel<ReferralModel> objListModel = request.ResponseList;
+                ObjectListModel<ReferralModel> objListModel = (ObjectListModel<ReferralModel>)request.ResponseList;
 
                 mHasMore = objListModel.HasMore;
                 // The page is appended before drawing so mData.Any() in SetInvitedFriends sees it.
@@ -195,7 +195,7 @@ namespace Garmero.Droid
                 foreach (ReferralModel referral in data)
                 {
                     // Removed invites are skipped, so a page can add fewer rows than it returned.
-                    if (referral.Status.GetEnum<ReferralStatus>() != ReferralStatus.Removed)
+                    if (referral.Status.GetEnum<ReferralStatus>() != ReferralStatus.REMOVED)
                     {
                         View v = LayoutInflater.From(Activity).Inflate(Resource.Layout.Referral_List_Item, null);
 
@@ -222,7 +222,7 @@ namespace Garmero.Droid
                         }
                         else
                         {
-                            tvInviteePhone.Text = referral.Phone.RemoveAllExceptNumbers().Mask();
+                            tvInviteePhone.Text = PhoneMaskViewModel.Mask(referral.Phone.RemoveAllExceptNumbers());
                         }
 
                         TextView tvInviteeEmail = v.FindViewById<TextView>(Resource.Id.InviteeEmail);
@@ -281,10 +281,10 @@ namespace Garmero.Droid
             // The referral id is parsed as an integer, so a non-numeric id throws here.
             if(await ResendInvite(int.Parse(referral.Id)))
             {
-                CustomToast.Create(GetString(R.String.ReferralResendSuccess));
+                CustomToast.Create(GetString(Resource.String.ReferralResendSuccess));
             } else
             {
-                CustomToast.Create(GetString(R.String.ReferralResendError));
+                CustomToast.Create(GetString(Resource.String.ReferralResendError));
             }
         }
 
@@ -311,7 +311,7 @@ namespace Garmero.Droid
             var currentEvent = Locales.Translate($"referral_status_{status.ToString().ToLower()}");
             var color = ColorUtils.PRIMARY;
 
-            if (status == ReferralStatus.Rewarded)
+            if (status == ReferralStatus.VALIDATED)
             {
                 color = ColorUtils.SECONDARY;
             }            

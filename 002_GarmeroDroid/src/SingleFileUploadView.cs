@@ -66,11 +66,11 @@ namespace Garmero.Droid
 
             mAddFileView = FindViewById<FrameLayout>(Resource.Id.single_file_upload_add_view)!;
 
-            mAddFileView.SetRadius(topLeft: 0, topRight: 2, bottomRight: 2, bottomLeft: 0);
+            mAddFileView.SetRadius(0, 2, 2, 0);
 
             mAddFileView.SetOnClickListener(this);
 
-            mProgressView.SetRadius(topLeft: 2, topRight: 0, bottomRight: 0, bottomLeft: 2);
+            mProgressView.SetRadius(2, 0, 0, 2);
         }
 
         public void SetFileName(string? name)
@@ -255,8 +255,8 @@ namespace Garmero.Droid
             // The file picker opens only from the permission callback.
             PermissionActivity.Create
             (
-                actionPermission: ActionPermission.UPLOAD_DOCUMENT,
-                appPermission: AppPermission.WRITE_EXTERNAL_STORAGE,
+                action: ActionPermission.UPLOAD_DOCUMENT,
+                requestedPermission: AppPermission.WRITE_EXTERNAL_STORAGE,
                 onPermissionGranted: async (bool granted) =>
                 {
                     mAddFileView.SetStroke(1, ColorUtils.BLACK_12);

@@ -7,13 +7,11 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Garmero.Core;
-using Garmero.Droid.Components.SkeletonView;
-using Garmero.Droid.Helpers.Utils;
 using Garmero.Droid.Utils.Views;
 using Clans.Fab;
 using Humanizer;
 using ListView = Android.Widget.ListView;
-using SubscriptionFilterAdapter = Garmero.Droid.Utils.Filters.Adapters.SubscriptionFilterAdapter;
+using SubscriptionFilterAdapter = Garmero.Droid.SubscriptionFilterAdapter;
 
 namespace Garmero.Droid
 {

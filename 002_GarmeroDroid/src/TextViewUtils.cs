@@ -44,12 +44,12 @@ namespace Garmero.Droid
 
             switch (billingTypeEnum)
             {
-                case BillingTypeEnum.Undefined:
+                case BillingTypeEnum.UNDEFINED:
                     // Undefined is shown as a comma-separated list of every billing type it can
                     // stand for, each translated.
                     billingTypeText = string.Join(", ", BillingTypeMethods.GetUndefinedBillingTypes().Select(billingType => Locales.Translate(billingType)).ToList());
                     break;
-                case BillingTypeEnum.None:
+                case BillingTypeEnum.NONE:
                     break;
                 default:
                     billingTypeText = Locales.Translate(billingTypeEnum);

@@ -4,7 +4,6 @@ using Android.Util;
 using Android.Views;
 using Android.Graphics.Drawables;
 using Android.Graphics;
-using Garmero.Droid.Utils.Drawables;
 using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid

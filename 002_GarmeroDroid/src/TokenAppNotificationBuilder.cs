@@ -29,7 +29,8 @@ namespace Garmero.Droid
             mNotificationItem = ToolbarMenuUtils.FindItem(
                 menu,
                 Resource.Id.action_notification,
-                AndroidString.Get(Resource.String.token_app_button_configure)
+                AndroidString.Get(Resource.String.token_app_button_configure),
+                null
             );
 
             // Failures while setting up the action view are reported, not thrown, so the toolbar

@@ -26,7 +26,7 @@ public static class ToolbarMenuUtils
         return menuItem;
     }
 
-    public static IMenuItem AddDropdownOption(this IMenu menu, Enum @enum, bool enabled)
+    public static IMenuItem AddDropdownOption(this IMenu menu, Enum @enum, bool enabled = true)
     {
         return menu.AddDropdownOption(AndroidString.Translate(@enum), @enum.ToInt(), enabled);
     }

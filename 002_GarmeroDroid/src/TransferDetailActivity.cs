@@ -165,7 +165,7 @@ namespace Garmero.Droid
                 MobileAlertManager.TrackAction("RetrieveFields", $"27");
                 // A pending transfer shows its effective date; every other status shows the
                 // schedule date under the effective-date title.
-                if (mTransferModel.StatusEnum == StatusEnum.Pending)
+                if (mTransferModel.StatusEnum == StatusEnum.PENDING)
                 {
                     MobileAlertManager.TrackAction("RetrieveFields", $"28");
                     TextViewUtils.SetTextViewText(View, Resource.Id.dateTitleText, Resource.String.transfer_effective_date);
@@ -278,7 +278,7 @@ namespace Garmero.Droid
                 TransferCriticalActionSingleAuthorizationManager transferCriticalActionManager = new TransferCriticalActionSingleAuthorizationManager(
                     this,
                     mTransferModel,
-                    CriticalActionType.Cancel,
+                    CriticalActionType.TRANSFER_CANCELLING,
                     progressDialog.SetMessage
                 );
 

@@ -196,7 +196,7 @@ namespace Garmero.Droid
 
             if (item == newAccountButton)
             {
-                HostActivity.ChangeFragment(SideBarTabId.TransferRequest, 1);
+                HostActivity.ChangeFragment(SideBarTabId.TRANSFER, 1);
             }
             else if (item == existsAccountButton)
             {

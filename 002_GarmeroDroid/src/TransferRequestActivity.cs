@@ -16,15 +16,13 @@ using AndroidX.CardView.Widget;
 using Garmero.Core;
 using Garmero.Core.Models.AccountConfiguration.Information.BankAccount;
 using Garmero.Droid.Components.SnackBar;
-using Garmero.Droid.Helpers.Utils;
 using Garmero.Droid.Utils.Phone;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Utils.Views.LayoutParams;
 using Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Adapters;
 using Newtonsoft.Json;
 using static Garmero.Core.ValueFormat;
-using static Garmero.Droid.Helpers.StringUtils;
-using String = Garmero.Core.String;
+using Garmero.Droid.Views.Transfer;
 
 namespace Garmero.Droid
 {
@@ -101,7 +99,7 @@ namespace Garmero.Droid
             responsibleEmailText = FindViewById<AppCompatEditText>(Resource.Id.responsibleEmailText);
             responsibleObservationsText = FindViewById<AppCompatEditText>(Resource.Id.responsibleObservationsText);
 
-            balanceText.Text = AndroidString.Format(Resource.String.transferRequest_availableValue, FormatWithCurrencySymbol(mAccountBalance, false));
+            balanceText.Text = AndroidString.Format(Resource.String.transferRequest_availableValue, ValueFormat.FormatWithCurrencySymbol(mAccountBalance, false));
             var feeInfoText = FindViewById<TextView>(Resource.Id.feeInfoText);
             if (UserSharedSettings.AccountConfig.FeeConfig.TransferFee.IsZero())
             {
@@ -173,7 +171,7 @@ namespace Garmero.Droid
         private async Task FetchBankAccounts()
         {
             // Only approved bank accounts are listed as transfer targets, at most 20 of them.
-            var request = await ApiBankAccountActions.List(20, 0, new List<StatusEnum> { StatusEnum.Approved });
+            var request = await ApiBankAccountActions.List(20, 0, new List<StatusEnum> { StatusEnum.APPROVED });
             if (mLoadingLayout.GetRequestResponse(request, out ObjectListModel<BankAccountInfoModel>? result))
             {
                 bankAccounts = result!.Data;
@@ -224,7 +222,7 @@ namespace Garmero.Droid
                 // continuing.
                 if (value > mAccountBalance)
                 {
-                    valueText.SetErrorMessage(true, AndroidString.Format(Resource.String.xTransfer_amount_error, FormatWithCurrencySymbol(mAccountBalance, false)));
+                    valueText.SetErrorMessage(true, AndroidString.Format(Resource.String.xTransfer_amount_error, ValueFormat.FormatWithCurrencySymbol(mAccountBalance, false)));
                     valueText.SetTextColor(ColorUtils.WARNING);
                 }
                 else
@@ -249,7 +247,7 @@ namespace Garmero.Droid
         {
             // Prefers the main approved account and otherwise takes the first in the list, which
             // throws if the list is empty.
-            var defaultBankAccountInfo = bankAccounts!.Find(obj => obj.MainAccount && obj.StatusEnum == StatusEnum.Approved);
+            var defaultBankAccountInfo = bankAccounts!.Find(obj => obj.MainAccount && obj.StatusEnum == StatusEnum.APPROVED);
             SelectBankAccountInfo(defaultBankAccountInfo ?? bankAccounts!.First());
 
             // With one account, or multiple accounts disabled, the selector is hidden and made

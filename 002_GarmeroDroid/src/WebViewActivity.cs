@@ -70,7 +70,7 @@ namespace Garmero.Droid
 
             try
             {
-                var url = UriUtils.PrepareForMobileAccess(Intent.GetStringExtra("url"));
+                var url = Core.UriUtils.PrepareForMobileAccess(Intent.GetStringExtra("url"));
                 var title = Intent.GetStringExtra("title");
                 var scrollY = Intent.GetIntExtra("scrollY", 0);
                 var AllowFileAccess = Intent.GetBooleanExtra("AllowFileAccess", false);

@@ -56,7 +56,7 @@ namespace Garmero.Droid
         /// </summary>
         private static void OpenHelpCenter(Activity activity, string title, string url)
         {
-            WebViewActivity.Start(activity, title, url, shouldTrackPageOpenView: true, releasePendingActionAfterSeconds: 450);
+            WebViewActivity.Start(activity, title, url, false, 0, false);
         }
 
         /// <summary>
@@ -69,7 +69,7 @@ namespace Garmero.Droid
                 activity,
                 AndroidString.Get(Resource.String.payment_checkout),
                 invoiceUrl,
-                shouldMonitorFraud: true
+                false, 0, false
             );
         }
 
@@ -79,14 +79,14 @@ namespace Garmero.Droid
                 activity,
                 AndroidString.Get(Resource.String.frg_dialog_term_of_use),
                 GarmeroInfo.TermsOfUseUrl,
-                shouldTrackPageOpenView: true
+                false, 0, false
             );
         }
 
         public static void OpenTransactionReceipt(Activity activity, PixTransactionDTO pixTransactionDTO)
         {
             // A null title is passed here, unlike the other pages.
-            WebViewActivity.Start(activity, null, pixTransactionDTO.TransactionReceiptUrl, shouldTrackPageOpenView: true);
+            WebViewActivity.Start(activity, null, pixTransactionDTO.TransactionReceiptUrl, false, 0, false);
         }
     }
 }

@@ -481,7 +481,7 @@ namespace Garmero.Droid
 
         public void SetDetachedSelected()
         {
-            paymentModel.ChargeType = ChargeTypeEnum.Detached;
+            paymentModel.ChargeType = ChargeTypeEnum.DETACHED;
             this.valueText.RequestFocus();
             this.valueText.SetSelection(this.valueText.Text.Length);
             this.anticipationView.OnConsistenceValueChange();
@@ -496,13 +496,13 @@ namespace Garmero.Droid
             this.valueText.RequestFocus();
             this.valueText.SetSelection(this.valueText.Text.Length);
             this.recurrentRadio.Checked = true;
-            paymentModel.ChargeType = ChargeTypeEnum.Recurrent;
+            paymentModel.ChargeType = ChargeTypeEnum.RECURRENT;
             this.anticipationView.OnConsistenceValueChange();
         }
 
         public void SetInstallmentSelected()
         {
-            paymentModel.ChargeType = ChargeTypeEnum.Installment;
+            paymentModel.ChargeType = ChargeTypeEnum.INSTALLMENT;
             this.installmentCountText.SetSelection(this.installmentCountText.Text.Length);
             this.installmentCountText.RequestFocus();
             this.installmentRadio.Checked = true;
@@ -603,7 +603,7 @@ namespace Garmero.Droid
                 }
             }
 
-            if (this.paymentModel.ChargeType == ChargeTypeEnum.Installment)
+            if (this.paymentModel.ChargeType == ChargeTypeEnum.INSTALLMENT)
             {
                 if (!EditTextUtils.ValidateField(this.installmentCountText))
                 {
@@ -745,7 +745,7 @@ namespace Garmero.Droid
 
                     // A one-off charge has no later charges that could still be posted, so every
                     // failure reason is listed and continuing is blocked.
-                    if (paymentModel.ChargeType == ChargeTypeEnum.Detached)
+                    if (paymentModel.ChargeType == ChargeTypeEnum.DETACHED)
                     {
                         message = "Esta cobrança não pode ser enviada por Correios pelo(s) seguinte(s) motivo(s):\n\n";
 
@@ -756,11 +756,11 @@ namespace Garmero.Droid
 
                         MaterialDialogManager.Create(this, this.GetString(Resource.String.account_disabled_title), message);
                     }
-                    else if (paymentModel.ChargeType == ChargeTypeEnum.Recurrent || paymentModel.ChargeType == ChargeTypeEnum.Installment)
+                    else if (paymentModel.ChargeType == ChargeTypeEnum.RECURRENT || paymentModel.ChargeType == ChargeTypeEnum.INSTALLMENT)
                     {
                         string currentChargeText, currentSubscritionOrInstallmentText, pluralChargeText;
 
-                        if (paymentModel.ChargeType == ChargeTypeEnum.Recurrent)
+                        if (paymentModel.ChargeType == ChargeTypeEnum.RECURRENT)
                         {
                             currentChargeText = "cobrança";
                             currentSubscritionOrInstallmentText = "esta assinatura";
@@ -792,7 +792,7 @@ namespace Garmero.Droid
                         }
                         else
                         {
-                            if (paymentModel.ChargeType == ChargeTypeEnum.Recurrent)
+                            if (paymentModel.ChargeType == ChargeTypeEnum.RECURRENT)
                             {
                                 message = "Esta assinatura não pode ser enviada por Correios pelo(s) seguinte(s) motivo(s):\n\n";
                             }
@@ -895,7 +895,7 @@ namespace Garmero.Droid
                 }
                 else if (checkboxIcon == this.checkPostalService)
                 {
-                    sendTypeEnum = SendTypeEnum.PostalService;
+                    sendTypeEnum = SendTypeEnum.POSTAL_SERVICE;
                 }
 
                 // Send types are added at most once, so SendType holds no duplicates. A type is

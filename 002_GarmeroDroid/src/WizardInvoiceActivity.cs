@@ -13,6 +13,7 @@ using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Managers;
 using Garmero.Droid.Utils.Views;
 using AndroidX.AppCompat.Widget;
+using Garmero.Droid.Components;
 
 namespace Garmero.Droid
 {
@@ -282,7 +283,7 @@ namespace Garmero.Droid
 
                     if (e.IsChecked)
                     {
-                        mWizardInvoiceModel.Config.InvoiceCreationPeriodEnum = InvoiceCreationPeriodEnum.SCHEDULED;
+                        mWizardInvoiceModel.Config.InvoiceCreationPeriodEnum = InvoiceCreationPeriodEnum.ON_CUSTOM_DATE;
                     }
                 }
             };
@@ -308,7 +309,7 @@ namespace Garmero.Droid
 
             // forceReset applies the monetary input type to the field again even if one was set
             // before.
-            EditTextInputTypeManager.ApplyOn(mStandaloneInvoiceValueEditText, InputType.MONETARY, forceReset: true);
+            EditTextInputTypeManager.ApplyOn(mStandaloneInvoiceValueEditText, InputType.MONETARY);
         }
 
         private void SetInvoiceValue()
@@ -490,11 +491,11 @@ namespace Garmero.Droid
 
                     GarmeroSnackbar.Build(this)
                         .WithText("Verifique os campos indicados")
-                        .Show(asAlertSnack: true);
+                        .Show();
                     return false;
                 }
 
-                if (mStandaloneInvoiceValueEditText.IsInvalid(this, text => mWizardInvoiceModel.InvoiceValue > 0M, errorMessage: "Informe o valor da nota fiscal"))
+                if (mStandaloneInvoiceValueEditText.IsInvalid(this, text => mWizardInvoiceModel.InvoiceValue > 0M, true, "Informe o valor da nota fiscal"))
                 {
                     return false;
                 }
@@ -511,7 +512,7 @@ namespace Garmero.Droid
             {
                 GarmeroSnackbar.Build(this)
                              .WithText("A soma das taxas de impostos não pode ser igual ou superior a " + GetInvoiceValue().FormatWithCurrencySymbol())
-                             .Show(asAlertSnack: true);
+                             .Show();
 
                 return false;
             }
@@ -534,7 +535,7 @@ namespace Garmero.Droid
                 {
                     GarmeroSnackbar.Build(this)
                                  .WithText(errorMessage)
-                                 .Show(asAlertSnack: true);
+                                 .Show();
 
                     return false;
                 }
@@ -542,7 +543,7 @@ namespace Garmero.Droid
 
             // Deductions equal to the invoice value pass this check, because the rule is "less
             // than or equal to".
-            if (mDeductionsInput.IsInvalid(this, text => text.ToDecimal() <= GetInvoiceValue(), errorMessage: "A soma dos descontos e deduções não pode ser igual ou superior a " + GetInvoiceValue().FormatWithCurrencySymbol()))
+            if (mDeductionsInput.IsInvalid(this, text => text.ToDecimal() <= GetInvoiceValue(), true, "A soma dos descontos e deduções não pode ser igual ou superior a " + GetInvoiceValue().FormatWithCurrencySymbol()))
             {
                 return false;
             }
@@ -581,7 +582,7 @@ namespace Garmero.Droid
             mInvoiceServicePickerView.OnActivityResult(requestCode, resultCode, data);
         }
 
-        internal static void Start(Activity activity, object origin, int requestCode)
+        internal static void Start(Activity activity, object origin, int? requestCode = null)
         {
             Start(activity, extras: null, CreateInvoiceModel.CreateFrom(origin), requestCode);
         }

@@ -5,16 +5,14 @@ using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 using Garmero.Core;
-using Garmero.Core.Managers.App;
-using Garmero.Core.Managers.Segment.Events;
 using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.LayoutParams;
-using Garmero.Droid.Views.Tooltip;
 using Newtonsoft.Json;
 using System;
 using System.Linq;
+using Garmero.Droid.Components;
 namespace Garmero.Droid
 {
     /// <summary>
@@ -105,7 +103,7 @@ namespace Garmero.Droid
             // happens before RetrieveFields, so the notification list shown on screen and the
             // charge created on finalize both include it.
             if (mSummaryModel.HasPhoneCallNotification())
-                mPaymentModel.AddSendType(SendTypeEnum.manual);
+                mPaymentModel.AddSendType(SendTypeEnum.PHONE_CALL);
 
             var aboutTaxLbl = FindViewById<CustomTextView>(Resource.Id.aboutTaxLbl);
             // The label is disabled for one second after a tap, so a double tap does not open the
@@ -113,7 +111,7 @@ namespace Garmero.Droid
             aboutTaxLbl.Click += delegate
             {
                 aboutTaxLbl.Enabled = false;
-                WebViewActivity.Start(this, "Taxas E Repasses de Valor", GarmeroInfo.TaxesUrl, keepInHybridEnvironment: true, maxHeightInPercentage: 450);
+                WebViewActivity.Start(this, "Taxas E Repasses de Valor", GarmeroInfo.TaxesUrl, false, 0, false);
                 ViewUtils.EnableAfter(aboutTaxLbl, 1000);
             };
 
@@ -145,9 +143,9 @@ namespace Garmero.Droid
             // Example for installments: 3 installments of 100.00 read as "3 parcelas de R$ 100,00
             // (total)". The total comes from CalculateInstallmentTotalValue, not from Value times
             // count.
-            if (mPaymentModel.ChargeType == ChargeTypeEnum.Installment)
+            if (mPaymentModel.ChargeType == ChargeTypeEnum.INSTALLMENT)
                 mValueText.SetText($"{mPaymentModel.Installments} parcelas de {ValueFormat.FormatWithCurrencySymbol(mPaymentModel.Value)} ({ValueFormat.FormatWithCurrencySymbol(mPaymentModel.CalculateInstallmentTotalValue())})");
-            else if (mPaymentModel.ChargeType == ChargeTypeEnum.Recurrent)
+            else if (mPaymentModel.ChargeType == ChargeTypeEnum.RECURRENT)
                 mValueText.SetText($"{ValueFormat.FormatWithCurrencySymbol(mPaymentModel.Value)} ({Locales.Translate(mPaymentModel.SubscriptionCycle).ToLower()})");
             else
                 mValueText.SetText(ValueFormat.FormatWithCurrencySymbol(mPaymentModel.Value));
@@ -165,7 +163,7 @@ namespace Garmero.Droid
             // are listed.
             if (mPaymentModel.IsUndefined())
             {
-                var undefinedLabel = $"{Locales.Translate(BillingTypeEnum.Boleto)} ou {Locales.Translate(BillingTypeEnum.Pix)}";
+                var undefinedLabel = $"{Locales.Translate(BillingTypeEnum.BOLETO)} ou {Locales.Translate(BillingTypeEnum.PIX)}";
 
                 mBillingTypeText.SetText(undefinedLabel);
             }
@@ -252,12 +250,12 @@ namespace Garmero.Droid
                     netValueOfNextInstallments.SetText(ValueFormat.FormatWithCurrencySymbol(mSummaryModel.NetValueOfNextInstallments));
                 }
 
-                if (mPaymentModel.ChargeType == ChargeTypeEnum.Recurrent)
+                if (mPaymentModel.ChargeType == ChargeTypeEnum.RECURRENT)
                 {
                     mNetValueText.SetHint(AndroidString.Get(Resource.String.wizard_summary_net_value_hint_recurrent, Locales.Translate(mPaymentModel.SubscriptionCycle).ToLower()));
                     mNetValueText.SetText(ValueFormat.FormatWithCurrencySymbol(mSummaryModel.NetValue));
                 }
-                else if (mPaymentModel.ChargeType == ChargeTypeEnum.Installment)
+                else if (mPaymentModel.ChargeType == ChargeTypeEnum.INSTALLMENT)
                 {
                     // For installments, the payment value shown is the gross value per
                     // installment. This overrides the summary value set above.
@@ -410,12 +408,12 @@ namespace Garmero.Droid
             var discount = interestMap.GetValue<decimal>("discount");
             var interest = interestMap.GetValue<decimal>("interest");
 
-            if (fineTypeEnum == TypeEnum.Value)
+            if (fineTypeEnum == TypeEnum.FIXED)
                 mFineValueText.SetText(ValueFormat.FormatWithCurrencySymbol(fine));
             else
                 mFineValueText.SetText($"{ValueFormat.FormatPercentage(fine)} ({ValueFormat.FormatWithCurrencySymbol((fine / 100) * mPaymentModel.Value)})");
 
-            if (discountTypeEnum == TypeEnum.Value)
+            if (discountTypeEnum == TypeEnum.FIXED)
                 mDiscountTextView.SetText(ValueFormat.FormatWithCurrencySymbol(discount));
             else
                 mDiscountTextView.SetText($"{ValueFormat.FormatPercentage(discount)} ({ValueFormat.FormatWithCurrencySymbol((discount / 100) * mPaymentModel.Value)})");

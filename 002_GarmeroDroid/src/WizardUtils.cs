@@ -6,7 +6,6 @@ using Android.OS;
 using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers.Segment.Trackers;
-using MaterialDialogPlugin;
 
 namespace Garmero.Droid
 {
@@ -176,7 +175,7 @@ namespace Garmero.Droid
                     }
                     else
                     {
-                        GarmeroAndroid.NavigationActivityInstance?.ChangeFragment(SideBarTabId.Assinaturas);
+                        GarmeroAndroid.NavigationActivityInstance?.ChangeFragment(SideBarTabId.SUBSCRIPTION);
                     }
                     FinalizeActivities();
                 });

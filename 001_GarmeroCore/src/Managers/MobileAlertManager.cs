@@ -22,7 +22,7 @@ namespace Garmero.Core.Managers
         /// Appends a timestamped line to the persisted history. At 100 or more lines the oldest 25
         /// are dropped first, which keeps the history roughly between 75 and 100 lines.
         /// </summary>
-        public static void TrackAction(string tag, string text)
+        public static void TrackAction(string tag, string text = "")
         {
             var trackedActions = AppSharedSettings.UserActionTracking.Split('\n').ToList();
 

@@ -2,6 +2,7 @@ using System;
 using Android.Content;
 using Android.Content.Res;
 using Android.Util;
+using Android.Views;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using Garmero.Core;

@@ -7,6 +7,7 @@ using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils.Views.LayoutParams;
 using Garmero.Droid.Views;
 using Garmero.Droid.Views.LayoutParams;
+using Garmero.Droid.Views.Components;
 
 namespace Garmero.Droid.EmptyState
 {

@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using AndroidX.AppCompat.App;
 using Garmero.Core;
-using Garmero.Core.Utilities;
 using Garmero.Droid.Managers.Fingerprint;
 using Garmero.Droid.Utils.Fingerprint;
 using Java.Interop;

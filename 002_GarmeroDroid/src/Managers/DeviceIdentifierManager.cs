@@ -9,8 +9,6 @@ using Android.Telephony;
 using Garmero.Core;
 using Garmero.Core.Actions;
 using Garmero.Core.Managers;
-using Garmero.Core.Utilities;
-using Garmero.Droid.Permissions.Phone;
 using Garmero.Droid.Utils.Fingerprint;
 using Java.Interop;
 using Java.Util;

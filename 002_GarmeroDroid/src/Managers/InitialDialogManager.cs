@@ -7,7 +7,6 @@ using Garmero.Core.Managers.Segment;
 using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils;
-using Garmero.Droid.Utils.IntentUtils;
 using Garmero.Droid.Views.Pix;
 using Segment;
 
@@ -150,8 +149,8 @@ namespace Garmero.Droid.Managers
         {
             PermissionActivity.Create(
                 action: ActionPermission.UPLOAD_BOLETO,
-                appPermission: AppPermission.WRITE_EXTERNAL_STORAGE,
-                onPermissionCallback: async hasPermission =>
+                requestedPermission: AppPermission.WRITE_EXTERNAL_STORAGE,
+                onPermissionGranted: async hasPermission =>
                 {
                     var path = mFragment.Activity.Intent.Data.Path;
                     // Clearing the action stops CanOpenBankSlipInfo from matching this intent

@@ -178,32 +178,6 @@ namespace Android.App
         public bool DirectBootAware { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Assembly | AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class MetaDataAttribute : Attribute
-    {
-        public MetaDataAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-
-        public string Value { get; set; }
-
-        public string Resource { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
-    public sealed class UsesPermissionAttribute : Attribute
-    {
-        public UsesPermissionAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
-    }
-
     public partial class Application : ContextWrapper
     {
         private readonly List<IActivityLifecycleCallbacks> callbacks = new List<IActivityLifecycleCallbacks>();
@@ -234,10 +208,6 @@ namespace Android.App
         {
         }
 
-        public virtual void OnTrimMemory(TrimMemory level)
-        {
-        }
-
         public void RegisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
         {
             callbacks.Add(callback);
@@ -246,11 +216,6 @@ namespace Android.App
         public void UnregisterActivityLifecycleCallbacks(IActivityLifecycleCallbacks callback)
         {
             callbacks.Remove(callback);
-        }
-
-        public static void SynchronizationContextPost(Action action)
-        {
-            MainLoop.Instance.Post(action);
         }
 
         public interface IActivityLifecycleCallbacks : IJavaObject
@@ -269,17 +234,6 @@ namespace Android.App
 
             void OnActivityStopped(Activity activity);
         }
-    }
-
-    public enum TrimMemory
-    {
-        Complete = 80,
-        Moderate = 60,
-        Background = 40,
-        UiHidden = 20,
-        RunningCritical = 15,
-        RunningLow = 10,
-        RunningModerate = 5,
     }
 
     public partial class Activity : ContextThemeWrapper
@@ -753,7 +707,6 @@ namespace Android.App
         private IDialogInterfaceOnDismissListener dismissListener;
         private IDialogInterfaceOnCancelListener cancelListener;
         private IDialogInterfaceOnKeyListener keyListener;
-        private IDialogInterfaceOnShowListener showListener;
         private bool created;
 
         public Dialog(Context context)
@@ -798,8 +751,6 @@ namespace Android.App
 
         public event EventHandler ShowEvent;
 
-        public event EventHandler<DialogKeyEventArgs> KeyPress;
-
         protected virtual void OnCreate(Bundle savedInstanceState)
         {
         }
@@ -839,15 +790,6 @@ namespace Android.App
             {
                 return;
             }
-            if (KeyPress != null)
-            {
-                var args = new DialogKeyEventArgs(true, Keycode.Back, up);
-                KeyPress(this, args);
-                if (args.Handled)
-                {
-                    return;
-                }
-            }
             OnKeyDown(Keycode.Back, down);
         }
 
@@ -865,7 +807,6 @@ namespace Android.App
             IsShowing = true;
             OnStart();
             Device.ShowDialog(this);
-            showListener?.OnShow(this);
             ShowEvent?.Invoke(this, EventArgs.Empty);
         }
 
@@ -924,11 +865,6 @@ namespace Android.App
             cancelListener = listener;
         }
 
-        public void SetOnShowListener(IDialogInterfaceOnShowListener listener)
-        {
-            showListener = listener;
-        }
-
         public void SetOnKeyListener(IDialogInterfaceOnKeyListener onKeyListener)
         {
             keyListener = onKeyListener;
@@ -978,22 +914,6 @@ namespace Android.App
         }
 
         public override string ToString() => GetType().Name;
-    }
-
-    public class DialogKeyEventArgs : EventArgs
-    {
-        public DialogKeyEventArgs(bool handled, Keycode keyCode, KeyEvent e)
-        {
-            Handled = handled;
-            KeyCode = keyCode;
-            Event = e;
-        }
-
-        public bool Handled { get; set; }
-
-        public Keycode KeyCode { get; }
-
-        public KeyEvent Event { get; }
     }
 
     /// <summary>
@@ -1154,29 +1074,6 @@ namespace Android.App
                 dialog.Show();
                 return dialog;
             }
-        }
-    }
-
-    public class ProgressDialog : AlertDialog
-    {
-        public ProgressDialog(Context context)
-            : base(context)
-        {
-        }
-
-        public bool Indeterminate { get; set; }
-
-        public void SetProgressStyle(int style)
-        {
-        }
-
-        public static ProgressDialog Show(Context context, string title, string message)
-        {
-            var dialog = new ProgressDialog(context);
-            dialog.SetTitle(title);
-            dialog.SetMessage(message);
-            dialog.Show();
-            return dialog;
         }
     }
 

@@ -15,8 +15,6 @@ namespace Android.Content.Res
 
         public Configuration Configuration { get; } = new Configuration();
 
-        public AssetManager Assets => AssetManager.Instance;
-
         public string GetString(int id)
         {
             var text = AppResources.String(id);
@@ -286,22 +284,6 @@ namespace Android.Content.Res
         public int ScreenHeightDp { get; set; } = 1920;
 
         public int DensityDpi { get; set; } = 160;
-    }
-
-    /// <summary>The app has no assets here: opening one fails.</summary>
-    public class AssetManager : Java.Lang.Object
-    {
-        internal static readonly AssetManager Instance = new AssetManager();
-
-        public global::System.IO.Stream Open(string fileName)
-        {
-            throw new global::System.IO.FileNotFoundException(fileName);
-        }
-
-        public string[] List(string path)
-        {
-            return new string[0];
-        }
     }
 
     public class ColorStateList : Java.Lang.Object

@@ -136,7 +136,7 @@ namespace Android.App
 
 namespace Android.OS
 {
-    public static partial class EnvironmentDirectories
+    internal static class EnvironmentDirectories
     {
         /// <summary>The plain device's shared storage lives under the temp folder.</summary>
         internal static string Root => System.IO.Path.Combine(System.IO.Path.GetTempPath(), "plain-device-storage");

@@ -107,8 +107,6 @@ namespace Android.Content
         /// <summary>The package manager every context answers with (set by whoever needs another one).</summary>
         public static Android.Content.PM.PackageManager HostPackageManager { get; set; } = new Android.Content.PM.PackageManager();
 
-        public virtual Android.Content.Res.AssetManager Assets => Android.Content.Res.AssetManager.Instance;
-
         public virtual Android.Views.LayoutInflater LayoutInflater => Android.Views.LayoutInflater.From(this);
 
         public string GetString(int resId)
@@ -678,6 +676,14 @@ namespace Android.Content
         private static readonly Dictionary<string, SharedPreferences> stores = new Dictionary<string, SharedPreferences>();
         private readonly Dictionary<string, object> values = new Dictionary<string, object>();
 
+        internal static void ClearAll()
+        {
+            lock (stores)
+            {
+                stores.Clear();
+            }
+        }
+
         public static SharedPreferences Get(string name)
         {
             lock (stores)
@@ -869,16 +875,6 @@ namespace Android.Content
     public interface IDialogInterfaceOnCancelListener : IJavaObject
     {
         void OnCancel(IDialogInterface dialog);
-    }
-
-    public interface IDialogInterfaceOnShowListener : IJavaObject
-    {
-        void OnShow(IDialogInterface dialog);
-    }
-
-    public interface IDialogInterfaceOnClickListener : IJavaObject
-    {
-        void OnClick(IDialogInterface dialog, int which);
     }
 
     public interface IDialogInterfaceOnKeyListener : IJavaObject

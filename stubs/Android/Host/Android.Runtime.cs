@@ -58,27 +58,6 @@ namespace Android.Runtime
         public bool Conditional { get; set; }
     }
 
-    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Interface, AllowMultiple = false)]
-    public sealed class NamespaceMappingAttribute : Attribute
-    {
-        public string Java { get; set; }
-
-        public string Managed { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue, AllowMultiple = false)]
-    public sealed class IntDefinitionAttribute : Attribute
-    {
-        public IntDefinitionAttribute(string constantMember)
-        {
-            ConstantMember = constantMember;
-        }
-
-        public string ConstantMember { get; }
-
-        public string JniField { get; set; }
-    }
-
     /// <summary>Ids are fixed at build time here; nothing to update.</summary>
     public static class ResourceIdManager
     {

@@ -71,15 +71,4 @@ namespace Android.Views.InputMethods
         {
         }
     }
-
-    public class EditorInfo : Java.Lang.Object
-    {
-        public ImeAction ImeOptions { get; set; }
-
-        public Android.Text.InputTypes InputType { get; set; }
-    }
-
-    public interface IInputConnection : IJavaObject
-    {
-    }
 }

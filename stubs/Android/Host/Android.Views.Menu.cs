@@ -49,10 +49,6 @@ namespace Android.Views
         IMenuItem Item { get; }
     }
 
-    public interface IContextMenu : IMenu
-    {
-    }
-
     public interface IMenuItem : IJavaObject
     {
         int ItemId { get; }
@@ -169,7 +165,7 @@ namespace Android.Views
             {
                 return;
             }
-            HostMenu.Fill(menu, document.Root, 0);
+            HostMenu.Fill(context, menu, document.Root, 0);
         }
     }
 
@@ -222,7 +218,7 @@ namespace Android.Host
     using Android.Views;
 
     /// <summary>The menu the host hands to OnCreateOptionsMenu and navigation views.</summary>
-    public class HostMenu : Java.Lang.Object, ISubMenu, IContextMenu
+    public class HostMenu : Java.Lang.Object, ISubMenu
     {
         private readonly List<HostMenuItem> items = new List<HostMenuItem>();
 
@@ -298,7 +294,7 @@ namespace Android.Host
             }
         }
 
-        internal static void Fill(IMenu menu, System.Xml.Linq.XElement element, int groupId)
+        internal static void Fill(Android.Content.Context context, IMenu menu, System.Xml.Linq.XElement element, int groupId)
         {
             foreach (var child in element.Elements())
             {
@@ -307,7 +303,7 @@ namespace Android.Host
                 {
                     case "group":
                         var group = AppResources.Resolve(attrs.GetAttributeValue("id"));
-                        Fill(menu, child, group);
+                        Fill(context, menu, child, group);
                         if (attrs.GetAttributeValue("visible") == "false")
                         {
                             menu.SetGroupVisible(group, false);
@@ -321,7 +317,7 @@ namespace Android.Host
                         if (sub != null)
                         {
                             var subMenu = menu.AddSubMenu(groupId, id, 0, new Java.Lang.String(title));
-                            Fill(subMenu, sub, 0);
+                            Fill(context, subMenu, sub, 0);
                             item = subMenu.Item;
                         }
                         else
@@ -343,6 +339,30 @@ namespace Android.Host
                         if (attrs.GetAttributeValue("checked") == "true")
                         {
                             item.SetChecked(true);
+                        }
+                        var showAsAction = attrs.GetAttributeValue("showAsAction");
+                        if (showAsAction != null)
+                        {
+                            var flags = ShowAsAction.Never;
+                            flags |= showAsAction.Contains("always") ? ShowAsAction.Always : 0;
+                            flags |= showAsAction.Contains("ifRoom") ? ShowAsAction.IfRoom : 0;
+                            flags |= showAsAction.Contains("withText") ? ShowAsAction.WithText : 0;
+                            flags |= showAsAction.Contains("collapseActionView") ? ShowAsAction.CollapseActionView : 0;
+                            item.SetShowAsAction(flags);
+                        }
+                        var actionLayout = attrs.GetAttributeValue("actionLayout");
+                        var actionViewClass = attrs.GetAttributeValue("actionViewClass");
+                        if (actionLayout != null && context != null)
+                        {
+                            item.SetActionView(LayoutInflater.From(context).Inflate(AppResources.Resolve(actionLayout), null, false));
+                        }
+                        else if (actionViewClass != null && context != null)
+                        {
+                            var type = Inflater.FindViewType(actionViewClass);
+                            if (type != null)
+                            {
+                                item.SetActionView((View)Activator.CreateInstance(type, context));
+                            }
                         }
                         break;
                 }

@@ -166,13 +166,6 @@ namespace Android.Views
         Rotation270 = 3,
     }
 
-    public enum DescendantFocusability
-    {
-        BeforeDescendants = 131072,
-        AfterDescendants = 262144,
-        BlockDescendants = 393216,
-    }
-
     public enum MeasureSpecMode
     {
         Unspecified = 0,
@@ -301,7 +294,6 @@ namespace Android.Views
         private IOnLongClickListener longClickListener;
         private IOnTouchListener touchListener;
         private IOnKeyListener keyListener;
-        private IOnFocusChangeListener focusListener;
         private ViewTreeObserver viewTreeObserver;
         private ViewGroup.LayoutParams layoutParameters;
         private Context context;
@@ -698,7 +690,6 @@ namespace Android.Views
             IsFocused = value;
             OnFocusChanged(value, FocusSearchDirection.Down, null);
             FocusChange?.Invoke(this, new FocusChangeEventArgs(value));
-            focusListener?.OnFocusChange(this, value);
         }
 
         protected virtual void OnFocusChanged(bool gainFocus, FocusSearchDirection direction, Rect previouslyFocusedRect)
@@ -761,8 +752,6 @@ namespace Android.Views
 
         public event EventHandler<TouchEventArgs> Touch;
 
-        public event EventHandler<KeyEventArgs> KeyPress;
-
         public event EventHandler<FocusChangeEventArgs> FocusChange;
 
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
@@ -793,11 +782,6 @@ namespace Android.Views
         public void SetOnKeyListener(IOnKeyListener l)
         {
             keyListener = l;
-        }
-
-        public void SetOnFocusChangeListener(IOnFocusChangeListener l)
-        {
-            focusListener = l;
         }
 
         /// <summary>True when the view or its code listens for clicks.</summary>
@@ -865,12 +849,6 @@ namespace Android.Views
             {
                 return true;
             }
-            if (KeyPress != null)
-            {
-                var args = new KeyEventArgs(true, e.KeyCode, e);
-                KeyPress(this, args);
-                return args.Handled;
-            }
             return false;
         }
 
@@ -916,7 +894,6 @@ namespace Android.Views
         {
             Animation = animation;
             animation?.Initialize(Width, Height, 0, 0);
-            animation?.Start();
         }
 
         public void ClearAnimation()
@@ -1067,10 +1044,6 @@ namespace Android.Views
         {
         }
 
-        public void PerformHapticFeedback(FeedbackConstants feedbackConstant)
-        {
-        }
-
         public void GetLocationOnScreen(int[] location)
         {
             location[0] = (int)GetX();
@@ -1130,16 +1103,6 @@ namespace Android.Views
             bool OnKey(View v, Keycode keyCode, KeyEvent e);
         }
 
-        public interface IOnFocusChangeListener : IJavaObject
-        {
-            void OnFocusChange(View v, bool hasFocus);
-        }
-
-        public interface IOnLayoutChangeListener : IJavaObject
-        {
-            void OnLayoutChange(View v, int left, int top, int right, int bottom, int oldLeft, int oldTop, int oldRight, int oldBottom);
-        }
-
         public class LongClickEventArgs : EventArgs
         {
             public LongClickEventArgs(bool handled)
@@ -1161,22 +1124,6 @@ namespace Android.Views
             public bool Handled { get; set; }
 
             public MotionEvent Event { get; }
-        }
-
-        public class KeyEventArgs : EventArgs
-        {
-            public KeyEventArgs(bool handled, Keycode keyCode, KeyEvent e)
-            {
-                Handled = handled;
-                KeyCode = keyCode;
-                Event = e;
-            }
-
-            public bool Handled { get; set; }
-
-            public Keycode KeyCode { get; }
-
-            public KeyEvent Event { get; }
         }
 
         public class FocusChangeEventArgs : EventArgs
@@ -1268,14 +1215,6 @@ namespace Android.Views
     {
     }
 
-    public enum FeedbackConstants
-    {
-        LongPress = 0,
-        VirtualKey = 1,
-        KeyboardTap = 3,
-        ContextClick = 6,
-    }
-
     public partial class ViewGroup : View, IViewParent, IViewManager
     {
         private readonly List<View> children = new List<View>();
@@ -1310,8 +1249,6 @@ namespace Android.Views
 
         public int ChildCount => children.Count;
 
-        public DescendantFocusability DescendantFocusability { get; set; }
-
         public bool ClipChildren { get; private set; } = true;
 
         public void SetClipChildren(bool clipChildren) => ClipChildren = clipChildren;
@@ -1323,8 +1260,6 @@ namespace Android.Views
         public View FocusedChild => children.FirstOrDefault(c => c.HasFocus);
 
         public event EventHandler<ChildViewAddedEventArgs> ChildViewAdded;
-
-        public event EventHandler<ChildViewRemovedEventArgs> ChildViewRemoved;
 
         public View GetChildAt(int index)
         {
@@ -1368,7 +1303,7 @@ namespace Android.Views
             }
             if (@params != null)
             {
-                child.LayoutParameters = @params;
+                child.LayoutParameters = CheckLayoutParams(@params) ? @params : GenerateLayoutParams(@params);
             }
             if (index < 0 || index > children.Count)
             {
@@ -1390,6 +1325,22 @@ namespace Android.Views
         protected virtual LayoutParams GenerateDefaultLayoutParams()
         {
             return new MarginLayoutParams(LayoutParams.WrapContent, LayoutParams.WrapContent);
+        }
+
+        /// <summary>The layout params a child written in a layout gets (its layout_* attributes).</summary>
+        public virtual LayoutParams GenerateLayoutParams(IAttributeSet attrs)
+        {
+            return new MarginLayoutParams(Context, attrs);
+        }
+
+        protected virtual LayoutParams GenerateLayoutParams(LayoutParams p)
+        {
+            return p;
+        }
+
+        protected virtual bool CheckLayoutParams(LayoutParams p)
+        {
+            return p != null;
         }
 
         public virtual void OnViewAdded(View child)
@@ -1416,7 +1367,6 @@ namespace Android.Views
             child.Parent = null;
             child.DispatchDetached();
             OnViewRemoved(child);
-            ChildViewRemoved?.Invoke(this, new ChildViewRemovedEventArgs(this, child));
         }
 
         public virtual void RemoveAllViews()
@@ -1477,19 +1427,6 @@ namespace Android.Views
             public View Child { get; }
         }
 
-        public class ChildViewRemovedEventArgs : EventArgs
-        {
-            public ChildViewRemovedEventArgs(View parent, View child)
-            {
-                Parent = parent;
-                Child = child;
-            }
-
-            public View Parent { get; }
-
-            public View Child { get; }
-        }
-
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
@@ -1536,6 +1473,20 @@ namespace Android.Views
             public MarginLayoutParams(Context context, IAttributeSet attrs)
                 : base(context, attrs)
             {
+                if (attrs == null)
+                {
+                    return;
+                }
+                int Margin(string name, int fallback)
+                {
+                    var value = attrs.GetAttributeValue(name);
+                    return value == null ? fallback : (int)AppResources.ParseDimension(value);
+                }
+                var all = Margin("layout_margin", 0);
+                LeftMargin = Margin("layout_marginLeft", Margin("layout_marginStart", Margin("layout_marginHorizontal", all)));
+                RightMargin = Margin("layout_marginRight", Margin("layout_marginEnd", Margin("layout_marginHorizontal", all)));
+                TopMargin = Margin("layout_marginTop", Margin("layout_marginVertical", all));
+                BottomMargin = Margin("layout_marginBottom", Margin("layout_marginVertical", all));
             }
 
             public int LeftMargin { get; set; }
@@ -1572,15 +1523,12 @@ namespace Android.Views
     {
         private readonly List<IOnGlobalLayoutListener> globalLayoutListeners = new List<IOnGlobalLayoutListener>();
         private readonly List<IOnScrollChangedListener> scrollChangedListeners = new List<IOnScrollChangedListener>();
-        private readonly List<IOnPreDrawListener> preDrawListeners = new List<IOnPreDrawListener>();
 
         public bool IsAlive => true;
 
         public event EventHandler GlobalLayout;
 
         public event EventHandler ScrollChanged;
-
-        public event EventHandler<PreDrawEventArgs> PreDraw;
 
         public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener) => globalLayoutListeners.Add(listener);
 
@@ -1592,10 +1540,6 @@ namespace Android.Views
 
         public void RemoveOnScrollChangedListener(IOnScrollChangedListener listener) => scrollChangedListeners.Remove(listener);
 
-        public void AddOnPreDrawListener(IOnPreDrawListener listener) => preDrawListeners.Add(listener);
-
-        public void RemoveOnPreDrawListener(IOnPreDrawListener listener) => preDrawListeners.Remove(listener);
-
         /// <summary>Runs once the view is attached (the one "layout pass" of the plain screen).</summary>
         internal void DispatchGlobalLayout()
         {
@@ -1604,21 +1548,14 @@ namespace Android.Views
                 listener.OnGlobalLayout();
             }
             GlobalLayout?.Invoke(this, EventArgs.Empty);
-            foreach (var listener in preDrawListeners.ToList())
-            {
-                listener.OnPreDraw();
-            }
-            PreDraw?.Invoke(this, new PreDrawEventArgs(true));
         }
 
         internal void MergeFrom(ViewTreeObserver other)
         {
             globalLayoutListeners.AddRange(other.globalLayoutListeners);
             scrollChangedListeners.AddRange(other.scrollChangedListeners);
-            preDrawListeners.AddRange(other.preDrawListeners);
             GlobalLayout += other.GlobalLayout;
             ScrollChanged += other.ScrollChanged;
-            PreDraw += other.PreDraw;
         }
 
         public void DispatchOnScrollChanged()
@@ -1638,21 +1575,6 @@ namespace Android.Views
         public interface IOnScrollChangedListener : IJavaObject
         {
             void OnScrollChanged();
-        }
-
-        public interface IOnPreDrawListener : IJavaObject
-        {
-            bool OnPreDraw();
-        }
-
-        public class PreDrawEventArgs : EventArgs
-        {
-            public PreDrawEventArgs(bool handled)
-            {
-                Handled = handled;
-            }
-
-            public bool Handled { get; set; }
         }
     }
 
@@ -1816,12 +1738,14 @@ namespace Android.Views
 
         public void GetSize(Point outSize)
         {
-            outSize.Set(1080, 1920);
+            outSize.X = 1080;
+            outSize.Y = 1920;
         }
 
         public void GetRealSize(Point outSize)
         {
-            outSize.Set(1080, 1920);
+            outSize.X = 1080;
+            outSize.Y = 1920;
         }
 
         public void GetMetrics(DisplayMetrics outMetrics)

@@ -42,10 +42,6 @@ namespace Android.Widget
         View GetDropDownView(int position, View convertView, ViewGroup parent);
     }
 
-    public interface IFilterable : IJavaObject
-    {
-    }
-
     public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
     {
         internal event Action Changed;
@@ -116,7 +112,7 @@ namespace Android.Widget
     }
 
     /// <summary>Rows show item.ToString() in the row layout's text view (framework layouts become a plain TextView).</summary>
-    public class ArrayAdapter : BaseAdapter, IFilterable
+    public class ArrayAdapter : BaseAdapter
     {
         private readonly Context context;
         private readonly int resource;
@@ -315,11 +311,7 @@ namespace Android.Widget
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
 
-        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
-
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
-
-        public event EventHandler<NothingSelectedEventArgs> NothingSelected;
 
         public int Count => RawAdapter?.Count ?? 0;
 
@@ -367,7 +359,6 @@ namespace Android.Widget
             if (position < 0)
             {
                 OnItemSelectedListener?.OnNothingSelected(this);
-                NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
                 return;
             }
             var view = GetChildAt(0);
@@ -407,28 +398,6 @@ namespace Android.Widget
             public long Id { get; }
         }
 
-        public class ItemLongClickEventArgs : EventArgs
-        {
-            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id)
-            {
-                Handled = handled;
-                Parent = parent;
-                View = view;
-                Position = position;
-                Id = id;
-            }
-
-            public bool Handled { get; set; }
-
-            public AdapterView Parent { get; }
-
-            public View View { get; }
-
-            public int Position { get; }
-
-            public long Id { get; }
-        }
-
         public class ItemSelectedEventArgs : EventArgs
         {
             public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id)
@@ -446,16 +415,6 @@ namespace Android.Widget
             public int Position { get; }
 
             public long Id { get; }
-        }
-
-        public class NothingSelectedEventArgs : EventArgs
-        {
-            public NothingSelectedEventArgs(AdapterView parent)
-            {
-                Parent = parent;
-            }
-
-            public AdapterView Parent { get; }
         }
     }
 
@@ -529,19 +488,11 @@ namespace Android.Widget
 
         public event EventHandler<ScrollEventArgs> Scroll;
 
-        public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
-
         public bool SmoothScrollbarEnabled { get; set; }
 
         public int FirstVisiblePosition => 0;
 
         public int LastVisiblePosition => Count - 1;
-
-        public ChoiceMode ChoiceMode { get; set; }
-
-        public void SetOnScrollListener(IOnScrollListener listener)
-        {
-        }
 
         public void SmoothScrollToPosition(int position)
         {
@@ -597,33 +548,6 @@ namespace Android.Widget
 
             public int TotalItemCount { get; }
         }
-
-        public class ScrollStateChangedEventArgs : EventArgs
-        {
-            public ScrollStateChangedEventArgs(AbsListView view, ScrollState scrollState)
-            {
-                View = view;
-                ScrollState = scrollState;
-            }
-
-            public AbsListView View { get; }
-
-            public ScrollState ScrollState { get; }
-        }
-
-        public interface IOnScrollListener : IJavaObject
-        {
-            void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount);
-
-            void OnScrollStateChanged(AbsListView view, ScrollState scrollState);
-        }
-    }
-
-    public enum ChoiceMode
-    {
-        None = 0,
-        Single = 1,
-        Multiple = 2,
     }
 
     /// <summary>Follows an adapter's NotifyDataSetChanged.</summary>
@@ -684,21 +608,6 @@ namespace Android.Widget
         {
             AddView(v);
         }
-    }
-
-    public class GridView : AbsListView
-    {
-        public GridView(Context context)
-            : base(context)
-        {
-        }
-
-        public GridView(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-
-        public int NumColumns { get; set; }
     }
 
     /// <summary>Shows the selected row; ItemSelected is raised after layout when the adapter is set and when the selection changes.</summary>

@@ -35,13 +35,6 @@ namespace Android.Widget
         Dropdown = 1,
     }
 
-    public enum ScrollState
-    {
-        Idle = 0,
-        TouchScroll = 1,
-        Fling = 2,
-    }
-
     /// <summary>The text an edit text holds, as an editable character sequence.</summary>
     internal sealed class HostEditable : SpannableString, IEditable
     {
@@ -59,9 +52,11 @@ namespace Android.Widget
         private TextPaint paint;
         private float textSize = 14f;
 
+        /// <summary>As on the device, the constructors set the initial text through the virtual SetText.</summary>
         public TextView(Context context)
             : base(context)
         {
+            ApplyTextAttributes(null);
         }
 
         public TextView(Context context, IAttributeSet attrs)
@@ -89,14 +84,11 @@ namespace Android.Widget
 
         private void ApplyTextAttributes(IAttributeSet attrs)
         {
+            var value = attrs?.GetAttributeValue("text");
+            SetText(new Java.Lang.String(value == null ? string.Empty : AppResources.Text(value) ?? string.Empty), BufferType.Normal);
             if (attrs == null)
             {
                 return;
-            }
-            var value = attrs.GetAttributeValue("text");
-            if (value != null)
-            {
-                text = AppResources.Text(value) ?? string.Empty;
             }
             var hint = attrs.GetAttributeValue("hint");
             if (hint != null)
@@ -108,9 +100,15 @@ namespace Android.Widget
             {
                 textSize = AppResources.ParseDimension(size);
             }
-            if (attrs.GetAttributeValue("inputType")?.Contains("Password") == true)
+            var inputType = attrs.GetAttributeValue("inputType");
+            if (inputType != null && inputType.IndexOf("assword", StringComparison.Ordinal) >= 0)
             {
                 InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
+                TransformationMethod = PasswordTransformationMethod.Instance;
+            }
+            else if (inputType != null && (inputType.Contains("number") || inputType.Contains("phone")))
+            {
+                InputType = InputTypes.ClassNumber;
             }
         }
 
@@ -183,6 +181,34 @@ namespace Android.Widget
         public void Append(string value)
         {
             Text = text + value;
+        }
+
+        /// <summary>
+        /// An edit as the keyboard makes it: <paramref name="before"/> characters at <paramref name="start"/>
+        /// are replaced by <paramref name="inserted"/>; the change events carry those positions.
+        /// </summary>
+        internal void ReplaceRange(int start, int before, string inserted)
+        {
+            var oldText = text;
+            var newText = oldText.Substring(0, start) + inserted + oldText.Substring(start + before);
+            foreach (var watcher in watchers.ToList())
+            {
+                watcher.BeforeTextChanged(new Java.Lang.String(oldText), start, before, inserted.Length);
+            }
+            BeforeTextChanged?.Invoke(this, new TextChangedEventArgs(oldText, start, before, inserted.Length));
+            text = newText;
+            TextFormattedValue = null;
+            foreach (var watcher in watchers.ToList())
+            {
+                watcher.OnTextChanged(new Java.Lang.String(newText), start, before, inserted.Length);
+            }
+            TextChanged?.Invoke(this, new TextChangedEventArgs(newText, start, before, inserted.Length));
+            var editable = new HostEditable(newText);
+            foreach (var watcher in watchers.ToList())
+            {
+                watcher.AfterTextChanged(editable);
+            }
+            AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(editable));
         }
 
         public event EventHandler<TextChangedEventArgs> BeforeTextChanged;
@@ -523,6 +549,37 @@ namespace Android.Widget
             SetSelection(0, Text.Length);
         }
 
+        /// <summary>
+        /// The host's typing: clears the field, then types each character at the end as a keyboard
+        /// would (one change per character). Characters the key listener refuses, or beyond a
+        /// length filter, are dropped.
+        /// </summary>
+        public void HostType(string value)
+        {
+            if (Text.Length > 0)
+            {
+                ReplaceRange(0, Text.Length, string.Empty);
+            }
+            foreach (var c in value ?? string.Empty)
+            {
+                if (KeyListener is DigitsKeyListener digits && !digits.Accepts(c))
+                {
+                    continue;
+                }
+                if (GetFilters().OfType<InputFilterLengthFilter>().Any(f => Text.Length >= f.Max))
+                {
+                    continue;
+                }
+                if ((InputType & InputTypes.ClassNumber) == InputTypes.ClassNumber && (InputType & InputTypes.ClassText) == 0 && !char.IsDigit(c)
+                    && (InputType & (InputTypes.NumberFlagDecimal | InputTypes.NumberFlagSigned)) == 0)
+                {
+                    continue;
+                }
+                ReplaceRange(Text.Length, 0, c.ToString());
+                SelectionStart = SelectionEnd = Text.Length;
+            }
+        }
+
         public override void SetText(Java.Lang.ICharSequence value, BufferType type)
         {
             base.SetText(value, type);
@@ -604,14 +661,7 @@ namespace Android.Widget
         }
     }
 
-    public interface ICheckable : IJavaObject
-    {
-        bool Checked { get; set; }
-
-        void Toggle();
-    }
-
-    public abstract partial class CompoundButton : Button, ICheckable
+    public abstract partial class CompoundButton : Button
     {
         private bool isChecked;
         private IOnCheckedChangeListener checkedChangeListener;
@@ -753,19 +803,6 @@ namespace Android.Widget
 
         public Switch(Context context, IAttributeSet attrs, int defStyleAttr)
             : base(context, attrs, defStyleAttr)
-        {
-        }
-    }
-
-    public class ToggleButton : CompoundButton
-    {
-        public ToggleButton(Context context)
-            : base(context)
-        {
-        }
-
-        public ToggleButton(Context context, IAttributeSet attrs)
-            : base(context, attrs)
         {
         }
     }
@@ -1110,19 +1147,6 @@ namespace Android.Widget
         }
     }
 
-    public class SeekBar : ProgressBar
-    {
-        public SeekBar(Context context)
-            : base(context)
-        {
-        }
-
-        public SeekBar(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-    }
-
     public class FrameLayout : ViewGroup
     {
         public FrameLayout(Context context)
@@ -1151,6 +1175,14 @@ namespace Android.Widget
         }
 
         public bool MeasureAllChildren { get; set; }
+
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+
+        protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) => new LayoutParams(p);
+
+        protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) => p is LayoutParams;
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);
 
         public new class LayoutParams : MarginLayoutParams
         {
@@ -1213,6 +1245,16 @@ namespace Android.Widget
 
         public float WeightSum { get; set; } = -1f;
 
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+
+        protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) => new LayoutParams(p);
+
+        protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) => p is LayoutParams;
+
+        protected override ViewGroup.LayoutParams GenerateDefaultLayoutParams() => Orientation == Orientation.Horizontal
+            ? new LayoutParams(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent)
+            : new LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
+
         public GravityFlags Gravity { get; private set; }
 
         public void SetGravity(GravityFlags gravity)
@@ -1253,38 +1295,17 @@ namespace Android.Widget
             public LayoutParams(Context context, IAttributeSet attrs)
                 : base(context, attrs)
             {
+                var weight = attrs?.GetAttributeValue("layout_weight");
+                if (weight != null && float.TryParse(weight, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var value))
+                {
+                    Weight = value;
+                }
             }
 
             public float Weight { get; set; }
 
             public GravityFlags Gravity { get; set; }
         }
-    }
-
-    public enum LayoutRules
-    {
-        LeftOf = 0,
-        RightOf = 1,
-        Above = 2,
-        Below = 3,
-        AlignBaseline = 4,
-        AlignLeft = 5,
-        AlignTop = 6,
-        AlignRight = 7,
-        AlignBottom = 8,
-        AlignParentLeft = 9,
-        AlignParentTop = 10,
-        AlignParentRight = 11,
-        AlignParentBottom = 12,
-        CenterInParent = 13,
-        CenterHorizontal = 14,
-        CenterVertical = 15,
-        StartOf = 16,
-        EndOf = 17,
-        AlignStart = 18,
-        AlignEnd = 19,
-        AlignParentStart = 20,
-        AlignParentEnd = 21,
     }
 
     public class RelativeLayout : ViewGroup
@@ -1321,10 +1342,14 @@ namespace Android.Widget
             Gravity = gravity;
         }
 
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+
+        protected override ViewGroup.LayoutParams GenerateLayoutParams(ViewGroup.LayoutParams p) => new LayoutParams(p);
+
+        protected override bool CheckLayoutParams(ViewGroup.LayoutParams p) => p is LayoutParams;
+
         public new class LayoutParams : MarginLayoutParams
         {
-            private readonly Dictionary<LayoutRules, int> rules = new Dictionary<LayoutRules, int>();
-
             public LayoutParams(int width, int height)
                 : base(width, height)
             {
@@ -1338,26 +1363,6 @@ namespace Android.Widget
             public LayoutParams(Context context, IAttributeSet attrs)
                 : base(context, attrs)
             {
-            }
-
-            public void AddRule(LayoutRules verb)
-            {
-                rules[verb] = -1;
-            }
-
-            public void AddRule(LayoutRules verb, int subject)
-            {
-                rules[verb] = subject;
-            }
-
-            public void RemoveRule(LayoutRules verb)
-            {
-                rules.Remove(verb);
-            }
-
-            public int[] GetRules()
-            {
-                return Enumerable.Range(0, 22).Select(i => rules.TryGetValue((LayoutRules)i, out var v) ? v : 0).ToArray();
             }
         }
     }
@@ -1436,19 +1441,6 @@ namespace Android.Widget
         public bool FullScroll(FocusSearchDirection direction)
         {
             return true;
-        }
-    }
-
-    public class Space : View
-    {
-        public Space(Context context)
-            : base(context)
-        {
-        }
-
-        public Space(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
         }
     }
 
@@ -1538,30 +1530,7 @@ namespace Android.Widget
         public int Value
         {
             get => value;
-            set
-            {
-                var old = this.value;
-                this.value = Math.Max(MinValue, Math.Min(MaxValue, value));
-                if (old != this.value)
-                {
-                    ValueChanged?.Invoke(this, new ValueChangeEventArgs(old, this.value));
-                }
-            }
-        }
-
-        public event EventHandler<ValueChangeEventArgs> ValueChanged;
-
-        public class ValueChangeEventArgs : EventArgs
-        {
-            public ValueChangeEventArgs(int oldVal, int newVal)
-            {
-                OldVal = oldVal;
-                NewVal = newVal;
-            }
-
-            public int OldVal { get; }
-
-            public int NewVal { get; }
+            set => this.value = Math.Max(MinValue, Math.Min(MaxValue, value));
         }
     }
 

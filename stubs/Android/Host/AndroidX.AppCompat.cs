@@ -198,31 +198,6 @@ namespace AndroidX.AppCompat.App
             }
         }
     }
-
-    public class AppCompatDialog : Android.App.Dialog
-    {
-        public AppCompatDialog(Context context)
-            : base(context)
-        {
-        }
-
-        public AppCompatDialog(Context context, int theme)
-            : base(context, theme)
-        {
-        }
-    }
-
-    public class AppCompatDialogFragment : AndroidX.Fragment.App.DialogFragment
-    {
-        public AppCompatDialogFragment()
-        {
-        }
-
-        public override Android.App.Dialog OnCreateDialog(Android.OS.Bundle savedInstanceState)
-        {
-            return new AppCompatDialog(RequireContext(), Theme);
-        }
-    }
 }
 
 namespace AndroidX.AppCompat.Graphics.Drawable
@@ -279,7 +254,23 @@ namespace AndroidX.AppCompat.Widget
 
         public Drawable NavigationIcon { get; set; }
 
-        public string HostDescription => string.IsNullOrEmpty(Title) ? null : "title \"" + Title + "\"";
+        public string HostDescription
+        {
+            get
+            {
+                var parts = new List<string>();
+                if (!string.IsNullOrEmpty(Title))
+                {
+                    parts.Add("title \"" + Title + "\"");
+                }
+                var items = menu.AllItems().Where(i => i.IsVisible).Select(i => (Device.NameOf(i.ItemId) ?? "?") + " \"" + i.Title + "\"").ToList();
+                if (items.Count > 0)
+                {
+                    parts.Add("menu: " + string.Join(", ", items));
+                }
+                return string.Join(" ", parts);
+            }
+        }
 
         public event EventHandler<NavigationClickEventArgs> NavigationClick;
 
@@ -465,19 +456,6 @@ namespace AndroidX.AppCompat.Widget
         }
     }
 
-    public class AppCompatImageButton : ImageButton
-    {
-        public AppCompatImageButton(Context context)
-            : base(context)
-        {
-        }
-
-        public AppCompatImageButton(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-    }
-
     public class AppCompatCheckBox : CheckBox
     {
         public AppCompatCheckBox(Context context)
@@ -496,42 +474,6 @@ namespace AndroidX.AppCompat.Widget
         }
 
         protected AppCompatCheckBox(IntPtr javaReference, JniHandleOwnership transfer)
-            : base(javaReference, transfer)
-        {
-        }
-    }
-
-    public class AppCompatRadioButton : RadioButton
-    {
-        public AppCompatRadioButton(Context context)
-            : base(context)
-        {
-        }
-
-        public AppCompatRadioButton(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-    }
-
-    public class AppCompatSpinner : Spinner
-    {
-        public AppCompatSpinner(Context context)
-            : base(context)
-        {
-        }
-
-        public AppCompatSpinner(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-
-        public AppCompatSpinner(Context context, IAttributeSet attrs, int defStyleAttr)
-            : base(context, attrs, defStyleAttr)
-        {
-        }
-
-        protected AppCompatSpinner(IntPtr javaReference, JniHandleOwnership transfer)
             : base(javaReference, transfer)
         {
         }
@@ -597,12 +539,6 @@ namespace AndroidX.AppCompat.Widget
 
         public bool SubmitButtonEnabled { get; set; }
 
-        public event EventHandler<QueryTextChangeEventArgs> QueryTextChange;
-
-        public event EventHandler<QueryTextSubmitEventArgs> QueryTextSubmit;
-
-        public event EventHandler<CloseEventArgs> Close;
-
         public void SetIconifiedByDefault(bool iconified)
         {
             Iconified = iconified;
@@ -617,17 +553,10 @@ namespace AndroidX.AppCompat.Widget
         {
             query = value ?? string.Empty;
             queryTextListener?.OnQueryTextChange(query);
-            QueryTextChange?.Invoke(this, new QueryTextChangeEventArgs(false, query));
             if (submit)
             {
                 queryTextListener?.OnQueryTextSubmit(query);
-                QueryTextSubmit?.Invoke(this, new QueryTextSubmitEventArgs(false, query));
             }
-        }
-
-        public void ClearFocusAndClose()
-        {
-            Close?.Invoke(this, new CloseEventArgs(false));
         }
 
         public interface IOnQueryTextListener : IJavaObject
@@ -635,42 +564,6 @@ namespace AndroidX.AppCompat.Widget
             bool OnQueryTextChange(string newText);
 
             bool OnQueryTextSubmit(string newText);
-        }
-
-        public class QueryTextChangeEventArgs : EventArgs
-        {
-            public QueryTextChangeEventArgs(bool handled, string newText)
-            {
-                Handled = handled;
-                NewText = newText;
-            }
-
-            public bool Handled { get; set; }
-
-            public string NewText { get; }
-        }
-
-        public class QueryTextSubmitEventArgs : EventArgs
-        {
-            public QueryTextSubmitEventArgs(bool handled, string query)
-            {
-                Handled = handled;
-                Query = query;
-            }
-
-            public bool Handled { get; set; }
-
-            public string Query { get; }
-        }
-
-        public class CloseEventArgs : EventArgs
-        {
-            public CloseEventArgs(bool handled)
-            {
-                Handled = handled;
-            }
-
-            public bool Handled { get; set; }
         }
     }
 }

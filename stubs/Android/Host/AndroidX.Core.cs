@@ -134,24 +134,6 @@ namespace AndroidX.Core.App
             }
         }
     }
-
-    public class NotificationManagerCompat : Java.Lang.Object
-    {
-        private readonly NotificationManager manager;
-
-        private NotificationManagerCompat(Context context)
-        {
-            manager = (NotificationManager)context.GetSystemService(Context.NotificationService);
-        }
-
-        public static NotificationManagerCompat From(Context context) => new NotificationManagerCompat(context);
-
-        public bool AreNotificationsEnabled() => false;
-
-        public void Notify(int id, Notification notification) => manager.Notify(id, notification);
-
-        public void Cancel(int id) => manager.Cancel(id);
-    }
 }
 
 namespace AndroidX.Core.Content

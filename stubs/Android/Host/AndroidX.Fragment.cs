@@ -358,10 +358,6 @@ namespace AndroidX.Fragment.App
         {
         }
 
-        public virtual void OnCreateContextMenu(IContextMenu menu, View v, IContextMenuContextMenuInfo menuInfo)
-        {
-        }
-
         public void StartActivity(Intent intent)
         {
             RequireContext().StartActivity(intent);
@@ -527,10 +523,6 @@ namespace AndroidX.Fragment.App
                 Dialog.Hide();
             }
         }
-    }
-
-    public interface IContextMenuContextMenuInfo : IJavaObject
-    {
     }
 
     public partial class FragmentManager : Java.Lang.Object

@@ -49,8 +49,6 @@ namespace AndroidX.RecyclerView.Widget
 
         public bool HasFixedSize { get; private set; }
 
-        public ItemAnimator ItemAnimatorValue { get; private set; }
-
         public int ItemDecorationCount => decorations.Count;
 
         public event EventHandler<ScrollEventArgs> ScrollChangedEvent;
@@ -58,11 +56,6 @@ namespace AndroidX.RecyclerView.Widget
         public void SetHasFixedSize(bool hasFixedSize)
         {
             HasFixedSize = hasFixedSize;
-        }
-
-        public void SetItemAnimator(ItemAnimator animator)
-        {
-            ItemAnimatorValue = animator;
         }
 
         public virtual void SetAdapter(Adapter value)
@@ -420,10 +413,6 @@ namespace AndroidX.RecyclerView.Widget
             }
         }
 
-        public class ItemAnimator : Java.Lang.Object
-        {
-        }
-
         public class State : Java.Lang.Object
         {
             public int ItemCount { get; internal set; }
@@ -475,23 +464,6 @@ namespace AndroidX.RecyclerView.Widget
         }
     }
 
-    public class GridLayoutManager : LinearLayoutManager
-    {
-        public GridLayoutManager(Context context, int spanCount)
-            : base(context)
-        {
-            SpanCount = spanCount;
-        }
-
-        public GridLayoutManager(Context context, int spanCount, int orientation, bool reverseLayout)
-            : base(context, orientation, reverseLayout)
-        {
-            SpanCount = spanCount;
-        }
-
-        public int SpanCount { get; set; }
-    }
-
     public class DividerItemDecoration : RecyclerView.ItemDecoration
     {
         public const int Horizontal = 0;
@@ -528,11 +500,6 @@ namespace AndroidX.RecyclerView.Widget
             return layoutManager?.ChildCount > 0 ? layoutManager.GetChildAt(0) : null;
         }
     }
-
-    public class PagerSnapHelper : LinearSnapHelper
-    {
-    }
-
 }
 
 namespace AndroidX.RecyclerView.Widget.Helper

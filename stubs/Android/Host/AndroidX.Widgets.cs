@@ -122,10 +122,6 @@ namespace AndroidX.ViewPager.Widget
 
         public event EventHandler<PageSelectedEventArgs> PageSelected;
 
-        public event EventHandler<PageScrolledEventArgs> PageScrolled;
-
-        public event EventHandler<PageScrollStateChangedEventArgs> PageScrollStateChanged;
-
         public void AddOnPageChangeListener(IOnPageChangeListener listener) => listeners.Add(listener);
 
         public void RemoveOnPageChangeListener(IOnPageChangeListener listener) => listeners.Remove(listener);
@@ -216,32 +212,6 @@ namespace AndroidX.ViewPager.Widget
             }
 
             public int Position { get; }
-        }
-
-        public class PageScrolledEventArgs : EventArgs
-        {
-            public PageScrolledEventArgs(int position, float positionOffset, int positionOffsetPixels)
-            {
-                Position = position;
-                PositionOffset = positionOffset;
-                PositionOffsetPixels = positionOffsetPixels;
-            }
-
-            public int Position { get; }
-
-            public float PositionOffset { get; }
-
-            public int PositionOffsetPixels { get; }
-        }
-
-        public class PageScrollStateChangedEventArgs : EventArgs
-        {
-            public PageScrollStateChangedEventArgs(int state)
-            {
-                State = state;
-            }
-
-            public int State { get; }
         }
     }
 }
@@ -346,15 +316,6 @@ namespace AndroidX.ViewPager2.Widget
             }
         }
 
-        public void SetPageTransformer(IPageTransformer transformer)
-        {
-        }
-
-        public interface IPageTransformer : IJavaObject
-        {
-            void TransformPage(View page, float position);
-        }
-
         public abstract class OnPageChangeCallback : Java.Lang.Object
         {
             protected OnPageChangeCallback()
@@ -446,7 +407,6 @@ namespace AndroidX.DrawerLayout.Widget
     public class DrawerLayout : ViewGroup
     {
         private bool open;
-        private readonly List<IDrawerListener> listeners = new List<IDrawerListener>();
 
         public DrawerLayout(Context context)
             : base(context)
@@ -468,15 +428,7 @@ namespace AndroidX.DrawerLayout.Widget
         {
         }
 
-        public event EventHandler<DrawerOpenedEventArgs> DrawerOpened;
-
-        public event EventHandler<DrawerClosedEventArgs> DrawerClosed;
-
         public int DrawerLockMode { get; private set; }
-
-        public void AddDrawerListener(IDrawerListener listener) => listeners.Add(listener);
-
-        public void RemoveDrawerListener(IDrawerListener listener) => listeners.Remove(listener);
 
         public void SetDrawerLockMode(int lockMode)
         {
@@ -541,56 +493,6 @@ namespace AndroidX.DrawerLayout.Widget
             {
                 drawer.Visibility = value ? ViewStates.Visible : ViewStates.Gone;
             }
-            foreach (var listener in listeners.ToList())
-            {
-                if (value)
-                {
-                    listener.OnDrawerOpened(drawer);
-                }
-                else
-                {
-                    listener.OnDrawerClosed(drawer);
-                }
-            }
-            if (value)
-            {
-                DrawerOpened?.Invoke(this, new DrawerOpenedEventArgs(drawer));
-            }
-            else
-            {
-                DrawerClosed?.Invoke(this, new DrawerClosedEventArgs(drawer));
-            }
-        }
-
-        public interface IDrawerListener : IJavaObject
-        {
-            void OnDrawerClosed(View drawerView);
-
-            void OnDrawerOpened(View drawerView);
-
-            void OnDrawerSlide(View drawerView, float slideOffset);
-
-            void OnDrawerStateChanged(int newState);
-        }
-
-        public class DrawerOpenedEventArgs : EventArgs
-        {
-            public DrawerOpenedEventArgs(View drawerView)
-            {
-                DrawerView = drawerView;
-            }
-
-            public View DrawerView { get; }
-        }
-
-        public class DrawerClosedEventArgs : EventArgs
-        {
-            public DrawerClosedEventArgs(View drawerView)
-            {
-                DrawerView = drawerView;
-            }
-
-            public View DrawerView { get; }
         }
     }
 }

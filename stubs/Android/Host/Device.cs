@@ -154,8 +154,33 @@ namespace Android.Host
             Boot(applicationType.Assembly, applicationType);
         }
 
+        /// <summary>
+        /// Forgets the app's screens (activities, dialogs, overlays, toasts, queued posts) and, with
+        /// <paramref name="clearStorage"/>, its stored state (SharedPreferences, errors, external
+        /// intents, services). Boot forgets the screens itself; tests that boot again call Reset(true)
+        /// for a fresh device. The device is one per process: tests using it must not run in parallel.
+        /// </summary>
+        public static void Reset(bool clearStorage = true)
+        {
+            stack.Clear();
+            dialogs.Clear();
+            toasts.Clear();
+            overlays.Clear();
+            requests.Clear();
+            receivers.Clear();
+            Loop.Remove(null);
+            if (clearStorage)
+            {
+                SharedPreferences.ClearAll();
+                ExternalIntents.Clear();
+                Services.Clear();
+                TakeErrors();
+            }
+        }
+
         private static void Boot(Assembly appAssembly, Type applicationType)
         {
+            Reset(false);
             AppResources.AppAssembly = appAssembly;
             var loop = Loop;
             loop.Run(() =>
@@ -743,26 +768,44 @@ namespace Android.Host
             Loop.Pump();
         }
 
-        /// <summary>Types text into an edit text (or the first edit text inside the view): focus, then the text is set (TextChanged etc.).</summary>
+        /// <summary>
+        /// Types text into an edit text (or the first edit text inside the view): focus, the old text
+        /// is deleted, then each character is typed (one TextChanged per character, as a keyboard does).
+        /// </summary>
         public static void Type(string idName, string text)
         {
             Act(() =>
             {
-                var edit = Inner<EditText>(Require(idName));
+                var target = Require(idName);
+                var search = target as AndroidX.AppCompat.Widget.SearchView ?? target.Descendants().OfType<AndroidX.AppCompat.Widget.SearchView>().FirstOrDefault();
+                if (search != null)
+                {
+                    search.SetQuery(text, false);
+                    return;
+                }
+                var edit = Inner<EditText>(target);
                 if (!edit.Enabled)
                 {
                     throw new HostException(idName + " is disabled.");
                 }
                 edit.RequestFocus();
-                edit.Text = text;
-                edit.SetSelection(edit.Text.Length);
+                edit.HostType(text);
             });
         }
 
         /// <summary>Presses the IME action key (Done/Go/Next…) on an edit text.</summary>
         public static void Enter(string idName, Android.Views.InputMethods.ImeAction action = Android.Views.InputMethods.ImeAction.Done)
         {
-            Act(() => Inner<TextView>(Require(idName)).OnEditorAction(action));
+            Act(() =>
+            {
+                var target = Require(idName);
+                if (target is AndroidX.AppCompat.Widget.SearchView search)
+                {
+                    search.SetQuery(search.Query, true);
+                    return;
+                }
+                Inner<TextView>(target).OnEditorAction(action);
+            });
         }
 
         /// <summary>Taps a view (PerformClick).</summary>
@@ -991,7 +1034,7 @@ namespace Android.Host
             text.Append("activity: ").Append(activity == null ? "(closed)" : activity.GetType().Name).Append('\n');
             if (activity != null)
             {
-                DumpView(text, activity.Window.DecorView, 1);
+                DumpChildren(text, activity.Window.DecorView, 1);
                 var menu = activity.OptionsMenu?.AllItems().Where(i => i.IsVisible).ToList();
                 if (menu != null && menu.Count > 0)
                 {
@@ -1006,7 +1049,7 @@ namespace Android.Host
             foreach (var dialog in dialogs)
             {
                 text.Append("dialog: ").Append(dialog.GetType().Name).Append('\n');
-                DumpView(text, dialog.Window.DecorView, 1);
+                DumpChildren(text, dialog.Window.DecorView, 1);
             }
             foreach (var overlay in overlays)
             {
@@ -1017,6 +1060,14 @@ namespace Android.Host
                 text.Append("toast: \"").Append(toast).Append("\"\n");
             }
             return text.ToString();
+        }
+
+        private static void DumpChildren(StringBuilder text, View decor, int depth)
+        {
+            foreach (var child in ((ViewGroup)decor).Children)
+            {
+                DumpView(text, child, depth);
+            }
         }
 
         private static void DumpView(StringBuilder text, View view, int depth)

@@ -732,43 +732,12 @@ namespace Google.Android.Material.FloatingActionButton
         {
         }
     }
-
-    public class ExtendedFloatingActionButton : global::Android.Widget.Button
-    {
-        public ExtendedFloatingActionButton(Context context)
-            : base(context)
-        {
-        }
-
-        public ExtendedFloatingActionButton(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-
-        public void Show()
-        {
-            Visibility = ViewStates.Visible;
-        }
-
-        public void Hide()
-        {
-            Visibility = ViewStates.Gone;
-        }
-
-        public void Extend()
-        {
-        }
-
-        public void Shrink()
-        {
-        }
-    }
 }
 
 namespace Google.Android.Material.Navigation
 {
     /// <summary>A drawer's menu: items come from app:menu; Device.Menu(id) selects one (listener, then event).</summary>
-    public class NavigationView : FrameLayout, IMenuHost
+    public class NavigationView : FrameLayout, IMenuHost, IHostDescribed
     {
         private readonly HostMenu menu = new HostMenu();
         private IOnNavigationItemSelectedListener listener;
@@ -807,6 +776,15 @@ namespace Google.Android.Material.Navigation
         public IMenu Menu => menu;
 
         public int HeaderCount => headers.Count;
+
+        public string HostDescription
+        {
+            get
+            {
+                var items = menu.AllItems().Where(i => i.IsVisible).Select(i => (Device.NameOf(i.ItemId) ?? "?") + " \"" + i.Title + "\"").ToList();
+                return items.Count == 0 ? null : "menu: " + string.Join(", ", items);
+            }
+        }
 
         public IMenuItem CheckedItem { get; private set; }
 
@@ -1016,60 +994,8 @@ namespace Google.Android.Material.Card
 
 namespace Google.Android.Material.AppBar
 {
-    public class AppBarLayout : LinearLayout
-    {
-        public AppBarLayout(Context context)
-            : base(context)
-        {
-        }
-
-        public AppBarLayout(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-            Orientation = Orientation.Vertical;
-        }
-
-        public void SetExpanded(bool expanded)
-        {
-        }
-    }
-
-    public class CollapsingToolbarLayout : FrameLayout
-    {
-        public CollapsingToolbarLayout(Context context)
-            : base(context)
-        {
-        }
-
-        public CollapsingToolbarLayout(Context context, IAttributeSet attrs)
-            : base(context, attrs)
-        {
-        }
-
-        public string Title { get; set; }
-    }
 }
 
 namespace Google.Android.Material.BottomSheet
 {
-    public class BottomSheetDialog : AndroidX.AppCompat.App.AppCompatDialog
-    {
-        public BottomSheetDialog(Context context)
-            : base(context)
-        {
-        }
-
-        public BottomSheetDialog(Context context, int theme)
-            : base(context, theme)
-        {
-        }
-    }
-
-    public class BottomSheetDialogFragment : AndroidX.AppCompat.App.AppCompatDialogFragment
-    {
-        public override global::Android.App.Dialog OnCreateDialog(global::Android.OS.Bundle savedInstanceState)
-        {
-            return new BottomSheetDialog(RequireContext(), Theme);
-        }
-    }
 }

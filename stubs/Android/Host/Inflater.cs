@@ -227,9 +227,13 @@ namespace Android.Host
             {
                 view.Id = AppResources.Resolve(id);
             }
-            if (view.LayoutParameters == null)
+            if (parent != null)
             {
-                view.LayoutParameters = new ViewGroup.MarginLayoutParams(LayoutSize(attrs.GetAttributeValue("layout_width")), LayoutSize(attrs.GetAttributeValue("layout_height")));
+                view.LayoutParameters = parent.GenerateLayoutParams(attrs);
+            }
+            else if (view.LayoutParameters == null)
+            {
+                view.LayoutParameters = new ViewGroup.MarginLayoutParams(context, attrs);
             }
             if (view is ViewGroup group)
             {

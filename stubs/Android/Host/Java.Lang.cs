@@ -9,6 +9,7 @@ namespace Java.Lang
     public partial class Object : IJavaObject, IDisposable, Java.Interop.IJavaPeerable
     {
         private static long nextHandle = 0x1000;
+        private static long registrations;
         private static readonly ConcurrentDictionary<IntPtr, WeakReference<object>> peers = new ConcurrentDictionary<IntPtr, WeakReference<object>>();
 
         public Object()
@@ -37,6 +38,16 @@ namespace Java.Lang
             if (value != IntPtr.Zero)
             {
                 peers[value] = new WeakReference<object>(this);
+                if (System.Threading.Interlocked.Increment(ref registrations) % 20000 == 0)
+                {
+                    foreach (var pair in peers)
+                    {
+                        if (!pair.Value.TryGetTarget(out _))
+                        {
+                            peers.TryRemove(pair.Key, out _);
+                        }
+                    }
+                }
             }
         }
 
@@ -142,14 +153,6 @@ namespace Java.Lang
     public interface IComparable : IJavaObject
     {
         int CompareTo(Object o);
-    }
-
-    public interface IIterable : IJavaObject
-    {
-    }
-
-    public interface ICloneable : IJavaObject
-    {
     }
 
     public interface IRunnable : IJavaObject, IDisposable
@@ -670,16 +673,5 @@ namespace Java.Interop
         public Type[] Throws { get; set; }
 
         public string SuperArgumentsString { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property, AllowMultiple = false)]
-    public sealed class ExportFieldAttribute : System.Attribute
-    {
-        public ExportFieldAttribute(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; }
     }
 }

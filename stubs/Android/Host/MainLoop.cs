@@ -139,7 +139,7 @@ namespace Android.Host
         {
             lock (gate)
             {
-                items.RemoveAll(i => (owner == null || ReferenceEquals(i.Owner, owner)) && (token == null || ReferenceEquals(i.Token, token)));
+                items.RemoveAll(i => (owner == null || ReferenceEquals(i.Owner, owner)) && (token == null || Equals(i.Token, token)));
             }
         }
 

@@ -3,6 +3,7 @@
 // animator started from inside another's end handler (a repeating chain) stays running until
 // End or Cancel, so chains stop instead of looping.
 using System;
+using System.Collections.Generic;
 
 namespace Android.Animation
 {
@@ -27,14 +28,13 @@ namespace Android.Animation
         [ThreadStatic]
         private static int sEndDepth;
 
-        private readonly System.Collections.Generic.List<IAnimatorListener> mListeners = new System.Collections.Generic.List<IAnimatorListener>();
+        private readonly List<IAnimatorListener> mListeners = new List<IAnimatorListener>();
 
         public void AddListener(IAnimatorListener listener)
         {
             if (listener != null)
                 mListeners.Add(listener);
         }
-
 
         public event EventHandler AnimationStart;
         public event EventHandler AnimationEnd;

@@ -33,7 +33,6 @@ namespace Android.Content.PM
 
     public class PackageInfo : Java.Lang.Object
     {
-        public string PackageName { get; set; }
     }
 
     public class PackageManager : Java.Lang.Object

@@ -120,6 +120,12 @@ namespace Android.Graphics
 
         public int X { get; set; }
         public int Y { get; set; }
+
+        public void Set(int x, int y)
+        {
+            X = x;
+            Y = y;
+        }
     }
 
     public class Rect : Java.Lang.Object
@@ -227,11 +233,15 @@ namespace Android.Graphics
             return true;
         }
 
+        public bool PostScale(float sx, float sy, float px, float py) => PostScale(sx, sy);
+
         public bool PostRotate(float degrees)
         {
             Rotation += degrees;
             return true;
         }
+
+        public bool PostRotate(float degrees, float px, float py) => PostRotate(degrees);
 
         public bool SetRectToRect(RectF src, RectF dst, ScaleToFit stf)
         {
@@ -253,6 +263,11 @@ namespace Android.Graphics
         public void Set(float[] src)
         {
             Array = (float[])src.Clone();
+        }
+
+        public void Set(ColorMatrix src)
+        {
+            Array = (float[])src.Array.Clone();
         }
     }
 

@@ -204,8 +204,6 @@ namespace Android.Hardware.Camera2
             public abstract void OnError(CameraDevice camera, CameraError error);
         }
 
-        public abstract string Id { get; }
-
         public abstract void Close();
 
         public abstract CaptureRequest.Builder CreateCaptureRequest(CameraTemplate templateType);

@@ -11,12 +11,10 @@ namespace Java.Net
             var parsed = Android.Net.Uri.Parse(str);
             Scheme = parsed.Scheme;
             Path = parsed.Path;
-            Host = parsed.Host;
         }
 
         public string Scheme { get; }
         public string Path { get; }
-        public string Host { get; }
 
         public override string ToString() => mText;
     }

@@ -41,14 +41,6 @@ namespace Java.Util
             return new UUID(msb, lsb);
         }
 
-        public static UUID FromString(string name)
-        {
-            var hex = (name ?? throw new Java.Lang.NullPointerException("name")).Replace("-", string.Empty);
-            if (hex.Length != 32)
-                throw new Java.Lang.IllegalArgumentException("Invalid UUID string: " + name);
-            return new UUID(Convert.ToInt64(hex.Substring(0, 16), 16), Convert.ToInt64(hex.Substring(16), 16));
-        }
-
         public int CompareTo(Java.Lang.Object o)
         {
             var other = (UUID)o;
@@ -151,12 +143,6 @@ namespace Java.Util
 
         public Timer() { }
 
-        public Timer(bool isDaemon) { }
-
-        public void Schedule(TimerTask task, long delay) => Add(task, delay, Timeout.Infinite);
-
-        public void Schedule(TimerTask task, long delay, long period) => Add(task, delay, period);
-
         public void ScheduleAtFixedRate(TimerTask task, long delay, long period) => Add(task, delay, period);
 
         private void Add(TimerTask task, long delay, long period)
@@ -190,7 +176,6 @@ namespace Java.Util
             }
         }
 
-        public int Purge() => 0;
     }
 }
 
@@ -203,8 +188,6 @@ namespace Java.Util.Concurrent
 
     public interface IExecutorService : IExecutor
     {
-        bool IsShutdown { get; }
-
         void Shutdown();
     }
 
@@ -218,10 +201,7 @@ namespace Java.Util.Concurrent
         }
 
         public static TimeUnit Milliseconds { get; } = new TimeUnit(1);
-        public static TimeUnit Seconds { get; } = new TimeUnit(1000);
-        public static TimeUnit Minutes { get; } = new TimeUnit(60_000);
-
-        public long ToMillis(long duration) => duration * mMillisPerUnit;
+        internal long ToMillis(long duration) => duration * mMillisPerUnit;
     }
 
     public class Semaphore : Java.Lang.Object
@@ -233,11 +213,7 @@ namespace Java.Util.Concurrent
             mSemaphore = new SemaphoreSlim(Math.Max(0, permits));
         }
 
-        public int AvailablePermits() => mSemaphore.CurrentCount;
-
         public void Acquire() => mSemaphore.Wait();
-
-        public bool TryAcquire() => mSemaphore.Wait(0);
 
         public bool TryAcquire(long timeout, TimeUnit unit) => mSemaphore.Wait(TimeSpan.FromMilliseconds(unit.ToMillis(timeout)));
 
@@ -250,7 +226,7 @@ namespace Java.Util.Concurrent
         private readonly object mLock = new object();
         private Task mTail = Task.CompletedTask;
 
-        public bool IsShutdown { get; private set; }
+        private bool IsShutdown { get; set; }
 
         public void Execute(Java.Lang.IRunnable command)
         {

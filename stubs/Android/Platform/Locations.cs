@@ -30,10 +30,6 @@ namespace Android.Locations
         }
 
         public string Provider { get; }
-        public double Latitude { get; set; }
-        public double Longitude { get; set; }
-        public float Accuracy { get; set; }
-        public long Time { get; set; }
     }
 
     public class LocationProvider : Java.Lang.Object
@@ -50,7 +46,6 @@ namespace Android.Locations
     {
         public const string GpsProvider = "gps";
         public const string NetworkProvider = "network";
-        public const string PassiveProvider = "passive";
 
         private readonly List<ILocationListener> mListeners = new List<ILocationListener>();
 
@@ -60,8 +55,6 @@ namespace Android.Locations
         public virtual LocationProvider GetProvider(string name) => null;
 
         public virtual bool IsProviderEnabled(string provider) => false;
-
-        public virtual Location GetLastKnownLocation(string provider) => null;
 
         public virtual void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
         {

@@ -40,11 +40,6 @@ namespace Android.Media
             return tag == TagOrientation && mOrientation.HasValue ? mOrientation.Value.ToString() : null;
         }
 
-        public int GetAttributeInt(string tag, int defaultValue)
-        {
-            return tag == TagOrientation && mOrientation.HasValue ? mOrientation.Value : defaultValue;
-        }
-
         private static int? ReadOrientation(byte[] d)
         {
             if (d.Length < 4 || d[0] != 0xFF || d[1] != 0xD8)
@@ -146,8 +141,6 @@ namespace Android.Media
 
         public Image AcquireNextImage() => null;
 
-        public Image AcquireLatestImage() => null;
-
         public void Close()
         {
             Listener = null;
@@ -158,7 +151,6 @@ namespace Android.Media
     public class MediaPlayer : Java.Lang.Object
     {
         public event EventHandler Completion;
-        public event EventHandler Prepared;
 
         public MediaPlayer() { }
 
@@ -166,7 +158,6 @@ namespace Android.Media
         public Android.Views.Surface Surface { get; private set; }
         public bool IsPrepared { get; private set; }
         public bool IsPlaying { get; private set; }
-        public bool Looping { get; set; }
         public bool IsReleased { get; private set; }
 
         public void SetSurface(Android.Views.Surface surface)
@@ -193,23 +184,12 @@ namespace Android.Media
             IsPlaying = true;
         }
 
-        public void Stop()
-        {
-            IsPlaying = false;
-        }
-
-        public void Pause()
-        {
-            IsPlaying = false;
-        }
-
         public void Release()
         {
             IsPlaying = false;
             IsPrepared = false;
             IsReleased = true;
             Completion = null;
-            Prepared = null;
         }
     }
 

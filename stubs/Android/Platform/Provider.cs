@@ -24,11 +24,6 @@ namespace Android.Provider
         {
             public static Android.Net.Uri DefaultNotificationUri { get; } = Android.Net.Uri.Parse("content://settings/system/notification_sound");
         }
-
-        public sealed class Secure
-        {
-            public const string AndroidId = "android_id";
-        }
     }
 
     public sealed class ContactsContract
@@ -97,10 +92,6 @@ namespace Android.Provider
         {
             public sealed class Insert
             {
-                public const string Name = "name";
-                public const string Phone = "phone";
-                public const string Email = "email";
-                public const string Postal = "postal";
             }
         }
     }

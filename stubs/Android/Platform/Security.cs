@@ -1,6 +1,6 @@
-// Stands in for Mono.Android's Java.Security (+Spec), Javax.Crypto (+Spec) and
-// Android.Security.Keystore: a key store that holds no key, a key generator whose provider is
-// unavailable, and a cipher that refuses any key it is given. No secret is ever made or used.
+// Stands in for Mono.Android's Java.Security (+Spec), Javax.Crypto and Android.Security.Keystore:
+// a key store that holds no key, a key generator whose provider is unavailable, and a cipher that
+// refuses any key it is given. No secret is ever made or used.
 using System;
 using Android.Runtime;
 
@@ -8,7 +8,6 @@ namespace Java.Security
 {
     public interface IKey : IJavaObject, Java.IO.ISerializable
     {
-        string Algorithm { get; }
     }
 
     public class GeneralSecurityException : Java.Lang.Exception
@@ -83,12 +82,6 @@ namespace Java.Security
 
         /// <summary>The store is always empty.</summary>
         public bool IsKeyEntry(string alias)
-        {
-            CheckLoaded();
-            return false;
-        }
-
-        public bool ContainsAlias(string alias)
         {
             CheckLoaded();
             return false;

@@ -10,9 +10,5 @@ namespace Android.Telephony
         public virtual string GetDeviceId(int slotIndex) => null;
 
         public virtual string GetImei(int slotIndex) => null;
-
-        public virtual string NetworkOperatorName => string.Empty;
-
-        public virtual string SimOperatorName => string.Empty;
     }
 }

@@ -50,16 +50,11 @@ namespace Android.Text
 
     public interface ISpanned : ICharSequence
     {
-        int GetSpanStart(Java.Lang.Object what);
-
-        int GetSpanEnd(Java.Lang.Object what);
     }
 
     public interface ISpannable : ISpanned
     {
         void SetSpan(Java.Lang.Object what, int start, int end, SpanTypes flags);
-
-        void RemoveSpan(Java.Lang.Object what);
     }
 
     public interface IEditable : ISpannable
@@ -143,25 +138,8 @@ namespace Android.Text
         {
             if (start < 0 || end > mText.Length || start > end)
                 throw new IndexOutOfRangeException($"{start} ... {end} outside 0 ... {mText.Length}");
-            RemoveSpan(what);
-            mSpans.Add((what, start, end, flags));
-        }
-
-        public void RemoveSpan(Java.Lang.Object what)
-        {
             mSpans.RemoveAll(s => ReferenceEquals(s.What, what));
-        }
-
-        public int GetSpanStart(Java.Lang.Object what)
-        {
-            var index = mSpans.FindIndex(s => ReferenceEquals(s.What, what));
-            return index < 0 ? -1 : mSpans[index].Start;
-        }
-
-        public int GetSpanEnd(Java.Lang.Object what)
-        {
-            var index = mSpans.FindIndex(s => ReferenceEquals(s.What, what));
-            return index < 0 ? -1 : mSpans[index].End;
+            mSpans.Add((what, start, end, flags));
         }
 
         public override string ToString() => mText;
@@ -197,13 +175,6 @@ namespace Android.Text
             text = System.Net.WebUtility.HtmlDecode(text);
             return new SpannableString(text);
         }
-    }
-
-    public static class TextUtils
-    {
-        public static bool IsEmpty(string str) => string.IsNullOrEmpty(str);
-
-        public static bool IsEmpty(ICharSequence str) => str == null || str.Length() == 0;
     }
 }
 

@@ -34,8 +34,6 @@ namespace Android.Views.Animations
     {
         private readonly float mFactor;
 
-        public AccelerateInterpolator() : this(1f) { }
-
         public AccelerateInterpolator(float factor)
         {
             mFactor = factor;
@@ -46,21 +44,7 @@ namespace Android.Views.Animations
 
     public class DecelerateInterpolator : BaseInterpolator
     {
-        private readonly float mFactor;
-
-        public DecelerateInterpolator() : this(1f) { }
-
-        public DecelerateInterpolator(float factor)
-        {
-            mFactor = factor;
-        }
-
-        public override float GetInterpolation(float input) => 1f - (float)System.Math.Pow(1f - input, 2 * mFactor);
-    }
-
-    public class AccelerateDecelerateInterpolator : BaseInterpolator
-    {
-        public override float GetInterpolation(float input) => (float)(System.Math.Cos((input + 1) * System.Math.PI) / 2.0) + 0.5f;
+        public override float GetInterpolation(float input) => 1f - (1f - input) * (1f - input);
     }
 
     public class Animation : Java.Lang.Object
@@ -70,14 +54,11 @@ namespace Android.Views.Animations
         public Animation() { }
 
         public long Duration { get; set; }
-        public long StartOffset { get; set; }
         public int RepeatCount { get; set; }
         public RepeatMode RepeatMode { get; set; } = RepeatMode.Restart;
-        public bool FillAfter { get; set; }
         public IInterpolator Interpolator { get; set; }
         public int InterpolatorResourceId { get; private set; }
         public bool IsInitialized { get; private set; }
-        public bool HasStarted { get; private set; }
 
         public void SetInterpolator(IInterpolator interpolator)
         {
@@ -95,28 +76,14 @@ namespace Android.Views.Animations
             IsInitialized = true;
         }
 
-        public void Start()
-        {
-            HasStarted = true;
-        }
-
-        public void Cancel()
-        {
-            HasStarted = false;
-        }
-
         public void Reset()
         {
             IsInitialized = false;
-            HasStarted = false;
         }
     }
 
     public class ScaleAnimation : Animation
     {
-        public ScaleAnimation(float fromX, float toX, float fromY, float toY)
-            : this(fromX, toX, fromY, toY, Dimension.Absolute, 0f, Dimension.Absolute, 0f) { }
-
         public ScaleAnimation(float fromX, float toX, float fromY, float toY, Dimension pivotXType, float pivotXValue, Dimension pivotYType, float pivotYValue)
         {
             FromX = fromX;
@@ -138,8 +105,6 @@ namespace Android.Views.Animations
         {
             return new LoadedAnimation(id);
         }
-
-        public static long CurrentAnimationTimeMillis() => System.Environment.TickCount64;
 
         private sealed class LoadedAnimation : Animation
         {

@@ -1,6 +1,6 @@
-// Stands in for Mono.Android's Android.Webkit: a web view that keeps the URL or HTML it is asked
-// to load and its history, and tells its clients a load started and finished. Nothing is fetched
-// or rendered, so pages have no title and no download is ever offered.
+// Stands in for Mono.Android's Android.Webkit: a web view that keeps the URL it is asked to load
+// and its history, and tells its client a load started and finished. Nothing is fetched or
+// rendered, so pages have no title and no download is ever offered.
 using System;
 using System.Collections.Generic;
 using Android.Content;
@@ -18,8 +18,6 @@ namespace Android.Webkit
     public interface IWebResourceRequest : IJavaObject
     {
         Android.Net.Uri Url { get; }
-        bool IsForMainFrame { get; }
-        string Method { get; }
     }
 
     public class DownloadEventArgs : EventArgs
@@ -45,39 +43,16 @@ namespace Android.Webkit
         public bool JavaScriptEnabled { get; set; }
         public bool DomStorageEnabled { get; set; }
         public bool AllowFileAccess { get; set; } = true;
-        public bool BuiltInZoomControls { get; set; }
-        public bool DisplayZoomControls { get; set; } = true;
-        public bool LoadWithOverviewMode { get; set; }
-        public bool UseWideViewPort { get; set; }
-        public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android)";
-    }
-
-    public class WebHistoryItem : Java.Lang.Object
-    {
-        internal WebHistoryItem(string url)
-        {
-            Url = url;
-        }
-
-        public string Url { get; }
-        public string Title => null;
     }
 
     public class WebBackForwardList : Java.Lang.Object
     {
-        private readonly List<WebHistoryItem> mItems;
-
-        internal WebBackForwardList(List<WebHistoryItem> items, int currentIndex)
+        internal WebBackForwardList(int currentIndex)
         {
-            mItems = items;
             CurrentIndex = currentIndex;
         }
 
         public int CurrentIndex { get; }
-        public int Size => mItems.Count;
-        public WebHistoryItem CurrentItem => CurrentIndex >= 0 && CurrentIndex < mItems.Count ? mItems[CurrentIndex] : null;
-
-        public WebHistoryItem GetItemAtIndex(int index) => index >= 0 && index < mItems.Count ? mItems[index] : null;
     }
 
     public class WebViewClient : Java.Lang.Object
@@ -91,34 +66,21 @@ namespace Android.Webkit
         }
 
         public virtual bool ShouldOverrideUrlLoading(WebView view, IWebResourceRequest request) => false;
-
-        public virtual bool ShouldOverrideUrlLoading(WebView view, string url) => false;
     }
 
     public class WebChromeClient : Java.Lang.Object
     {
         public abstract class FileChooserParams : Java.Lang.Object
         {
-            public abstract string[] GetAcceptTypes();
-
-            public abstract bool IsCaptureEnabled { get; }
         }
 
         /// <summary>False: the view cancels the chooser itself.</summary>
         public virtual bool OnShowFileChooser(WebView webView, IValueCallback filePathCallback, FileChooserParams fileChooserParams) => false;
-
-        public virtual void OnProgressChanged(WebView view, int newProgress)
-        {
-        }
-
-        public virtual void OnReceivedTitle(WebView view, string title)
-        {
-        }
     }
 
     public class WebView : Android.Views.ViewGroup
     {
-        private readonly List<WebHistoryItem> mHistory = new List<WebHistoryItem>();
+        private readonly List<string> mHistory = new List<string>();
         private int mIndex = -1;
 
         public WebView(Context context) : base(context)
@@ -133,22 +95,18 @@ namespace Android.Webkit
         {
         }
 
+        /// <summary>No page is shown, so no download is ever offered.</summary>
         public event EventHandler<DownloadEventArgs> Download;
 
         public WebSettings Settings { get; } = new WebSettings();
         public WebViewClient WebViewClient { get; private set; }
         public WebChromeClient WebChromeClient { get; private set; }
 
-        /// <summary>The URL last loaded (data: for HTML), or null.</summary>
-        public string Url => mIndex >= 0 ? mHistory[mIndex].Url : null;
-
-        /// <summary>The HTML given to LoadData/LoadDataWithBaseURL, if that was the last load.</summary>
-        public string Data { get; private set; }
+        /// <summary>The URL last loaded, or null.</summary>
+        public string Url => mIndex >= 0 ? mHistory[mIndex] : null;
 
         /// <summary>No page is fetched, so no title is ever known.</summary>
         public string Title => null;
-
-        public int Progress { get; private set; }
 
         public void SetWebViewClient(WebViewClient client)
         {
@@ -162,95 +120,26 @@ namespace Android.Webkit
 
         public void LoadUrl(string url)
         {
-            Data = null;
-            Navigate(url);
-        }
-
-        public void LoadData(string data, string mimeType, string encoding)
-        {
-            LoadDataWithBaseURL(null, data, mimeType, encoding, null);
-        }
-
-        public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl)
-        {
-            Navigate(historyUrl ?? "about:blank");
-            Data = data;
-        }
-
-        public void Reload()
-        {
-            if (Url != null)
-                Load(Url);
-        }
-
-        public void StopLoading()
-        {
-        }
-
-        public bool CanGoBack() => mIndex > 0;
-
-        public bool CanGoForward() => mIndex >= 0 && mIndex < mHistory.Count - 1;
-
-        public void GoBack()
-        {
-            if (!CanGoBack())
-                return;
-            mIndex--;
-            Data = null;
-            Load(Url);
-        }
-
-        public void GoForward()
-        {
-            if (!CanGoForward())
-                return;
-            mIndex++;
-            Data = null;
-            Load(Url);
-        }
-
-        public WebBackForwardList CopyBackForwardList() => new WebBackForwardList(new List<WebHistoryItem>(mHistory), mIndex);
-
-        public void ClearHistory()
-        {
-            var current = Url;
-            mHistory.Clear();
-            mIndex = -1;
-            if (current != null)
-            {
-                mHistory.Add(new WebHistoryItem(current));
-                mIndex = 0;
-            }
-        }
-
-        public void Destroy()
-        {
-            WebViewClient = null;
-            WebChromeClient = null;
-        }
-
-        private void Navigate(string url)
-        {
-            if (mIndex < mHistory.Count - 1)
-                mHistory.RemoveRange(mIndex + 1, mHistory.Count - mIndex - 1);
-            mHistory.Add(new WebHistoryItem(url));
+            mHistory.RemoveRange(mIndex + 1, mHistory.Count - mIndex - 1);
+            mHistory.Add(url);
             mIndex = mHistory.Count - 1;
             Load(url);
         }
 
-        private void Load(string url)
+        public void GoBack()
         {
-            Progress = 0;
-            WebViewClient?.OnPageStarted(this, url, null);
-            Progress = 100;
-            WebChromeClient?.OnProgressChanged(this, 100);
-            WebViewClient?.OnPageFinished(this, url);
+            if (mIndex <= 0)
+                return;
+            mIndex--;
+            Load(Url);
         }
 
-        /// <summary>Offers a download to the app the way a page link would (for the host to act).</summary>
-        public void OfferDownload(DownloadEventArgs e)
+        public WebBackForwardList CopyBackForwardList() => new WebBackForwardList(mIndex);
+
+        private void Load(string url)
         {
-            Download?.Invoke(this, e);
+            WebViewClient?.OnPageStarted(this, url, null);
+            WebViewClient?.OnPageFinished(this, url);
         }
     }
 
@@ -283,8 +172,6 @@ namespace Android.Webkit
 
         public static MimeTypeMap Singleton { get; } = new MimeTypeMap();
 
-        public string GetMimeTypeFromExtension(string extension) => extension != null && Types.TryGetValue(extension, out var type) ? type : null;
-
         public string GetExtensionFromMimeType(string mimeType)
         {
             if (mimeType == null)
@@ -296,8 +183,6 @@ namespace Android.Webkit
             }
             return null;
         }
-
-        public bool HasExtension(string extension) => extension != null && Types.ContainsKey(extension);
 
         /// <summary>The extension of the URL's last path part (before any query or fragment), lower-cased; empty when none.</summary>
         public static string GetFileExtensionFromUrl(string url)

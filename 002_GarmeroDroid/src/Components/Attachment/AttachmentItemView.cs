@@ -10,6 +10,7 @@ using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Utils.Views.LayoutParams;
+using Xamarin.Essentials;
 using Java.Util;
 using System;
 using System.Threading.Tasks;
@@ -194,7 +195,7 @@ namespace Garmero.Droid.Components.Attachment
         /// </summary>
         private Boolean ShouldDownloadPreview()
         {
-            if (FileUtils.Exists(mAttachmentItemModel.PreviewFileDownloadDestinationPath))
+            if (Core.FileUtils.Exists(mAttachmentItemModel.PreviewFileDownloadDestinationPath))
             {
                 return false;
             }
@@ -265,7 +266,7 @@ namespace Garmero.Droid.Components.Attachment
         /// </summary>
         private void OnUploadStateChanged(RemoteFileStatusChangedEventArgs args)
         {
-            if (args.StatusEnum == RemoteFileStatusEnum.Completed)
+            if (args.StatusEnum == RemoteFileStatusEnum.SUCCESS)
             {
                 GarmeroMainThread.InvokeOnMainThreadAsync(async () =>
                 {
@@ -294,17 +295,17 @@ namespace Garmero.Droid.Components.Attachment
                     }
                     else
                     {
-                        await FileUtils.CopyToAsync(javaFile.AbsolutePath, mAttachmentItemModel.PreviewFileDownloadDestinationPath);
+                        await Core.FileUtils.CopyToAsync(javaFile.AbsolutePath, mAttachmentItemModel.PreviewFileDownloadDestinationPath);
                     }
 
-                    await FileUtils.CopyToAsync(javaFile.AbsolutePath, mAttachmentItemModel.OriginalFileDownloadDestinationPath);
+                    await Core.FileUtils.CopyToAsync(javaFile.AbsolutePath, mAttachmentItemModel.OriginalFileDownloadDestinationPath);
 
                     // The new model has a GarmeroFile, so Init now takes the "already uploaded"
                     // branch and will not upload again.
                     Init();
                 });
             }
-            else if (args.StatusEnum == RemoteFileStatusEnum.Error)
+            else if (args.StatusEnum == RemoteFileStatusEnum.ERROR)
             {
                 mSendingDotsStopped = true;
                 mSendingDotsAnimationTimer.Cancel();
@@ -318,7 +319,7 @@ namespace Garmero.Droid.Components.Attachment
                 ViewVisibilityUtils.SetVisible(mRetryOption, true);
                 ViewVisibilityUtils.SetVisible(mUploadProgressBar, true);
             }
-            else if (args.StatusEnum == RemoteFileStatusEnum.OnProgress)
+            else if (args.StatusEnum == RemoteFileStatusEnum.STARTED)
             {
                 ViewVisibilityUtils.SetVisible(mDeleteOption, false);
                 ViewVisibilityUtils.SetVisible(mRetryOption, false);
@@ -346,14 +347,14 @@ namespace Garmero.Droid.Components.Attachment
 
         private void OnDownloadStateChanged(RemoteFileStatusChangedEventArgs args)
         {
-            if (args.StatusEnum == RemoteFileStatusEnum.Completed)
+            if (args.StatusEnum == RemoteFileStatusEnum.SUCCESS)
             {
                 // Init runs again; the preview now exists, so ShouldDownloadPreview is false and
                 // no download loop follows.
                 SetAttachmentOpener();
                 Init();
             }
-            else if (args.StatusEnum == RemoteFileStatusEnum.Error)
+            else if (args.StatusEnum == RemoteFileStatusEnum.ERROR)
             {
                 GarmeroSnackbar.Build()
                              .WithText(args.ErrorModel.Message)
@@ -365,7 +366,7 @@ namespace Garmero.Droid.Components.Attachment
                 // After a failure the icon becomes a manual retry button.
                 DisplayDownloadOption();
             }
-            else if (args.StatusEnum == RemoteFileStatusEnum.OnProgress)
+            else if (args.StatusEnum == RemoteFileStatusEnum.STARTED)
             {
                 ViewVisibilityUtils.SetVisible(mDownloadProgressBar, true);
                 ViewVisibilityUtils.SetVisible(mIconView, false);
@@ -448,7 +449,7 @@ namespace Garmero.Droid.Components.Attachment
             if (mAttachmentItemModel.GarmeroFile.GetExtension().IsImage())
             {
                 // Images open in the in-app viewer and do nothing if the preview is missing.
-                if (FileUtils.Exists(mAttachmentItemModel.PreviewFileDownloadDestinationPath))
+                if (Core.FileUtils.Exists(mAttachmentItemModel.PreviewFileDownloadDestinationPath))
                 {
                     Activity.AttachmentImageVisualizeActivity.Start(GarmeroAndroid.CurrentActivity,
                                                                     mAttachmentItemModel.GarmeroFile,
@@ -458,7 +459,7 @@ namespace Garmero.Droid.Components.Attachment
             }
             else
             {
-                if (FileUtils.Exists(mAttachmentItemModel.OriginalFileDownloadDestinationPath))
+                if (Core.FileUtils.Exists(mAttachmentItemModel.OriginalFileDownloadDestinationPath))
                 {
                     ExternalAppUtils.OpenFile(GarmeroAndroid.CurrentActivity, mAttachmentItemModel.OriginalFileDownloadDestinationPath);
                 }
@@ -471,17 +472,17 @@ namespace Garmero.Droid.Components.Attachment
                     remoteFileManager.OnProgressChanged = garmeroProgressDialog.SetProgress;
                     remoteFileManager.OnStateChanged = (args) =>
                     {
-                        if (args.StatusEnum == RemoteFileStatusEnum.Error)
+                        if (args.StatusEnum == RemoteFileStatusEnum.ERROR)
                         {
                             // Removes the partial file so a later Exists check does not treat a
                             // broken download as cached.
-                            FileUtils.Delete(mAttachmentItemModel.OriginalFileDownloadDestinationPath);
+                            Core.FileUtils.Delete(mAttachmentItemModel.OriginalFileDownloadDestinationPath);
                             GarmeroSnackbar.Build().WithText(args.ErrorModel.Message).Show();
 
                             garmeroProgressDialog.Dismiss();
                         }
 
-                        if (args.StatusEnum == RemoteFileStatusEnum.Completed)
+                        if (args.StatusEnum == RemoteFileStatusEnum.SUCCESS)
                         {
                             ExternalAppUtils.OpenFile(GarmeroAndroid.CurrentActivity, mAttachmentItemModel.OriginalFileDownloadDestinationPath);
                             garmeroProgressDialog.Dismiss();

@@ -216,8 +216,8 @@ namespace Garmero.Droid.Components.Attachment
                     attachmentAdapter.Data.Remove(attachmentItem);
                 }
 
-                FileUtils.Delete(attachmentItemModel.PreviewFileDownloadDestinationPath);
-                FileUtils.Delete(attachmentItemModel.OriginalFileDownloadDestinationPath);
+                Core.FileUtils.Delete(attachmentItemModel.PreviewFileDownloadDestinationPath);
+                Core.FileUtils.Delete(attachmentItemModel.OriginalFileDownloadDestinationPath);
 
                 OnUpdateNecessary?.Invoke();
                 return true;

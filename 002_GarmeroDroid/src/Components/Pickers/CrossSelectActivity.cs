@@ -121,7 +121,7 @@ namespace Garmero.Droid.Components.Pickers
         /// The callback is attached after the activity starts. If the started activity is not this
         /// type, the callback is dropped silently.
         /// </summary>
-        protected static async void Start<TA>(string title, Action<T> onItemClicked, bool searchEnabled = false)
+        protected static async void Start<TA>(string title = null, Action<T> onItemClicked = null, bool searchEnabled = false) where TA : Java.Lang.Object
         {
             var bundle = new Bundle();
             bundle.PutBoolean(SEARCH_ENABLED_PARAM, searchEnabled);

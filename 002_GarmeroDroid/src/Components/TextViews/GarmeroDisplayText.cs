@@ -35,6 +35,8 @@ namespace Garmero.Droid.Components.TextViews
             set { mHintText.Text = value; }
         }
 
+        public GarmeroDisplayText(Context context) : this(context, null) { }
+
         public GarmeroDisplayText(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             Inflate(context, Resource.Layout.garmero_display_text_with_hint, this);

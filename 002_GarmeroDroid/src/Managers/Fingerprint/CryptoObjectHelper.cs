@@ -4,7 +4,6 @@ using AndroidX.Core.Hardware.Fingerprint;
 using Garmero.Core.Managers;
 using Javax.Crypto;
 using Java.Security;
-using Plugin.Permissions;
 using Java.Security.Spec;
 
 namespace Garmero.Droid.Managers.Fingerprint

@@ -9,7 +9,6 @@ using Garmero.Core;
 using Android.Graphics.Drawables;
 using Garmero.Droid.Components.ImageViews;
 using Garmero.Core.Managers;
-using Garmero.Droid.Managers.Localization;
 using Garmero.Droid.Utils.Fingerprint;
 using Android.OS;
 using Android.Content;
@@ -226,6 +225,18 @@ namespace Garmero.Droid.Managers.Fingerprint
                     .AnimateY(0);
             });
             return mContentView;
+        }
+
+        /// <summary>
+        /// Cancelling stops the sensor; OnCancel then completes a still pending Authenticate with
+        /// false, while a success already set stays.
+        /// </summary>
+        private void DismissDialog()
+        {
+            if (!mCancellationSignal.IsCanceled)
+                mCancellationSignal.Cancel();
+
+            mDialog?.TryDismiss();
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.Content;
-using Garmero.Core.Interfaces;
 using Garmero.Droid.Managers.Medias.Pickers;
 
 namespace Garmero.Droid.Managers.Medias

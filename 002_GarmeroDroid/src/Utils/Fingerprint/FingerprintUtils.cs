@@ -7,7 +7,6 @@ using AndroidX.Core.Hardware.Fingerprint;
 using Garmero.Core;
 using Garmero.Core.Services;
 using Garmero.Droid.Views.Authentication.Reauthentication.Activities;
-using Garmero.Droid.Views.Shared.Fingerprint;
 using Java.Interop;
 
 namespace Garmero.Droid.Utils.Fingerprint 

@@ -18,7 +18,7 @@ namespace Garmero.Droid.Utils.UserImpersonationRequest
         public static void Show(Activity activity, long id)
         {
             MaterialDialog materialDialog = MaterialDialogManager.Create("Autorizar acesso", "Deseja autorizar acesso ao seu gerente de contas?");
-            materialDialog.SetNegativeButton();
+            materialDialog.SetNegativeButton(Resource.String.no);
             materialDialog.SetPositiveButton(Resource.String.yes, async () =>
             {
                 GarmeroProgressDialog progressDialog = GarmeroProgressDialog.Create(activity, "Autorizando solicitação...");

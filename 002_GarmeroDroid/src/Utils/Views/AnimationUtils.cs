@@ -17,14 +17,14 @@ namespace Garmero.Droid.Utils.Views
     /// </summary>
     public static class AnimationUtils
     {
-        public static void AddHeight(View view, int height, int duration, Action? onAnimationEnded = null)
+        public static void AddHeight(this View view, int height, int duration, Action? onAnimationEnded = null)
         {
             // Relative to the current measured height, so a negative height shrinks the view.
             // Example: Height 200 and height -50 animate 200 to 150.
             SetHeight(view, view.Height + height, duration, onAnimationEnded);
         }
 
-        public static void SetHeight(View view, int height, int duration, Action? onAnimationEnded = null)
+        public static void SetHeight(this View view, int height, int duration = 300, Action? onAnimationEnded = null)
         {
             // The same LayoutParams instance is changed on every frame. Assigning it back to
             // LayoutParameters is what triggers the relayout.
@@ -54,7 +54,7 @@ namespace Garmero.Droid.Utils.Views
         /// Returns the started animator so the caller can cancel it or attach listeners. When no
         /// interpolator is given, the animator keeps its default.
         /// </summary>
-        public static ValueAnimator SetWidth(View view, int width, int duration,
+        public static ValueAnimator SetWidth(this View view, int width, int duration = 300,
             ITimeInterpolator? interpolator = null)
         {
             var layoutParams = view.LayoutParameters;
@@ -118,7 +118,7 @@ namespace Garmero.Droid.Utils.Views
             animator.Start();
         }
 
-        public static void Rotate(View view, int angle, int duration)
+        public static void Rotate(this View view, int angle, int duration = 300)
         {
             // Both ends are ints, so a fractional Rotation is truncated at the start. Example:
             // 45.7 starts the animation from 45.
@@ -135,7 +135,7 @@ namespace Garmero.Droid.Utils.Views
             animator.Start();
         }
 
-        public static void SetAlpha(View view, float alpha, int duration, ITimeInterpolator? interpolator = null)
+        public static void SetAlpha(this View view, float alpha, int duration, ITimeInterpolator? interpolator = null)
         {
             // Starts from the view's current Alpha, so calling it again mid-fade continues from
             // where the view is now.

@@ -38,16 +38,21 @@ namespace Garmero.Droid.Utils.Views
             }
         }
         
-        public static void SetInvisible(this View view, bool invisible)
+        public static void SetInvisible(this View view, bool invisible = true)
         {
             view.Visibility = invisible ? ViewStates.Invisible : ViewStates.Visible;
         }
 
-        public static void SetVisible(this View view, bool visible)
+        public static void SetVisible(this View view, bool visible = true)
         {
             view.Visibility = visible ? ViewStates.Visible : ViewStates.Gone;
         }
         
+        public static void SetGone(this View view)
+        {
+            view.SetVisible(false);
+        }
+
         public static void SetVisible(this View view, int resId, bool visible)
         {
             view.FindViewById(resId).SetVisible(visible);
@@ -58,7 +63,7 @@ namespace Garmero.Droid.Utils.Views
         /// frame. Hiding the grandparent hides the label and the error as well. Otherwise the
         /// direct parent is hidden.
         /// </summary>
-        public static void SetParentVisible(this View view, bool visible)
+        public static void SetParentVisible(this View view, bool visible = true)
         {
             if (view == null)
                 return;

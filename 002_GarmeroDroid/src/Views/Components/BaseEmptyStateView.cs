@@ -43,7 +43,7 @@ namespace Garmero.Droid.Views.Components
 
         private void Initialize(Context context, IAttributeSet attrs)
         {
-            this.Orientation = Orientation.Vertical;
+            this.Orientation = Android.Widget.Orientation.Vertical;
 
             Inflate(this.Context, Resource.Layout.BaseEmptyView, this);
 

@@ -6,7 +6,6 @@ using Android.Graphics.Drawables;
 using Garmero.Core;
 using Garmero.Core.Api.Actions.Pix;
 using Garmero.Core.Extensions;
-using Garmero.Core.Managers.Pix.AddressKeysCarrousel;
 using Garmero.Core.Models.Pix.AddressKey;
 using Garmero.Core.Models.Pix.AddressKey.Claims;
 using Garmero.Core.Models.Pix.AddressKey.Claims.Enums;
@@ -16,7 +15,6 @@ using Garmero.Core.Services;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.LayoutParams;
 using Garmero.Droid.Views.Pix.Common;
-using Garmero.Utils;
 
 namespace Garmero.Droid.Views.Pix
 {
@@ -41,7 +39,7 @@ namespace Garmero.Droid.Views.Pix
                 message = AndroidString.Get(Resource.String.error_try_again_default);
             }
 
-            MaterialDialogManager.Create(activity, message: message)
+            MaterialDialogManager.Create(activity, title: null, text: message)
                 .SetPositiveButton(Resource.String.common_ok);
         }
 
@@ -58,7 +56,7 @@ namespace Garmero.Droid.Views.Pix
                 var currentActivity = activity;
                 // A random key can come back with an empty key, so a fixed label is shown in its
                 // place.
-                PixAsynchronousFeedbackActivity.Start(currentActivity, Core.Models.Pix.PixAsynchronousFeedbackType.KeyCreated, feedbackDateAsText, string.IsNullOrWhiteSpace(pixAddressKey.Key) ? "Aleátoria" : pixAddressKey.Key);
+                PixAsynchronousFeedbackActivity.Start(currentActivity, Core.Models.Pix.PixAsynchronousFeedbackType.ADDRESS_KEY_REQUESTED, feedbackDateAsText, string.IsNullOrWhiteSpace(pixAddressKey.Key) ? "Aleátoria" : pixAddressKey.Key);
             }
             else
             {
@@ -83,9 +81,9 @@ namespace Garmero.Droid.Views.Pix
                     PixService.IsOnClosedSyncWindow(genericRequest.GarmeroRequest.ResponseDateTime, out var feedbackDateAsText);
 
                     // Any claim type other than Possession is treated as portability.
-                    var pixAsyncType = pixAddressKeyGarmeroClaim.TypeEnum == PixAddressKeyClaimType.Possession ?
-                        Core.Models.Pix.PixAsynchronousFeedbackType.ClaimByPossessionCreated :
-                        Core.Models.Pix.PixAsynchronousFeedbackType.ClaimPortabilityCreated;
+                    var pixAsyncType = pixAddressKeyGarmeroClaim.TypeEnum == PixAddressKeyClaimType.OWNERSHIP_CLAIM ?
+                        Core.Models.Pix.PixAsynchronousFeedbackType.ADDRESS_KEY_OWNERSHIP_CLAIM_REQUESTED :
+                        Core.Models.Pix.PixAsynchronousFeedbackType.ADDRESS_KEY_PORTABILITY_CLAIM_REQUESTED;
 
                     PixAsynchronousFeedbackActivity.Start(activity, pixAsyncType, feedbackDateAsText, pixAddressKeyGarmeroClaim.PixKey);
                 }
@@ -109,9 +107,9 @@ namespace Garmero.Droid.Views.Pix
                 {
                     PixService.IsOnClosedSyncWindow(genericRequest.GarmeroRequest.ResponseDateTime, out var feedbackDateAsText);
 
-                    var feedbackType = pixAddressKeyExternalClaimDTO.TypeEnum == PixAddressKeyClaimType.Possession ?
-                        Core.Models.Pix.PixAsynchronousFeedbackType.ExternalClaimByPossessionUpdated :
-                        Core.Models.Pix.PixAsynchronousFeedbackType.ExternalClaimPortabilityUpdated;
+                    var feedbackType = pixAddressKeyExternalClaimDTO.TypeEnum == PixAddressKeyClaimType.OWNERSHIP_CLAIM ?
+                        Core.Models.Pix.PixAsynchronousFeedbackType.ADDRESS_KEY_EXTERNAL_OWNERSHIP_CLAIM_APPROVED :
+                        Core.Models.Pix.PixAsynchronousFeedbackType.ADDRESS_KEY_EXTERNAL_PORTABILITY_CLAIM_APPROVED;
 
                     PixAsynchronousFeedbackActivity.Start(activity, feedbackType, feedbackDateAsText, pixAddressKeyExternalClaimDTO.AddressKey.Key);
                 }
@@ -137,9 +135,9 @@ namespace Garmero.Droid.Views.Pix
                 {
                     PixService.IsOnClosedSyncWindow(genericRequest.GarmeroRequest.ResponseDateTime, out var feedbackDateAsText);
 
-                    var feedbackType = pixAddressKeyExternalClaimDTO.TypeEnum == PixAddressKeyClaimType.Possession ?
-                        Core.Models.Pix.PixAsynchronousFeedbackType.ExternalClaimByPossessionDeleted :
-                        Core.Models.Pix.PixAsynchronousFeedbackType.ExternalClaimPortabilityDeleted;
+                    var feedbackType = pixAddressKeyExternalClaimDTO.TypeEnum == PixAddressKeyClaimType.OWNERSHIP_CLAIM ?
+                        Core.Models.Pix.PixAsynchronousFeedbackType.ADDRESS_KEY_EXTERNAL_OWNERSHIP_CLAIM_REJECTED :
+                        Core.Models.Pix.PixAsynchronousFeedbackType.ADDRESS_KEY_EXTERNAL_PORTABILITY_CLAIM_REJECTED;
 
                     PixAsynchronousFeedbackActivity.Start(activity, feedbackType, feedbackDateAsText, pixAddressKeyExternalClaimDTO.AddressKey.Key);
                 }
@@ -188,7 +186,7 @@ namespace Garmero.Droid.Views.Pix
                     message = genericRequest.ErrorMessage;
                 }
 
-                MaterialDialogManager.Create(activity, message: message)
+                MaterialDialogManager.Create(activity, title: null, text: message)
                    .SetPositiveButton(Resource.String.common_ok);
             }
 

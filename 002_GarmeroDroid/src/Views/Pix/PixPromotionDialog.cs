@@ -10,9 +10,7 @@ using Garmero.Core.Api.Actions.Pix;
 using Garmero.Core.Models.Pix.AddressKey.Request;
 using Garmero.Core.Services;
 using Garmero.Droid.Components.SnackBar;
-using Garmero.Droid.Utils.Device.Contextual;
 using Garmero.Droid.Utils.Views;
-using Garmero.Utils;
 
 namespace Garmero.Droid.Views.Pix
 {
@@ -61,7 +59,7 @@ namespace Garmero.Droid.Views.Pix
 
                 var genericRequest = await ApiAddressKeyActions.Post(new PixAddressKeyRequestDTO
                 {
-                    Type = Core.Models.Pix.AddressKey.Enums.PixAddressKeyType.Random
+                    Type = Core.Models.Pix.AddressKey.Enums.PixAddressKeyType.EVP
                 });
 
                 crossLoading.Dismiss();

@@ -5,7 +5,6 @@ using Android.Content.PM;
 using Android.OS;
 using Android.Widget;
 using Garmero.Core;
-using Garmero.Core.Exceptions;
 using Garmero.Core.Managers;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils;
@@ -114,10 +113,10 @@ namespace Garmero.Droid.Views.Transfer
 			if (response.GetResponse<TransferModel>(out var transferModel))
 			{
 				// Logs the transfer id, the serialized model and the raw response for tracing.
-				MobileAlertManager.TrackAction(nameof(TransferSummaryActivity) + ".RequestTransfer", "TransferId -> " + transferModel?.Id);
-				MobileAlertManager.TrackAction(nameof(TransferSummaryActivity) + ".RequestTransfer", "Transfer -> " + JsonUtils.TrySerializeObject(transferModel));
-				MobileAlertManager.TrackAction(nameof(TransferSummaryActivity) + ".RequestTransfer", "ResponseContent -> " + response.ResponseContent);
-				var transferCriticalActionSingleAuthorizationManager = new TransferCriticalActionSingleAuthorizationManager(this, transferModel, CriticalActionType.TotpApprovalForTransferRequest, progressDialog.SetMessage);
+				MobileAlertManager.TrackAction(nameof(TransferRequestSummaryActivity) + ".RequestTransfer", "TransferId -> " + transferModel?.Id);
+				MobileAlertManager.TrackAction(nameof(TransferRequestSummaryActivity) + ".RequestTransfer", "Transfer -> " + JsonUtils.TrySerializeObject(transferModel));
+				MobileAlertManager.TrackAction(nameof(TransferRequestSummaryActivity) + ".RequestTransfer", "ResponseContent -> " + response.ResponseContent);
+				var transferCriticalActionSingleAuthorizationManager = new TransferCriticalActionSingleAuthorizationManager(this, transferModel, CriticalActionType.TRANSFER, progressDialog.SetMessage);
 				// Both screens of the request flow close once authorization finishes, whatever its
 				// result.
 				await transferCriticalActionSingleAuthorizationManager.Authorize(transferModel.CriticalAction);

@@ -56,9 +56,9 @@ namespace Garmero.Core.Managers.Segment.Trackers
         /// <summary>
         /// result is passed through unchanged, so its wording comes from the caller.
         /// </summary>
-        public static void CommercialInfoSave(string result) => Track("Salvou informacoes comerciais", new Dict() { { "result", result } });
+        public static void CommercialInfoSave(string result = null) => Track("Salvou informacoes comerciais", new Dict() { { "result", result } });
         public static void BankAccountSave(string result) => Track("Salvou contas bancarias", new Dict() { { "result", result } });
-        public static void DocumentSent(string result) => Track("Enviou documento", new Dict() { { "result", result } });
+        public static void DocumentSent(string result = null) => Track("Enviou documento", new Dict() { { "result", result } });
 
         private static void Track(string action, Dict properties = null) => SegmentManager.TrackAction("Mobile::Onboarding", action, properties);
     }

@@ -19,6 +19,7 @@ namespace Garmero.Core.Models.CriticalAction.Authorization
         public CriticalActionGroupModel Group { get; set; }
         public string RequesterName { get; set; }
         public string DateCreated { get; set; }
+        public string AuthorizationKey { get; set; }
 
         public CriticalActionType TypeEnum => EnumUtils.GetEnum<CriticalActionType>(Type);
         public StatusEnum StatusEnum => EnumUtils.GetEnum<StatusEnum>(Status);

@@ -79,7 +79,7 @@ namespace Garmero.Droid.Components.Attachment.Activity
             AfterPosted += () =>
             {
                 // An original already on disk skips the preview and the download button entirely.
-                if (FileUtils.Exists(mOriginalFilePath))
+                if (Core.FileUtils.Exists(mOriginalFilePath))
                 {
                     SetImageView();
                     return;
@@ -112,18 +112,18 @@ namespace Garmero.Droid.Components.Attachment.Activity
             remoteFileManager.OnProgressChanged = progress => mGarmeroProgressDialog.SetProgress(progress);
             remoteFileManager.OnStateChanged = args =>
             {
-                if (args.StatusEnum == RemoteFileStatusEnum.Complete)
+                if (args.StatusEnum == RemoteFileStatusEnum.SUCCESS)
                 {
                     SetImageView();
                     mGarmeroProgressDialog.Dismiss();
                 }
 
-                if (args.StatusEnum == RemoteFileStatusEnum.Failure)
+                if (args.StatusEnum == RemoteFileStatusEnum.ERROR)
                 {
                     // A failed download may leave a partial file. Deleting it keeps the
                     // FileUtils.Exists check in OnCreate from treating that file as complete on a
                     // later visit.
-                    FileUtils.Delete(mOriginalFilePath);
+                    Core.FileUtils.Delete(mOriginalFilePath);
                     
                     GarmeroSnackbar.Build(this)
                         .WithText(args.ErrorModel.Message)

@@ -5,7 +5,6 @@ using Android.Views.Accessibility;
 using AndroidX.RecyclerView.Widget;
 using AndroidX.RecyclerView.Widget.Helper;
 using Garmero.Core;
-using Garmero.Droid.Controls.Recyclers;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.LayoutParams;
 using Object = Java.Lang.Object;

@@ -6,7 +6,6 @@ using Android.Widget;
 using AndroidX.CardView.Widget;
 using Garmero.Core.Managers;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Utils.UI;
 using Garmero.Droid.Utils.Views;
 using System;
 
@@ -109,7 +108,7 @@ namespace Garmero.Droid.Components.Radios.CardRadio
         {
             base.OnAttachedToWindow();
             // The listener is set again on every attach.
-            SetOnClickListener(() =>
+            this.SetOnClickListener(() =>
             {
                 MobileAlertManager.TrackAction("RadioButton.OnAttachedToWindow", $"Clicou. Estado atual: {IsChecked}");
                 // A tap only checks the card and never unchecks it. Unchecking has to be done

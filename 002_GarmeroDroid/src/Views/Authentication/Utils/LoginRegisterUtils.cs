@@ -48,12 +48,12 @@ namespace Garmero.Droid.Views.Authentication.Utils
 
             if (loginRegisterModel.IsNotNull())
             {
-                OnSuccessful(loginRegisterModel, LoginRegisterMethodEnum.MANUAL, false);
+                OnSuccessful(loginRegisterModel, LoginRegisterMethodEnum.EMAIL, false);
                 return true;
             }
             else
             {
-                OnFinish(false, LoginRegisterMethodEnum.MANUAL);
+                OnFinish(false, LoginRegisterMethodEnum.EMAIL);
                 return false;
             }
         }
@@ -74,11 +74,11 @@ namespace Garmero.Droid.Views.Authentication.Utils
 
             if (loginRegisterModel.IsNotNull())
             {
-                OnSuccessful(loginRegisterModel, LoginRegisterMethodEnum.MANUAL, true);
+                OnSuccessful(loginRegisterModel, LoginRegisterMethodEnum.EMAIL, true);
             }
             else
             {
-                OnFinish(false, LoginRegisterMethodEnum.MANUAL);
+                OnFinish(false, LoginRegisterMethodEnum.EMAIL);
             }
         }
 

@@ -4,7 +4,6 @@ using Android.Content;
 using Garmero.Core;
 using Garmero.Core.Managers;
 using Garmero.Core.Managers.Segment.Trackers;
-using Garmero.Core.Managers.Segment.TrackersData;
 
 namespace Garmero.Droid.Views.Authentication.Utils
 {

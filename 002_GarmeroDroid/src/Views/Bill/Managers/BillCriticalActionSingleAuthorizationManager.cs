@@ -13,13 +13,13 @@ namespace Garmero.Droid.Views.Bill.Managers
         /// A bill already in pending status counts as authorized. Only this constructor sets
         /// mBillModel, which the scheduling branch needs.
         /// </summary>
-        public BillCriticalActionSingleAuthorizationManager(BaseCompatActivity activity, BillModel billModel, Action<string> setMessageFunc) : base(activity, CriticalActionType.SchedulingBillCreation, setMessageFunc)
+        public BillCriticalActionSingleAuthorizationManager(BaseCompatActivity activity, BillModel billModel, Action<string> setMessageFunc) : base(activity, CriticalActionType.BILL_INSERT, setMessageFunc)
         {
             IsAuthorized = billModel.StatusEnum.IsPending();
             mBillModel = billModel;
         }
 
-        public BillCriticalActionSingleAuthorizationManager(BaseCompatActivity activity, BillDeleteModel billDeleteModel, Action<string> setMessageFunc) : base(activity, CriticalActionType.BillDeletion, setMessageFunc)
+        public BillCriticalActionSingleAuthorizationManager(BaseCompatActivity activity, BillDeleteModel billDeleteModel, Action<string> setMessageFunc) : base(activity, CriticalActionType.BILL_DELETE, setMessageFunc)
         {
             // A deletion counts as authorized unless it still awaits critical-action
             // authorization.
@@ -30,14 +30,14 @@ namespace Garmero.Droid.Views.Bill.Managers
         {
             var taskCompletionSource = new SafeTaskCompletionSource<BaseCompatActivity>();
 
-            if (Type == CriticalActionType.SchedulingBillCreation)
+            if (Type == CriticalActionType.BILL_INSERT)
             {
                 // Starts the bill detail screen, then resolves with that activity once it has been
                 // posted.
                 BillDetailActivity.Start(GarmeroAndroid.NavigationActivityOrDefault, mBillModel.Id);
                 ActivityUtils.RunAfterPosted<BillDetailActivity>(activity => taskCompletionSource.SetResult(activity));
             }
-            else if (Type == CriticalActionType.BillDeletion && IsAuthorized)
+            else if (Type == CriticalActionType.BILL_DELETE && IsAuthorized)
             {
                 taskCompletionSource.SetResult((BaseCompatActivity)GarmeroAndroid.NavigationActivityOrDefault);
             }
@@ -54,7 +54,7 @@ namespace Garmero.Droid.Views.Bill.Managers
         {
             // Scheduling has its own texts. Every other type, BillDeletion included, gets the
             // cancellation texts.
-            if (Type == CriticalActionType.SchedulingBillCreation)
+            if (Type == CriticalActionType.BILL_INSERT)
             {
                 return "Pagamento agendado com sucesso";
             }
@@ -66,7 +66,7 @@ namespace Garmero.Droid.Views.Bill.Managers
 
         protected override string GetFailedMessage()
         {
-            if (Type == CriticalActionType.SchedulingBillCreation)
+            if (Type == CriticalActionType.BILL_INSERT)
             {
                 return "Seu pagamento";
             }

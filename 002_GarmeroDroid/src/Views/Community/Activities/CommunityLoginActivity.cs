@@ -55,7 +55,7 @@ namespace Garmero.Droid.Views.Community.Activities
             MobileAlertManager.TrackAction(nameof(CommunityLoginActivity), "Solicitando autorização");
             SafeTaskCompletionSource<Intent> taskCompletionSource = new SafeTaskCompletionSource<Intent>();
             MaterialDialog materailDialog = MaterialDialogManager.Create(this, "Permitir login com Garmero");
-            materailDialog.SetPositiveButton(Resource.String.yes, async delegate
+            materailDialog.SetPositiveButton(Resource.String.yes, async () =>
             {
                 MobileAlertManager.TrackAction(nameof(CommunityLoginActivity), "Autorização permitida, fazendo requisição para o Garmero");
                 GarmeroProgressDialog progressDialog = GarmeroProgressDialog.Create(this);
@@ -76,7 +76,7 @@ namespace Garmero.Droid.Views.Community.Activities
                 progressDialog.Dismiss();
                 taskCompletionSource.SetResult(intent);
             });
-            materailDialog.SetNegativeButton(Resource.String.no, delegate
+            materailDialog.SetNegativeButton(Resource.String.no, () =>
             {
                 MobileAlertManager.TrackAction(nameof(CommunityLoginActivity), "Usuário cancelou");
                 taskCompletionSource.SetResult(new Intent());

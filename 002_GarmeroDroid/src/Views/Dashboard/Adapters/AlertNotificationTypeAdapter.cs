@@ -6,17 +6,7 @@ using AndroidX.AppCompat.Graphics.Drawable;
 using AndroidX.Core.Graphics.Drawable;
 using Garmero.Core;
 using Garmero.Core.Actions;
-using Garmero.Core.HostActivities;
 using Garmero.Droid.Components.Pagination.RecyclerViews;
-using Garmero.Droid.Views.Checkout.Activities;
-using Garmero.Droid.Views.CriticalAction.Activities;
-using Garmero.Droid.Views.Fees.Declaration.Activities;
-using Garmero.Droid.Views.FinancialBalance;
-using Garmero.Droid.Views.FinancialBalance.Activities;
-using Garmero.Droid.Views.Onboarding.Activities;
-using Garmero.Droid.Views.OverdueCollection.Activities;
-using Garmero.Droid.Views.Receivables.Activities;
-using Garmero.Droid.Views.Subscriptions.Activities;
 namespace Garmero.Droid.Views.Dashboard.Adapters
 {
     public class AlertNotificationTypeAdapter : BaseDomainStatusAdapter<AlertNotificationType>
@@ -27,105 +17,105 @@ namespace Garmero.Droid.Views.Dashboard.Adapters
         {
             switch (enumValue)
             {
-                case AlertNotificationType.Unknown:
+                case AlertNotificationType.NONE:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.BankSlipPaid:
+                case AlertNotificationType.BANK_SLIP_PAID:
                     return DomainStatusItem.Create(Resource.Drawable.bills_menu_icon_og, ColorUtils.BLACK_54);
-                case AlertNotificationType.TransferSent:
+                case AlertNotificationType.TRANSFER_SENT:
                     return DomainStatusItem.Create(Resource.Drawable.transfer_menu_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.TransferReceived:
+                case AlertNotificationType.TRANSFER_RECEIVED:
                     return DomainStatusItem.Create(Resource.Drawable.checkout_transfer_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PixCreditReceived:
+                case AlertNotificationType.PIX_CREDIT_RECEIVED:
                     return DomainStatusItem.Create(Resource.Drawable.checkout_transfer_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PixCreditRefunded:
+                case AlertNotificationType.PIX_CREDIT_REFUNDED:
                     return DomainStatusItem.Create(Resource.Drawable.checkout_transfer_refund_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PixCreditReverted:
+                case AlertNotificationType.PIX_CREDIT_REVERTED:
                     return DomainStatusItem.Create(Resource.Drawable.checkout_transfer_refund_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PixCreditPending:
+                case AlertNotificationType.PIX_CREDIT_PENDING:
                     return DomainStatusItem.Create(Resource.Drawable.banner_chargeback, ColorUtils.BLACK_54);
-                case AlertNotificationType.PixDebitFailed:
+                case AlertNotificationType.PIX_DEBIT_FAILED:
                     return DomainStatusItem.Create(Resource.Drawable.banner_chargeback, ColorUtils.BLACK_54);
-                case AlertNotificationType.CustomerPaid:
+                case AlertNotificationType.CUSTOMER_PAID:
                     return DomainStatusItem.Create(Resource.Drawable.homenew_home_icon, ColorUtils.SUCCESS);
-                case AlertNotificationType.PixDebitCancelled:
+                case AlertNotificationType.PIX_DEBIT_CANCELLED:
                     return DomainStatusItem.Create(Resource.Drawable.checkout_transfer_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.SecurityTokenAuthorization:
+                case AlertNotificationType.SECURITY_TOKEN_AUTHORIZATION:
                     return DomainStatusItem.Create(Resource.Drawable.icon_token_app, ColorUtils.BLACK_54);
-                case AlertNotificationType.BankSlipRegistered:
+                case AlertNotificationType.BANK_SLIP_REGISTERED:
                     return DomainStatusItem.Create(Resource.Drawable.menu_receivebybankslip_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.MarkdownBankSlip:
+                case AlertNotificationType.MARKDOWN_BANK_SLIP:
                     return DomainStatusItem.Create(Resource.Drawable.menu_receivebybankslip_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.NotificationPaymentCaution:
+                case AlertNotificationType.NOTIFICATION_PAYMENT_CAUTION:
                     return DomainStatusItem.Create(Resource.Drawable.warning_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.NotificationPaymentDangerous:
+                case AlertNotificationType.NOTIFICATION_PAYMENT_DANGEROUS:
                     return DomainStatusItem.Create(Resource.Drawable.warning_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.NotificationPaymentApproved:
+                case AlertNotificationType.NOTIFICATION_PAYMENT_APPROVED:
                     return DomainStatusItem.Create(Resource.Drawable.warning_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.MarkdownCreditCardCharge:
+                case AlertNotificationType.MARKDOWN_CREDIT_CARD_CHARGE:
                     return DomainStatusItem.Create(Resource.Drawable.banner_background, ColorUtils.BLACK_54);
-                case AlertNotificationType.ChargebackDispute:
+                case AlertNotificationType.CHARGEBACK_DISPUTE:
                     return DomainStatusItem.Create(Resource.Drawable.banner_background, ColorUtils.BLACK_54);
-                case AlertNotificationType.GarmeroCardUsed:
+                case AlertNotificationType.GARMERO_CARD_USED:
                     return DomainStatusItem.Create(Resource.Drawable.card_menu_icon_og, ColorUtils.BLACK_54);
-                case AlertNotificationType.AccountTransferCanceled:
+                case AlertNotificationType.ACCOUNT_TRANSFER_CANCELED:
                     return DomainStatusItem.Create(Resource.Drawable.add_person_1, ColorUtils.BLACK_54);
-                case AlertNotificationType.GarmeroCardPurchaseAddUpdateRequest:
+                case AlertNotificationType.GARMERO_CARD_PURCHASE_ADD_UPDATE_REQUEST:
                     return DomainStatusItem.Create(Resource.Drawable.add_person_1, ColorUtils.BLACK_54);
-                case AlertNotificationType.GarmeroCardApproved:
+                case AlertNotificationType.GARMERO_CARD_APPROVED:
                     return DomainStatusItem.Create(Resource.Drawable.alert_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.GarmeroCardApprovedWithGarmeroCardPurchaseAddUpdateRequest:
+                case AlertNotificationType.GARMERO_CARD_APPROVED_WITH_GARMERO_CARD_PURCHASE_ADD_UPDATE_REQUEST:
                     return DomainStatusItem.Create(Resource.Drawable.alert_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.GarmeroCardDenied:
+                case AlertNotificationType.GARMERO_CARD_DENIED:
                     return DomainStatusItem.Create(Resource.Drawable.alert_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.NotificationGarmeroCardInvoice:
+                case AlertNotificationType.NOTIFICATION_GARMERO_CARD_INVOICE:
                     return DomainStatusItem.Create(Resource.Drawable.alert_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPersonReceivedPaymentSlip:
+                case AlertNotificationType.PAYMENT_PERSON_RECEIVED_PAYMENT_SLIP:
                     return DomainStatusItem.Create(Resource.Drawable.person_nfsemade, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPersonPaymentSlipExpired:
+                case AlertNotificationType.PAYMENT_PERSON_PAYMENT_SLIP_EXPIRED:
                     return DomainStatusItem.Create(Resource.Drawable.person_nfsemade, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPersonDebitCardPaymentConfirmed:
+                case AlertNotificationType.PAYMENT_PERSON_DEBIT_CARD_PAYMENT_CONFIRMED:
                     return DomainStatusItem.Create(Resource.Drawable.person_nfsemade, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPersonDebitCardPaymentRefunded:
+                case AlertNotificationType.PAYMENT_PERSON_DEBIT_CARD_PAYMENT_REFUNDED:
                     return DomainStatusItem.Create(Resource.Drawable.person_nfsemade, ColorUtils.BLACK_54);
-                case AlertNotificationType.ContractCreated:
+                case AlertNotificationType.CONTRACT_CREATED:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.ContractCanceled:
+                case AlertNotificationType.CONTRACT_CANCELED:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.ContractDeleted:
+                case AlertNotificationType.CONTRACT_DELETED:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.ContractChargePaid:
+                case AlertNotificationType.CONTRACT_CHARGE_PAID:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.ContractChargeOverdue:
+                case AlertNotificationType.CONTRACT_CHARGE_OVERDUE:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.ContractChargeNotPaid:
+                case AlertNotificationType.CONTRACT_CHARGE_NOT_PAID:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.ServiceTransferAffected:
+                case AlertNotificationType.SERVICE_TRANSFER_AFFECTED:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.NotificationGarmeroCardInvoiceOverdue:
+                case AlertNotificationType.NOTIFICATION_GARMERO_CARD_INVOICE_OVERDUE:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.BankSlipCancelAttempt:
+                case AlertNotificationType.BANK_SLIP_CANCEL_ATTEMPT:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.BankSlipCancelSuccess:
+                case AlertNotificationType.BANK_SLIP_CANCEL_SUCCESS:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.ChargebackReceived:
+                case AlertNotificationType.CHARGEBACK_RECEIVED:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.PixScheduledTransferCancelAttempt:
+                case AlertNotificationType.PIX_SCHEDULED_TRANSFER_CANCEL_ATTEMPT:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.ContractUpdated:
+                case AlertNotificationType.CONTRACT_UPDATED:
                     return DomainStatusItem.Create(Resource.Drawable.menu_subscription_menu, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPixDebitCanceled:
+                case AlertNotificationType.PAYMENT_PIX_DEBIT_CANCELED:
                     return DomainStatusItem.Create(Resource.Drawable.pix_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPixRefund:
+                case AlertNotificationType.PAYMENT_PIX_REFUND:
                     return DomainStatusItem.Create(Resource.Drawable.pix_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPixTransferFailed:
+                case AlertNotificationType.PAYMENT_PIX_TRANSFER_FAILED:
                     return DomainStatusItem.Create(Resource.Drawable.pix_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPixScheduled:
+                case AlertNotificationType.PAYMENT_PIX_SCHEDULED:
                     return DomainStatusItem.Create(Resource.Drawable.pix_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPixReceived:
+                case AlertNotificationType.PAYMENT_PIX_RECEIVED:
                     return DomainStatusItem.Create(Resource.Drawable.pix_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPixRefunded:
+                case AlertNotificationType.PAYMENT_PIX_REFUNDED:
                     return DomainStatusItem.Create(Resource.Drawable.pix_icon, ColorUtils.BLACK_54);
-                case AlertNotificationType.PaymentPixDebitInvalidated:
+                case AlertNotificationType.PAYMENT_PIX_DEBIT_INVALIDATED:
                     return DomainStatusItem.Create(Resource.Drawable.payments_icon, ColorUtils.BLACK_54);
                 default:
                     return null;

@@ -14,7 +14,7 @@ namespace Garmero.Droid.Views.GarmeroCard.Managers
 
         public GarmeroCardRechargeCriticalActionSingleAuthorizationManager(BaseCompatActivity activity,
             GarmeroCardRechargeModel rechargeModel, EstimatedDaysInfoModel estimatedDaysInfoModel, System.Action<string> setMessageFunc)
-            : base(activity, CriticalActionType.CardRecharge, setMessageFunc)
+            : base(activity, CriticalActionType.GARMERO_CARD_RECHARGE, setMessageFunc)
         {
             mEstimatedDaysInfoModel = estimatedDaysInfoModel;
 

@@ -1,11 +1,9 @@
 using Android.Graphics;
 using Android.Views;
 using Garmero.Core;
-using Garmero.Core.Constants;
 using Garmero.Droid.Components.ImageViews;
 using Garmero.Droid.Components.Pagination.RecyclerViews;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Views.Home.Constants;
 using Garmero.Droid.Views.Home.Enums;
 using Garmero.Droid.Views.LayoutParams;
 

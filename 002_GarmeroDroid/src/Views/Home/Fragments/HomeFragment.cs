@@ -6,18 +6,11 @@ using Android.Views;
 using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Actions.Home;
-using Garmero.Core.HostActivities;
 using Garmero.Core.Models.Home;
-using Garmero.Droid.Components.LoadingLayout;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Managers;
 using Garmero.Droid.Utils.Views;
-using Garmero.Droid.Views.Authentication.Signature;
-using Garmero.Droid.Views.Authentication.Signature.Activities;
-using Garmero.Droid.Views.Home.Constants;
-using Garmero.Droid.Views.Home.Dialogs;
 using Garmero.Droid.Views.Home.Views;
-using Garmero.Droid.Views.Payment.Fragments;
 using AndroidX.SwipeRefreshLayout.Widget;
 
 namespace Garmero.Droid.Views.Home.Fragments
@@ -76,7 +69,7 @@ namespace Garmero.Droid.Views.Home.Fragments
             base.OnViewCreated(view, savedInstanceState);
             ViewUtils.SetOnClickListener(View.FindViewById(Resource.Id.receivement_settings_button), () =>
             {
-                FragmentViewActivity.Start(Activity, SideBarTabId.ReceivementSettings);
+                FragmentViewActivity.Start(Activity, SideBarTabId.INFORMATIONS);
             });
             mPromotionsView = FindViewById<PromotionsView>(Resource.Id.home_more_services_view);
             mCheckoutOptionsView = FindViewById<CheckoutOptionsView>(Resource.Id.checkout_options_view);
@@ -96,7 +89,7 @@ namespace Garmero.Droid.Views.Home.Fragments
             mOverdueSummaryCardView.OnChevronClicked = () =>
             {
                 // Abre a tela de cobranças com o filtro de vencidas
-                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.ListPayment, (fragment) =>
+                HostActivity.ChangeFragment<PaymentFragment>(SideBarTabId.PAYMENT_ALL, (fragment) =>
                 {
                     fragment.SetDatePeriodFilter(DateTime.Today.AddMonths(-1), DateTime.Today);
                     fragment.SetFilterStatus(StatusEnum.OVERDUE);
@@ -106,17 +99,17 @@ namespace Garmero.Droid.Views.Home.Fragments
             mReceivingSummaryCardView.OnChevronClicked = () =>
             {
                 // Abre a tela do extrato
-                HostActivity.ChangeFragment(SideBarTabId.Balance);
+                HostActivity.ChangeFragment(SideBarTabId.EXTRACT);
             };
             mGarmeroCardPromotionCardView = FindViewById<GarmeroCardPromotionCardView>(Resource.Id.garmero_card_promotion_cardview);
             mGarmeroCardPromotionCardView.OnChevronClicked = () =>
             {
-                HostActivity.ChangeFragment(SideBarTabId.GarmeroCardRequest);
+                HostActivity.ChangeFragment(SideBarTabId.CARD);
             };
             mGarmeroCardsView = FindViewById<GarmeroCardsView>(Resource.Id.garmero_cards_view);
             mGarmeroCardsView.OnChevronClicked = () =>
             {
-                HostActivity.ChangeFragment(SideBarTabId.GarmeroCardRequest);
+                HostActivity.ChangeFragment(SideBarTabId.CARD);
             };
             mToolbarNotificationBuilder = new ToolbarNotificationBuilder(Activity);
             mInitialDialogManager = new InitialDialogManager(this);

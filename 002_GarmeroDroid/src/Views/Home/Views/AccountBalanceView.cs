@@ -41,7 +41,7 @@ namespace Garmero.Droid.Views.Home.Views
 
             ViewUtils.SetOnClickListener(FindViewById(Resource.Id.plus_image), () =>
             {
-                mFragment.HostActivity.ChangeFragment(SideBarTabId.Balance);
+                mFragment.HostActivity.ChangeFragment(SideBarTabId.EXTRACT);
             });
 
             mEyeImageView = this.FindViewById<CustomImageView>(Resource.Id.eyeImageView, new SafeOnClickListener(() =>

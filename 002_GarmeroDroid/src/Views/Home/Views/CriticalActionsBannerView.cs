@@ -36,7 +36,7 @@ namespace Garmero.Droid.Views.Home.Views
 			if (criticalActionInfoModel.AuthorizationDevice.Locked)
 			{
 				SetBody($"Seu {criticalActionInfoModel.AuthorizationDevice.TypeName} está bloqueado. Entre em contato para desbloquear.");
-				SetupButton("Entrar em contato", () => FragmentViewActivity.Start(ViewUtils.GetActivity<Android.App.Activity>(this), Core.SideBarTabId.ContactUs));
+				SetupButton("Entrar em contato", () => FragmentViewActivity.Start(ViewUtils.GetActivity<Android.App.Activity>(this), Core.SideBarTabId.HELP_CENTER));
 				return;
 			}
 

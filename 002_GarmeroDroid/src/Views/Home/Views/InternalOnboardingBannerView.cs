@@ -83,13 +83,13 @@ namespace Garmero.Droid.Views.Home.Views
 			{
 				SetImageResourceId(Resource.Drawable.ic_commercial_info);
 				SetBody("Informe seus dados comerciais para continuar seu cadastro.");
-				SetupButton(Resource.String.send, () => FragmentViewActivity.Start(Activity, SideBarTabId.Account));
+				SetupButton(Resource.String.send, () => FragmentViewActivity.Start(Activity, SideBarTabId.INFORMATIONS));
 			}
 			else
 			{
 				SetImageResourceId(Resource.Drawable.ic_pending);
 				SetBody("Seus dados comerciais precisam de atenção.");
-				SetupButton(Resource.String.view_details, () => FragmentViewActivity.Start(Activity, SideBarTabId.Account));
+				SetupButton(Resource.String.view_details, () => FragmentViewActivity.Start(Activity, SideBarTabId.INFORMATIONS));
 			}
 		}
 
@@ -99,13 +99,13 @@ namespace Garmero.Droid.Views.Home.Views
 			{
 				SetImageResourceId(Resource.Drawable.ic_bank);
 				SetBody("Informe sua conta bancária para movimentar o seu saldo.");
-				SetupButton(Resource.String.send, () => FragmentViewActivity.Start(Activity, SideBarTabId.Account, BankAccountInfoTabPosition));
+				SetupButton(Resource.String.send, () => FragmentViewActivity.Start(Activity, SideBarTabId.INFORMATIONS, BankAccountInfoTabPosition));
 			}
 			else
 			{
 				SetImageResourceId(Resource.Drawable.ic_pending);
 				SetBody("Seus dados bancários precisam de atenção.");
-				SetupButton(Resource.String.view_details, () => FragmentViewActivity.Start(Activity, SideBarTabId.Account, BankAccountInfoTabPosition));
+				SetupButton(Resource.String.view_details, () => FragmentViewActivity.Start(Activity, SideBarTabId.INFORMATIONS, BankAccountInfoTabPosition));
 			}
 		}
 
@@ -115,13 +115,13 @@ namespace Garmero.Droid.Views.Home.Views
 			{
 				SetImageResourceId(Resource.Drawable.ic_attachment);
 				SetBody("Para finalizar o cadastro da sua conta, envie seus documentos.");
-				SetupButton(Resource.String.send_documents, () => FragmentViewActivity.Start(Activity, SideBarTabId.Documentation));
+				SetupButton(Resource.String.send_documents, () => FragmentViewActivity.Start(Activity, SideBarTabId.DOCUMENT));
 			}
 			else
 			{
 				SetImageResourceId(Resource.Drawable.ic_pending);
 				SetBody("Seus documentos precisam de atenção.");
-				SetupButton(Resource.String.view_details, () => FragmentViewActivity.Start(Activity, SideBarTabId.Documentation));
+				SetupButton(Resource.String.view_details, () => FragmentViewActivity.Start(Activity, SideBarTabId.DOCUMENT));
 			}
 		}
 

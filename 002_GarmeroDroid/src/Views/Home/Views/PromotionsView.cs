@@ -142,13 +142,13 @@ namespace Garmero.Droid.Views.Home.Views
             switch (promotionType)
             {
                 case PromotionType.REFERRAL:
-                    mFragment.HostActivity.ChangeFragment(SideBarTabId.Referral);
+                    mFragment.HostActivity.ChangeFragment(SideBarTabId.REFERRAL);
                     break;
                 case PromotionType.GARMERO_CARD:
-                    mFragment.HostActivity.ChangeFragment(SideBarTabId.GarmeroCardRequest);
+                    mFragment.HostActivity.ChangeFragment(SideBarTabId.CARD);
                     break;
                 case PromotionType.ANTICIPATION:
-                    mFragment.HostActivity.ChangeFragment(SideBarTabId.AnticipationManagement);
+                    mFragment.HostActivity.ChangeFragment(SideBarTabId.ANTICIPATION);
                     break;
             }
         }

@@ -5,7 +5,6 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Garmero.Core;
-using Garmero.Droid.Components.Cards;
 using Garmero.Droid.Utils.Views;
 
 namespace Garmero.Droid.Views.Home.Views

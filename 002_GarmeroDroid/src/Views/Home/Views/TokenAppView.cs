@@ -6,7 +6,6 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers;
 using Garmero.Core.Models.CriticalAction.Authorization;
-using Garmero.Droid.Components.Cards;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRequest.Helpers;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.TokenApp.Helper;
@@ -92,7 +91,7 @@ namespace Garmero.Droid.Views.Home.Views
             mGarmeroCardView = FindViewById<GarmeroCardView>(Resource.Id.tokenAppMenu);
 
             // The argument 1 is passed to the token app settings screen together with the tab id.
-            mGarmeroCardView.AddIconOption(Resource.Drawable.blue_chevron_right, () => mFragment.HostActivity.ChangeFragment(SideBarTabId.AccountConfigurationTokenApp, 1));
+            mGarmeroCardView.AddIconOption(Resource.Drawable.blue_chevron_right, () => mFragment.HostActivity.ChangeFragment(SideBarTabId.CRITICAL_ACTION, 1));
         }
 
         private void SetupForLockedDevice()

@@ -2,7 +2,6 @@ using System;
 using Android.App;
 using Android.Content;
 using Garmero.Core;
-using Garmero.Core.Helpers.CopyText;
 using Garmero.Core.Models.PaymentCampaign;
 using Garmero.Core.Models.PaymentCampaign.Enums;
 using Garmero.Droid.Components.SnackBar;
@@ -147,23 +146,23 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail
         {
             switch (campaignAction)
             {
-                case PaymentCampaignAction.Disable:
+                case PaymentCampaignAction.DISABLE:
                     Disable(paymentCampaign, OnUpdateNecessary);
                     break;
 
-                case PaymentCampaignAction.Enable:
+                case PaymentCampaignAction.ENABLE:
                     Enable(paymentCampaign, OnUpdateNecessary);
                     break;
 
-                case PaymentCampaignAction.Share:
+                case PaymentCampaignAction.SHARE:
                     Share(paymentCampaign);
                     break;
 
-                case PaymentCampaignAction.Remove:
+                case PaymentCampaignAction.DELETE:
                     Remove(paymentCampaign, OnUpdateNecessary);
                     break;
 
-                case PaymentCampaignAction.Restore:
+                case PaymentCampaignAction.RESTORE:
                     Restore(paymentCampaign, OnUpdateNecessary);
                     break;
 

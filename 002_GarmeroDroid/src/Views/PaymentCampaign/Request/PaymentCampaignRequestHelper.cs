@@ -21,7 +21,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request
 			// when the split test service is down.
 			if (apiGenericRequest.GetResponse(out AbTestModel model))
 			{
-				if (model.VariantEnum.Equals(AbTestVariantEnum.New))
+				if (model.VariantEnum.Equals(AbTestVariantEnum.B))
 				{
 					PaymentCampaignRequestActivity.Start(activity, openFromBottom);
 				}

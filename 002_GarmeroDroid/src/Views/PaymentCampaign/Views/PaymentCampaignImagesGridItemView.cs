@@ -34,7 +34,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
         public Action<PaymentCampaignImagesGridItemView> OnRetryButtonLongClicked;
 
         public Action OnUpdateNecessary;
-        public StatusEnum Status = StatusEnum.Available;
+        public StatusEnum Status = StatusEnum.NONE;
 
         private readonly ImageView mAddImage;
 
@@ -122,7 +122,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
 
         internal void OpenImage()
         {
-            if (!FileUtils.Exists(DownloadPath)) return;
+            if (!Core.FileUtils.Exists(DownloadPath)) return;
             ExternalAppUtils.OpenFile(GarmeroAndroid.CurrentActivity, DownloadPath);
         }
 
@@ -140,7 +140,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
             mSelectedViewLayout.SetVisible(true);
             mOpacityView.SetVisible(true);
             mIsSelected = true;
-            if (Status == StatusEnum.DownloadFail) mTryAgainLayout.SetVisible(false);
+            if (Status == StatusEnum.FAILED) mTryAgainLayout.SetVisible(false);
         }
 
         internal void Deselected()
@@ -148,7 +148,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
             mSelectedViewLayout.SetVisible(false);
             mOpacityView.SetVisible(false);
             mIsSelected = false;
-            if (Status == StatusEnum.DownloadFail) mTryAgainLayout.SetVisible(true);
+            if (Status == StatusEnum.FAILED) mTryAgainLayout.SetVisible(true);
         }
 
         /// <summary>
@@ -222,7 +222,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
             // under the progress overlay while it uploads.
             await SetImageAsync(path);
 
-            Status = StatusEnum.UploadingFile;
+            Status = StatusEnum.UPLOADING;
             UpdateByStatus();
 
             OnOrganizeView?.Invoke();
@@ -235,9 +235,9 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
 
             mRemoteFileManager.OnStateChanged += args =>
             {
-                if (args.StatusEnum == RemoteFileStatusEnum.COMPLETED)
+                if (args.StatusEnum == RemoteFileStatusEnum.SUCCESS)
                 {
-                    Status = StatusEnum.UploadingFileCompleted;
+                    Status = StatusEnum.UPLOADED;
                     UpdateByStatus();
                 }
 
@@ -245,7 +245,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
                 {
                     // An upload error reuses DownloadFail, which shows the try-again overlay that
                     // calls OnRetryButtonClicked.
-                    Status = StatusEnum.DownloadFail;
+                    Status = StatusEnum.FAILED;
                     OnError?.Invoke(args.ErrorModel.Message);
                     UpdateByStatus();
                 }
@@ -258,12 +258,12 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
                 // already marked the upload completed before this one stores the response.
                 mRemoteFileManager.OnStateChanged += async args =>
                 {
-                    if (args.StatusEnum == RemoteFileStatusEnum.COMPLETED)
+                    if (args.StatusEnum == RemoteFileStatusEnum.SUCCESS)
                     {
                         CampaignFileModel = args.GetResponse<PaymentCampaignFileDTO>();
                         // A failed copy is ignored so that the cached source is still deleted and
                         // the owner is still told to update.
-                        try { await FileUtils.CopyToAsync(path, DownloadPath); } catch { }
+                        try { await Core.FileUtils.CopyToAsync(path, DownloadPath); } catch { }
                         DirectoryManager.DeleteIfIsCachedFile(path);
                         OnUpdateNecessary?.Invoke();
                     }
@@ -274,12 +274,12 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
             {
                 mRemoteFileManager.OnStateChanged += async args =>
                 {
-                    if (args.StatusEnum == RemoteFileStatusEnum.COMPLETED)
+                    if (args.StatusEnum == RemoteFileStatusEnum.SUCCESS)
                     {
                         // Stores the temporary file model; DownloadPath below depends on it, so it
                         // must be set before the copy.
                         GarmeroFileModel = args.GetResponse<GarmeroFileModel>();
-                        try { await FileUtils.CopyToAsync(path, DownloadPath); } catch {}
+                        try { await Core.FileUtils.CopyToAsync(path, DownloadPath); } catch {}
                         DirectoryManager.DeleteIfIsCachedFile(path);
                         OnUpdateNecessary?.Invoke();
                     }
@@ -293,7 +293,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
             PermissionActivity.Create(ActionPermission.ADD_CAMPAIGN_IMAGES, AppPermission.WRITE_EXTERNAL_STORAGE,
                 OnDownloadPermissionGranted, () =>
                 {
-                    Status = StatusEnum.NotDownloadYet;
+                    Status = StatusEnum.NOT_DOWNLOADED_YET;
                     UpdateByStatus();
                 });
         }
@@ -305,11 +305,11 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
             GarmeroFileModel = fileModel.Image;
             // A file already cached under DownloadPath is shown directly, with no permission
             // request or download.
-            if (FileUtils.Exists(DownloadPath))
+            if (Core.FileUtils.Exists(DownloadPath))
             {
                 MobileAlertManager.TrackAction("ImageGridItemView.SetFile", "Download path exists");
                 await SetImageAsync(DownloadPath);
-                Status = StatusEnum.UploadingFileCompleted;
+                Status = StatusEnum.UPLOADED;
                 UpdateByStatus();
                 return;
             }
@@ -326,7 +326,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
         public async Task SetImage()
         {
             // In this state there is no local file to decode, so nothing is shown.
-            if (Status == StatusEnum.NotDownloadYet) return;
+            if (Status == StatusEnum.NOT_DOWNLOADED_YET) return;
             // DownloadPath is non-null whenever either model is set; otherwise the image is taken
             // from the picked local path.
             if (DownloadPath != null)
@@ -356,17 +356,17 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
         {
             // Everything is hidden first, so only the views of the current status stay visible.
             HideAll();
-            if (Status == StatusEnum.Available)
+            if (Status == StatusEnum.NONE)
                 mEmptySlotLayout.SetVisible(true);
 
-            if (Status == StatusEnum.UploadingFile)
+            if (Status == StatusEnum.UPLOADING)
             {
                 mCampaignImage.SetVisible(true);
                 mProgressBar.SetVisible(true);
                 mOpacityView.SetVisible(true);
             }
 
-            if (Status == StatusEnum.UploadingFileCompleted || Status == StatusEnum.DownloadCompleted)
+            if (Status == StatusEnum.UPLOADED || Status == StatusEnum.DOWNLOADED)
             {
                 mCampaignImage.SetVisible(true);
                 mMainImageInfoLayout.SetVisible(IsMain());
@@ -374,19 +374,19 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
                 if (mIsSelected) SetSelected();
             }
 
-            if (Status == StatusEnum.DownloadFail)
+            if (Status == StatusEnum.FAILED)
             {
                 mCampaignImage.SetVisible(true);
                 mTryAgainLayout.SetVisible(true);
             }
 
-            if (Status == StatusEnum.Downloading)
+            if (Status == StatusEnum.DOWNLOADING)
             {
                 mOpacityView.SetVisible(true);
                 mProgressBar.SetVisible(true);
             }
 
-            if (Status == StatusEnum.NotDownloadYet)
+            if (Status == StatusEnum.NOT_DOWNLOADED_YET)
             {
                 mDownloadTryAgain.SetVisible(true);
             }
@@ -441,7 +441,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
                 }
             }
 
-            Status = StatusEnum.Available;
+            Status = StatusEnum.NONE;
             CurrentPath = null;
             CampaignFileModel = null;
             GarmeroFileModel = null;
@@ -462,7 +462,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
         /// </summary>
         public void Reset()
         {
-            Status = StatusEnum.Available;
+            Status = StatusEnum.NONE;
             CurrentPath = null;
             CampaignFileModel = null;
             GarmeroFileModel = null;
@@ -471,15 +471,15 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
 
         private void OnDownloadPermissionGranted(bool granted)
         {
-            Status = StatusEnum.Downloading;
+            Status = StatusEnum.DOWNLOADING;
             UpdateByStatus();
             // Downloads to DownloadPath, so a later SetFile finds the file and skips the download.
             var remoteFileManagerManager = new RemoteFileManager(GarmeroFileModel.DownloadUrl, DownloadPath, GarmeroFileModel.Size);
             remoteFileManagerManager.OnStateChanged += state =>
             {
-                if (state.StatusEnum == RemoteFileStatusEnum.COMPLETED)
+                if (state.StatusEnum == RemoteFileStatusEnum.SUCCESS)
                 {
-                    Status = StatusEnum.DownloadCompleted;
+                    Status = StatusEnum.DOWNLOADED;
                     MobileAlertManager.TrackAction("ImageGridItemView.StartDownload", "Download completed");
                     // The bitmap is decoded and set on the main thread because it touches views.
                     GarmeroMainThread.InvokeOnMainThreadAsync(async () => await SetImageAsync(DownloadPath));
@@ -489,7 +489,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
                 // download button so the user can try again.
                 if (state.StatusEnum == RemoteFileStatusEnum.ERROR)
                 {
-                    Status = StatusEnum.NotDownloadYet;
+                    Status = StatusEnum.NOT_DOWNLOADED_YET;
                 }
 
                 // Runs for every state change, including ones that are neither completed nor

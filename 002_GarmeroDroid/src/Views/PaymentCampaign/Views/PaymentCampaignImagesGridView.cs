@@ -7,9 +7,7 @@ using Android.Util;
 using Android.Views;
 using Android.Widget;
 using Garmero.Core;
-using Garmero.Core.Externals;
 using Garmero.Core.Models.PaymentCampaign;
-using Garmero.Droid.Views.ImageDetails.Activities;
 
 namespace Garmero.Droid.Views.PaymentCampaign.Views
 {
@@ -148,7 +146,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
 			}
 
 			// A failed slot retries its upload; any other status retries the download.
-			if (imageView.Status == StatusEnum.Fail)
+			if (imageView.Status == StatusEnum.FAILED)
 			{
 				imageView.UploadImage();
 			}

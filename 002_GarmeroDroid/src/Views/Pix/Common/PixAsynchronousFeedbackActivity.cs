@@ -80,20 +80,20 @@ namespace Garmero.Droid.Views.Pix.Common
             bodyText.Text = AndroidString.Get($"{feedbackStringFilename}_body", asyncWindowText, outOfSyncWindowSuffix);
 
             // An in-window bill payment overrides the image chosen above.
-            if (operationType == PixAsynchronousFeedbackType.BillPayment && string.IsNullOrEmpty(outOfSyncWindowSuffix))
+            if (operationType == PixAsynchronousFeedbackType.BILL_PAYMENT && string.IsNullOrEmpty(outOfSyncWindowSuffix))
             {
                 lockImageView.SetImageResource(Resource.Drawable.img_feedback_off_sync_human);
             }
 
             // Only these types have a sub_body string. For other types the sub-body view is hidden
             // rather than looked up.
-            if (operationType == PixAsynchronousFeedbackType.CancelClaimTransfer ||
-                operationType == PixAsynchronousFeedbackType.RefundTransaction ||
-                operationType == PixAsynchronousFeedbackType.KeyClaim ||
-                operationType == PixAsynchronousFeedbackType.KeyDelete ||
-                operationType == PixAsynchronousFeedbackType.KeyPortability ||
-                operationType == PixAsynchronousFeedbackType.KeyClaimApproval ||
-                operationType == PixAsynchronousFeedbackType.KeyClaimCancellation)
+            if (operationType == PixAsynchronousFeedbackType.CANCEL_CLAIM_TRANSFER ||
+                operationType == PixAsynchronousFeedbackType.REFUND_TRANSACTION ||
+                operationType == PixAsynchronousFeedbackType.ADDRESS_KEY_OWNERSHIP_CLAIM_REQUESTED ||
+                operationType == PixAsynchronousFeedbackType.ADDRESS_KEY_DELETED ||
+                operationType == PixAsynchronousFeedbackType.ADDRESS_KEY_PORTABILITY_CLAIM_REQUESTED ||
+                operationType == PixAsynchronousFeedbackType.ADDRESS_KEY_CLAIM_APPROVAL ||
+                operationType == PixAsynchronousFeedbackType.ADDRESS_KEY_CLAIM_CANCELLATION)
             {
                 subBodyText.Text = AndroidString.Get($"{feedbackStringFilename}_sub_body");
             }
@@ -155,7 +155,7 @@ namespace Garmero.Droid.Views.Pix.Common
         public override void OnHomeButtonClick() => CloseActivities();
         public override void OnBackPressed() => CloseActivities();
 
-        public static void Start(Activity activity, PixAsynchronousFeedbackType feedbackType, string outOfSyncWindowSuffix, string[] titleParams)
+        public static void Start(Activity activity, PixAsynchronousFeedbackType feedbackType, string outOfSyncWindowSuffix, params string[] titleParams)
         {
             var intent = new Intent(activity, typeof(PixAsynchronousFeedbackActivity));
             IntentUtils.PutEnum(intent, OPERATION_TYPE_PARAM, feedbackType);

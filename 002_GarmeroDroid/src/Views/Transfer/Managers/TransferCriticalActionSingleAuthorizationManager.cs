@@ -30,7 +30,7 @@ namespace Garmero.Droid.Views.Transfer.Managers
         protected async override Task<BaseCompatActivity> GetNextActivity()
         {
             // Authorize opens the transfer detail; cancel stays on the current activity.
-            if (Type == CriticalActionType.Authorize)
+            if (Type == CriticalActionType.TRANSFER)
             {
                 MobileAlertManager.TrackAction("GetNextActivity.Transfer", "TransferId -> " + mTransferModel.Id + " Transfer -> " + JsonConvert.SerializeObject(mTransferModel));
 
@@ -56,7 +56,7 @@ namespace Garmero.Droid.Views.Transfer.Managers
                     MobileAlertManager.Alert(nameof(TransferCriticalActionSingleAuthorizationManager) + "." + nameof(GetNextActivity), "Activity nula");
                 }
 
-                return GarmeroAndroid.NavigationActivityOrDefault;
+                return (BaseCompatActivity)GarmeroAndroid.NavigationActivityOrDefault;
             }
 
             return Activity;
@@ -64,7 +64,7 @@ namespace Garmero.Droid.Views.Transfer.Managers
 
         protected override string GetSuccessMessage()
         {
-            if (Type == CriticalActionType.Authorize)
+            if (Type == CriticalActionType.TRANSFER)
             {
                 return "Transferência solicitada com sucesso";
             }
@@ -78,7 +78,7 @@ namespace Garmero.Droid.Views.Transfer.Managers
         /// </summary>
         protected override string GetFailedMessage()
         {
-            if (Type == CriticalActionType.Authorize)
+            if (Type == CriticalActionType.TRANSFER)
             {
                 return "Sua transferência";
             }

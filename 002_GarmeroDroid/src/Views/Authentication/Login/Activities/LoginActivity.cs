@@ -51,7 +51,7 @@ namespace Garmero.Droid.Views.Authentication.Login.Activities
         {
             base.OnCreate(savedInstanceState);
 
-            animationBlurry = AnimationUtils.LoadAnimation(this, Resource.Animation.blurry);
+            animationBlurry = Android.Views.Animations.AnimationUtils.LoadAnimation(this, Resource.Animation.blurry);
 
             emailText = FindViewById<EditText>(Resource.Id.emailText);
             emailText.FocusChange += OnChangeFocus;
@@ -110,7 +110,7 @@ namespace Garmero.Droid.Views.Authentication.Login.Activities
             // for a failed Login; a failed social request leaves them unmarked.
             loginRegisterUtils = new LoginRegisterUtils(this, (success, method) =>
             {
-                if (method == LoginRegisterMethodEnum.Login && !success)
+                if (method == LoginRegisterMethodEnum.EMAIL && !success)
                 {
                     emailText.StartAnimation(animationBlurry);
                     DrawableUtils.SetStroke(emailText.Background, 2, ColorString.WARNING);

@@ -10,7 +10,6 @@ using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers;
-using Garmero.Core.Utils;
 using Java.Lang;
 using Newtonsoft.Json;
 using Org.Json;

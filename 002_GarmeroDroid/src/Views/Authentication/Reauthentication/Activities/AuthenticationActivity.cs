@@ -43,7 +43,7 @@ namespace Garmero.Droid.Views.Authentication.Reauthentication.Activities
             // this again.
             ViewVisibilityUtils.SetVisible(mFingerprintLayout, FingerprintUtils.CanUseFingerprint());
             
-            ViewFinderUtils.FindViewById<Components.TextViews.CustomTextView>(View, Resource.Id.tvForgotPassword, new SafeOnClickListener(() => ForgotPasswordActivity.Start(this)));
+            ViewFinderUtils.FindViewById<Garmero.Droid.Components.TextViews.CustomTextView>(View, Resource.Id.tvForgotPassword, new SafeOnClickListener(() => ForgotPasswordActivity.Start(this)));
 
             ViewFinderUtils.FindViewById<CrossButton>(View, Resource.Id.crossBtnProceed, new SafeOnClickListener(AuthenticateWithPassword));
             ViewFinderUtils.FindViewById<CrossButton>(View, Resource.Id.crossBtnMinimize, new SafeOnClickListener(Leave));
@@ -179,6 +179,22 @@ namespace Garmero.Droid.Views.Authentication.Reauthentication.Activities
             base.OnResume();
             // Null-conditional because this may run when the layout field has not been set.
             mFingerprintLayout?.SetVisible(FingerprintUtils.CanUseFingerprint());
+        }
+
+        /// <summary>
+        /// Opened over another screen it only closes; opened at start it goes on to the next step.
+        /// </summary>
+        private void AuthenticationSucceeded()
+        {
+            if (Intent.GetBooleanExtra(FROM_BASE_COMPAT_ACTIVITY_PARAM, false))
+                Finish();
+            else
+                InitializationManager.StartNextStep(this, InitializationStep.AUTHENTICATION);
+        }
+
+        private void Leave()
+        {
+            MinimizeApp();
         }
     }
 }

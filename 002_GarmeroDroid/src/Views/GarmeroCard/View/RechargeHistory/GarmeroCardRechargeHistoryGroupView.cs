@@ -113,11 +113,11 @@ namespace Garmero.Droid.Views.GarmeroCard.View.RechargeHistory
 
             rechargeStatus.Text = rechargeModel.StatusEnum switch
             {
-                StatusEnum.Cancelled => "Cancelada",
-                StatusEnum.Pending or StatusEnum.WaitingConfirmation => "Pendente",
-                StatusEnum.Credited => "Creditada no cartão",
-                StatusEnum.Blocked => "Bloqueada",
-                StatusEnum.AwaitingCardActivation => "Aguardando ativação do cartão",
+                StatusEnum.CANCELLED => "Cancelada",
+                StatusEnum.PENDING or StatusEnum.WAITING_CONFIRMATION => "Pendente",
+                StatusEnum.CREDITED => "Creditada no cartão",
+                StatusEnum.BLOCKED => "Bloqueada",
+                StatusEnum.WAITING_CARD_ACTIVATION => "Aguardando ativação do cartão",
                 _ => "Pendente"
             };
 

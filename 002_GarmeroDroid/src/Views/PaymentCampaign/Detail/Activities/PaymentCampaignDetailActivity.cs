@@ -7,20 +7,15 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Models.PaymentCampaign;
 using Garmero.Core.Models.PaymentCampaign.Enums;
-using Garmero.Core.Platform;
 using Garmero.Core.Services;
 using Garmero.Droid.Components;
-using Garmero.Droid.Components.CheckBoxes;
 using Garmero.Droid.Components.CustomViews;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.Spinners;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Managers;
 using Garmero.Droid.Utils;
-using Garmero.Droid.Utils.Images;
 using Garmero.Droid.Utils.Views;
-using Garmero.Droid.Views.Base.Activities;
-using Garmero.Droid.Views.Customer.Items;
 using Garmero.Droid.Views.PaymentCampaign.Adapters;
 using Garmero.Droid.Views.PaymentCampaign.Detail.Adapters;
 using Garmero.Droid.Views.PaymentCampaign.Detail.Activities;
@@ -253,11 +248,11 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Activities
             // description if the field is edited, because the text handler copies it back.
             mDescriptionText.Text = string.IsNullOrEmpty(mPaymentCampaign.Description) ? "Sem descrição" : mPaymentCampaign.Description;
 
-            View.Set(Resource.Id.payment_campaign_count_amount_text_view, mPaymentCampaign.GeneratedCount.ToString());
-            View.Set(Resource.Id.payment_campaign_count_done_text_view, mPaymentCampaign.ReceivedCount.ToString());
-            View.Set(Resource.Id.payment_campaign_amount_amount_text_view, ValueFormat.FormatWithCurrencySymbol(mPaymentCampaign.GeneratedValue));
-            View.Set(Resource.Id.payment_campaign_amount_done_value_text_view, ValueFormat.FormatWithCurrencySymbol(mPaymentCampaign.ReceivedValue));
-            View.Set(Resource.Id.payment_campaign_page_views, mPaymentCampaign.ViewCount.ToString());
+            GarmeroDisplayText.Set(View, Resource.Id.payment_campaign_count_amount_text_view, mPaymentCampaign.GeneratedCount.ToString());
+            GarmeroDisplayText.Set(View, Resource.Id.payment_campaign_count_done_text_view, mPaymentCampaign.ReceivedCount.ToString());
+            GarmeroDisplayText.Set(View, Resource.Id.payment_campaign_amount_amount_text_view, ValueFormat.FormatWithCurrencySymbol(mPaymentCampaign.GeneratedValue));
+            GarmeroDisplayText.Set(View, Resource.Id.payment_campaign_amount_done_value_text_view, ValueFormat.FormatWithCurrencySymbol(mPaymentCampaign.ReceivedValue));
+            GarmeroDisplayText.Set(View, Resource.Id.payment_campaign_page_views, mPaymentCampaign.ViewCount.ToString());
 
             mEndDateText.SetDate(mPaymentCampaign.EndDate);
 
@@ -267,7 +262,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Activities
             // Snapshot taken after every field has been filled, so the change events fired while
             // filling compare against the previous snapshot; from here on EnableSave shows Save
             // only when the edited campaign differs from this copy.
-            mOldPaymentCampaign = mPaymentCampaign.Clone();
+            mOldPaymentCampaign = mPaymentCampaign.Clone<PaymentCampaignDTO>();
             // Filling the fields can fire change handlers that show Save, so it is hidden again
             // once the snapshot matches the loaded data.
             SaveItem?.SetVisible(false);
@@ -303,7 +298,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Activities
             else
             {
                 ViewVisibilityUtils.SetVisible(mBankSlipDueDateDaysLayout, false);
-                billingType = BillingTypeEnum.NOT_CHOSEN;
+                billingType = BillingTypeEnum.NONE;
                 mBillingTypesTitleText.SetTextColor(ColorUtils.WARNING);
                 ViewVisibilityUtils.SetVisible(mBillingTypesErrorText, true);
             }
@@ -405,7 +400,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Activities
                 mPaymentCampaignHelper.Share(mPaymentCampaign);
             });
 
-            FabUtils.AddButton(mFabMenu, this, Resource.Drawable.ic_delete_white_24px, AndroidString.Translate(PaymentCampaignAction.REMOVE), () =>
+            FabUtils.AddButton(mFabMenu, this, Resource.Drawable.ic_delete_white_24px, AndroidString.Translate(PaymentCampaignAction.DELETE), () =>
             {
                 mPaymentCampaignHelper.Remove(mPaymentCampaign, () =>
                 {

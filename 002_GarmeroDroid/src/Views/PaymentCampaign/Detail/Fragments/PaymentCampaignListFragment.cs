@@ -9,6 +9,7 @@ using Garmero.Core.Models.PaymentCampaign;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
+using Garmero.Droid.Views.PaymentCampaign.Detail.Activities;
 using Clans.Fab;
 
 namespace Garmero.Droid.Views.PaymentCampaign.Detail.Fragments
@@ -24,8 +25,8 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Fragments
         private bool mHasMore = true;
         private GarmeroFilter mGarmeroFilter;
         private readonly Map mFilterMap = new Map();
-        private Adapters.PaymentCampaignListFilterAdapter mListFilterAdapter;
-        private Adapters.PaymentCampaignListAdapter mPaymentCampaignListAdapter;
+        private List.Adapters.PaymentCampaignListFilterAdapter mListFilterAdapter;
+        private List.Adapters.PaymentCampaignListAdapter mPaymentCampaignListAdapter;
         private RecyclerView mRecyclerView;
         private TextView mNoCampaignsFoundText;
         private ProgressBar mProgressBar;
@@ -48,7 +49,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Fragments
 
             mFabMenu = FabUtils.CreatePaymentCharge(Activity, view, AndroidString.Get(Resource.String.payment_link));
 
-            mPaymentCampaignListAdapter = new Adapters.PaymentCampaignListAdapter(Activity, mPaymentCampaignHelper)
+            mPaymentCampaignListAdapter = new List.Adapters.PaymentCampaignListAdapter(Activity, mPaymentCampaignHelper)
                 { FirstItemMarginTop = 0 };
 
             mPaymentCampaignListAdapter.OnItemClicked += paymentCampaign =>
@@ -96,7 +97,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Fragments
 
             mGarmeroFilter = view.FindViewById<GarmeroFilter>(Resource.Id.payment_campaign_garmeroFilter);
 
-            mListFilterAdapter = new Adapters.PaymentCampaignListFilterAdapter(mGarmeroFilter);
+            mListFilterAdapter = new List.Adapters.PaymentCampaignListFilterAdapter(mGarmeroFilter);
             mGarmeroFilter.SetAdapter(mListFilterAdapter);
 
             mGarmeroFilter.OnFilterOpen = () => ViewVisibilityUtils.SetVisible(mFabMenu, false);

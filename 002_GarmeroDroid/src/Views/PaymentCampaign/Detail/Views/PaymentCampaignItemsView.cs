@@ -9,7 +9,6 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Models.PaymentCampaign;
 using Garmero.Droid.Utils.Views;
-using AllInOneDroid;
 
 namespace Garmero.Droid.Views.PaymentCampaign.Detail.Views
 {
@@ -57,7 +56,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Views
             mCardView.OnSearchViewStateChanged(() =>
             {
                 mOnSearchViewFocus?.Invoke();
-            });
+            }, null);
         }
 
         public void OnSearchViewFocus(Action action)
@@ -198,16 +197,16 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Views
         {
             if (item.IsInstallment)
             {
-                Installment.InstallmentDetailActivity.Start(GarmeroAndroid.CurrentActivity, item.Installment, 0);
+                InstallmentDetailActivity.Start(GarmeroAndroid.CurrentActivity, item.Installment, 0);
                 
             }
             else if (item.IsSubscription)
             {
-                AllInOneDroid.SubscriptionDetailActivity.Start(GarmeroAndroid.CurrentActivity, item.Subscription);
+                SubscriptionDetailActivity.Start(GarmeroAndroid.CurrentActivity, item.Subscription);
             }
             else
             {
-                PaymentsModule.Views.PaymentViewActivity.Start(GarmeroAndroid.CurrentActivity, item.Payment, true);
+                PaymentViewActivity.Start(GarmeroAndroid.CurrentActivity, item.Payment, true);
             }
         }
     }

@@ -8,10 +8,9 @@ using Garmero.Core.Models.PaymentCampaign;
 using Garmero.Core.Models.PaymentCampaign.Enums;
 using Garmero.Core.Services;
 using Garmero.Droid.Components.Pagination.RecyclerViews;
-using Garmero.Droid.Enums;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.PaymentCampaign.Adapters;
-using Garmero.Droid.Views.PaymentCampaign.List.Helpers;
+using Garmero.Droid.Views.PaymentCampaign.Detail;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -47,11 +46,11 @@ namespace Garmero.Droid.Views.PaymentCampaign.List.Adapters
             var options = new List<PopupObject<PaymentCampaignDTO>>();
 
             if (paymentCampaign.Active)
-                options.Add(new PopupObject<PaymentCampaignDTO>(paymentCampaign, PaymentCampaignAction.Deactivate.Translate(), PaymentCampaignAction.Deactivate));
-            else options.Add(new PopupObject<PaymentCampaignDTO>(paymentCampaign, PaymentCampaignAction.Activate.Translate(), PaymentCampaignAction.Activate));
+                options.Add(new PopupObject<PaymentCampaignDTO>(paymentCampaign, PaymentCampaignAction.DISABLE.Translate(), PaymentCampaignAction.DISABLE));
+            else options.Add(new PopupObject<PaymentCampaignDTO>(paymentCampaign, PaymentCampaignAction.ENABLE.Translate(), PaymentCampaignAction.ENABLE));
 
-            options.Add(new PopupObject<PaymentCampaignDTO>(paymentCampaign, PaymentCampaignAction.Edit.Translate(), PaymentCampaignAction.Edit));
-            options.Add(new PopupObject<PaymentCampaignDTO>(paymentCampaign, PaymentCampaignAction.Delete.Translate(), PaymentCampaignAction.Delete));
+            options.Add(new PopupObject<PaymentCampaignDTO>(paymentCampaign, PaymentCampaignAction.EDIT.Translate(), PaymentCampaignAction.EDIT));
+            options.Add(new PopupObject<PaymentCampaignDTO>(paymentCampaign, PaymentCampaignAction.DELETE.Translate(), PaymentCampaignAction.DELETE));
 
             return new PopupAdapter<PaymentCampaignDTO>(mActivity, options);
         }
@@ -80,17 +79,17 @@ namespace Garmero.Droid.Views.PaymentCampaign.List.Adapters
             // are shown.
             if (paymentCampaign.Value == null)
             {
-                valueTextView.Text = Resource.String.paymentCampaign_variableValue.AsStringResource();
+                valueTextView.Text = AndroidString.Get(Resource.String.paymentCampaign_variableValue);
             }
-            else if (paymentCampaign.ChargeTypeEnum == ChargeTypeEnum.Recurrent && paymentCampaign.MaxInstallmentCount > 1)
+            else if (paymentCampaign.ChargeTypeEnum == ChargeTypeEnum.RECURRENT && paymentCampaign.MaxInstallmentCount > 1)
             {
                 // Takes the option whose count equals MaxInstallmentCount; with max 3 the text
                 // reads like "R$ 90,00 (em até 3x de R$ 30,00)".
                 var installment = PaymentCampaignService.BuildInstallmentOptions(paymentCampaign)
-                    .SingleOrDefault(x => x.Count == paymentCampaign.MaxInstallmentCount);
+                    .SingleOrDefault(x => x.Installment == paymentCampaign.MaxInstallmentCount);
 
-                var installmentCount = installment.Count;
-                var installmentValue = installment.Value;
+                var installmentCount = installment.Installment;
+                var installmentValue = installment.InstallmentValue;
 
                 // Without a per-installment value, only the total and the count are shown.
                 if (installmentValue == null)
@@ -147,7 +146,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.List.Adapters
             deletedIcon.SetVisible(true);
             deletedIcon.SetOnClickListener(new System.Action(() =>
             {
-                mPaymentCampaignHelper.OnActionOptionSelected(paymentCampaign, PaymentCampaignAction.Restore);
+                mPaymentCampaignHelper.OnActionOptionSelected(paymentCampaign, PaymentCampaignAction.RESTORE);
             }));
         }
 

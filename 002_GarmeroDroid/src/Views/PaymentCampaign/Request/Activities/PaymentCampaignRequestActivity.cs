@@ -10,8 +10,6 @@ using Garmero.Core.Models.PaymentCampaign.Request;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.ViewPagers;
 using Garmero.Droid.Utils;
-using Garmero.Droid.Utils.Intents;
-using Garmero.Droid.Utils.Keyboards;
 using Garmero.Droid.Views.PaymentCampaign.Detail.Activities;
 using Garmero.Droid.Views.PaymentCampaign.Request.Fragments;
 using Garmero.Droid.Views.PaymentCampaign.Request.Interfaces;
@@ -110,7 +108,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Activities
                 // failure as well as on success.
                 crossLoading.Dismiss();
                 
-                if (request.GetResponse(out var campaignDto))
+                if (request.GetResponse(out Garmero.Core.Models.PaymentCampaign.PaymentCampaignDTO campaignDto))
                 {
                     // The detail screen opens on the activity below this one, so this wizard can
                     // finish and leave the detail in its place.
@@ -126,7 +124,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Activities
                         }
                         else
                         {
-                            GarmeroAndroid.NavigationActivityInstance.ChangeFragment(SideBarTabId.Menu_PaymentCampaign);
+                            GarmeroAndroid.NavigationActivityInstance.ChangeFragment(SideBarTabId.PAYMENT_CAMPAIGN);
                         }
 
                         PaymentCampaignRequestTracker.OnSubmitSuccess();

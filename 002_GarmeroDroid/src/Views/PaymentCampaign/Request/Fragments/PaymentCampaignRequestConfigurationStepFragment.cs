@@ -10,7 +10,6 @@ using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Components.Spinners;
 using Garmero.Droid.Components.Radios.CardRadio;
 using Garmero.Core.Managers.Segment.Trackers;
-using Garmero.Droid.Components.CheckBoxes;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Managers;
 using Garmero.Droid.Views.PaymentCampaign.Request.Adapters;
@@ -47,7 +46,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
 
             mValueEditText = FindViewById<EditText>(Resource.Id.currencyEditText);
             mValueEditText.TextChanged += OnTextChanged;
-            EditTextInputTypeManager.ApplyOn(mValueEditText, InputType.MONETARY, allowEmpty: true);
+            EditTextInputTypeManager.ApplyOn(mValueEditText, InputType.MONETARY);
             mSpinnerField = FindViewById<SpinnerField>(Resource.Id.spinnerQuota);
             mInstallmentRadioButton = FindViewById<RadioButton>(Resource.Id.installmentRadioButton);
             mInstallmentRadioButton.CheckedChanged += (object sender, RadioButton button) => OnChargeTypeChanged();
@@ -67,7 +66,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
             endDateTextView.SetMinDate(DateFormat.GetDateTime());
             endDateTextView.OnDateSelected += (object o, System.DateTime time) => StepHost.RequestModel.EndDate = DateFormat.ToApiRequest(time);
             endDateTextView.OnDateCleaned += (DateTextView textView) => StepHost.RequestModel.EndDate = null;
-            view.FindViewById(Resource.Id.configurationStepNextButton).SetOnClickListener(proceedAction: () => {
+            view.FindViewById(Resource.Id.configurationStepNextButton).SetOnClickListener(action: () => {
                 if (CanProceed())
                     StepHost.OnProceedRequested();
             });
@@ -113,7 +112,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
             // due-date row is shown whenever a bank slip is accepted.
             if (mBankSlipCheckBox.IsChecked && mCreditCardCheckbox.IsChecked)
             {
-                billingType = BillingTypeEnum.BOLETO_OR_CREDITCARD;
+                billingType = BillingTypeEnum.UNDEFINED;
                 ViewVisibilityUtils.SetVisible(mBankSlipDueDateLayout, true);
             }
             else if (mBankSlipCheckBox.IsChecked)
@@ -123,7 +122,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
             }
             else if (mCreditCardCheckbox.IsChecked)
             {
-                billingType = BillingTypeEnum.CREDITCARD;
+                billingType = BillingTypeEnum.CREDIT_CARD;
                 ViewVisibilityUtils.SetVisible(mBankSlipDueDateLayout, false);
             }
             else

@@ -5,7 +5,6 @@ using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Core.Models.PaymentCampaign.Request;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Managers;
-using Garmero.Droid.Utils.Images;
 using Garmero.Droid.Views.PaymentCampaign.Views;
 using Garmero.Droid.Utils.Views;
 
@@ -39,7 +38,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
                 // invalidate it.
                 Activity.InvalidateOptionsMenu();
             });
-            view.FindViewById(Resource.Id.imagesStepNextButton).SetOnClickListener(proceedAction: async () => {
+            view.FindViewById(Resource.Id.imagesStepNextButton).SetOnClickListener(action: async () => {
                 // A new list is built on each tap, so going back and forward does not duplicate
                 // images; the first id in the grid's order is flagged as the main image.
                 StepHost.RequestModel.Images = new System.Collections.Generic.List<PaymentCampaignRequestFile>();

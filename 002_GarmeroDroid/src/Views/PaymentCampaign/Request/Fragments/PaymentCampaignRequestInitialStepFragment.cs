@@ -38,7 +38,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
             mDescriptionEditText = FindViewById<EditText>(Resource.Id.descriptionEditText);
             mNameEditText.TextChanged += OnTextChanged;
             mDescriptionEditText.TextChanged += OnTextChanged;
-            view.FindViewById(Resource.Id.initialStepNextButton).SetOnClickListener(proceedAction: () =>
+            view.FindViewById(Resource.Id.initialStepNextButton).SetOnClickListener(action: () =>
             {
                 if (CanProceed())
                     StepHost.OnProceedRequested();

@@ -7,12 +7,7 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Core.Models.PaymentCampaign.Request;
-using Garmero.Core.Models.PaymentCampaign.Request.Responses;
-using Garmero.Core.Utils;
-using Garmero.Droid.Components.LoadersImplementations;
 using Garmero.Droid.Managers;
-using Garmero.Droid.Utils.Images;
-using Garmero.Droid.Utils.Services.WebService;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.PaymentCampaign.Request.Adapters;
 
@@ -35,22 +30,22 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
         public override void Refresh()
         {
             base.Refresh();
-            this.FindViewById<Components.TextViews.GarmeroDisplayText>(Resource.Id.nameTextView).SetText(StepHost.RequestModel.Name);
+            this.FindViewById<Garmero.Droid.Components.TextViews.GarmeroDisplayText>(Resource.Id.nameTextView).SetText(StepHost.RequestModel.Name);
             // The amount row is hidden when Value is null.
-            this.FindViewById<Components.TextViews.GarmeroDisplayText>(Resource.Id.valueTextView).SetTextOrHide(StepHost.RequestModel.Value?.FormatWithCurrencySymbol(false));
-            var typeTextView = FindViewById<Components.TextViews.GarmeroDisplayText>(Resource.Id.typeTextView);
+            this.FindViewById<Garmero.Droid.Components.TextViews.GarmeroDisplayText>(Resource.Id.valueTextView).SetTextOrHide(StepHost.RequestModel.Value?.FormatWithCurrencySymbol(false));
+            var typeTextView = FindViewById<Garmero.Droid.Components.TextViews.GarmeroDisplayText>(Resource.Id.typeTextView);
             if (StepHost.RequestModel.ChargeType.IsInstallment())
                 typeTextView.SetText("À vista ou parcelado");
             else
                 typeTextView.SetText("Assinatura");
-            this.FindViewById<Components.TextViews.GarmeroDisplayText>(Resource.Id.installmentQuantityTextView).SetText(StepHost.RequestModel.MaxInstallmentCount.ToString());
-            var billingTypesTextView = FindViewById<Components.TextViews.GarmeroDisplayText>(Resource.Id.billingTypesTextView);
+            this.FindViewById<Garmero.Droid.Components.TextViews.GarmeroDisplayText>(Resource.Id.installmentQuantityTextView).SetText(StepHost.RequestModel.MaxInstallmentCount.ToString());
+            var billingTypesTextView = FindViewById<Garmero.Droid.Components.TextViews.GarmeroDisplayText>(Resource.Id.billingTypesTextView);
             // An UNDEFINED billing type is shown as both methods.
             if (StepHost.RequestModel.BillingType.IsUndefined())
                 billingTypesTextView.SetText("Boleto bancário, Cartão de crédito");
             else
                 billingTypesTextView.SetText(AndroidString.Translate(StepHost.RequestModel.BillingType));
-            var daysTextView = FindViewById<Components.TextViews.GarmeroDisplayText>(Resource.Id.daysTextView);
+            var daysTextView = FindViewById<Garmero.Droid.Components.TextViews.GarmeroDisplayText>(Resource.Id.daysTextView);
             // Due days are shown only for the bank-slip billing type; with the combined
             // card-or-slip type the row stays hidden.
             if (StepHost.RequestModel.BillingType.IsBoleto())

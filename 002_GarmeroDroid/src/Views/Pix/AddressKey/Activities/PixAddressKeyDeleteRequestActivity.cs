@@ -1,7 +1,6 @@
 using Android.App;
 using Android.Content;
 using Android.Graphics;
-using Android.Gms.Vision.Texts;
 using Android.OS;
 using Android.Util;
 using Garmero.Core;

@@ -5,7 +5,6 @@ using Garmero.Core.Models.Pix.AddressKey.Claims;
 using Garmero.Core.Models.Pix.AddressKey.Enums;
 using Garmero.Core.Services;
 using Garmero.Droid.Components;
-using Garmero.Droid.Components.Labels;
 using Garmero.Droid.Utils;
 using Android.Content;
 using Android.OS;

@@ -11,9 +11,6 @@ using Garmero.Core.Models.Pix.AddressKey.Request;
 using Garmero.Core.Services;
 using Garmero.Droid.Components;
 using Garmero.Droid.Components.CustomViews;
-using Garmero.Droid.Components.FormFields;
-using Garmero.Droid.Components.Labels;
-using Garmero.Droid.Enumerations;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Views.Pix.Common;
 

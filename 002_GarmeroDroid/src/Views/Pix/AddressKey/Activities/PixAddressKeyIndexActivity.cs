@@ -16,7 +16,6 @@ using Garmero.Droid.Views.Pix.AddressKey.Fragments;
 using Garmero.Droid.Views.Pix.AddressKey.Interfaces;
 using Garmero.Droid.Views.Pix.Common;
 using Garmero.Droid.Views.Pix.Common.Authorization.Activities;
-using Garmero.Droid.Views.Pix.Common.Authorization.Fragments;
 
 namespace Garmero.Droid.Views.Pix.AddressKey.Activities
 {

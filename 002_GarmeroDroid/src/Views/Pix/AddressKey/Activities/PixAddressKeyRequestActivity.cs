@@ -76,7 +76,7 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
         {
             EditTextUtils.SetErrorMessage(mKeyEditText, false);
 
-            if (mPixAddressKeyRequestDTO.Type == PixAddressKeyType.PHONE)
+            if (mPixAddressKeyRequestDTO.Type == PixAddressKeyType.MOBILE_PHONE)
             {
                 // Unhooks the handler while the masked text is written back, so writing it does
                 // not raise this handler again without end.
@@ -106,7 +106,7 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
 
                 case Resource.Id.radio_button_mobile_phone_type:
 
-                    OnTypeSelected(PixAddressKeyType.PHONE);
+                    OnTypeSelected(PixAddressKeyType.MOBILE_PHONE);
                     break;
 
                 case Resource.Id.radio_button_email_type:
@@ -141,7 +141,7 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
                     ViewVisibilityUtils.SetParentVisible(mKeyEditText, true);
                     break;
 
-                case PixAddressKeyType.PHONE:
+                case PixAddressKeyType.MOBILE_PHONE:
 
                     // Detaches the managed input type so the plain number input and the length
                     // limit below take effect.
@@ -221,7 +221,7 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
                 }
                 else
                 {
-                    Components.SnackBar.GarmeroSnackbar.Show(activity, response);
+                    Garmero.Droid.Components.SnackBar.GarmeroSnackbar.Show(activity, response);
                 }
             });
         }
@@ -231,7 +231,7 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
             // The default enum value stands for "no type chosen yet".
             if (mPixAddressKeyRequestDTO.Type == default(PixAddressKeyType))
             {
-                Components.SnackBar.GarmeroSnackbar
+                Garmero.Droid.Components.SnackBar.GarmeroSnackbar
                     .Build(this)
                     .WithText("Selecione um tipo de chave para ser cadastrada.")
                     .WithActionText(Resource.String.ok)
@@ -248,7 +248,7 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
                 return;
             }
 
-            if (mPixAddressKeyRequestDTO.Type == PixAddressKeyType.PHONE && !PixService.ValidateMobilePhone(mKeyEditText.Text))
+            if (mPixAddressKeyRequestDTO.Type == PixAddressKeyType.MOBILE_PHONE && !PixService.ValidateMobilePhone(mKeyEditText.Text))
             {
                 mKeyEditText.RequestFocus();
                 EditTextUtils.SetErrorMessage(mKeyEditText, true, "Formato da chave inválido.");

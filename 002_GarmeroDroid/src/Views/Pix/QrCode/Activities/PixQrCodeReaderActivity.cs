@@ -11,7 +11,6 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers;
 using Garmero.Core.Models.Pix.QrCode;
-using Garmero.Core.Models.Pix.QrCode.Decoded;
 using Garmero.Core.Services;
 using Garmero.Droid.Views.LayoutParams;
 using Garmero.Droid.Views.Pix.QrCode.Activities.Pay;
@@ -189,6 +188,22 @@ namespace Garmero.Droid.Views.Pix.QrCode.Activities
 
                 ProcessBarcode(result);
             }
+        }
+
+        /// <summary>
+        /// Without the Play Services reader the ZXing scanner reads the code; a cancelled scan
+        /// closes this screen.
+        /// </summary>
+        private async void OpenZxingFallback()
+        {
+            MobileBarcodeScanner.Initialize(Application);
+
+            var result = await new MobileBarcodeScanner().Scan();
+
+            if (result != null)
+                OnResult(result);
+            else
+                Finish();
         }
 
         void ProcessBarcode(Barcode barcode) => OnResult(barcode.ToZXingResult());

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Android.App;
 using Android.Content;
 using Android.Graphics;
@@ -48,7 +49,7 @@ namespace Garmero.Droid.Views.Pix.QrCode.Activities
                 {
                     // The file id is the first five digits of the encoded image; a second save
                     // with the same id skips writing.
-                    Save(qrCodeBitmap, StringUtils.RemoveAllExceptNumbers(pixQrCodeDTO.EncodedImage).Take(5));
+                    Save(qrCodeBitmap, string.Concat(StringUtils.RemoveAllExceptNumbers(pixQrCodeDTO.EncodedImage).Take(5)));
                 });
             });
 

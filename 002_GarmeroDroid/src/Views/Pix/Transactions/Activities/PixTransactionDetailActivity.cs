@@ -10,7 +10,6 @@ using Garmero.Core.Services;
 using Garmero.Droid.Components.CustomViews;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Utils.Extensions;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.Pix.QrCode.Activities.Pay;
 using Garmero.Droid.Views.Pix.Transactions.Adapters;

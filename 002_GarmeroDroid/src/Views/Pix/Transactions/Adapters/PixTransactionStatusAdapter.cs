@@ -16,14 +16,14 @@ namespace Garmero.Droid.Views.Pix.Transactions.Adapters
         {
             switch (enumValue)
             {
-                case PixTransactionStatus.WAITING:
-                    return DomainStatusItem.Create(color: ColorUtils.ATTENTION);
+                case PixTransactionStatus.AWAITING_REQUEST:
+                    return DomainStatusItem.Create(icon: 0, color: ColorUtils.ATTENTION);
                 case PixTransactionStatus.AWAITING_BALANCE:
-                    return DomainStatusItem.Create(color: ColorUtils.ATTENTION);
+                    return DomainStatusItem.Create(icon: 0, color: ColorUtils.ATTENTION);
                 case PixTransactionStatus.DONE:
-                    return DomainStatusItem.Create(color: ColorUtils.SUCCESS);
+                    return DomainStatusItem.Create(icon: 0, color: ColorUtils.SUCCESS);
                 case PixTransactionStatus.REFUSED:
-                    return DomainStatusItem.Create(color: ColorUtils.WARNING);
+                    return DomainStatusItem.Create(icon: 0, color: ColorUtils.WARNING);
                 // Unmapped statuses return null so no status item is bound.
                 default:
                     return null;

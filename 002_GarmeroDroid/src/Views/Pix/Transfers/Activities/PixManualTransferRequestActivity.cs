@@ -9,9 +9,7 @@ using Garmero.Core.Models.Pix.Transfer.Enums;
 using Garmero.Core.Models.Pix.Transfer.Request;
 using Garmero.Core.Services;
 using Garmero.Droid.Components.SnackBar;
-using Garmero.Droid.Helpers;
 using Garmero.Droid.Managers;
-using Garmero.Droid.Utils.Application;
 using Garmero.Droid.Views.Pix.Transfers.Views;
 using System;
 
@@ -116,11 +114,11 @@ namespace Garmero.Droid.Views.Pix.Transfers.Activities
             {
                 // Any checked id other than checking or payment falls back to savings.
                 if (e.CheckedId == Resource.Id.checkingType)
-                    mExternalAccountDTO.AccountType = PixAccountType.CHECKING;
+                    mExternalAccountDTO.AccountType = PixAccountType.CHECKING_ACCOUNT;
                 else if (e.CheckedId == Resource.Id.paymentAccount)
-                    mExternalAccountDTO.AccountType = PixAccountType.PAYMENT;
+                    mExternalAccountDTO.AccountType = PixAccountType.TRANSACIONAL_ACCOUNT;
                 else
-                    mExternalAccountDTO.AccountType = PixAccountType.SAVINGS;
+                    mExternalAccountDTO.AccountType = PixAccountType.SAVINGS_ACCOUNT;
             }
             void OnAccountOwnershipChecked(object sender, RadioGroup.CheckedChangeEventArgs e)
             {

@@ -14,7 +14,6 @@ using Garmero.Droid.Components.Banners;
 using Garmero.Droid.Components.Spinners;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Managers;
-using Garmero.Droid.Utils.Application;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.Pix.AddressKey.Adapters;
 using System;

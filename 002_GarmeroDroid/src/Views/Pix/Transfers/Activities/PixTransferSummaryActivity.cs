@@ -9,9 +9,8 @@ using Garmero.Core.Models.Pix;
 using Garmero.Core.Models.Pix.AddressKey;
 using Garmero.Core.Models.Pix.Transfer.Request;
 using Garmero.Core.Services;
-using Garmero.Core.UserSharedSettings;
+using static Garmero.Core.UserSharedSettings;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Utils.Extensions;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.Helpers;
 using Garmero.Droid.Views.Pix.Common;
@@ -118,13 +117,13 @@ namespace Garmero.Droid.Views.Pix.Transfers.Activities
                 // An external account decides the authorization type; any other request counts as
                 // an address-key transfer.
                 var criticalActionType = pixTransferRequest.ExternalAccount != null
-                    ? CriticalActionType.PixTransferToExternalAccount
-                    : CriticalActionType.PixTransferToAddressKey;
+                    ? CriticalActionType.PIX_SAVE_MANUAL_DEBIT
+                    : CriticalActionType.PIX_SAVE_ADDRESS_KEY_DEBIT;
 
                 SynchronousAuthorizationHelper.ResolveAction<PixSynchronousAuthorizationActivity, PixTransferRequestDTO>(this, criticalActionType, pixTransferRequest, _ =>
                 {
                     // Feedback screen opens only after authorization succeeds.
-                    PixAsynchronousFeedbackActivity.Start(this, PixAsynchronousFeedbackType.TransferRequestSent, null, null);
+                    PixAsynchronousFeedbackActivity.Start(this, PixAsynchronousFeedbackType.TRANSFER_REQUESTED, null, null);
                 });
             });
         }

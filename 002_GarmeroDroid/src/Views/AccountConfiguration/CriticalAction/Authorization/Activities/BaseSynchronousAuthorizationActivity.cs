@@ -6,11 +6,9 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Garmero.Droid.Components.GarmeroButtons;
 using Garmero.Droid.Components.ImageViews;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Utils.Loadings;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.Configuration.Dialogs;
 using static Garmero.Core.Services.SynchronousCriticalActionService;
@@ -149,7 +147,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
 
                         GarmeroSnackbar.Show(this, result);
                     });
-                    mLinkText.EnableClickableAfter();
+                    mLinkText.EnableClickableAfter(300);
                 });
             }
 
@@ -159,7 +157,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
                 Keyboard.Hide();
 
                 // Invalid or empty input stops here, before any loading screen or request.
-                if (mCodeEditText.IsInvalid(this, true)) return;
+                if (EditTextValidator.IsInvalid(mCodeEditText, this, true)) return;
                 GarmeroMainThread.InvokeOnMainThreadAsync(async () =>
                 {
                     FullScreenCrossLoading crossLoading = FullScreenCrossLoading.Create(this, "Validando código");
@@ -184,7 +182,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
             mLinkText.Text = "~link!Alterar número.!link~";
             mLinkText.SetOnClickListener(() =>
             {
-                FragmentViewActivity.Start(this, SideBarTabId.PhoneVerification);
+                FragmentViewActivity.Start(this, SideBarTabId.INFORMATIONS);
             });
 
             mGarmeroButton.SetText(Resource.String.sms_authorization_fragment_request_code_button_label);

@@ -29,7 +29,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
             {
                 // Leaving for the account information tab closes the configuration screen too, so
                 // back does not land on it.
-                GarmeroAndroid.NavigationActivityInstance.ChangeFragment(Core.SideBarTabId.InformationMyAccount);
+                GarmeroAndroid.NavigationActivityInstance.ChangeFragment(Core.SideBarTabId.INFORMATIONS);
                 CloseActivity<CriticalActionActivity>();
                 ActivityUtils.CloseActivity(this);
             };

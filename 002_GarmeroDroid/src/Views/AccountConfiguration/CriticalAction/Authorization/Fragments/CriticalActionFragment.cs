@@ -9,14 +9,11 @@ using Garmero.Core.Components.CriticalAction;
 using Garmero.Core.Managers;
 using Garmero.Core.Models.CriticalAction.Authorization;
 using Garmero.Core.Models.CriticalAction.Authorization.Device.Models;
-using Garmero.Droid.Components.Builders;
 using Garmero.Droid.Components.ImageViews;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.Views;
 using AndroidX.Fragment.App;
-using Garmero.Core.Manager;
-using Garmero.Core.Util;
 using Button = Android.Widget.Button;
 using CheckBox = Android.Widget.CheckBox;
 using TextView = Android.Widget.TextView;
@@ -104,6 +101,17 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
             dialog.SetPositiveButton(Resource.String.yes, () => ActivationActivity.Start(BaseActivity));
         }
 
+        /// <summary>
+        /// Rebuilt from scratch on each load; the empty-state image shows only when no group is left.
+        /// </summary>
+        private void BuildLayout(List<CriticalActionGroupLayout> criticalActionGroupLayouts)
+        {
+            mContent.RemoveAllViews();
+            mCriticalActionCheckBox.Clear();
+            mEmptyStateImageView.SetVisible(!criticalActionGroupLayouts.Any());
+            criticalActionGroupLayouts.ForEach(BuildGroupLayout);
+        }
+
         public void BuildGroupLayout(CriticalActionGroupLayout criticalActionGroupLayout)
         {
             var groupLayout = LayoutInflater.Inflate(Resource.Layout.critical_action_group_layout, null, false);
@@ -137,7 +145,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
             // With no authorization device, a locked one, or one still awaiting authorization, the
             // code entry and token buttons are disabled for every group, though cancel stays
             // available.
-            if (mAuthorizationDevice == null || mAuthorizationDevice.Locked || mAuthorizationDevice.Status == StatusEnum.AwaitingAuthorization.ToString())
+            if (mAuthorizationDevice == null || mAuthorizationDevice.Locked || mAuthorizationDevice.Status == StatusEnum.AWAITING_AUTHORIZATION.ToString())
             {
                 ViewUtils.ToggleEnabled(btnResendAuthorizationTokenSms, false);
                 ViewUtils.ToggleEnabled(btnGroupAndAuthorize, false);
@@ -147,7 +155,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
             // Pending groups are already formed on the server and only need a code; Awaiting
             // groups are loose actions the user must select and group first; Expired groups only
             // offer clearing all expired items.
-            if (criticalActionGroupLayout.Status == StatusEnum.PendingAuthorization)
+            if (criticalActionGroupLayout.Status == StatusEnum.PENDING)
             {
                 //Verificar se o aplicativo é seguro e exibir botão autorizar logo de imediado
                 if (TokenAppService.IsSecureDevice())
@@ -194,7 +202,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
                     await CancelGroup(criticalActionGroupLayout.Id);
                 };
             }
-            else if (criticalActionGroupLayout.Status == StatusEnum.AwaitingAuthorization)
+            else if (criticalActionGroupLayout.Status == StatusEnum.AWAITING_AUTHORIZATION)
             {
                 ViewVisibilityUtils.SetVisible(btnCancelGroup);
                 btnCancelGroup.Click += (sender, e) =>
@@ -240,7 +248,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
                         GarmeroSnackbar.Build(this).WithText(Resource.String.critical_action_required_select_item).Show();
                 };
             }
-            else if (criticalActionGroupLayout.Status == StatusEnum.Expired)
+            else if (criticalActionGroupLayout.Status == StatusEnum.EXPIRED)
             {
                 ViewVisibilityUtils.SetVisible(btnResendAuthorizationTokenSms, false);
                 ViewVisibilityUtils.SetVisible(btnCancelGroup, false);
@@ -272,7 +280,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
                 criticalActionItem.ParentGroupStatus = criticalActionGroupType.ParentGroupStatus;
             });
 
-            if (criticalActionGroupType.ParentGroupStatus == StatusEnum.PendingAuthorization)
+            if (criticalActionGroupType.ParentGroupStatus == StatusEnum.PENDING)
             {
                 ViewVisibilityUtils.SetVisible(imgChevron);
                 ViewVisibilityUtils.SetVisible(checkBoxGroup, false);
@@ -285,7 +293,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
                     groupTypeLayout.SetPadding(0, PixelConvert.DpToPx(12), 0, 0);
                 }
             }
-            else if (criticalActionGroupType.ParentGroupStatus == StatusEnum.Expired)
+            else if (criticalActionGroupType.ParentGroupStatus == StatusEnum.EXPIRED)
             {
                 txtCriticalActionGroupTypeTitle.SetTextColor(ColorUtils.GetColor(ColorString.WARNING));
                 ViewVisibilityUtils.SetVisible(checkBoxGroup, false);
@@ -318,7 +326,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
             var txtCriticalActionRequesterName = criticalActionItemLayout.FindViewById<TextView>(Resource.Id.txtCriticalActionRequesterName);
             var txtCriticalActionDateCreated = criticalActionItemLayout.FindViewById<TextView>(Resource.Id.txtCriticalActionDateCreated);
 
-            var criticalActionIsExpired = criticalActionItem.CriticalAction.Status == StatusEnum.Expired.ToString();
+            var criticalActionIsExpired = criticalActionItem.CriticalAction.Status == StatusEnum.EXPIRED.ToString();
 
             var pendingObjectTitles = CriticalActionLayoutBuilder.BuildPendingObjectInfo(criticalActionItem.CriticalAction);
 
@@ -355,13 +363,13 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
 
             // Pending and fully expired items are display-only; only the remaining items get a
             // working checkbox and are registered for selection.
-            if (criticalActionItem.CriticalAction.Status == StatusEnum.PendingAuthorization.ToString())
+            if (criticalActionItem.CriticalAction.Status == StatusEnum.PENDING.ToString())
             {
                 ViewVisibilityUtils.SetVisible(checkBox, false);
                 ViewVisibilityUtils.SetVisible(imgChevron);
                 imgChevron.SetImageDrawable(DrawableUtils.GetDrawable(Resource.Drawable.chevron_down, ColorUtils.PRIMARY_DARK));
             }
-            else if (criticalActionIsExpired && criticalActionItem.ParentGroupStatus == StatusEnum.Expired)
+            else if (criticalActionIsExpired && criticalActionItem.ParentGroupStatus == StatusEnum.EXPIRED)
             {
                 ViewVisibilityUtils.SetVisible(checkBox, false);
                 ViewVisibilityUtils.SetVisible(imgChevron);
@@ -453,7 +461,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
             // Only selectable (registered) items can match, so pending and fully expired items are
             // never returned here.
             return mCriticalActionCheckBox
-                .Where(arg => (arg.CriticalAction.Group != null ? arg.CriticalAction.Group.Id : StatusEnum.Pending.ToString()) == groupId && arg.CheckItem.Checked)
+                .Where(arg => (arg.CriticalAction.Group != null ? arg.CriticalAction.Group.Id : StatusEnum.PENDING.ToString()) == groupId && arg.CheckItem.Checked)
                 .Select(arg => long.Parse(arg.CriticalAction.Id))
                 .ToList();
         }
@@ -468,7 +476,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
                 // ungrouped non-expired items share the key "Pending", and grouped items use their
                 // group id. GetCriticalActionsSelected relies on the same "Pending" fallback, so
                 // both must change together.
-                var groupId = criticalAction.Status == StatusEnum.Expired.ToString() && criticalAction.Group == null ? StatusEnum.Expired.ToString() : criticalAction.Group != null ? criticalAction.Group.Id : StatusEnum.Pending.ToString();
+                var groupId = criticalAction.Status == StatusEnum.EXPIRED.ToString() && criticalAction.Group == null ? StatusEnum.EXPIRED.ToString() : criticalAction.Group != null ? criticalAction.Group.Id : StatusEnum.PENDING.ToString();
 
                 if (arrayLayout.Any(criticalActionGroupLayout => groupId == criticalActionGroupLayout.Id))
                 {
@@ -519,7 +527,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
         {
             // With the token app the awaiting group gets a fixed title instead of the translated
             // status key.
-            if (criticalActionGroupLayout.Status == StatusEnum.AwaitingAuthorization &&
+            if (criticalActionGroupLayout.Status == StatusEnum.AWAITING_AUTHORIZATION &&
                 TokenAppService.HasTokenAppEnabled())
                 return "Aguardando autorização";
 
@@ -727,7 +735,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
                 return;
 
             // Approving any account-disable action in the group ends the session immediately.
-            var accountDisabled = criticalActionModels.Any(c => c.TypeEnum == CriticalActionType.AccountDisable);
+            var accountDisabled = criticalActionModels.Any(c => c.TypeEnum == CriticalActionType.ACCOUNT_DISABLE);
             if (accountDisabled)
             {
                 MobileAlertManager.TrackAction("CriticalActionActivity.NotifyOnGroupAuthorized", "ACCOUNT_DISABLE");
@@ -746,7 +754,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
 
                 // A Canceled status after authorization means the server cancelled the group, so
                 // the list is reloaded instead of showing attempts.
-                if (criticalActionGroup.Status == StatusEnum.Canceled.ToString())
+                if (criticalActionGroup.Status == StatusEnum.CANCELLED.ToString())
                 {
                     GarmeroSnackbar.Build(this).WithText(Resource.String.critical_action_authorization_canceled_success).Show();
                     BaseActivity.SetNecessaryUpdate();

@@ -35,11 +35,11 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
                     }
                     else if (response.ResponseStatusCode == System.Net.HttpStatusCode.BadRequest)
                     {
-                        Components.SnackBar.GarmeroSnackbar.Show(activity, response);
+                        Garmero.Droid.Components.SnackBar.GarmeroSnackbar.Show(activity, response);
                     }
                     else
                     {
-                        Components.SnackBar.GarmeroSnackbar.Build(activity).WithText("Não foi possível autorizar a operação via Token App, tente novamente.").Show(true);
+                        Garmero.Droid.Components.SnackBar.GarmeroSnackbar.Build(activity).WithText("Não foi possível autorizar a operação via Token App, tente novamente.").Show(true);
                     }
 
                     progressDialog.Dismiss();

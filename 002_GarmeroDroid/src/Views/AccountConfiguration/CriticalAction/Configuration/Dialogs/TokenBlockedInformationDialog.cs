@@ -16,12 +16,12 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Configuration.
             // screen.
             builder.AddClickableSentence("fale com a gente", () =>
             {
-                FragmentViewActivity.Start(activity, SideBarTabId.SUPPORT_FEEDBACK);
+                FragmentViewActivity.Start(activity, SideBarTabId.HELP_CENTER);
             });
 
             builder.AddClickableSentence(GarmeroInfo.PhoneSaoPaulo, () =>
             {
-                FragmentViewActivity.Start(activity, SideBarTabId.SUPPORT_FEEDBACK);
+                FragmentViewActivity.Start(activity, SideBarTabId.HELP_CENTER);
             });
 
             builder.SetPositiveButton(Resource.String.ok);

@@ -16,10 +16,8 @@ using Garmero.Core.Models.CriticalAction.Configurations;
 using Garmero.Core.Services;
 using Garmero.Droid.Components;
 using Garmero.Droid.Components.Banners;
-using Garmero.Droid.Components.SelectionsAndToggle;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.TextViews;
-using Garmero.Droid.Controls;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.Views;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRequest.Activities;
@@ -451,7 +449,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Configuration.
 
             switch (mAuthorizationDeviceUpdateRequestModel.StatusEnum)
             {
-                case AuthorizationDeviceUpdateRequestStatus.Pending:
+                case AuthorizationDeviceUpdateRequestStatus.AWAITING_APPROVAL:
                     if (mAuthorizationDeviceUpdateRequestModel.AuthorizationDevice.IsTokenApp)
                     {
                         mDeviceUpdateNotificationBannerView.SetImageResourceId(Resource.Drawable.ic_white_token_app_24dp);

@@ -8,7 +8,6 @@ using Garmero.Core.Models.CriticalAction.Authorization.Device.Enums;
 using Garmero.Core.Models.CriticalAction.Authorization.Device.Models;
 using Garmero.Droid.Components;
 using Garmero.Droid.Components.Attachment;
-using Garmero.Droid.Components.Loading.FullScreen;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils.Views;
@@ -61,7 +60,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
             var updateDeviceButton = FindViewById<GarmeroButton>(Resource.Id.button_device_update);
             // Resubmitting is offered only for a rejected request; the token-app path goes through
             // the selfie tips screen first.
-            updateDeviceButton.SetVisible(mDeviceUpdateRequestModel.StatusEnum == AuthorizationDeviceUpdateRequestStatus.Rejected);
+            updateDeviceButton.SetVisible(mDeviceUpdateRequestModel.StatusEnum == AuthorizationDeviceUpdateRequestStatus.REJECTED);
             ViewUtils.SetOnClickListener(updateDeviceButton, () =>
             {
                 if (mDeviceUpdateRequestModel.AuthorizationDevice.IsTokenApp)
@@ -99,8 +98,8 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
             }
             else
             {
-                mCurrentDeviceDisplayText.Text = mAuthorizationDeviceModel.PhoneNumber.Mask();
-                mNewDeviceDisplayText.Text = mDeviceUpdateRequestModel.AuthorizationDevice.PhoneNumber.Mask();
+                mCurrentDeviceDisplayText.Text = PhoneMaskViewModel.Mask(mAuthorizationDeviceModel.PhoneNumber);
+                mNewDeviceDisplayText.Text = PhoneMaskViewModel.Mask(mDeviceUpdateRequestModel.AuthorizationDevice.PhoneNumber);
             }
         }
 
@@ -124,7 +123,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
             {
                 // The dialog only asks for confirmation; the request is cancelled from its
                 // positive button.
-                MaterialDialogManager.Create(this, message: "Tem certeza que deseja cancelar a solicitação de alteração do dispositivo seguro?")
+                MaterialDialogManager.Create(this, title: null, text: "Tem certeza que deseja cancelar a solicitação de alteração do dispositivo seguro?")
                     .SetPositiveButton(Resource.String.button_ok, Cancel)
                     .SetNegativeButton(Resource.String.button_cancel);
             }

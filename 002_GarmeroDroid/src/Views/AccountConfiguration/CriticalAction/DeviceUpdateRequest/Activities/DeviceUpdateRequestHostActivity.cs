@@ -67,7 +67,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
 
                 GarmeroToolbar.SetVisible(false);
 
-                ViewFinderUtils.FindViewById<Android.Widget.ImageView>(View, Resource.Id.device_update_request_close_image_view, new SafeOnClickListener(() => CloseCurrentActivity()));
+                ViewFinderUtils.FindViewById<Android.Widget.ImageView>(View, Resource.Id.device_update_request_close_image_view, new SafeOnClickListener(() => ActivityUtils.CloseActivityToDown(this)));
             }
 
             // The adapter is built after the branch and depends on whether the current device is

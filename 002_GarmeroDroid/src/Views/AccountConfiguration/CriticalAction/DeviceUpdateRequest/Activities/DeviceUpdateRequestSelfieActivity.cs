@@ -44,7 +44,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
 
         private void TakePicture()
         {
-            mCameraViewFragment.CaptureImage(new File(FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg")));
+            mCameraViewFragment.CaptureImage(new File(Core.FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg")));
         }
 
         private void ConfirmSelfie()
@@ -60,7 +60,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
         {
             RunOnUiThread(async () =>
             {
-                MobileAlertManager.TrackAction("DeviceUpdateRequestSelfieActivity.OnCaptureCompleted", $"Original file size: {FileUtils.GetSize(file.AbsolutePath)}");
+                MobileAlertManager.TrackAction("DeviceUpdateRequestSelfieActivity.OnCaptureCompleted", $"Original file size: {Core.FileUtils.GetSize(file.AbsolutePath)}");
 
                 Bitmap bitmap = null;
 
@@ -71,13 +71,13 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
                     // Quality 75 is the file kept for confirmation; quality 25 below is only for
                     // the on-screen preview, so the sent photo keeps more detail than what the
                     // user sees.
-                    mFilePath = await BitmapUtils.CompressAndSave(bitmap,  FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg"), 75);
+                    mFilePath = await BitmapUtils.CompressAndSave(bitmap,  Core.FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg"), 75);
 
-                    MobileAlertManager.TrackAction("DeviceUpdateRequestSelfieActivity.OnCaptureCompleted", $"Compressed 75 file size: {FileUtils.GetSize(mFilePath)}");
+                    MobileAlertManager.TrackAction("DeviceUpdateRequestSelfieActivity.OnCaptureCompleted", $"Compressed 75 file size: {Core.FileUtils.GetSize(mFilePath)}");
 
-                    var previewPath = await BitmapUtils.CompressAndSave(bitmap, FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg"), 25);
+                    var previewPath = await BitmapUtils.CompressAndSave(bitmap, Core.FileUtils.BuildUniqueFileNameInPath(DirectoryManager.InternalGarmeroCacheFolder, "jpg"), 25);
 
-                    MobileAlertManager.TrackAction("DeviceUpdateRequestSelfieActivity.OnCaptureCompleted", $"Compressed 25 file size: {FileUtils.GetSize(previewPath)}");
+                    MobileAlertManager.TrackAction("DeviceUpdateRequestSelfieActivity.OnCaptureCompleted", $"Compressed 25 file size: {Core.FileUtils.GetSize(previewPath)}");
 
                     // If the first preview decode throws, a second decoding path is tried so the
                     // user still sees the capture; the failure is reported but not rethrown.

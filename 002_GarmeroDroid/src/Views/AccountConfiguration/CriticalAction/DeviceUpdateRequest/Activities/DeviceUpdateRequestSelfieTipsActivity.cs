@@ -38,7 +38,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
             // always has a model to pass on.
             var authorizationDeviceModel = IntentUtils.GetModel<AuthorizationDeviceModel>(Intent) ?? new AuthorizationDeviceModel
             {
-                Type = AuthorizationDeviceType.SelfieSms.ToString()
+                Type = AuthorizationDeviceType.SELFIE_SMS.ToString()
             };
 
             ViewFinderUtils.SetOnClickListener(View, Resource.Id.device_update_request_btn_continue, () => DeviceUpdateRequestHelper.TakeSelfie(this, authorizationDeviceModel));

@@ -16,9 +16,9 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
         {
             return enumValue switch
             {
-                AuthorizationDeviceUpdateRequestStatus.WaitingApproval => DomainStatusItem.Create(0, ColorUtils.ATTENTION),
-                AuthorizationDeviceUpdateRequestStatus.Approved => DomainStatusItem.Create(0, ColorUtils.SUCCESS),
-                AuthorizationDeviceUpdateRequestStatus.Repprove => DomainStatusItem.Create(0, ColorUtils.WARNING),
+                AuthorizationDeviceUpdateRequestStatus.AWAITING_APPROVAL => DomainStatusItem.Create(0, ColorUtils.ATTENTION),
+                AuthorizationDeviceUpdateRequestStatus.APPROVED => DomainStatusItem.Create(0, ColorUtils.SUCCESS),
+                AuthorizationDeviceUpdateRequestStatus.REJECTED => DomainStatusItem.Create(0, ColorUtils.WARNING),
                 _ => null,
             };
         }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Android.Views;
 using Garmero.Core;
-using Garmero.Core.Images;
 using Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRequest.Fragments;
 using Garmero.Droid.Views.Base;
 

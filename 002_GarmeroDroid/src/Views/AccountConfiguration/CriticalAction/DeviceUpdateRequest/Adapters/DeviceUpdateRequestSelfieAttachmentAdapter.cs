@@ -3,6 +3,7 @@ using Garmero.Core;
 using Garmero.Core.Managers;
 using Xamarin.Essentials;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 
 namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRequest.Adapters
 {
@@ -31,7 +32,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
         public override string GetPreviewFileDownloadDestinationFolder() => DirectoryManager.InternalGarmeroCacheFolder;
         public override string GetOriginalFileDownloadDestinationFolder() => DirectoryManager.InternalGarmeroCacheFolder;
 
-        public override (string title, Color color) GetStatus(object obj)
+        public override (string, Color) GetStatus(object obj)
         {
             // A null or empty reason means the selfie is attached with no problem; any text marks
             // it as needing attention.
@@ -58,5 +59,10 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
         public override bool CanDelete(object obj) => false;
         public override bool CanBeOpened(object obj) => false;
         public override bool CanBeReplaced(object obj) => false;
+        public override Task<bool> OnDeleteRequested(object obj) => Task.FromResult(false);
+        public override string GetReplaceOptionTitle() => string.Empty;
+        public override Task<string> Replace(object currentObj) => Task.FromResult<string>(null);
+        public override Task<List<string>> PickFiles() => Task.FromResult<List<string>>(null);
+        public override Task<string> PickFile() => Task.FromResult<string>(null);
     }
 }

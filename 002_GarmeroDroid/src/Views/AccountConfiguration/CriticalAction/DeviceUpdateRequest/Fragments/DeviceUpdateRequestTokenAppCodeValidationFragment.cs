@@ -3,6 +3,7 @@ using Android.OS;
 using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using Garmero.Core;
+using Garmero.Core.Models.CriticalAction.Authorization.Device.Models;
 using Garmero.Droid.Components.ImageViews;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.TextViews;
@@ -15,8 +16,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
     public partial class DeviceUpdateRequestTokenAppCodeValidationFragment : DeviceUpdateRequestBaseStepFragment
     {
         /// <summary>
-        /// Code entry step for authorizing with the current Token App or SMS number; ValidateCode
-        /// lives in the other part of this partial class.
+        /// Code entry step for authorizing with the current Token App or SMS number.
         /// </summary>
         private CustomTextView mResendCodeText;
 
@@ -77,6 +77,33 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
                     TextViewUtils.SetTextViewText(View, Resource.Id.validationAuthorizationTitle, $"Autorização por SMS");
                 }
             }
+        }
+
+        /// <summary>
+        /// The typed code activates the token on this device; only an active device moves on.
+        /// </summary>
+        private void ValidateCode()
+        {
+            Activity.RunOnUiThread(async () =>
+            {
+                var progressDialog = FullScreenCrossLoading.Create(Activity, "Validando código de\nautorização");
+
+                var request = await ApiTokenAppActions.Activate(mAuthorizationCodeText.Text);
+
+                progressDialog.Dismiss();
+
+                if (request.GetResponse(out AuthorizationDeviceModel authorizationDevice))
+                {
+                    if (authorizationDevice.StatusEnum == StatusEnum.ACTIVE)
+                        StepHost.OnProceedRequested();
+                    else
+                        EditTextUtils.SetErrorMessage(mAuthorizationCodeText, true, "Código inválido.");
+                }
+                else
+                {
+                    GarmeroSnackbar.Show(this, request);
+                }
+            });
         }
 
         private void ResendCode()

@@ -84,7 +84,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
                 {
                     // Complete means the code was accepted; any other status is read as a wrong
                     // code with the remaining attempts.
-                    if (authorizationDevice.StatusEnum == StatusEnum.Complete)
+                    if (authorizationDevice.StatusEnum == StatusEnum.COMPLETED)
                     {
                         StepHost.OnProceedRequested();
                     }

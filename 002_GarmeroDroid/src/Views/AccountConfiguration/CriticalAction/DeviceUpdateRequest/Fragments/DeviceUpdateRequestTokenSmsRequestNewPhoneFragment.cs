@@ -6,7 +6,6 @@ using AndroidX.AppCompat.Widget;
 using Garmero.Core;
 using Garmero.Core.Models.CriticalAction.Authorization.Device.Models;
 using Garmero.Droid.Components.SnackBar;
-using Garmero.Droid.Converters;
 using Garmero.Droid.Utils.Views;
 using Google.Android.Material.TextField;
 

@@ -54,15 +54,15 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.SingleAuthoriz
                 ? "Para concluir sua alteração"
                 : StepHost.CriticalAction.TypeEnum switch
                 {
-                    CriticalActionType.NotificationSchedule => "Para concluir sua alteração",
-                    CriticalActionType.NotificationDisable => "Para concluir sua alteração",
-                    CriticalActionType.NotificationEnable => "Para concluir sua alteração",
-                    CriticalActionType.NotificationRequest => "Para concluir sua alteração",
-                    CriticalActionType.TransferRequest => "Para concluir a solicitação desta transferência",
-                    CriticalActionType.TransferCancel => "Para concluir o cancelamento desta transferência",
-                    CriticalActionType.BillPayment => "Para concluir o agendamento deste pagamento",
-                    CriticalActionType.BillPaymentCancel => "Para concluir o cancelamento deste pagamento",
-                    CriticalActionType.RechargeRequest => "Para concluir a solicitação de recarga",
+                    CriticalActionType.NOTIFICATION_SCHEDULE => "Para concluir sua alteração",
+                    CriticalActionType.NOTIFICATION_DISABLE => "Para concluir sua alteração",
+                    CriticalActionType.NOTIFICATION_ENABLE => "Para concluir sua alteração",
+                    CriticalActionType.NOTIFICATION_REQUEST => "Para concluir sua alteração",
+                    CriticalActionType.TRANSFER => "Para concluir a solicitação desta transferência",
+                    CriticalActionType.TRANSFER_CANCELLING => "Para concluir o cancelamento desta transferência",
+                    CriticalActionType.BILL_INSERT => "Para concluir o agendamento deste pagamento",
+                    CriticalActionType.BILL_DELETE => "Para concluir o cancelamento deste pagamento",
+                    CriticalActionType.GARMERO_CARD_RECHARGE => "Para concluir a solicitação de recarga",
                     _ => string.Empty
                 };
 

@@ -38,7 +38,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.SingleAuthoriz
                 // Cancels the step first, then opens the Token App tab from the navigation
                 // activity.
                 OnBackPressed();
-                FragmentViewActivity.Start(BaseActivity.NavigationActivity, SideBarTabId.TokenApp);
+                FragmentViewActivity.Start(BaseActivity.NavigationActivity, SideBarTabId.CRITICAL_ACTION);
             });
         }
     }

@@ -17,7 +17,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.SingleAuthoriz
             base.OnViewCreated(view, savedInstanceState);
 
             // The phone number is masked before display.
-            view.SetTextViewText(Resource.Id.criticalActionSingleAuthorizationRequestMessage, $"{BuildAuthorizationMessage()}{Environment.NewLine}O código será enviado para o número {PhoneMaskViewModel.Mask(SharedAuthorizationDevice.PhoneNumber)}");
+            view.SetTextViewText(Resource.Id.criticalActionSingleAuthorizationRequestMessage, $"{BuildAuthorizationMessage()}{System.Environment.NewLine}O código será enviado para o número {PhoneMaskViewModel.Mask(SharedAuthorizationDevice.PhoneNumber)}");
 
             view.SetOnClickListener(Resource.Id.criticalActionSingleAuthorizationRequestProceedButton, SendCode);
             view.SetOnClickListener(Resource.Id.criticalActionSingleAuthorizationRequestCancelButton, () => OnBackPressed());

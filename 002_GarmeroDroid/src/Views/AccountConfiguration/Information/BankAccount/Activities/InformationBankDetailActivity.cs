@@ -10,11 +10,8 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Core.Models.AccountConfiguration.Information.BankAccount;
-using Garmero.Droid.Components.EditText;
-using Garmero.Droid.Utils.Extensions;
 using Garmero.Droid.Utils.Views;
 using Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Managers;
-using Garmero.Droid.Views.Onboarding;
 using Newtonsoft.Json;
 
 namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activities
@@ -78,7 +75,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activ
         List<EditText> editTexts;
 
         CardInformationView mCardInformationView;
-        Components.TextViews.GarmeroDisplayText mStatusDisplayText;
+        Garmero.Droid.Components.TextViews.GarmeroDisplayText mStatusDisplayText;
 
         bool mShouldOpenDocumentationAfterSave;
         bool mOpenedFromNavigationActivity;
@@ -114,7 +111,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activ
             holderEmailText = FindViewById<EditText>(Resource.Id.holderEmailText);
             sentToLayout = FindViewById<LinearLayout>(Resource.Id.sentToLayout);
 
-            mStatusDisplayText = FindViewById<Components.TextViews.GarmeroDisplayText>(Resource.Id.statusText);
+            mStatusDisplayText = FindViewById<Garmero.Droid.Components.TextViews.GarmeroDisplayText>(Resource.Id.statusText);
 
             editTexts = new List<EditText>()
             {
@@ -150,7 +147,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activ
             // Account type names come from the enum. OnItemSelected maps the chosen name back with
             // ToEnum, so the adapter entries must match the enum names.
             List<String> bankAccountTypesName = EnumUtils.GetListEnumString<BankAccountType>();
-            accountTypeAdapter = new SpinnerAdapter(this, accountTypeSpinner, Resource.Layout.spinner_title, Resource.Id.titleText, bankAccountTypesName, showSelectOption: true);
+            accountTypeAdapter = new SpinnerAdapter(this, accountTypeSpinner, Resource.Layout.spinner_title, Resource.Id.titleText, bankAccountTypesName);
             accountTypeSpinner.Adapter = accountTypeAdapter;
 
 
@@ -381,7 +378,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activ
                 }
                 else
                 {
-                    Components.SnackBar.GarmeroSnackbar.Show(this, response);
+                    Garmero.Droid.Components.SnackBar.GarmeroSnackbar.Show(this, response);
                 }
 
                 DialogUtils.TryDismiss(progressDialog);
@@ -424,7 +421,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activ
                     }
 
                     mBankAccountInfo = bankAccountInfoResponse;
-                    var criticalActionType = isNewBankAccount ? CriticalActionType.BANK_ACCOUNT_CREATION : CriticalActionType.BANK_ACCOUNT_UPDATE;
+                    var criticalActionType = isNewBankAccount ? CriticalActionType.BANK_ACCOUNT_INSERT : CriticalActionType.BANK_ACCOUNT_UPDATE;
 
                     var criticalActionCompanyContraHolderManager = new BankAccountCriticalActionSingleAuthorizationManager(this, mBankAccountInfo, criticalActionType, (message) => progressDialog.SetMessage(message));
                     var hasAuthorizationApplication = await criticalActionCompanyContraHolderManager.Authorize(mBankAccountInfo.CriticalAction);
@@ -467,7 +464,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activ
                             {
                                 if (ObjectUtils.IsNotNull(GarmeroAndroid.NavigationActivityInstance))
                                 {
-                                    GarmeroAndroid.NavigationActivityInstance.ChangeFragment(SideBarTabId.HOME_DOCUMENTATION, -1);
+                                    GarmeroAndroid.NavigationActivityInstance.ChangeFragment(SideBarTabId.DOCUMENT, -1);
                                 }
                             }, 200);
                         } 
@@ -495,7 +492,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activ
                 // A failed save is tracked with the error message. A successful one is tracked
                 // with null.
                 OnboardingTracker.BankAccountSave(response.ErrorMessage);
-                Components.SnackBar.GarmeroSnackbar.Show(this, response);
+                Garmero.Droid.Components.SnackBar.GarmeroSnackbar.Show(this, response);
 
             }
             else
@@ -512,7 +509,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activ
             // not count as a user change.
             if (mBankAccountInfo.BankAccountType == null)
             {
-                mBankAccountInfo.BankAccountTypeEnum = BankAccountType.SAVINGS;
+                mBankAccountInfo.BankAccountTypeEnum = BankAccountType.CONTA_POUPANCA;
             }
 
             // The snapshot is a clone, so later edits to the working copy do not reach it.
@@ -617,7 +614,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Activ
             }
             else
             {
-                mBankAccountInfo.BankAccountType = BankAccountType.SAVINGS.ToString();
+                mBankAccountInfo.BankAccountType = BankAccountType.CONTA_POUPANCA.ToString();
                 accountTypeSpinner.SetSelection(accountTypeAdapter.GetPosition(mBankAccountInfo.BankAccountType));
             }
 

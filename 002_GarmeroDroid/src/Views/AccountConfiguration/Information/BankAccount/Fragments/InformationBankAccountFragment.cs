@@ -183,7 +183,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Fragm
 
 			if (data.GetBooleanExtra("shouldOpenDocumentation", false))
 			{
-				FragmentViewActivity.Start(Activity, SideBarTabId.DocumentationAccount, -1);
+				FragmentViewActivity.Start(Activity, SideBarTabId.DOCUMENT, -1);
 			}
 		}
 

@@ -17,7 +17,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Manag
             // for authorization first.
             IsAuthorized = !bankAccountInfoModel.IsAwaitingAuthorization;
         }
-        public BankAccountCriticalActionSingleAuthorizationManager(BaseCompatActivity activity, DeleteModel deleteModel, System.Action<string> setMessageFunc) : base(activity, CriticalActionType.DELETE_BANK_ACCOUNT, setMessageFunc)
+        public BankAccountCriticalActionSingleAuthorizationManager(BaseCompatActivity activity, DeleteModel deleteModel, System.Action<string> setMessageFunc) : base(activity, CriticalActionType.BANK_ACCOUNT_DELETE, setMessageFunc)
         {
             IsAuthorized = !deleteModel.AwaitingCriticalActionAuthorization;
         }
@@ -26,7 +26,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Manag
         {
             // Only an authorized deletion leaves the detail screen, because the deleted account no
             // longer exists; every other case stays on the current activity.
-            if (Type == CriticalActionType.DELETE_BANK_ACCOUNT && IsAuthorized)
+            if (Type == CriticalActionType.BANK_ACCOUNT_DELETE && IsAuthorized)
                 return Task.FromResult((BaseCompatActivity)GarmeroAndroid.NavigationActivityOrDefault);
 
             return Task.FromResult(Activity);
@@ -35,8 +35,8 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Manag
         protected override string GetSuccessMessage()
         {
             // Any type other than added or updated falls through to the removal message.
-            if (Type == CriticalActionType.BANK_ACCOUNT_DATA_ADDED) return "Conta bancária adicionada com sucesso";
-            if (Type == CriticalActionType.BANK_ACCOUNT_DATA_UPDATED) return "Alteração salva com sucesso";
+            if (Type == CriticalActionType.BANK_ACCOUNT_INSERT) return "Conta bancária adicionada com sucesso";
+            if (Type == CriticalActionType.BANK_ACCOUNT_UPDATE) return "Alteração salva com sucesso";
             else return "Conta bancária removida com sucesso";
         }
 

@@ -16,14 +16,11 @@ using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.Spinners;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils.Views;
-using Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Dialogs;
 using Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Managers;
-using Garmero.Droid.Views.AccountConfiguration.Information.Commercial.StubViews;
 using Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Views;
 using Garmero.Core.Models.AccountConfiguration.Information.Commercial;
 using Garmero.Core.Models.AccountConfiguration.Information.Commercial.Enums;
 using Garmero.Core.Services;
-using Garmero.Droid.Components.Dialogs.MaterialDialog;
 using Newtonsoft.Json.Linq;
 using AndroidX.Fragment.App;
 
@@ -150,11 +147,11 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Fragme
                 {
                     if (args.CheckedId == mServicesRadio.Id)
                     {
-                        mBusinessActivitySearchView.SetBusinessActivityType(BusinessActivityType.Service);
+                        mBusinessActivitySearchView.SetBusinessActivityType(BusinessActivityType.SERVICE);
                     }
                     else
                     {
-                        mBusinessActivitySearchView.SetBusinessActivityType(BusinessActivityType.Product);
+                        mBusinessActivitySearchView.SetBusinessActivityType(BusinessActivityType.PRODUCT);
                     }
                 }
                 catch (Exception e)
@@ -171,11 +168,11 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Fragme
                 {
                     if (args.CheckedId == mFisicaRadio.Id)
                     {
-                        mCommercialInfo.PersonTypeEnum = PersonTypeEnum.Physical;
+                        mCommercialInfo.PersonTypeEnum = PersonTypeEnum.FISICA;
                     }
                     else
                     {
-                        mCommercialInfo.PersonTypeEnum = PersonTypeEnum.Legal;
+                        mCommercialInfo.PersonTypeEnum = PersonTypeEnum.JURIDICA;
                     }
 
                     FillPersonType();
@@ -487,7 +484,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Fragme
 
             if (mCommercialInfo.BusinessActivity != null)
             {
-                if (mCommercialInfo.BusinessActivity.TypeEnum == BusinessActivityType.Service)
+                if (mCommercialInfo.BusinessActivity.TypeEnum == BusinessActivityType.SERVICE)
                 {
                     mServicesRadio.Checked = true;
                     TextViewUtils.SetParentHint(mBusinessActivityDescriptionText, "Descreva seu serviço");
@@ -613,12 +610,12 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Fragme
                 mStatusDisplayText.Text = text;
                 mStatusDisplayText.SetTextColor(ColorUtils.WARNING);
             }
-            else if (mCommercialInfo.CommercialInfoStatus == CommercialInfoStatus.INCOMPLETE && !mOriginalCommercialInfo.CpfCnpj.IsNullOrWhiteSpace())
+            else if (mCommercialInfo.CommercialInfoStatus == CommercialInfoStatus.PENDING && !mOriginalCommercialInfo.CpfCnpj.IsNullOrWhiteSpace())
             {
                 mStatusDisplayText.Text = AndroidString.Get(Resource.String.onboarding_complete_one_or_more_information);
                 mStatusDisplayText.SetTextColor(ColorUtils.ATTENTION);
             }
-            else if (mCommercialInfo.CommercialInfoStatus == CommercialInfoStatus.WAITING_AUTHORIZATION)
+            else if (mCommercialInfo.CommercialInfoStatus == CommercialInfoStatus.AWAITING_ACTION_AUTHORIZATION)
             {
                 mStatusDisplayText.Text = $"Aguardando autorização via {AuthorizationDeviceService.DeviceTypeName}";
                 mStatusDisplayText.SetTextColor(ColorUtils.ATTENTION);
@@ -784,7 +781,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Fragme
         private bool ValidateFields()
         {
             //PhysicalPerson
-            if (mCommercialInfo.PersonTypeEnum == PersonTypeEnum.Physical)
+            if (mCommercialInfo.PersonTypeEnum == PersonTypeEnum.FISICA)
             {
                 if (!EditTextUtils.ValidateField(mCpfText, () => CpfValidator.Validate(mCommercialInfo.CpfCnpj)))
                 {
@@ -805,7 +802,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Fragme
             }
 
             //LegalPerson
-            if (mCommercialInfo.PersonTypeEnum == PersonTypeEnum.Legal)
+            if (mCommercialInfo.PersonTypeEnum == PersonTypeEnum.JURIDICA)
             {
                 if (!EditTextUtils.ValidateField(mCnpjText, () => CnpjValidator.Validate(mCommercialInfo.CpfCnpj)))
                 {

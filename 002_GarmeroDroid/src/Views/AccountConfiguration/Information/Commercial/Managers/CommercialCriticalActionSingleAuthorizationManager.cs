@@ -11,11 +11,11 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Manage
     {
         public CommercialCriticalActionSingleAuthorizationManager(BaseCompatActivity activity,
             CommercialInfoStatus status, System.Action<string> setMessageFunc)
-            : base(activity, Core.CriticalActionType.CommercialInfoUpdate, setMessageFunc)
+            : base(activity, Core.CriticalActionType.COMMERCIAL_INFO_UPDATE, setMessageFunc)
         {
             // Details still under approval count as unauthorized until the authorization goes
             // through.
-            IsAuthorized = status != CommercialInfoStatus.UnderApproval;
+            IsAuthorized = status != CommercialInfoStatus.AWAITING_ACTION_AUTHORIZATION;
         }
 
         protected override Task<BaseCompatActivity> GetNextActivity()

@@ -39,7 +39,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Views
             {
                 Text = string.Empty;
                 // With no activity given, the field falls back to the service type.
-                SetBusinessActivityType(BusinessActivityType.Service);
+                SetBusinessActivityType(BusinessActivityType.SERVICE);
             }
         }
 
@@ -52,7 +52,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Views
         {
             mBusinessActivityType = businessActivityType;
 
-            Hint = mBusinessActivityType == BusinessActivityType.Service ? "Qual serviço você oferece?" : "Qual produto você vende?";
+            Hint = mBusinessActivityType == BusinessActivityType.SERVICE ? "Qual serviço você oferece?" : "Qual produto você vende?";
 
             // Caso o negócio selecionado for diferente do novo tipo, desmarcar o negócio selecionado
             if (mSelectedBusinessActivity != null && mSelectedBusinessActivity.TypeEnum != mBusinessActivityType)

@@ -4,7 +4,7 @@ using Garmero.Core;
 using Garmero.Core.API.Actions.CreditBureauReport;
 using Garmero.Core.Models.CreditBureauReport;
 using Garmero.Droid.Components.SnackBar;
-using ViewUtils = Garmero.Droid.Utils.Views.ViewUtils;
+using ViewUtils = Garmero.Droid.ViewUtils;
 using Android.Views;
 
 namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Index.Fragments

@@ -1,7 +1,7 @@
 using Android.OS;
 using Android.Views;
 using Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Activities;
-using ViewUtils = Garmero.Droid.Utils.Views.ViewUtils;
+using ViewUtils = Garmero.Droid.ViewUtils;
 
 namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Index.Fragments
 {

@@ -61,12 +61,12 @@ namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Activities
             if (SelectedCustomer != null)
             {
                 RequestDTO = new CreditBureauReportRequestDTO(SelectedCustomer);
-                TrackOrigin = CreditBureauReportTrackOrigin.InformativeState;
+                TrackOrigin = CreditBureauReportTrackOrigin.INFORMATIVE_STATE;
             }
             else
             {
                 RequestDTO = new CreditBureauReportRequestDTO();
-                TrackOrigin = CreditBureauReportTrackOrigin.EmptyState;
+                TrackOrigin = CreditBureauReportTrackOrigin.EMPTY_STATE;
             }
 
             mViewPager = FindViewById<ViewPager2>(Resource.Id.view_pager);

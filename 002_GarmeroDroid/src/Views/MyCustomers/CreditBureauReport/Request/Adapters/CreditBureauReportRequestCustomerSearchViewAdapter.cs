@@ -1,7 +1,7 @@
 using Android.Views;
 using Garmero.Core;
 using Garmero.Droid.Components.Pagination.RecyclerViews;
-using TextViewUtils = Garmero.Droid.Utils.Views.TextViewUtils;
+using TextViewUtils = Garmero.Droid.TextViewUtils;
 
 namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Adapters
 {

@@ -7,7 +7,6 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Models.CreditBureauReport;
 using Garmero.Core.Models.State;
-using Garmero.Droid.Components.Buttons;
 using Garmero.Droid.Components.EditTexts.MaterialTextInput;
 using Garmero.Droid.Components.EditTexts.SearchView.State;
 using Garmero.Droid.Components.Radios.CardRadio;
@@ -15,7 +14,6 @@ using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Managers;
 using Garmero.Droid.Utils;
 using Garmero.Droid.Utils.Views;
-using Garmero.Droid.Views.MyCustomers.CreditBureauReport.Models;
 using Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Views;
 using Garmero.Core.Managers.Segment.Trackers;
 using static Garmero.Droid.Utils.Views.ViewVisibilityUtils;
@@ -54,7 +52,7 @@ namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments {
             // created.
             mCustomerSearchView.PersonType = StepHost.RequestDTO.PersonType;
             mCustomerSearchView.OnItemSelected += (CustomerModel model) => {
-                SetVisible(mStateInformationLayout, true);
+                ViewVisibilityUtils.SetVisible(mStateInformationLayout, true);
                 mCustomerSearchView.Text = model.Name;
                 StepHost.SelectedCustomer = model;
                 StepHost.RequestDTO.CustomerId = model.Id;
@@ -142,14 +140,14 @@ namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments {
             ResetFields();
 
             if (e == mAlreadyRegisteredRadioButton) {
-                SetParentVisible(mCpfCnpjEditText, false);
-                SetVisible(mCustomerSearchView, true);
-                SetVisible(mStateInformationLayout, false);
+                ViewVisibilityUtils.SetParentVisible(mCpfCnpjEditText, false);
+                ViewVisibilityUtils.SetVisible(mCustomerSearchView, true);
+                ViewVisibilityUtils.SetVisible(mStateInformationLayout, false);
                 mStateSearchView.Enabled = false;
             } else {
-                SetParentVisible(mCpfCnpjEditText, true);
-                SetVisible(mCustomerSearchView, false);
-                SetVisible(mStateInformationLayout, true);
+                ViewVisibilityUtils.SetParentVisible(mCpfCnpjEditText, true);
+                ViewVisibilityUtils.SetVisible(mCustomerSearchView, false);
+                ViewVisibilityUtils.SetVisible(mStateInformationLayout, true);
                 mStateSearchView.Enabled = true;
             }
 

@@ -4,11 +4,9 @@ using Android.Views;
 using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Managers.Segment.Trackers;
-using Garmero.Droid.Components.Buttons;
 using Garmero.Droid.Components.ImageViews;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils;
-using Garmero.Droid.Views.MyCustomers.Customer.Activities;
 using Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Activities;
 
 namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments {
@@ -34,7 +32,7 @@ namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments {
 
                 feedbackImageView.SetImageResource(Resource.Drawable.ic_circle_check_complaint_center);
                 feedbackTitle.Text = AndroidString.Get(Resource.String.credit_bureau_report_feedback_success_title, personDocumentType);
-                feedbackSubtitle.Text = AndroidString.Get(Resource.String.credit_bureau_report_feedback_success_subtitle, personDocumentType, StepHost.CreditBureauReport.CpfCnpj.Mask());
+                feedbackSubtitle.Text = AndroidString.Get(Resource.String.credit_bureau_report_feedback_success_subtitle, personDocumentType, CpfCnpjMaskViewModel.Mask(StepHost.CreditBureauReport.CpfCnpj));
 
                 feedbackSubtitle.SetOnClickListener(() => {
                     AndroidDownloadUtils.DownloadCreditBureauReport(this.BaseActivity, StepHost.CreditBureauReport);
@@ -50,7 +48,7 @@ namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments {
                 feedbackTitle.Text = AndroidString.Get(Resource.String.credit_bureau_report_feedback_error_title, personDocumentType);
                 // The typed document takes priority; otherwise the selected client's one is used,
                 // which assumes one of them was set.
-                feedbackSubtitle.Text = AndroidString.Get(Resource.String.credit_bureau_report_feedback_error_subtitle, personDocumentType, (StepHost.RequestDTO.CpfCnpj ?? StepHost.SelectedCustomer.CpfCnpj).Mask(), personDocumentType);
+                feedbackSubtitle.Text = AndroidString.Get(Resource.String.credit_bureau_report_feedback_error_subtitle, personDocumentType, CpfCnpjMaskViewModel.Mask(StepHost.RequestDTO.CpfCnpj ?? StepHost.SelectedCustomer.CpfCnpj), personDocumentType);
             }
 
             view.FindViewById(Resource.Id.ctv_credit_bureau_report_close).SetOnClickListener(() => {

@@ -3,7 +3,6 @@ using Garmero.Core;
 using Garmero.Core.Extensions;
 using Garmero.Core.Managers;
 using Garmero.Core.Managers.Segment.Trackers;
-using Garmero.Droid.Components.Buttons;
 using Garmero.Droid.Components.Radios.CardRadio;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Utils;
@@ -53,13 +52,13 @@ namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments {
 
             naturalPersonRadioButton.CheckedChanged += (sender, button) => {
                 MobileAlertManager.TrackAction("CreditBureauReportRequestPersonTypeStepFragment.OnViewCreated", "naturalPersonRadioButton");
-                StepHost.RequestDTO.PersonType = PersonTypeEnum.NATURAL;
+                StepHost.RequestDTO.PersonType = PersonTypeEnum.FISICA;
                 advanceButton.SetEnabledWithAlpha();
             };
 
             legalPersonRadioButton.CheckedChanged += (sender, button) => {
                 MobileAlertManager.TrackAction("CreditBureauReportRequestPersonTypeStepFragment.OnViewCreated", "legalPersonRadioButton");
-                StepHost.RequestDTO.PersonType = PersonTypeEnum.LEGAL;
+                StepHost.RequestDTO.PersonType = PersonTypeEnum.JURIDICA;
                 advanceButton.SetEnabledWithAlpha();
             };
 
@@ -68,7 +67,7 @@ namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments {
             if (legalPersonRadioButton.IsChecked || naturalPersonRadioButton.IsChecked) {
                 var validationLog = MobileAlertManager.ValidateParameters(legalPersonRadioButton.IsChecked, naturalPersonRadioButton.IsChecked);
                 MobileAlertManager.Alert("CreditBureauReportRequestPersonTypeStepFragment.OnViewCreated", "Abriu a tela com uma opção já selecionada\n" + validationLog);
-                StepHost.RequestDTO.PersonType = legalPersonRadioButton.IsChecked ? PersonTypeEnum.LEGAL : PersonTypeEnum.NATURAL;
+                StepHost.RequestDTO.PersonType = legalPersonRadioButton.IsChecked ? PersonTypeEnum.JURIDICA : PersonTypeEnum.FISICA;
                 advanceButton.SetEnabledWithAlpha();
             }
         }

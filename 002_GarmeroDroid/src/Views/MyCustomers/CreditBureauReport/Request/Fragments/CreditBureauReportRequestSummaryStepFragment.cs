@@ -5,8 +5,8 @@ using Garmero.Droid.Components.EditTexts.SearchView.State;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Interfaces;
-using TextViewUtils = Garmero.Droid.Utils.Views.TextViewUtils;
-using ViewUtils = Garmero.Droid.Utils.Views.ViewUtils;
+using TextViewUtils = Garmero.Droid.TextViewUtils;
+using ViewUtils = Garmero.Droid.ViewUtils;
 using ViewVisibilityUtils = Garmero.Droid.Utils.Views.ViewVisibilityUtils;
 
 namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments

@@ -5,8 +5,8 @@ using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Interfaces;
-using TextViewUtils = Garmero.Droid.Utils.Views.TextViewUtils;
-using ViewUtils = Garmero.Droid.Utils.Views.ViewUtils;
+using TextViewUtils = Garmero.Droid.TextViewUtils;
+using ViewUtils = Garmero.Droid.ViewUtils;
 using Android.Views;
 
 namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments

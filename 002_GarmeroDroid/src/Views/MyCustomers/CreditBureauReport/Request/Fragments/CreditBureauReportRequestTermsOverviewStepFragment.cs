@@ -2,7 +2,7 @@ using Android.OS;
 using AndroidX.ViewPager.Widget;
 using Garmero.Core.Managers.Segment.Trackers;
 using Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Interfaces;
-using ViewUtils = Garmero.Droid.Utils.Views.ViewUtils;
+using ViewUtils = Garmero.Droid.ViewUtils;
 using Android.Views;
 
 namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments

@@ -10,7 +10,7 @@ using System.Collections.Generic;
 namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Activities
 {
     [Android.App.Activity(Label = "", Icon = "@drawable/icon_garmero", Theme = "@style/MyTheme.NoWindowTranslucentStatus", ScreenOrientation = Android.Content.PM.ScreenOrientation.Unspecified, WindowSoftInputMode = Android.Views.SoftInput.AdjustResize)]
-    public class CustomerDetailEditActivity : Garmero.Droid.Views.Base.BaseCompatActivity, OnChipClickListener, OnChipChangeListener, OnChipListChangeListener, OnChipLostFocusListener
+    public class CustomerDetailEditActivity : Garmero.Droid.BaseCompatActivity, OnChipClickListener, OnChipChangeListener, OnChipListChangeListener, OnChipLostFocusListener
     {
         protected override int LayoutResource => Resource.Layout.activity_customer_detail_edit;
 
@@ -741,7 +741,7 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Activities
 
             // Only a successful result from the contact import screen is used. Cancelling leaves
             // the fields as they were.
-            if (requestCode == AndroidContactImportActivity.RESULT_CODE && resultCode == Result.Ok)
+            if (requestCode == AndroidContactImportActivity.REQUEST_CODE && resultCode == Result.Ok)
             {
                 FillFromContact(IntentUtils.GetModel<ContactModel>(data));
             }

@@ -12,7 +12,6 @@ using Garmero.Core.Models.Customer.Enums;
 using Garmero.Core.Models.Error;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils.Views;
-using Garmero.Droid.Views.MyCustomers.Customer.Activities;
 using Garmero.Droid.Views.MyCustomers.Customer.Detail.Views;
 using Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Activities;
 
@@ -103,7 +102,7 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Activities {
                 mPaymentsButton.EnableAfter(100);
                 // The payments fragment is filtered to this client, then this screen closes so the
                 // user lands on it.
-                NavigationActivity?.ChangeFragment<PaymentFragment>(SideBarTabId.DEFAULT_PAYMENTS_VIEW, (fragment) => {
+                NavigationActivity?.ChangeFragment<PaymentFragment>(SideBarTabId.PAYMENT_ALL, (fragment) => {
                     fragment.SetSearch(mCustomerModel);
                 });
                 OnBackPressed();
@@ -142,7 +141,7 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Activities {
                     builder.SetPositiveButton(Resource.String.toolbar_customer_detail_delete_customer_button_confirm, async (sender, args) => await DeleteCustomer(deletePendingPaymentsCheckBox.Checked));
                     break;
 
-                case CustomerAction.CREDIT_BUREAU_REPORT:
+                case CustomerAction.REQUEST_CREDIT_BUREAU_REPORT:
                     CreditBureauReportRequestHostActivity.Start(this, mCustomerModel);
                     break;
                 default:

@@ -9,6 +9,7 @@ using Android.Widget;
 using Garmero.Core;
 using Garmero.Droid.Components.SnackBar;
 using Garmero.Droid.Utils.Views;
+using Garmero.Droid.Components.CustomViews;
 
 namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Views
 {
@@ -287,7 +288,7 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Views
 
             // A warning before the due date with a positive offset lets the user pick the number
             // of days; an offset of zero means the due date itself and uses the fixed text below.
-            if (eventType == NotificationEventEnum.PAYMENT_DUE_DATE_WARNING && scheduleType == NotificationScheduleEnum.BEFORE_DUE_DATE && notification.ScheduleOffset > 0)
+            if (eventType == NotificationEventEnum.PAYMENT_DUEDATE_WARNING && scheduleType == NotificationScheduleEnum.BEFORE && notification.ScheduleOffset > 0)
             {
                 notificationDescriptionText.Text = "Enviar as cobranças:";
                 ViewVisibilityUtils.SetVisible(notificationSpinner, true);
@@ -301,7 +302,7 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Views
                     await SaveNotificationOffset(notification, adapter.GetItem(pos), notificationSpinner);
                 });
             }
-            else if (eventType == NotificationEventEnum.PAYMENT_OVERDUE && scheduleType == NotificationScheduleEnum.AFTER_DUE_DATE_RECURRENT)
+            else if (eventType == NotificationEventEnum.PAYMENT_OVERDUE && scheduleType == NotificationScheduleEnum.AFTER)
             {
                 notificationDescriptionText.Text = "Enviar as cobranças vencidas a cada:";
                 ViewVisibilityUtils.SetVisible(notificationSpinner, true);
@@ -315,7 +316,7 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Views
                     await SaveNotificationOffset(notification, adapter.GetItem(pos), notificationSpinner);
                 });
             }
-            else if (eventType == NotificationEventEnum.PAYMENT_DUE_DATE_WARNING && scheduleType == NotificationScheduleEnum.BEFORE_DUE_DATE && notification.ScheduleOffset == 0)
+            else if (eventType == NotificationEventEnum.PAYMENT_DUEDATE_WARNING && scheduleType == NotificationScheduleEnum.BEFORE && notification.ScheduleOffset == 0)
             {
                 notificationDescriptionText.Text = Locales.Translate($"NOTIFICATION_{notification.Event}.{notification.Schedule}.{notification.ScheduleOffset}");
                 ViewVisibilityUtils.SetVisible(notificationSpinner, false);

@@ -14,7 +14,6 @@ using Garmero.Core.Models.Pix.QrCode;
 using Garmero.Core.Models.Pix.QrCode.Pay.Request;
 using Garmero.Core.Services;
 using Garmero.Droid.Components.EditTexts.MaterialTextInput;
-using Garmero.Droid.Components.SnackBars;
 using Garmero.Droid.Components.TextViews;
 using Garmero.Droid.Managers;
 using Garmero.Droid.Utils.Views;
@@ -25,6 +24,7 @@ using Garmero.Droid.Views.Pix.Common.Authorization.Activities;
 using Garmero.Droid.Views.Pix.QrCode.Activities.Pay;
 using Google.Android.Material.Snackbar;
 using Humanizer;
+using Garmero.Droid.Components;
 
 namespace Garmero.Droid.Views.Pix.QrCode.Activities.Pay
 {
@@ -248,7 +248,7 @@ namespace Garmero.Droid.Views.Pix.QrCode.Activities.Pay
 
                 // The payment runs through the critical-action authorization flow. The async
                 // feedback screen opens only from the completion callback.
-                SynchronousAuthorizationHelper.ResolveAction<PixSynchronousAuthorizationActivity, PixPayQrCodeRequestDTO>(this, CriticalActionType.PIX_PAY, mPixPayQrCodeRequestDTO, (_) => PixAsynchronousFeedbackActivity.Start(this, PixAsynchronousFeedbackType.PIX_QR_CODE_PAY));
+                SynchronousAuthorizationHelper.ResolveAction<PixSynchronousAuthorizationActivity, PixPayQrCodeRequestDTO>(this, CriticalActionType.PIX_SAVE_QR_CODE_DEBIT, mPixPayQrCodeRequestDTO, (_) => PixAsynchronousFeedbackActivity.Start(this, PixAsynchronousFeedbackType.QR_CODE_PAYED, null));
             }));
         }
 

@@ -1,0 +1,65 @@
+// The device's part: boots the app on the Android stand-in, prints the screen, then reads one command
+// a line (type ID TEXT, click ID, check ID, select ID N, item ID N, menu ID, back, screen, quit) and
+// prints the screen again after each.
+// dotnet run --project examples/Start -- --server http://127.0.0.1:5080
+using System;
+using System.Net.Http;
+using Android.Host;
+using Garmero.Core;
+
+namespace Garmero.Start
+{
+    public static class Program
+    {
+        public static void Main(string[] args)
+        {
+            int at = Array.IndexOf(args, "--server");
+            string server = at >= 0 && at + 1 < args.Length ? args[at + 1] : Environment.GetEnvironmentVariable(Connection.SERVER_URL_VARIABLE);
+            Connect(server);
+
+            Device.Boot(typeof(Garmero.Droid.GarmeroAndroid));
+            Print();
+            string line;
+            while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
+            {
+                try
+                {
+                    if (!Device.Execute(line))
+                    {
+                        Console.WriteLine("? " + line);
+                        continue;
+                    }
+                }
+                catch (HostException ex)
+                {
+                    Console.WriteLine("! " + ex.Message);
+                }
+                Print();
+            }
+        }
+
+        /// <summary>
+        /// Points the app at the server and takes that server's password key, unless set already.
+        /// </summary>
+        public static void Connect(string server)
+        {
+            DebugSettings.CustomDebugUrl = server;
+            if (string.IsNullOrEmpty(DebugSettings.CustomPasswordPublicKey) && !string.IsNullOrEmpty(server))
+            {
+                using (var client = new HttpClient())
+                {
+                    DebugSettings.CustomPasswordPublicKey = client.GetStringAsync(server.TrimEnd('/') + "/passwordPublicKey").Result;
+                }
+            }
+        }
+
+        private static void Print()
+        {
+            foreach (var error in Device.TakeErrors())
+            {
+                Console.WriteLine("! " + error.GetType().Name + ": " + error.Message);
+            }
+            Console.WriteLine(Device.Screen());
+        }
+    }
+}
