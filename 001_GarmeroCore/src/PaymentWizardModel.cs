@@ -10,11 +10,12 @@ namespace Garmero.Core
     public class PaymentWizardModel
     {
         public decimal Value { get; set; }
-        public DateTime DueDate { get; set; }
+        // A new charge falls due today and recurs monthly until the user picks otherwise.
+        public DateTime DueDate { get; set; } = DateTime.Today;
         public ChargeTypeEnum ChargeType { get; set; }
         public ReceiptType ReceiptType { get; set; }
         public int Installments { get; set; }
-        public CycleEnum SubscriptionCycle { get; set; }
+        public CycleEnum SubscriptionCycle { get; set; } = CycleEnum.MONTHLY;
         public DateTime? SubscriptionEndDate { get; set; }
         public string Description { get; set; }
         public List<BillingTypeEnum> BillingTypes { get; set; } = new List<BillingTypeEnum>();

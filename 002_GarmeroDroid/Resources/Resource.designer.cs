@@ -3334,6 +3334,11 @@ namespace Garmero.Droid
             public const int my_money_tab_bill_payment = 2131889237;
             public const int my_money_tab_extract = 2131889238;
             public const int my_money_tab_transfer = 2131889239;
+            public const int my_money_transfer_registered_account = 2131897101;
+            public const int my_money_transfer_new_account = 2131897102;
+            public const int my_money_bill_scan = 2131897103;
+            public const int my_money_bill_upload = 2131897104;
+            public const int receivable_anticipation_PENDING_SCHEDULE = 2131897105;
             public const int nav_home = 2131889240;
             public const int navigation_product_promotion_boleto_expired_text = 2131889241;
             public const int navigation_product_promotion_boleto_text = 2131889242;
@@ -3912,6 +3917,8 @@ namespace Garmero.Droid
             public const int StatusPending = 2131889815;
             public const int Undefined = 2131889816;
             public const int WasSend = 2131889817;
+            public const int customer_action_EDIT = 2131889901;
+            public const int customer_action_RESTORE = 2131889903;
         }
 
         public partial class Style

@@ -44,7 +44,9 @@ namespace Garmero.Droid
             Invalidate();
         }
 
-        public void SetBackgroundColor(int color) => SetBackgroundColor(new Color(color));
+        // Through View: the override is not an overload candidate here, so a plain call would pick
+        // this int overload again (Color converts to int).
+        public void SetBackgroundColor(int color) => ((View)this).SetBackgroundColor(new Color(color));
 
         public void SetProgress(float progress)
         {

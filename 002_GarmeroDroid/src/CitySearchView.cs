@@ -47,7 +47,9 @@ namespace Garmero.Droid
         public CitySearchView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
             this.handler = new Handler();
-            this.cityText = new GarmeroEditText(context, Resource.Attribute.fieldStyle);
+            // The field style comes from SetStyle below; the (Context, int) constructor takes a hint
+            // string id, not a style attribute.
+            this.cityText = new GarmeroEditText(context, (IAttributeSet)null);
             this.cityText.SetStyle(Resource.Style.FieldStyle);
             // The field is disabled during the open and re-enabled one second later, so repeated
             // taps cannot stack several search overlays.

@@ -4,14 +4,15 @@ using Garmero.Core.Managers;
 namespace Garmero.Droid
 {
     /// <summary>
-    /// Step routing. GetCurrentStepId finds the first incomplete step from the saved data, for
-    /// resuming; GetNextStepId gives the step after the current one.
+    /// Step routing over the steps ExternalOnboardingStepsBuilder builds. GetCurrentStepId finds
+    /// the first incomplete step from the saved data, for resuming; GetNextStepId gives the step
+    /// after the current one.
     /// </summary>
     public class ExternalOnboardingStepManagerHelper
     {
         /// <summary>
         /// Checks run in flow order and return the first gap, so reordering them changes where a
-        /// resumed session lands. Intro, separator and validation steps are never returned here.
+        /// resumed session lands. Intro, confirmation and validation steps are never returned here.
         /// </summary>
         public static ExternalOnboadingStepId GetCurrentStepId()
         {
@@ -23,49 +24,48 @@ namespace Garmero.Droid
             if ( data.PersonType == PersonTypeEnum.FISICA )
             {
                 if ( data.Cpf.IsNullOrEmpty() )
-                    return ExternalOnboadingStepId.TAX_ID;
+                    return ExternalOnboadingStepId.CPF;
 
                 bool nameOrBirthDayAreMissing = data.BirthDate.IsNullOrEmpty() || data.Name.IsNullOrEmpty();
                 if ( nameOrBirthDayAreMissing )
-                    return ExternalOnboadingStepId.MORE_INFORMATION_PERSON;
+                    return ExternalOnboadingStepId.BIRTH_DATE;
             }
             else
             {
-                // A company needs both the tax number and the company name, and both are collected
-                // on one step.
+                // A company needs both the tax number and the company name; the CNPJ step leads
+                // to the company step when the name is not found.
                 if ( data.Cnpj.IsNullOrEmpty() || data.Company.IsNullOrEmpty() )
-                    return ExternalOnboadingStepId.MORE_INFORMATION_COMPANY;
+                    return ExternalOnboadingStepId.CNPJ;
             }
 
-            // With no postal code, resuming opens the house-number step, not the postal-code step.
             if ( data.Address.PostalCode.IsNullOrEmpty() )
-                return ExternalOnboadingStepId.ADDRESS_HOUSE_NUMBER;
+                return ExternalOnboadingStepId.POSTAL_CODE;
 
             if ( data.IsAddressCompleted() == false )
-                return ExternalOnboadingStepId.ADDRESS_COMPLEMENT;
+                return ExternalOnboadingStepId.ADDRESS;
 
             // Asked only when the commercial-info response said it is required; otherwise a
             // missing activity is no gap.
             if ( data.BusinessActivity.IsNull() && data.ShouldRequestBusinessActivity )
-                return ExternalOnboadingStepId.BUSINESS_ACTIVITY_INFO;
+                return ExternalOnboadingStepId.BUSINESS_ACTIVITY_TYPE;
 
             if ( data.MobilePhone.IsNullOrEmpty() )
                 return ExternalOnboadingStepId.MOBILE_PHONE;
 
             if ( data.BankAccountInfo.BankAccountInfoId.IsNull() )
-                return ExternalOnboadingStepId.BANK_ACCOUNT_INFO;
+                return ExternalOnboadingStepId.BANK_ACCOUNT_INFO_INTRODUCTION;
 
             if ( ExternalOnboardingService.ShouldRequestIdentificationDocument() )
-                return ExternalOnboadingStepId.DOCUMENT;
+                return ExternalOnboadingStepId.DOCUMENT_INTRODUCTION;
 
             if ( ExternalOnboardingService.ShouldRequestIdentificationSelfieDocument() )
-                return ExternalOnboadingStepId.SELFIE_DOCUMENT;
+                return ExternalOnboadingStepId.DOCUMENT_SELFIE_INTRODUCTION;
 
-            return ExternalOnboadingStepId.REVIEW;
+            return ExternalOnboadingStepId.END;
         }
 
         /// <summary>
-        /// Unlisted steps, REVIEW included, give NONE. Each call is logged with the current step.
+        /// Unlisted steps, END included, give NONE. Each call is logged with the current step.
         /// </summary>
         public static ExternalOnboadingStepId GetNextStepId()
         {
@@ -73,48 +73,48 @@ namespace Garmero.Droid
 
             MobileAlertManager.TrackAction( "ExternalOnboardingManagerView", $"GetNextStepId - {current}" );
 
-            if ( current == ExternalOnboadingStepId.WELCOME )
-                return ExternalOnboadingStepId.SEPARATOR_1;
+            if ( current == ExternalOnboadingStepId.LOGIN_REGISTER )
+                return ExternalOnboadingStepId.WELCOME;
 
-            if ( current == ExternalOnboadingStepId.SEPARATOR_1 )
-                return ExternalOnboadingStepId.BANKS_INFO;
+            if ( current == ExternalOnboadingStepId.WELCOME )
+                return ExternalOnboadingStepId.EMAIL;
+
+            if ( current == ExternalOnboadingStepId.EMAIL )
+                return ExternalOnboadingStepId.PASSWORD;
+
+            if ( current == ExternalOnboadingStepId.PASSWORD )
+                return ExternalOnboadingStepId.PERSON_TYPE;
 
             if ( current == ExternalOnboadingStepId.PERSON_TYPE )
                 return NextStepFromPersonType();
 
-            // Individuals are always sent from the tax-number step to name and birth date, even
-            // when those are already filled.
-            if ( current == ExternalOnboadingStepId.TAX_ID )
-                return ExternalOnboadingStepId.MORE_INFORMATION_PERSON;
+            // Individuals are always sent from the tax-number step to the birth date, even when
+            // it is already filled.
+            if ( current == ExternalOnboadingStepId.CPF )
+                return ExternalOnboadingStepId.BIRTH_DATE;
 
-            if ( current == ExternalOnboadingStepId.MORE_INFORMATION_COMPANY )
+            if ( current == ExternalOnboadingStepId.CNPJ )
                 return NextStepFromCnpj();
 
-            if ( current == ExternalOnboadingStepId.MORE_INFORMATION_PERSON )
+            if ( current == ExternalOnboadingStepId.BIRTH_DATE )
                 return NextStepFromBirthDate();
 
-            if ( current == ExternalOnboadingStepId.HAS_APPLIED_FOR_LOAN )
-                return ExternalOnboadingStepId.ADDRESS_POSTAL_CODE;
+            if ( current == ExternalOnboadingStepId.NAME )
+                return ExternalOnboadingStepId.DATA_CONFIRMATION;
 
-            if ( current == ExternalOnboadingStepId.MORE_INFORMATION_COMPANY_WITH_SUGGESTION )
-                return ExternalOnboadingStepId.ADDRESS_POSTAL_CODE;
+            if ( current == ExternalOnboadingStepId.COMPANY )
+                return ExternalOnboadingStepId.DATA_CONFIRMATION;
 
-            if ( current == ExternalOnboadingStepId.BANKS_INFO )
-                return ExternalOnboadingStepId.SEPARATOR_2;
+            if ( current == ExternalOnboadingStepId.DATA_CONFIRMATION )
+                return ExternalOnboadingStepId.POSTAL_CODE;
 
-            if ( current == ExternalOnboadingStepId.SEPARATOR_2 )
-                return ExternalOnboadingStepId.PERSON_TYPE;
+            if ( current == ExternalOnboadingStepId.POSTAL_CODE )
+                return ExternalOnboadingStepId.ADDRESS;
 
-            if ( current == ExternalOnboadingStepId.ADDRESS_POSTAL_CODE )
-                return ExternalOnboadingStepId.ADDRESS_HOUSE_NUMBER;
-
-            if ( current == ExternalOnboadingStepId.ADDRESS_HOUSE_NUMBER )
-                return ExternalOnboadingStepId.ADDRESS_COMPLEMENT;
-
-            if ( current == ExternalOnboadingStepId.ADDRESS_COMPLEMENT )
+            if ( current == ExternalOnboadingStepId.ADDRESS )
                 return NextStepFromAddress();
 
-            if ( current == ExternalOnboadingStepId.BUSINESS_ACTIVITY_INFO )
+            if ( current == ExternalOnboadingStepId.BUSINESS_ACTIVITY_TYPE )
                 return ExternalOnboadingStepId.BUSINESS_ACTIVITY;
 
             if ( current == ExternalOnboadingStepId.BUSINESS_ACTIVITY )
@@ -132,44 +132,44 @@ namespace Garmero.Droid
             if ( current == ExternalOnboadingStepId.MOBILE_PHONE_VALIDATION_SUCCESS )
                 return NextStepFromMobilePhoneValidationSuccess();
 
-            if ( current == ExternalOnboadingStepId.BANK_ACCOUNT_INFO )
-                return ExternalOnboadingStepId.SEPARATOR_1_FINANCIAL_DATA;
+            if ( current == ExternalOnboadingStepId.BANK_ACCOUNT_INFO_INTRODUCTION )
+                return ExternalOnboadingStepId.BANK_ACCOUNT_INFO_THIRD_PARTY;
 
-            if ( current == ExternalOnboadingStepId.SEPARATOR_1_FINANCIAL_DATA )
-                return ExternalOnboadingStepId.BANKS_INFO_FINANCIAL_DATA;
+            if ( current == ExternalOnboadingStepId.BANK_ACCOUNT_INFO_THIRD_PARTY )
+                return ExternalOnboadingStepId.BANK_ACCOUNT_INFO_SELECT_BANK;
 
-            if ( current == ExternalOnboadingStepId.BANKS_INFO_FINANCIAL_DATA )
-                return ExternalOnboadingStepId.SEPARATOR_2_FINANCIAL_DATA;
+            if ( current == ExternalOnboadingStepId.BANK_ACCOUNT_INFO_SELECT_BANK )
+                return ExternalOnboadingStepId.BANK_ACCOUNT_INFO_TYPE;
 
-            if ( current == ExternalOnboadingStepId.SEPARATOR_2_FINANCIAL_DATA )
-                return ExternalOnboadingStepId.FINANCIAL_DATA_INFO;
+            if ( current == ExternalOnboadingStepId.BANK_ACCOUNT_INFO_TYPE )
+                return ExternalOnboadingStepId.BANK_ACCOUNT_INFO_DATA;
 
-            if ( current == ExternalOnboadingStepId.FINANCIAL_DATA_INFO )
-                return ExternalOnboadingStepId.BANK_ACCOUNT;
+            if ( current == ExternalOnboadingStepId.BANK_ACCOUNT_INFO_DATA )
+                return ExternalOnboadingStepId.BANK_ACCOUNT_INFO_SAVED;
 
-            if ( current == ExternalOnboadingStepId.BANK_ACCOUNT )
+            if ( current == ExternalOnboadingStepId.BANK_ACCOUNT_INFO_SAVED )
                 return NextStepFromBankAccountInfoSaved();
 
+            if ( current == ExternalOnboadingStepId.DOCUMENT_INTRODUCTION )
+                return ExternalOnboadingStepId.DOCUMENT_TYPE;
+
+            if ( current == ExternalOnboadingStepId.DOCUMENT_TYPE )
+                return ExternalOnboadingStepId.DOCUMENT;
+
             if ( current == ExternalOnboadingStepId.DOCUMENT )
-                return ExternalOnboadingStepId.DOCUMENT_FRONT;
+                return ExternalOnboadingStepId.DOCUMENT_SAVED;
 
-            if ( current == ExternalOnboadingStepId.DOCUMENT_FRONT )
-                return ExternalOnboadingStepId.DOCUMENT_BACK;
-
-            if ( current == ExternalOnboadingStepId.DOCUMENT_BACK )
-                return ExternalOnboadingStepId.DOCUMENT_PENDING;
-
-            if ( current == ExternalOnboadingStepId.DOCUMENT_PENDING )
+            if ( current == ExternalOnboadingStepId.DOCUMENT_SAVED )
                 return NextStepFromDocumentSaved();
 
-            if ( current == ExternalOnboadingStepId.SELFIE_DOCUMENT )
-                return ExternalOnboadingStepId.SELFIE_DOCUMENT_FRONT;
+            if ( current == ExternalOnboadingStepId.DOCUMENT_SELFIE_INTRODUCTION )
+                return ExternalOnboadingStepId.DOCUMENT_SELFIE;
 
-            if ( current == ExternalOnboadingStepId.SELFIE_DOCUMENT_FRONT )
-                return ExternalOnboadingStepId.SELFIE_DOCUMENT_PENDING;
+            if ( current == ExternalOnboadingStepId.DOCUMENT_SELFIE )
+                return ExternalOnboadingStepId.DOCUMENT_SELFIE_SAVED;
 
-            if ( current == ExternalOnboadingStepId.SELFIE_DOCUMENT_PENDING )
-                return ExternalOnboadingStepId.REVIEW;
+            if ( current == ExternalOnboadingStepId.DOCUMENT_SELFIE_SAVED )
+                return ExternalOnboadingStepId.END;
 
             return ExternalOnboadingStepId.NONE;
         }
@@ -177,34 +177,34 @@ namespace Garmero.Droid
         private static ExternalOnboadingStepId NextStepFromPersonType()
         {
             if ( SharedExternalOnboarding.Data.PersonType == PersonTypeEnum.FISICA )
-                return ExternalOnboadingStepId.TAX_ID;
+                return ExternalOnboadingStepId.CPF;
 
-            return ExternalOnboadingStepId.MORE_INFORMATION_COMPANY;
+            return ExternalOnboadingStepId.CNPJ;
         }
 
         private static ExternalOnboadingStepId NextStepFromCnpj()
         {
             // A single name from the revenue service is taken as is; zero, several or no lookup at
-            // all shows the suggestion step.
+            // all shows the company step.
             if ( SharedExternalOnboarding.Data.RevenueService?.CompanyNames?.Count == 1 )
-                return ExternalOnboadingStepId.ADDRESS_POSTAL_CODE;
+                return ExternalOnboadingStepId.DATA_CONFIRMATION;
 
-            return ExternalOnboadingStepId.MORE_INFORMATION_COMPANY_WITH_SUGGESTION;
+            return ExternalOnboadingStepId.COMPANY;
         }
 
         private static ExternalOnboadingStepId NextStepFromBirthDate()
         {
-            // Any revenue-service result skips the loan question; no result asks it.
+            // Any revenue-service result brings the name; no result asks for it.
             if ( SharedExternalOnboarding.Data.RevenueService.IsNotNull() )
-                return ExternalOnboadingStepId.ADDRESS_POSTAL_CODE;
+                return ExternalOnboadingStepId.DATA_CONFIRMATION;
 
-            return ExternalOnboadingStepId.HAS_APPLIED_FOR_LOAN;
+            return ExternalOnboadingStepId.NAME;
         }
 
         private static ExternalOnboadingStepId NextStepFromAddress()
         {
             if ( SharedExternalOnboarding.Data.ShouldRequestBusinessActivity )
-                return ExternalOnboadingStepId.BUSINESS_ACTIVITY_INFO;
+                return ExternalOnboadingStepId.BUSINESS_ACTIVITY_TYPE;
 
             return ExternalOnboadingStepId.MOBILE_PHONE;
         }
@@ -217,7 +217,7 @@ namespace Garmero.Droid
                 return ExternalOnboadingStepId.MOBILE_PHONE;
 
             // With a phone already on file, this jumps to the first remaining gap, for example
-            // BANK_ACCOUNT_INFO, skipping the phone steps.
+            // BANK_ACCOUNT_INFO_INTRODUCTION, skipping the phone steps.
             return GetCurrentStepId();
         }
 
@@ -240,23 +240,23 @@ namespace Garmero.Droid
 
         private static ExternalOnboadingStepId NextStepFromMobilePhoneValidationSuccess()
         {
-            return ExternalOnboadingStepId.BANK_ACCOUNT_INFO;
+            return ExternalOnboadingStepId.BANK_ACCOUNT_INFO_INTRODUCTION;
         }
 
         private static ExternalOnboadingStepId NextStepFromDocumentSaved()
         {
             if ( ExternalOnboardingService.ShouldRequestIdentificationSelfieDocument() )
-                return ExternalOnboadingStepId.SELFIE_DOCUMENT;
+                return ExternalOnboadingStepId.DOCUMENT_SELFIE_INTRODUCTION;
 
-            return ExternalOnboadingStepId.REVIEW;
+            return ExternalOnboadingStepId.END;
         }
 
         private static ExternalOnboadingStepId NextStepFromBankAccountInfoSaved()
         {
             if ( ExternalOnboardingService.ShouldRequestIdentificationDocument() )
-                return ExternalOnboadingStepId.DOCUMENT;
+                return ExternalOnboadingStepId.DOCUMENT_INTRODUCTION;
 
-            return ExternalOnboadingStepId.REVIEW;
+            return ExternalOnboadingStepId.END;
         }
     }
 }

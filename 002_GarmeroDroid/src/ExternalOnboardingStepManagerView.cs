@@ -376,7 +376,7 @@ namespace Garmero.Droid
 
         private ExternalOnboadingStepId GetFirstStepId()
         {
-            if (AppSharedSettings.CanShowExternalOnboardingIntruduction) return ExternalOnboadingStepId.INTRODUCTION;
+            if (AppSharedSettings.CanShowExternalOnboardingIntruduction) return ExternalOnboadingStepId.LOGIN_REGISTER;
 
             return ExternalOnboadingStepId.WELCOME;
         }

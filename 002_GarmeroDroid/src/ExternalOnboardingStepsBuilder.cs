@@ -226,15 +226,15 @@ namespace Garmero.Droid
 
         /// <summary>
         /// Both buttons carry actions instead of back and forward, so VerticalButton stacks the two
-        /// long titles.
+        /// long titles: the left one (back) opens login, the right one (forward) starts sign-up.
         /// </summary>
         private ExternalOnboardingStepViewModel GetLoginRegisterStep()
         {
             return new ExternalOnboardingStepViewModel
             {
                 Id = ExternalOnboadingStepId.LOGIN_REGISTER,
-                LeftButtonTitle = Resource.String.fragment_external_onboarding_login_register_button_register,
-                RightButtonTitle = Resource.String.fragment_external_onboarding_login_register_button_access_account,
+                LeftButtonTitle = Resource.String.fragment_external_onboarding_login_register_button_access_account,
+                RightButtonTitle = Resource.String.fragment_external_onboarding_login_register_button_register,
                 VerticalButton = true,
                 ShouldHideCloseButton = true,
                 BuildBaseStepViewFunc = () => { return new ExternalOnboardingLoginRegisterStepView(mActivity); }

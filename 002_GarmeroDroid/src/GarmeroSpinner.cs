@@ -81,10 +81,10 @@ namespace Garmero.Droid
         private void SetSpinnerWidthByRow(int position)
         {
             // This row is built without a recycled view or parent and is used only to measure its
-            // text.
+            // text, the row's textSpinner (the id BaseGarmeroSpinnerAdapter binds).
             View dropDownView = mBaseAdapter.GetView(position, null, null);
 
-            TextView selectedView = dropDownView.FindViewById<TextView>(Resource.Id.garmero_spinner_item_text);
+            TextView selectedView = dropDownView.FindViewById<TextView>(Resource.Id.textSpinner);
 
             Rect textBounds = new Rect();
 

@@ -1,7 +1,7 @@
 // The device's part: boots the app on the Android stand-in, prints the screen, then reads one command
 // a line (type ID TEXT, click ID, check ID, select ID N, item ID N, menu ID, back, screen, quit) and
 // prints the screen again after each.
-// dotnet run --project examples/Start -- --server http://127.0.0.1:5080
+// dotnet run --project examples/Start -- --server http://127.0.0.1:5080 [--grant]
 using System;
 using System.Net.Http;
 using Android.Host;
@@ -16,6 +16,8 @@ namespace Garmero.Start
             int at = Array.IndexOf(args, "--server");
             string server = at >= 0 && at + 1 < args.Length ? args[at + 1] : Environment.GetEnvironmentVariable(Connection.SERVER_URL_VARIABLE);
             Connect(server);
+            // --grant: the user allows the permissions the app asks for (phone state at the first log-in).
+            Device.GrantPermissions = Array.IndexOf(args, "--grant") >= 0;
 
             Device.Boot(typeof(Garmero.Droid.GarmeroAndroid));
             Print();

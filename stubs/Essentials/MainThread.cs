@@ -35,11 +35,13 @@ namespace Xamarin.Essentials
 
         public static Task InvokeOnMainThreadAsync(Action action)
         {
-            return InvokeOnMainThreadAsync<object>(() =>
+            // Typed as Func<object>: a bare lambda returning null binds to the Func<Task<T>>
+            // overload, which would then await null.
+            return InvokeOnMainThreadAsync<object>((Func<object>)(() =>
             {
                 action();
                 return null;
-            });
+            }));
         }
 
         public static Task<T> InvokeOnMainThreadAsync<T>(Func<T> func)

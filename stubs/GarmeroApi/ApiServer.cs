@@ -11,6 +11,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using Microsoft.Extensions.Primitives;
 
@@ -45,15 +46,17 @@ namespace GarmeroApi
         };
 
         /// <summary>
-        /// Starts the server on url (port 0 picks a free one; read the bound address from Urls).
+        /// Starts the server on url (port 0 picks a free one; read the bound address from Urls). Its
+        /// Store is in Services, for tests that seed records.
         /// </summary>
         public static WebApplication Start(string url, string seedFile = null)
         {
             var builder = WebApplication.CreateBuilder();
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             builder.WebHost.UseUrls(url);
-            var app = builder.Build();
             var store = new Store(seedFile);
+            builder.Services.AddSingleton(store);
+            var app = builder.Build();
             app.Run(context => Handle(context, store));
             app.StartAsync().GetAwaiter().GetResult();
             return app;
@@ -82,6 +85,8 @@ namespace GarmeroApi
                 result = store.SignUp(UserPath, fields);
             else if (post && path == UserPath + "/show")
                 result = store.LogIn(UserPath, fields);
+            else if (post && path == UserPath + "/validateEmailInUse")
+                result = store.EmailFree(UserPath, fields);
             else if (!store.IsKnownKey(request.Headers[KeyHeader].ToString())
                 && !PublicPaths.Any(p => path == p || path.StartsWith(p + "/")))
                 result = (401, Store.Error("unauthorized", "Sessão expirada. Entre novamente."));

@@ -23,14 +23,36 @@ namespace GarmeroApi
         /// </summary>
         public Store(string seedFile)
         {
-            if (string.IsNullOrEmpty(seedFile))
-                return;
-            foreach (var pair in JsonNode.Parse(File.ReadAllText(seedFile)).AsObject())
+            if (!string.IsNullOrEmpty(seedFile))
+                Seed(JsonNode.Parse(File.ReadAllText(seedFile)).AsObject());
+        }
+
+        /// <summary>
+        /// Puts records in as the seed file does (path => records), replacing what the path held.
+        /// </summary>
+        public void Seed(JsonObject records)
+        {
+            lock (gate)
             {
-                var node = pair.Value.DeepClone();
-                foreach (var record in (node as JsonArray)?.OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>())
-                    record["id"] ??= NewId();
-                paths[pair.Key.Trim('/')] = node;
+                foreach (var pair in records)
+                {
+                    var node = pair.Value.DeepClone();
+                    foreach (var record in (node as JsonArray)?.OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>())
+                        record["id"] ??= NewId();
+                    paths[pair.Key.Trim('/')] = node;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Forgets every record and session (a test's empty server).
+        /// </summary>
+        public void Clear()
+        {
+            lock (gate)
+            {
+                paths.Clear();
+                keys.Clear();
             }
         }
 
@@ -59,11 +81,20 @@ namespace GarmeroApi
         JsonObject Find(string path, string id) =>
             id == null ? null : Collection(path)?.OfType<JsonObject>().FirstOrDefault(r => Text(r["id"]) == id);
 
-        static JsonObject Merge(JsonObject record, JsonObject fields)
+        /// <summary>
+        /// Stores the fields in the record; the reply shows a field sent as the id of a record of
+        /// the api/v2 collection of its name whose "object" is that name (businessActivity = "3")
+        /// as that record, the way the server embeds such objects.
+        /// </summary>
+        JsonObject Merge(JsonObject record, JsonObject fields)
         {
             foreach (var pair in fields.Where(p => p.Key != "id"))
                 record[pair.Key] = pair.Value?.DeepClone();
-            return (JsonObject)record.DeepClone();
+            var reply = (JsonObject)record.DeepClone();
+            foreach (var pair in reply.ToList().Where(p => p.Value is JsonValue))
+                if (Find("api/v2/" + pair.Key, Text(pair.Value)) is JsonObject related && Text(related["object"]) == pair.Key)
+                    reply[pair.Key] = related.DeepClone();
+            return reply;
         }
 
         public bool IsKnownKey(string key)
@@ -75,7 +106,8 @@ namespace GarmeroApi
         /// <summary>
         /// POST …/{id} updates a record, POST …/{id}/{action} records the action on it, POST on a
         /// single record merges into it; otherwise the path is a collection: the "id" sent updates
-        /// that record, else a new record is added.
+        /// that record (or, when it is a record of the collection above, POST …/{action} records
+        /// the action on it), else a new record is added (first given the fields seeded at "{path}/new").
         /// </summary>
         public (int, JsonNode) Post(string path, JsonObject fields)
         {
@@ -103,10 +135,18 @@ namespace GarmeroApi
                 if (record != null)
                     return (200, Merge(record, fields));
 
+                // POST …/{action} sending the id of a record above: the action is on that record.
+                record = Find(parent, Text(fields["id"]));
+                if (record != null)
+                    return Post(parent + "/" + Text(fields["id"]) + "/" + last, fields);
+
                 var collection = Collection(path);
                 if (collection == null)
                     paths[path] = collection = new JsonArray();
                 record = new JsonObject { ["id"] = NewId() };
+                // What the server sets on every new record of the path (its status …): a record seeded at "{path}/new".
+                if (paths.TryGetValue(path + "/new", out var given) && given is JsonObject defaults)
+                    Merge(record, defaults);
                 collection.Add(record);
                 return (200, Merge(record, fields));
             }
@@ -115,7 +155,9 @@ namespace GarmeroApi
         /// <summary>
         /// GET …/{id} (or ?id=) returns one record; a collection is listed in the list envelope,
         /// paged by offset/limit and filtered by equality on the other query values (a record
-        /// without that field passes); deleted records are left out unless "deleted" is asked.
+        /// without that field passes); deleted records are left out unless "deleted" is asked. The
+        /// one record held at a path answers when the query values it has plain fields for are its own,
+        /// else 404 (a lookup of another key than the one held).
         /// </summary>
         public (int, JsonNode) Get(string path, JsonObject query)
         {
@@ -123,10 +165,15 @@ namespace GarmeroApi
             {
                 var (parent, last) = Split(path);
                 var record = Find(parent, last) ?? Find(path, Text(query["id"]));
+                // GET …/{id}/show reads the record, as GET …/{id} does.
+                if (record == null && last == "show")
+                    record = Find(Split(parent).Item1, Split(parent).Item2);
                 if (record != null)
                     return (200, record.DeepClone());
                 if (paths.TryGetValue(path, out var node) && node is JsonObject single)
-                    return (200, single.DeepClone());
+                    return query.All(f => !(single[f.Key] is JsonValue) || string.Equals(Text(single[f.Key]), Text(f.Value), StringComparison.OrdinalIgnoreCase))
+                        ? (200, single.DeepClone())
+                        : (404, Error("not_found", "Registro não encontrado."));
 
                 int offset = int.TryParse(Text(query["offset"]), out var o) ? Math.Max(o, 0) : 0;
                 int limit = int.TryParse(Text(query["limit"]), out var l) && l > 0 ? l : 100;
@@ -144,10 +191,19 @@ namespace GarmeroApi
                     ["totalCount"] = found.Count,
                     ["limit"] = limit,
                     ["offset"] = offset,
-                    ["data"] = page
+                    ["data"] = page,
+                    ["extraData"] = ExtraData(path)
                 });
             }
         }
+
+        /// <summary>
+        /// The list's extraData: one element per field of the record held at "{path}/extraData"
+        /// (seeded, as the server's own data on the account); empty when there is none.
+        /// </summary>
+        JsonArray ExtraData(string path) =>
+            new JsonArray((paths.TryGetValue(path + "/extraData", out var node) && node is JsonObject extra ? extra : new JsonObject())
+                .Select(p => (JsonNode)new JsonObject { [p.Key] = p.Value?.DeepClone() }).ToArray());
 
         /// <summary>
         /// DELETE …/{id} or DELETE …?id= marks the record deleted.
@@ -166,7 +222,8 @@ namespace GarmeroApi
         }
 
         /// <summary>
-        /// Sign-up stores the user sent in the users collection (one per e-mail) and opens a session.
+        /// Sign-up stores the user sent in the users collection (one per e-mail) and opens a session;
+        /// a record seeded at the sign-up path holds the fields the server gives every new user.
         /// </summary>
         public (int, JsonNode) SignUp(string usersPath, JsonObject fields)
         {
@@ -182,6 +239,9 @@ namespace GarmeroApi
                 if (users == null)
                     paths[usersPath] = users = new JsonArray();
                 var user = new JsonObject { ["id"] = NewId() };
+                // What the server gives every new user (its modules …): a record seeded at the sign-up path.
+                if (paths.TryGetValue(usersPath + "/save", out var given) && given is JsonObject defaults)
+                    Merge(user, defaults);
                 Merge(user, fields);
                 users.Add(user);
                 return (200, Session(user));
@@ -189,7 +249,8 @@ namespace GarmeroApi
         }
 
         /// <summary>
-        /// Log-in checks the e-mail ("username") and the password as sent against the stored users.
+        /// Log-in checks the e-mail ("username") and the password as sent against the stored users;
+        /// a wrong pair gets the error code the app's log-in reads.
         /// </summary>
         public (int, JsonNode) LogIn(string usersPath, JsonObject fields)
         {
@@ -197,9 +258,18 @@ namespace GarmeroApi
             {
                 var user = FindUser(usersPath, Text(fields["username"] ?? fields["email"]));
                 if (user == null || Text(user["password"]) != Text(fields["password"]))
-                    return (400, Error("invalid_credentials", "E-mail ou senha inválidos."));
+                    return (400, Error("invalid_username_or_password", "E-mail ou senha inválidos."));
                 return (200, Session(user));
             }
+        }
+
+        /// <summary>
+        /// The e-mail check of sign-up: success when no stored user has the e-mail sent.
+        /// </summary>
+        public (int, JsonNode) EmailFree(string usersPath, JsonObject fields)
+        {
+            lock (gate)
+                return (200, new JsonObject { ["success"] = FindUser(usersPath, Text(fields["email"])) == null });
         }
 
         JsonObject FindUser(string usersPath, string email) =>

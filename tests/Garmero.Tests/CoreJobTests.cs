@@ -33,7 +33,7 @@ namespace Garmero.Tests
 
             var refused = await ApiUserActions.Login(email, "errada");
             Assert.False(refused.ResponseRequest);
-            Assert.Equal("invalid_credentials", refused.ErrorCode);
+            Assert.Equal("invalid_username_or_password", refused.ErrorCode);
         }
 
         [Fact]

@@ -16,8 +16,14 @@ namespace Garmero.Tests
 
         public string Url { get; }
 
+        /// <summary>The one started for the collection (AppFixture reaches it here).</summary>
+        public static ServerFixture Current { get; private set; }
+
+        public Store Store => (Store)Server.Services.GetService(typeof(Store));
+
         public ServerFixture()
         {
+            Current = this;
             Server = ApiServer.Start("http://127.0.0.1:0");
             Url = Server.Urls.First();
             // The same setting the app's start uses for Connection.ServerUrl.
@@ -60,7 +66,7 @@ namespace Garmero.Tests
     /// Core keeps its settings in static state, so every test using it runs in this one collection.
     /// </summary>
     [CollectionDefinition("Core")]
-    public class CoreCollection : ICollectionFixture<ServerFixture>
+    public class CoreCollection : ICollectionFixture<ServerFixture>, ICollectionFixture<AppFixture>
     {
     }
 }

@@ -197,7 +197,7 @@ namespace Android.Content.Res
 
         public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme)
         {
-            return new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Transparent);
+            return AppResources.Drawable(id);
         }
 
         public int GetIdentifier(string name, string defType, string defPackage)
@@ -460,10 +460,10 @@ namespace Android.Content.Res
             return id == 0 ? defValue : id;
         }
 
-        /// <summary>Drawables are blank: a drawable when the attribute is set, else null.</summary>
+        /// <summary>Drawables are blank (of the kind the resource names) when the attribute is set, else null.</summary>
         public Android.Graphics.Drawables.Drawable GetDrawable(int index)
         {
-            return Raw(index) == null ? null : new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Transparent);
+            return AppResources.DrawableValue(Raw(index));
         }
 
         public void Recycle()

@@ -363,12 +363,13 @@ namespace Android.Views
             {
                 Clickable = true;
             }
-            var width = attrs.GetAttributeValue("layout_width");
-            var height = attrs.GetAttributeValue("layout_height");
-            if (width != null || height != null)
+            var background = attrs.GetAttributeValue("background");
+            if (background != null)
             {
-                layoutParameters = new ViewGroup.MarginLayoutParams(Inflater.LayoutSize(width), Inflater.LayoutSize(height));
+                this.background = AppResources.DrawableValue(background);
             }
+            // No layout params here: as on a device, the parent gives them after the constructor
+            // (the inflater does), so a view may set its own params of its parent's type first.
         }
 
         /// <summary>The context the view was made with (the activity, for inflated views).</summary>
@@ -469,7 +470,13 @@ namespace Android.Views
             set => layoutParameters = value;
         }
 
-        public virtual Drawable Background { get; set; }
+        private Drawable background;
+
+        public virtual Drawable Background
+        {
+            get => background;
+            set => background = value;
+        }
 
         public virtual Drawable Foreground { get; set; }
 

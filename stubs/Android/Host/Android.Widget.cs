@@ -508,6 +508,7 @@ namespace Android.Widget
         {
             Focusable = true;
             FocusableInTouchMode = true;
+            Background ??= DefaultBackground();
         }
 
         public EditText(Context context, IAttributeSet attrs)
@@ -515,7 +516,12 @@ namespace Android.Widget
         {
             Focusable = true;
             FocusableInTouchMode = true;
+            Background ??= DefaultBackground();
         }
+
+        /// <summary>As on the device, a field without a background of its own has the theme's (blank here).</summary>
+        private static Android.Graphics.Drawables.Drawable DefaultBackground() =>
+            new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Transparent);
 
         public EditText(Context context, IAttributeSet attrs, int defStyleAttr)
             : base(context, attrs, defStyleAttr)
@@ -1588,7 +1594,8 @@ namespace Android.Widget
 
         public static Toast MakeText(Context context, string text, ToastLength duration)
         {
-            return new Toast(context) { Text = text, Duration = duration };
+            // As on the device, a made toast has its default view (a text view with the text).
+            return new Toast(context) { Text = text, Duration = duration, View = new TextView(context) { Text = text } };
         }
 
         public static Toast MakeText(Context context, Java.Lang.ICharSequence text, ToastLength duration)

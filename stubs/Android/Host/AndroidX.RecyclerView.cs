@@ -68,6 +68,9 @@ namespace AndroidX.RecyclerView.Widget
 
         public Adapter GetAdapter() => adapter;
 
+        // Item views inflated with the list as parent get the list's params, margins included.
+        public override ViewGroup.LayoutParams GenerateLayoutParams(IAttributeSet attrs) => new LayoutParams(Context, attrs);
+
         public void SetLayoutManager(LayoutManager value)
         {
             layoutManager = value;

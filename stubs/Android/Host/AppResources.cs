@@ -434,6 +434,47 @@ namespace Android.Host
             return float.TryParse(number, NumberStyles.Float, CultureInfo.InvariantCulture, out var value) ? value : 0f;
         }
 
+        /// <summary>
+        /// A drawable resource, blank but of the kind its XML names: &lt;shape&gt; gives a
+        /// GradientDrawable, &lt;layer-list&gt; a LayerDrawable, a colour a ColorDrawable; anything
+        /// else (images, vectors, selectors) a transparent ColorDrawable.
+        /// </summary>
+        public static Android.Graphics.Drawables.Drawable Drawable(int id)
+        {
+            var entry = Describe(id);
+            if (entry.HasValue && entry.Value.Kind == "Color")
+            {
+                return new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(Color(id)));
+            }
+            if (entry.HasValue && (entry.Value.Kind == "Drawable" || entry.Value.Kind == "Mipmap"))
+            {
+                var root = Document("Resources/" + entry.Value.Kind.ToLowerInvariant() + "/" + entry.Value.Name + ".xml")?.Root;
+                switch (root?.Name.LocalName)
+                {
+                    case "shape":
+                        return new Android.Graphics.Drawables.GradientDrawable();
+                    case "layer-list":
+                        return new Android.Graphics.Drawables.LayerDrawable(root.Elements().Select(e => (Android.Graphics.Drawables.Drawable)new Android.Graphics.Drawables.GradientDrawable()).ToArray());
+                }
+            }
+            return new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Transparent);
+        }
+
+        /// <summary>A drawable written in a layout attribute: @drawable/x, @color/x or #colour; null if none.</summary>
+        public static Android.Graphics.Drawables.Drawable DrawableValue(string value)
+        {
+            if (string.IsNullOrEmpty(value) || value == "@null")
+            {
+                return null;
+            }
+            if (value[0] == '#')
+            {
+                return new Android.Graphics.Drawables.ColorDrawable(new Android.Graphics.Color(ParseColor(value)));
+            }
+            var id = Resolve(value);
+            return id == 0 ? new Android.Graphics.Drawables.ColorDrawable(Android.Graphics.Color.Transparent) : Drawable(id);
+        }
+
         public static string Value(int id)
         {
             LoadValues();

@@ -269,6 +269,12 @@ namespace Android.Host
             if (type == null)
             {
                 ExternalIntents.Add(intent);
+                // An intent for no screen at all (a device service's own, as the sign-in's) started for a result comes back cancelled.
+                if (requestCode >= 0 && intent.Action == null && intent.Component == null && from is Activity waiting)
+                {
+                    Loop.Post(() => waiting.HostActivityResult(requestCode, Result.Canceled, null, requester));
+                    return;
+                }
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
             }
             if (typeof(Service).IsAssignableFrom(type))
@@ -689,6 +695,11 @@ namespace Android.Host
             {
                 return pseudo;
             }
+            // A menu item the app adds with a plain number as its id (an enum value) is named by that number.
+            if (int.TryParse(name, out var number))
+            {
+                return number;
+            }
             var id = AppResources.IdOf("Id", name);
             if (id == 0)
             {
@@ -722,6 +733,13 @@ namespace Android.Host
         /// <summary>The first visible view with this id name, top layer first; null if none.</summary>
         public static View Find(string idName)
         {
+            // OUTER/INNER: the view INNER inside the view OUTER (a field's own part, as company_type_text/selectLayout).
+            int slash = idName.IndexOf('/');
+            if (slash > 0)
+            {
+                var inner = IdOf(idName.Substring(slash + 1));
+                return Find(idName.Substring(0, slash))?.Descendants().FirstOrDefault(v => v.Id == inner && Visible(v));
+            }
             var id = IdOf(idName);
             foreach (var layer in Layers())
             {
@@ -884,7 +902,9 @@ namespace Android.Host
                         }
                         else
                         {
-                            ((ViewGroup)view).GetChildAt(position).PerformClick();
+                            // A tap on a plain row reaches the clickable view inside it.
+                            var child = ((ViewGroup)view).GetChildAt(position) ?? throw new HostException(idName + " has " + ((ViewGroup)view).ChildCount + " rows.");
+                            (child.HasOnClickListeners ? child : child.Descendants().FirstOrDefault(v => v.HasOnClickListeners && Visible(v)) ?? child).PerformClick();
                         }
                         break;
                 }
@@ -1041,7 +1061,7 @@ namespace Android.Host
                     text.Append("menu:");
                     foreach (var item in menu)
                     {
-                        text.Append(' ').Append(NameOf(item.ItemId) ?? "?").Append(" \"").Append(item.Title).Append('"');
+                        text.Append(' ').Append(NameOf(item.ItemId) ?? item.ItemId.ToString()).Append(" \"").Append(item.Title).Append('"');
                     }
                     text.Append('\n');
                 }

@@ -267,11 +267,19 @@ namespace Google.Android.Material.Tabs
         public TabLayout(Context context)
             : base(context)
         {
+            AddStrip(context);
         }
 
         public TabLayout(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
+            AddStrip(context);
+        }
+
+        /// <summary>As on a device, the tabs' views sit in one child (the strip).</summary>
+        private void AddStrip(Context context)
+        {
+            AddView(new global::Android.Widget.LinearLayout(context));
         }
 
         public TabLayout(Context context, IAttributeSet attrs, int defStyleAttr)

@@ -129,7 +129,8 @@ namespace Android.Host
             }
             if (root != null && attachToRoot)
             {
-                root.AddView(view);
+                // As Android's inflater: the (view, params) overload, which views may override.
+                root.AddView(view, view.LayoutParameters);
                 return root;
             }
             return view;
@@ -156,7 +157,7 @@ namespace Android.Host
                     {
                         continue;
                     }
-                    parent.AddView(view);
+                    parent.AddView(view, view.LayoutParameters);
                 }
             }
         }

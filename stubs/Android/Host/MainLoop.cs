@@ -42,6 +42,7 @@ namespace Android.Host
                 {
                     Interlocked.CompareExchange(ref instance, new MainLoop(), null);
                     Xamarin.Essentials.MainThread.MainContext = instance;
+                    HttpWatch.Start(instance);
                 }
                 return instance;
             }

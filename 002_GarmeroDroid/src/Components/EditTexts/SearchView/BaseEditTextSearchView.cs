@@ -84,6 +84,8 @@ namespace Garmero.Droid.Components.EditTexts.SearchView
 
             EditText = new EditText(context);
             EditText.Click += (sender, e) => Open();
+            // A tap anywhere on the field opens the search as well.
+            Click += (sender, e) => Open();
             AddView(EditText);
 
             mErrorText = new TextView(context);

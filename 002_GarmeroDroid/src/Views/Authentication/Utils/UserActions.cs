@@ -31,8 +31,8 @@ namespace Garmero.Droid.Views.Authentication.Utils
         /// </summary>
         public async Task<LoginRegisterModel> Login(string email, string password, ApiGenericRequest objApiGenericRequest)
         {
-            var progressDialog =
-                GarmeroProgressDialog.Create(mActivity, Resource.Style.GarmeroProgressDialog_Default);
+            // Create(Context, int) takes a string id (the message); a style id has no text.
+            var progressDialog = GarmeroProgressDialog.Create(mActivity);
 
             if (objApiGenericRequest == null)
                 objApiGenericRequest = await ApiUserActions.Login(email, password);
@@ -78,7 +78,7 @@ namespace Garmero.Droid.Views.Authentication.Utils
             GarmeroProgressDialog progressDialog = null;
             if (showProgressDialog)
             {
-                progressDialog = GarmeroProgressDialog.Create(mActivity, Resource.Style.GarmeroProgressDialog_Register);
+                progressDialog = GarmeroProgressDialog.Create(mActivity);
             }
 
             var objApiGenericRequest = await ApiUserActions.Register(email, password);

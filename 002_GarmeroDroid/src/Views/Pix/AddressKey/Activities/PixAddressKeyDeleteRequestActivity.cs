@@ -3,6 +3,7 @@ using Android.Content;
 using Android.Graphics;
 using Android.OS;
 using Android.Util;
+using Android.Widget;
 using Garmero.Core;
 using Garmero.Core.Models;
 using Garmero.Core.Models.CriticalAction.Authorization;
@@ -27,6 +28,25 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
         public const int REQUEST_CODE = 0x034C;
 
         protected override int LayoutResource => Resource.Layout.activity_pix_address_key_delete_request;
+
+        /// <summary>
+        /// Deleting is a critical action: the authorization screen (or the token app) sends it,
+        /// and the feedback screen then closes this one.
+        /// </summary>
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            ActivityUtils.OpenFromTheLeft(this);
+            SetToolbarTitle(Resource.String.pix_title);
+
+            var addressKey = IntentUtils.GetModel<PixAddressKeyDTO>(Intent);
+            FindViewById<TextView>(Resource.Id.address_key_text).Text = PixService.MaskAddressKey(addressKey);
+
+            FindViewById<GarmeroButton>(Resource.Id.delete_button).SetOnClickListener(() =>
+                SynchronousAuthorizationHelper.ResolveAction<PixSynchronousAuthorizationActivity, SynchronousCriticalAction>(this, CriticalActionType.PIX_DELETE_ADDRESS_KEY, new SynchronousCriticalAction(addressKey.Id), _ =>
+                    PixAsynchronousFeedbackActivity.Start(this, Core.Models.Pix.PixAsynchronousFeedbackType.ADDRESS_KEY_DELETED, null, null)));
+        }
 
         public override void OnHomeButtonClick()
         {

@@ -8,6 +8,7 @@ using Garmero.Droid.Components;
 using Garmero.Droid.Utils;
 using Android.Content;
 using Android.OS;
+using Android.Widget;
 
 namespace Garmero.Droid.Views.Pix.AddressKey.Activities
 {
@@ -21,6 +22,24 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
         public const int REQUEST_CODE = 0x0349;
 
         protected override int LayoutResource => Resource.Layout.activity_pix_address_key_external_claim_received;
+
+        /// <summary>
+        /// The user approves the claim (the key leaves) or refuses it (the key stays here).
+        /// </summary>
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            ActivityUtils.OpenFromTheLeft(this);
+            SetToolbarTitle(Resource.String.pix_title);
+
+            var claim = IntentUtils.GetModel<PixAddressKeyExternalClaimDTO>(Intent);
+            FindViewById<TextView>(Resource.Id.address_key_text).Text =
+                $"Pedido de {claim.TypeEnum.Translate().ToLower()} da chave {claim.AddressKey?.Key}.";
+
+            FindViewById<GarmeroButton>(Resource.Id.confirm_button).SetOnClickListener(() => PixHelper.ConfirmExternalClaim(this, claim));
+            FindViewById<GarmeroButton>(Resource.Id.refuse_button).SetOnClickListener(() => PixHelper.RefuseExternalClaim(this, claim));
+        }
 
         public override void OnHomeButtonClick()
         {

@@ -2,6 +2,7 @@ using Android.App;
 using Android.Content;
 using Android.Graphics;
 using Android.OS;
+using Android.Widget;
 using AndroidX.AppCompat.Widget;
 using Garmero.Core;
 using Garmero.Core.Masks;
@@ -31,6 +32,25 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
         private const string EXTERNAL_ADDRESS_KEY_PARAM = "externalAddressKeyParam";
         
         protected override int LayoutResource => Resource.Layout.activity_pix_address_key_external_claim_request;
+
+        /// <summary>
+        /// Tells where the key is registered and asks for it to be brought here.
+        /// </summary>
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            ActivityUtils.OpenFromTheLeft(this);
+            SetToolbarTitle(Resource.String.pix_title);
+
+            var pixAddressKeyRequestDTO = IntentUtils.GetModel<PixAddressKeyRequestDTO>(Intent);
+            var pixExternalAddressKeyDTO = IntentUtils.GetModel<PixExternalAddressKeyDTO>(Intent, EXTERNAL_ADDRESS_KEY_PARAM);
+
+            FindViewById<Android.Widget.TextView>(Resource.Id.address_key_text).Text =
+                $"A chave {pixAddressKeyRequestDTO.Key} está cadastrada em {pixExternalAddressKeyDTO.IspbName}. Solicite que ela venha para cá.";
+
+            FindViewById<GarmeroButton>(Resource.Id.confirm_button).SetOnClickListener(() => PixHelper.RequestGarmeroClaim(this, pixAddressKeyRequestDTO));
+        }
         
         public override void OnHomeButtonClick()
         {

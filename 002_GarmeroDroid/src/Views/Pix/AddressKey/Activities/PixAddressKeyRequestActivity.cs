@@ -1,5 +1,6 @@
 using Android.App;
 using Android.Content;
+using Android.OS;
 using Android.Text;
 using Android.Views;
 using Android.Widget;
@@ -34,6 +35,28 @@ namespace Garmero.Droid.Views.Pix.AddressKey.Activities
         private PixAddressKeyRequestDTO mPixAddressKeyRequestDTO;
 
         private EditTextInputTypeManager mKeyEditTextInputManager;
+
+        /// <summary>
+        /// No type is chosen at first, so the key field stays hidden until a type is picked; the
+        /// button validates the choice and sends the request.
+        /// </summary>
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            ActivityUtils.OpenFromTheLeft(this);
+            SetToolbarTitle(Resource.String.pix_title);
+
+            mPixAddressKeyRequestDTO = new PixAddressKeyRequestDTO();
+
+            mKeyEditText = FindViewById<EditText>(Resource.Id.key_edit_text);
+            mKeyEditTextInputManager = new EditTextInputTypeManager(mKeyEditText);
+            mKeyEditText.TextChanged += KeyEditTextOnTextChanged;
+            ViewVisibilityUtils.SetParentVisible(mKeyEditText, false);
+
+            FindViewById<RadioGroup>(Resource.Id.key_types_radio_group).CheckedChange += KeysTypeRadioGroupOnCheckedChange;
+            FindViewById<GarmeroButton>(Resource.Id.create_key_button).SetOnClickListener(ValidateAndProceed);
+        }
 
         private void Proceed()
         {

@@ -144,6 +144,10 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Activities {
                 case CustomerAction.REQUEST_CREDIT_BUREAU_REPORT:
                     CreditBureauReportRequestHostActivity.Start(this, mCustomerModel);
                     break;
+                // The Edit action opens the same edit screen as the card's edit icon.
+                case CustomerAction.EDIT:
+                    CustomerDetailEditActivity.Start(this, mCustomerModel);
+                    break;
                 default:
                     return base.OnMenuItemSelected(item);
             }

@@ -43,7 +43,7 @@ namespace Garmero.Droid.Views.Pix.QrCode.Activities.Create
             ActivityUtils.OpenFromTheLeft(this);
             SetToolbarTitle(Resource.String.criar_qr_code);
 
-            mKeySpinnerField = FindViewById<SpinnerField>(Resource.Id.spinner);
+            mKeySpinnerField = FindViewById<SpinnerField>(Resource.Id.key_types_spinner_field);
             mValueEditText = FindViewById<EditText>(Resource.Id.value_edit_text);
             EditTextInputTypeManager.ApplyOn(mValueEditText, InputType.MONETARY, true);
             mDescriptionEditText = FindViewById<EditText>(Resource.Id.description_edit_text);
