@@ -2268,6 +2268,7 @@ namespace Garmero.Droid
             public const int wizard_anticipation_radio_group = 2131366151;
             public const int wizard_anticipation_radio_no = 2131366152;
             public const int wizard_anticipation_radio_yes = 2131366153;
+            public const int search_view_recycler = 2131366171;
         }
 
         public partial class Layout

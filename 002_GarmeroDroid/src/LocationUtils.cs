@@ -143,9 +143,9 @@ namespace Garmero.Droid
             }
 
             // With no provider at all there will never be a callback, so the caller is told right
-            // away that location is disabled.
+            // away that location is disabled (a caller may pass no handler for that).
             if (!LocationUtils.HasGpsProvider() && !LocationUtils.HasNetworkProvider())
-                onProviderDisabled();
+                onProviderDisabled?.Invoke();
         }
 
         public void Stop()

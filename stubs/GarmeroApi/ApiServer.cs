@@ -90,6 +90,8 @@ namespace GarmeroApi
             else if (!store.IsKnownKey(request.Headers[KeyHeader].ToString())
                 && !PublicPaths.Any(p => path == p || path.StartsWith(p + "/")))
                 result = (401, Store.Error("unauthorized", "Sessão expirada. Entre novamente."));
+            else if (post && path == UserPath + "/changePassword")
+                result = store.ChangePassword(UserPath, request.Headers[KeyHeader].ToString(), fields);
             else if (method == "GET")
                 result = store.Get(path, fields);
             else if (method == "DELETE")

@@ -272,6 +272,26 @@ namespace GarmeroApi
                 return (200, new JsonObject { ["success"] = FindUser(usersPath, Text(fields["email"])) == null });
         }
 
+        /// <summary>
+        /// Password change of the session's user: the current password must match (else the error
+        /// code the app reads) and the new one its confirmation; the reply carries a new session key.
+        /// </summary>
+        public (int, JsonNode) ChangePassword(string usersPath, string key, JsonObject fields)
+        {
+            lock (gate)
+            {
+                var user = Collection(usersPath)?.OfType<JsonObject>().FirstOrDefault(u => Text(u["id"]) == keys[key]);
+                if (user == null || Text(user["password"]) != Text(fields["currentPassword"]))
+                    return (400, Error("password.incorrect.current", "Senha atual incorreta."));
+                if (string.IsNullOrEmpty(Text(fields["newPassword"])) || Text(fields["newPassword"]) != Text(fields["newPasswordConfirm"]))
+                    return (400, Error("password.not.equal", "As senhas não conferem."));
+                user["password"] = Text(fields["newPassword"]);
+                var reply = Session(user);
+                reply["message"] = "Senha alterada com sucesso.";
+                return (200, reply);
+            }
+        }
+
         JsonObject FindUser(string usersPath, string email) =>
             email == null ? null : Collection(usersPath)?.OfType<JsonObject>()
                 .FirstOrDefault(u => string.Equals(Text(u["email"]), email, StringComparison.OrdinalIgnoreCase));

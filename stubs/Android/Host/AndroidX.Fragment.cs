@@ -248,7 +248,13 @@ namespace AndroidX.Fragment.App
 
         public virtual void SetMenuVisibility(bool menuVisible)
         {
+            // A change rebuilds the options menu when the fragment adds to it.
+            bool changed = MenuVisibility != menuVisible;
             MenuVisibility = menuVisible;
+            if (changed && hasOptionsMenu && Activity != null)
+            {
+                Activity.InvalidateOptionsMenu();
+            }
         }
 
         public void SetTargetFragment(Fragment fragment, int requestCode)
@@ -1195,6 +1201,7 @@ namespace AndroidX.Fragment.App
         public const int BehaviorResumeOnlyCurrentFragment = 1;
 
         private readonly FragmentManager manager;
+        private Fragment primary;
 
         protected FragmentPagerAdapter(FragmentManager fm)
         {
@@ -1218,11 +1225,26 @@ namespace AndroidX.Fragment.App
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
         {
             var fragment = GetItem(position);
+            // As on the device, only the current page adds to the options menu.
+            if (fragment != primary)
+            {
+                fragment.SetMenuVisibility(false);
+            }
             if (!fragment.IsAdded)
             {
                 manager.AddWithContainer(fragment, container, "android:switcher:" + container.Id + ":" + GetItemId(position));
             }
             return fragment;
+        }
+
+        public override void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object)
+        {
+            if (@object is Fragment fragment && fragment != primary)
+            {
+                primary?.SetMenuVisibility(false);
+                fragment.SetMenuVisibility(true);
+                primary = fragment;
+            }
         }
 
         public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)

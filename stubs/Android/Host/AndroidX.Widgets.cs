@@ -140,6 +140,10 @@ namespace AndroidX.ViewPager.Widget
                 return;
             }
             currentItem = item;
+            if (item < pages.Count)
+            {
+                adapter.SetPrimaryItem(this, item, pages[item]);
+            }
             ShowCurrent();
             foreach (var listener in listeners.ToList())
             {

@@ -31,7 +31,7 @@ namespace Garmero.Droid.Components.Banners
             mBodyText = new TextView(context);
             AddView(mBodyText);
 
-            mButton = new Button(context);
+            mButton = new Button(context) { Id = Resource.Id.action_button };
             ViewUtils.SetOnClickListener(mButton, () => mButtonAction?.Invoke());
             AddView(mButton);
         }

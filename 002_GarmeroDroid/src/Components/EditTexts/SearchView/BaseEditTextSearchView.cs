@@ -124,6 +124,7 @@ namespace Garmero.Droid.Components.EditTexts.SearchView
             mSearchText.AfterTextChanged += (sender, e) => Search(mSearchText.Text);
 
             var recyclerView = new RecyclerView(Context);
+            recyclerView.Id = Resource.Id.search_view_recycler;
             recyclerView.SetLayoutManager(new LinearLayoutManager(Context));
 
             if (ShowDividerLine)

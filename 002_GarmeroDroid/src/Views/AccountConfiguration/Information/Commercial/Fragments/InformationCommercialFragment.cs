@@ -1053,6 +1053,12 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Fragme
                     mCommercialInfo.Company = mCompanyNameText.Text;
                 }
 
+                // The typed name goes to the model like the other fields (it was never copied).
+                if (sender == mNameText)
+                {
+                    mCommercialInfo.Name = mNameText.Text;
+                }
+
                 if (sender == mEmailText)
                 {
                     MobileAlertManager.TrackAction(nameof(InformationCommercialFragment) + "." + nameof(OnTextChanged), nameof(mEmailText));

@@ -1,0 +1,141 @@
+// Charge jobs from the app's start (J10–J16): a logged user on NavigationActivity opens the
+// drawer and creates, lists and views charges.
+using System;
+using System.Linq;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Garmero.Tests
+{
+    [Collection("Core")]
+    public class ChargeJobTests
+    {
+        // Drawer rows of a user with the admin, financial, commercial and config modules.
+        const string ChargeNow = "item nav_tab_list 3", NewCharge = "item nav_tab_list 4", CreateLink = "item nav_tab_list 5", Charges = "item nav_tab_list 7", Installments = "item nav_tab_list 8", Subscriptions = "item nav_tab_list 9";
+
+        const string Payments = "{\"api/v2/payment\": ["
+            + "{\"object\": \"payment\", \"value\": 250.0, \"description\": \"Mensalidade de dezembro\", \"billingType\": \"BOLETO\", \"status\": \"PENDING\", \"dueDate\": \"20/12/2026\", \"paymentDunningInfo\": {}, \"customer\": {\"id\": \"c1\", \"name\": \"Carla Mendes\"}},"
+            + "{\"object\": \"payment\", \"value\": 90.0, \"description\": \"Aula avulsa\", \"billingType\": \"CREDIT_CARD\", \"status\": \"RECEIVED\", \"dueDate\": \"05/12/2026\", \"paymentDunningInfo\": {}, \"customer\": {\"id\": \"c2\", \"name\": \"Diego Rocha\"}}]}";
+
+        readonly AppFixture app;
+
+        public ChargeJobTests(AppFixture app)
+        {
+            this.app = app;
+        }
+
+        /// <summary>
+        /// A new user's account (charge limits in its config, the wizard's config) plus records,
+        /// logged in, on NavigationActivity with the drawer open.
+        /// </summary>
+        async Task Start(string records = null)
+        {
+            app.Install();
+            var email = app.SeedUser();
+            var config = JsonNode.Parse(AppFixture.AccountConfig).AsObject();
+            config["minPaymentValue"] = 5;
+            config["maxPaymentValue"] = 100000;
+            config["maxInstallmentCount"] = 12;
+            app.Seed(new JsonObject
+            {
+                ["api/v2/account/getAccountConfig"] = config,
+                ["api/v2/wizard/getConfig"] = new JsonObject { ["minimumDueDateToBeRegistered"] = DateTime.Today.ToString("dd/MM/yyyy") },
+            }.ToJsonString());
+            if (records != null)
+                app.Seed(records);
+            await app.LogIn(email);
+            Assert.StartsWith("activity: NavigationActivity", app.Boot());
+            app.Run("menu home");
+        }
+
+        [Fact]
+        public async Task J10_WizardRefusesAnEmptyValueThenSendsTheNewCharge()
+        {
+            await Start();
+            Assert.Contains("toast: \"O valor mínimo é R$ 5,00\"", app.Run(NewCharge, "click btnContinue"));
+
+            app.Run("type valueText 150,00", "type nameText Bruno Lima", "type cpfCnpjText 52998224725",
+                "type descriptionText Aula de violão", "click btnContinue");
+            Assert.StartsWith("activity: WizardSummaryActivity", app.Run("click continue_button"));
+            app.Run("click wizarSummaryFinalizeButton");
+
+            var sent = app.Server.Store.Get("api/v2/wizard/save", new JsonObject()).Item2["data"].AsArray().Single();
+            Assert.Equal(150m, sent["paymentValue"].GetValue<decimal>());
+            Assert.Equal("Bruno Lima|BOLETO|DETACHED", $"{sent["customerAccountName"]}|{sent["paymentBillingType"]}|{sent["chargeType"]}");
+        }
+
+        [Fact]
+        public async Task J13_ChargesListShowsTheAccountsCharges()
+        {
+            await Start(Payments);
+            var screen = app.Run(Charges, "item subList 0");
+
+            Assert.Contains("customerNameTextView TextView \"Carla Mendes\"", screen);
+            Assert.Contains("paymentValueTextView TextView \"Cobrança de R$ 90,00\"", screen);
+        }
+
+        [Fact]
+        public async Task J14_ChargeOpensWithItsValueAndDescription()
+        {
+            await Start(Payments);
+            var screen = app.Run(Charges, "item subList 0", "item paymentRecyclerView 0");
+
+            Assert.StartsWith("activity: PaymentViewActivity", screen);
+            Assert.Contains("\"R$ 250,00\"", screen);
+            Assert.Contains("\"Mensalidade de dezembro\"", screen);
+        }
+
+        [Fact]
+        public async Task J15_InstallmentPlanListedAndOpened()
+        {
+            await Start("{\"api/v2/installments\": [{\"value\": 600.0, \"paymentValue\": 100.0, \"installmentCount\": 6, \"status\": \"PENDING\", "
+                + "\"description\": \"Curso de inglês\", \"customerAccount\": {\"id\": \"c1\", \"name\": \"Carla Mendes\"}}]}");
+            Assert.Contains("subtitle TextView \"6 parcelas de R$ 100,00\"", app.Run(Installments));
+
+            var screen = app.Run("item installmentList 0");
+            Assert.StartsWith("activity: InstallmentDetailActivity", screen);
+            Assert.Contains("valueText TextView \"R$ 600,00\"", screen);
+        }
+
+        [Fact]
+        public async Task J16_SubscriptionListedAndOpened()
+        {
+            await Start("{\"api/v2/subscription\": [{\"value\": 79.9, \"cycle\": \"MONTHLY\", \"billingType\": \"CREDIT_CARD\", \"status\": \"ACTIVE\", "
+                + "\"nextDueDate\": \"10/01/2027\", \"description\": \"Plano mensal\", \"customer\": {\"id\": \"c2\", \"name\": \"Diego Rocha\"}}]}");
+            Assert.Contains("subtitle TextView \"R$ 79,90 / Mensal\"", app.Run(Subscriptions));
+
+            var screen = app.Run("item list_subscriptions 0");
+            Assert.StartsWith("activity: SubscriptionDetailActivity", screen);
+            Assert.Contains("et_subscription_description EditText \"Plano mensal\"", screen);
+        }
+
+        [Fact]
+        public async Task J12_PaymentLinkNeedsABillingTypeThenIsCreated()
+        {
+            await Start();
+            app.Run(CreateLink, "type name_text Aulas de violão", "check fixed_value_rbutton", "type value_text 200,00");
+            Assert.Contains("toast: \"Nenhuma forma de pagamento selecionada\"", app.Run("click proceed_button"));
+
+            app.Run("check boleto_checkbox_icon", "click proceed_button");
+            var screen = app.Run("click proceed_button");
+            Assert.StartsWith("activity: PaymentCampaignDetailActivity", screen);
+            Assert.Contains("toast: \"Link criado com sucesso\"", screen);
+            Assert.Equal("Aulas de violão", app.Server.Store.Get("api/v2/paymentLink", new JsonObject()).Item2["data"][0]["name"].ToString());
+        }
+
+        [Fact]
+        public async Task J11_ChargeNowReachesItsSummaryThenAsksForLocation()
+        {
+            await Start("{\"api/v2/postalCode\": {\"success\": true, \"postalCode\": {\"address\": \"Avenida Paulista\", \"province\": \"Bela Vista\", \"cityId\": \"7\"}}, "
+                + "\"api/v2/city\": [{\"id\": \"7\", \"name\": \"São Paulo\"}]}");
+            app.Run(ChargeNow, "type payment_value 120,00", "type customer_name_text Bruno Lima", "type customer_email_text bruno@exemplo.com.br",
+                "type customer_cpf_cnpj_text 52998224725", "type customer_mobile_phone_text 11987654321", "type credit_card_number_text 4111111111111111",
+                "type credit_card_name_text BRUNO LIMA", "type credit_card_due_date_text 1230", "type credit_card_security_code_text 123",
+                "click continue_button", "type postalCodeTextBox 01310100", "type holderAddressNumberText 1000");
+            Assert.Contains("valueInfo TextView \"R$ 120,00 (à vista)\"", app.Run("click btnContinue"));
+            // The device has no location: the charge waits on the location request.
+            Assert.StartsWith("activity: LocationRequestActivity", app.Run("click btnContinue"));
+        }
+    }
+}

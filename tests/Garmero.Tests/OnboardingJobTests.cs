@@ -1,0 +1,123 @@
+// Jobs of sign-in, sign-up and account setup (J02 rest, J03, J04, J05, J08).
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Garmero.Tests
+{
+    [Collection("Core")]
+    public class OnboardingJobTests
+    {
+        const string Next = "click external_onboarding_right_correct_layout";
+
+        // What the server holds before a sign-up: what it gives new users, its registries and lists.
+        const string Server = @"{""api/v2/user/save"": {""modules"": [""admin"", ""financial"", ""commercial"", ""config""]},
+            ""api/v2/externalOnboarding/validateIfCpfCnpjCanBeUsed"": {""canCpfCnpjBeUsed"": true},
+            ""api/v2/externalOnboarding/saveCommercialInfo"": {""isBusinessActivityRequired"": true},
+            ""api/v2/externalOnboarding/shouldRequestCustomerDocuments"": {""shouldRequestCustomerDocuments"": true},
+            ""api/v2/externalOnboarding/getPendingCustomerDocuments"": {""pendingDocuments"": [{""type"": ""IDENTIFICATION""}]},
+            ""api/v2/revenueService/11222333000181"": {""companyNames"": [""Souza Modas Ltda"", ""Souza Roupas Ltda""]},
+            ""api/v2/postalCode"": {""success"": true, ""postalCode"": {""postalCode"": ""01310100"", ""cityId"": ""1"", ""cityName"": ""São Paulo"", ""state"": ""SP"", ""address"": ""Avenida Paulista"", ""province"": ""Bela Vista""}},
+            ""api/v2/businessActivity"": [{""object"": ""businessActivity"", ""name"": ""Roupas"", ""type"": ""PRODUCT""}],
+            ""api/v2/bank"": [{""code"": ""001"", ""name"": ""Banco do Brasil""}]}";
+
+        readonly AppFixture app;
+
+        public OnboardingJobTests(AppFixture app)
+        {
+            this.app = app;
+        }
+
+        JsonNode Held(string path) => app.Server.Store.Get(path, new JsonObject()).Item2;
+
+        [Fact]
+        public void J02_GoogleCancelledThenPasswordRecovery()
+        {
+            app.Install();
+            app.Boot();
+            Assert.StartsWith("activity: LoginActivity", app.Run("click external_onboarding_left_correct_layout", "click btnGoogle"));
+            Assert.Empty(Android.Host.Device.TakeErrors());
+            app.Run("click forgotPasswordText", "type emailText maria@souza", "click sendButton");
+            // An invalid address stays on the screen and is not sent.
+            Assert.StartsWith("activity: ForgotPasswordActivity", app.Screen);
+            Assert.Contains("E-mail enviado", app.Run("type emailText maria@souza.com.br", "click sendButton"));
+            Assert.Single(Held("api/v2/user/forgotPassword")["data"].AsArray());
+        }
+
+        [Fact]
+        public async Task J03_ReturnAsksPasswordAgain()
+        {
+            app.Install();
+            await app.LogIn(app.SeedUser());
+            // The account's configuration, kept from the last session, asks for it.
+            Garmero.Core.UserSharedSettings.AccountConfig = new Garmero.Core.AccountConfigModel { ShouldRequestFingerprint = true };
+
+            Assert.StartsWith("activity: AuthenticationActivity", app.Boot());
+            Assert.Contains("Senha incorreta", app.Run("type input_password senha-errada", "click crossBtnProceed"));
+            Assert.StartsWith("activity: NavigationActivity", app.Run("type input_password " + AppFixture.Password, "click crossBtnProceed"));
+        }
+
+        [Fact]
+        public async Task J08_HomeChecklistActivatesPhone()
+        {
+            app.Install();
+            await app.LogIn(app.SeedUser());
+            app.Seed("{\"api/v2/home\": {\"accountBalance\": 0, \"dashboardStatistics\": {}, \"shouldRequestAccountActivation\": true, \"registerStatus\": " + AppFixture.RegisterStatus + "}}");
+
+            Assert.Contains("Ative sua conta", app.Boot());
+            Assert.StartsWith("activity: ActivationActivity", app.Run("click account_no_verification_view/action_button"));
+            app.Run("type edit_text_phone (11) 98765", "click button_proceed");
+            // A short number is refused on the phone, nothing is sent.
+            Assert.Empty(Held("api/v2/accountActivationRequest")["data"].AsArray());
+            Assert.Contains("Código de ativação", app.Run("type edit_text_phone (11) 98765-4321", "click button_proceed"));
+            Assert.Equal("(11) 98765-4321", Held("api/v2/accountActivationRequest")["data"][0]["phone"].ToString());
+        }
+
+        [Fact]
+        public void J04_SignUpCompanyToPhoneCheck()
+        {
+            app.Install();
+            app.Seed(Server);
+            app.Boot();
+            app.Run(Next, "click termsOfUseCheckbox", Next, "type emailText maria@souza.com.br", Next,
+                "type passwordText segredo123", "type passwordConfirmationText segredo12");
+            // A confirmation that differs is refused before anything is sent.
+            Assert.Contains("A confirmação da senha não confere.", app.Run(Next));
+            app.Run("type passwordConfirmationText segredo123", Next, "click juridicaView", Next,
+                "type cnpj_text 11.222.333/0001-81", Next, "click company_name_text/selectLayout", "item cross_select_recyclerview 0",
+                "click company_type_text/selectLayout", "item cross_select_recyclerview 0", Next, Next,
+                "type external_onboarding_postal_code_step_postal_code 01310-100", Next,
+                "type address_number_text 1000", Next, "click productsRadio", Next,
+                "click productEditText/selectLayout", "item cross_select_recyclerview 0", Next,
+                "type mobilePhoneEditText (11) 98765-4321", Next, "click skip_step_text");
+
+            Assert.Contains("Você pode validar seu celular depois.", app.Screen);
+            Assert.Equal("maria@souza.com.br", Held("api/v2/user")["data"][0]["email"].ToString());
+            var info = Held("api/v2/externalOnboarding/saveCommercialInfo");
+            Assert.Equal("Souza Modas Ltda", info["company"].ToString());
+            Assert.Equal("11987654321", info["mobilePhone"].ToString());
+        }
+
+        [Fact]
+        public async Task J05_ResumedSignUpSavesBankAccountThenOpensCamera()
+        {
+            app.Install();
+            app.Seed(Server);
+            await app.LogIn(app.SeedUser(false));
+            app.Seed(@"{""api/v2/externalOnboarding/getCustomerInfo"": {""bankAccountInfo"": {}, ""commercialInfo"": {
+                ""personType"": ""FISICA"", ""cpfCnpj"": ""52998224725"", ""name"": ""Maria Souza"", ""birthDate"": ""1990-05-10"",
+                ""mobilePhone"": ""11987654321"", ""postalCode"": ""01310100"", ""address"": ""Avenida Paulista"", ""addressNumber"": ""1000"", ""province"": ""Bela Vista""}}}");
+
+            Assert.Contains("Agora, cadastre a conta bancária", app.Boot());
+            app.Run(Next, "click corrente_radio", Next, "click bank_text/selectLayout", "item cross_select_recyclerview 0", Next,
+                "click correntRadio", Next, "type agency_text 1234", "type account_text 56789", "type account_digit_text 0", Next);
+
+            Assert.Contains("Conta bancária salva!", app.Screen);
+            var account = Held("api/v2/bankAccountInfo")["data"][0];
+            Assert.Equal("56789", account["account"].ToString());
+            Assert.Equal("52998224725", account["cpfCnpj"].ToString());
+            // The document step opens the in-app camera, which takes no picture here.
+            Assert.Contains("dentro da moldura", app.Run(Next, Next, "click cnhRadio", Next));
+        }
+    }
+}
