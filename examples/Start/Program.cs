@@ -1,6 +1,6 @@
 // The device's part: boots the app on the Android stand-in, prints the screen, then reads one command
-// a line (type ID TEXT, click ID, check ID, select ID N, item ID N, menu ID, back, screen, quit) and
-// prints the screen again after each.
+// a line (type ID TEXT, click ID, check ID, select ID N, item ID N, menu ID, back, screen, quit,
+// push KEY=VALUE … for a push message, notification N to open one) and prints the screen again after each.
 // dotnet run --project examples/Start -- --server http://127.0.0.1:5080 [--grant]
 using System;
 using System.Net.Http;

@@ -1205,6 +1205,12 @@ namespace Android.App
 
     public class Notification : Java.Lang.Object
     {
+        /// <summary>What the notification shows and what a tap on it sends (kept for the host's Notifications/tap).</summary>
+        public string Title { get; set; }
+
+        public string Text { get; set; }
+
+        public PendingIntent ContentIntent { get; set; }
     }
 
     /// <summary>Lets a class name the nested Application.IActivityLifecycleCallbacks in its base list.</summary>

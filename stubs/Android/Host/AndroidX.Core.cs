@@ -130,7 +130,7 @@ namespace AndroidX.Core.App
 
             public Notification Build()
             {
-                return new Notification();
+                return new Notification { Title = Title, Text = Text, ContentIntent = ContentIntent };
             }
         }
     }

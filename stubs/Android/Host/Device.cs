@@ -174,6 +174,7 @@ namespace Android.Host
                 SharedPreferences.ClearAll();
                 ExternalIntents.Clear();
                 Services.Clear();
+                (Application?.GetSystemService(Context.NotificationService) as NotificationManager)?.Posted.Clear();
                 TakeErrors();
             }
         }
@@ -273,6 +274,11 @@ namespace Android.Host
                 if (requestCode >= 0 && intent.Action == null && intent.Component == null && from is Activity waiting)
                 {
                     Loop.Post(() => waiting.HostActivityResult(requestCode, Result.Canceled, null, requester));
+                    return;
+                }
+                // The system's share chooser is always there: it opens (listing no app) instead of failing.
+                if (intent.Action == Intent.ActionChooser)
+                {
                     return;
                 }
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
@@ -588,6 +594,51 @@ namespace Android.Host
         internal static void UnregisterReceiver(BroadcastReceiver receiver)
         {
             receivers.RemoveAll(r => r.Receiver == receiver);
+        }
+
+        /// <summary>
+        /// A push message handed over as the platform does: the app's receivers declared for the
+        /// push action get it as an intent with <paramref name="data"/> as extras, and its
+        /// messaging service gets it in OnMessageReceived.
+        /// </summary>
+        public static void Push(IDictionary<string, string> data)
+        {
+            Act(() =>
+            {
+                var intent = new Intent("com.google.android.c2dm.intent.RECEIVE");
+                foreach (var pair in data)
+                {
+                    intent.PutExtra(pair.Key, pair.Value);
+                }
+                foreach (var type in SafeTypes(AppResources.AppAssembly).Where(t => !t.IsAbstract))
+                {
+                    if (typeof(BroadcastReceiver).IsAssignableFrom(type) && type.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)))
+                    {
+                        ((BroadcastReceiver)Activator.CreateInstance(type)).OnReceive(Application, intent);
+                    }
+                    else if (typeof(Firebase.Messaging.FirebaseMessagingService).IsAssignableFrom(type))
+                    {
+                        ((Firebase.Messaging.FirebaseMessagingService)Activator.CreateInstance(type)).OnMessageReceived(new Firebase.Messaging.RemoteMessage(data));
+                    }
+                }
+            });
+        }
+
+        /// <summary>The notifications the app posted and the user has not opened, newest last.</summary>
+        public static IReadOnlyList<Notification> Notifications =>
+            ((NotificationManager)Application.GetSystemService(Context.NotificationService)).Posted.Values.ToList();
+
+        /// <summary>A tap on a posted notification: it is removed and its content intent sent.</summary>
+        public static void OpenNotification(int index)
+        {
+            var manager = (NotificationManager)Application.GetSystemService(Context.NotificationService);
+            var posted = manager.Posted.ToList();
+            if (index < 0 || index >= posted.Count)
+            {
+                throw new HostException("There are " + posted.Count + " notifications.");
+            }
+            manager.Posted.Remove(posted[index].Key);
+            Act(() => posted[index].Value.ContentIntent?.Send());
         }
 
         internal static void SendBroadcast(Context from, Intent intent)
@@ -1027,6 +1078,14 @@ namespace Android.Host
                 case "screen":
                     Pump();
                     return true;
+                case "push":
+                    // push KEY=VALUE … : a push message with that data (values without spaces).
+                    Push(line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries).Skip(1).Select(p => p.Split('=', 2))
+                        .ToDictionary(p => p[0], p => p.Length > 1 ? p[1] : string.Empty));
+                    return true;
+                case "notification":
+                    OpenNotification(Number(1));
+                    return true;
                 default:
                     return false;
             }
@@ -1078,6 +1137,10 @@ namespace Android.Host
             foreach (var toast in toasts)
             {
                 text.Append("toast: \"").Append(toast).Append("\"\n");
+            }
+            foreach (var notification in Application == null ? new List<Notification>() : Notifications)
+            {
+                text.Append("notification: \"").Append(notification.Title).Append("\" \"").Append(notification.Text).Append("\"\n");
             }
             return text.ToString();
         }

@@ -1,0 +1,121 @@
+// Jobs of the prepaid card (J33–J37) from the app's start: a logged user opens the drawer's "Meu dinheiro", card tab.
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using Xunit;
+
+namespace Garmero.Tests
+{
+    [Collection("Core")]
+    public class CardJobTests
+    {
+        /// <summary>An active prepaid card with one purchase, as the server holds it.</summary>
+        const string ActiveCard = "\"api/v2/garmeroCard\": [" + C1 + "], \"api/v2/garmeroCard/c1/syncWithExternalCard\": " + C1 + ", "
+            + "\"api/v2/garmeroCard/c1/listStatements\": [{\"id\": \"t1\", \"date\": \"2026-12-10 10:00:00\", \"totalAmount\": 25.5, \"canRequestChargeback\": true, "
+            + "\"establishment\": {\"name\": \"Padaria Central\"}}]";
+
+        const string C1 = "{\"id\": \"c1\", \"status\": \"ACTIVE\", \"type\": \"ELO_PREPAID\", \"name\": \"Ana\", \"lastDigits\": \"4321\", "
+            + "\"balance\": 50, \"canBlock\": true, \"holder\": {\"name\": \"Ana Teste\"}}";
+
+        const string C2 = "{\"id\": \"c2\", \"status\": \"NORMAL\", \"type\": \"ELO_PREPAID\", \"lastDigits\": \"9876\", \"canActivate\": true, \"holder\": {\"name\": \"Ana Teste\"}}";
+
+        readonly AppFixture app;
+
+        public CardJobTests(AppFixture app)
+        {
+            this.app = app;
+        }
+
+        /// <summary>
+        /// Boots a logged user whose account allows the card and whose server holds records (JSON
+        /// members), opens the drawer's "Meu dinheiro" on its card tab; returns the screen.
+        /// </summary>
+        async Task<string> OpenCards(string records)
+        {
+            app.Install();
+            var email = app.SeedUser();
+            app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig.Replace("\"garmeroCardDisabled\": true", "\"eloCardEnabled\": true")
+                + ", \"api/v2/garmeroCard/extraData\": {\"isAuthorizationDeviceActiveAndUnlocked\": true, \"canUseGarmeroCard\": true}"
+                + ", \"api/v2/authorizationDevice\": {\"activeDevice\": {\"type\": \"SMS_TOKEN\", \"status\": \"ACTIVE\", \"phoneNumber\": \"11987654321\"}}, " + records + "}");
+            await app.LogIn(email);
+            app.Boot();
+            app.Run("menu home", "item nav_tab_list 13", "item subList 2");
+            await Task.Delay(700);
+            return app.Run("screen");
+        }
+
+        JsonArray Records(string path) =>
+            (JsonArray)app.Server.Store.Get(path, new JsonObject()).Item2["data"];
+
+        [Fact]
+        public async Task J33_RequestingAPrepaidCardSendsTheFormToTheServer()
+        {
+            await OpenCards("\"api/v2/garmeroCard/validateRequest\": {}, \"api/v2/postalCode\": {\"success\": true, \"postalCode\": {\"address\": \"Av Paulista\", \"province\": \"Bela Vista\", \"cityId\": \"7\"}}, "
+                + "\"api/v2/city\": [{\"id\": \"7\", \"name\": \"São Paulo\", \"state\": \"SP\"}], "
+                + "\"api/v2/garmeroCard/getHolderInfoForCardRequest\": {\"name\": \"Ana Teste\", \"email\": \"ana@example.com\", \"address\": {}}");
+            app.Run("click fragment_asaascard_elo_empty_view_button", "click activityGarmeroCardRequestTypeSelectionPrepaidCard",
+                "click activityGarmeroCardRequestTypeSelectionButtonAdvance", "type cpfEditText 52998224725", "type mobilePhoneEditText 11987654321",
+                "type birthdayEditText 10051990", "type postalCodeEditText 01310100");
+            await Task.Delay(500);
+            app.Run("type addressNumberEditText 100", "type cardNameEditText ANA TESTE", "click requestButton");
+
+            var card = Records("api/v2/garmeroCard")[0];
+            Assert.Equal("ANA TESTE", (string)card["cardName"]);
+            Assert.Equal("ELO_DEBIT_BUSINESS_PREPAID", (string)card["type"]);
+        }
+
+        [Fact]
+        public async Task J34_ActivationRefusesDifferentPinsThenActivatesWithTheSmsCode()
+        {
+            await OpenCards("\"api/v2/garmeroCard\": [" + C2 + "], \"api/v2/garmeroCard/c2/syncWithExternalCard\": " + C2);
+            app.Run("click ButtonLeft", "type last_four_digits_edit_text 9876", "type garmeroCardPinDefinitionPasswordEditText 2580",
+                "type garmeroCardPinDefinitionConfirmPasswordEditText 2581");
+            Assert.Contains("error \"As senhas precisam ser iguais.\"", app.Run("click garmeroCardPinDefinitionGarmeroButton"));
+            Assert.StartsWith("activity: GarmeroCardPinDefinitionActivity", app.Screen);
+
+            await Task.Delay(800);
+            app.Run("type garmeroCardPinDefinitionConfirmPasswordEditText 2580", "click garmeroCardPinDefinitionGarmeroButton", "click confirm_code_button");
+            await Task.Delay(800);
+            app.Run("type code_edit_text 123456", "click confirm_code_button");
+            Assert.Equal("[\"requestActivateCardToken\",\"activate\"]", Records("api/v2/garmeroCard")[0]["actions"].ToJsonString());
+        }
+
+        [Fact]
+        public async Task J35_CardDetailShowsThePurchaseAndBlocksTheCard()
+        {
+            await OpenCards(ActiveCard);
+            string detail = app.Run("click ButtonLeft");
+            Assert.Contains("Padaria Central", detail);
+            Assert.Contains("R$ 25,50", detail);
+
+            Assert.Contains("Cartão bloqueado com sucesso", app.Run("menu 5", "click garmeroCardBlockActionButton"));
+            Assert.Equal("[\"block\"]", Records("api/v2/garmeroCard")[0]["actions"].ToJsonString());
+        }
+
+        [Fact]
+        public async Task J36_TopUpSendsTheValueToTheServer()
+        {
+            await OpenCards(ActiveCard + ", \"api/v2/finance/getDetailedBalance\": {\"balance\": 500}, "
+                + "\"api/v2/garmeroCardRecharge/getEstimatedCreditDate\": {\"creditDate\": \"2026-12-15\"}");
+            Assert.Contains("R$ 500,00", app.Run("click ButtonRight"));
+            Assert.Contains("150,00", app.Run("type garmeroCardRecharge 10000", "menu actionSave"));
+
+            app.Run("click activityGarmeroCardCreditInputSendRecharge");
+            Assert.Equal("100.00", (string)Records("api/v2/garmeroCardRecharge/c1")[0]["value"]);
+        }
+
+        [Fact]
+        public async Task J37_DisputeOfAPurchaseReachesTheServer()
+        {
+            await OpenCards(ActiveCard);
+            app.Run("click ButtonLeft");
+            await Task.Delay(500);
+            app.Run("click garmeroCardStatement_itemLayout");
+            await Task.Delay(500);
+            app.Run("menu 1", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
+            await Task.Delay(800);
+            app.Run("type report_edit_text Não fiz esta compra", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
+
+            Assert.Equal("Não fiz esta compra", (string)Records("api/v2/garmeroCard/c1/statements/t1/requestChargeback")[0]["reason"]);
+        }
+    }
+}
