@@ -30,6 +30,10 @@ namespace Garmero.Core
             if (response.GetResponse(out AccountConfigModel accountConfigModel))
             {
                 UserSharedSettings.AccountConfig = accountConfigModel;
+                // The config carries the account's authorization device; the side bar and the
+                // critical action screens read it from the user settings.
+                if (accountConfigModel.AuthorizationDevice != null)
+                    AuthorizationDeviceService.SetCurrentAuthorizationDevice(accountConfigModel.AuthorizationDevice);
                 return true;
             }
 

@@ -53,9 +53,12 @@ namespace Garmero.Droid
             return Create(context, title, text, true);
         }
 
-        public static MaterialDialog Create(Context context, int resTitle, bool addPositiveListener)
+        /// <summary>
+        /// Every caller passes the dialog's style (theme) here, not a title: the dialog gets no title.
+        /// </summary>
+        public static MaterialDialog Create(Context context, int theme, bool addPositiveListener)
         {
-            return Create(context, AndroidString.Get(resTitle), null, addPositiveListener);
+            return Create(context, null, null, addPositiveListener);
         }
 
         public static MaterialDialog Create(Context context, string title, string text, bool addPositiveListener)

@@ -85,6 +85,8 @@ namespace GarmeroApi
                 result = store.SignUp(UserPath, fields);
             else if (post && path == UserPath + "/show")
                 result = store.LogIn(UserPath, fields);
+            else if (post && path == "api/v3/user/authorizeMfa")
+                result = store.AuthorizeMfa(UserPath, fields);
             else if (post && path == UserPath + "/validateEmailInUse")
                 result = store.EmailFree(UserPath, fields);
             else if (!store.IsKnownKey(request.Headers[KeyHeader].ToString())

@@ -259,7 +259,29 @@ namespace GarmeroApi
                 var user = FindUser(usersPath, Text(fields["username"] ?? fields["email"]));
                 if (user == null || Text(user["password"]) != Text(fields["password"]))
                     return (400, Error("invalid_username_or_password", "E-mail ou senha inválidos."));
+                // A user with a second factor gets its data only; the session comes with AuthorizeMfa.
+                if (user["mfaInfo"] is JsonObject mfa)
+                    return (200, new JsonObject { ["mfaInfo"] = mfa.DeepClone() });
                 return (200, Session(user));
+            }
+        }
+
+        /// <summary>
+        /// The second factor: the code sent must be the one held on the user whose mfaInfo has the id sent.
+        /// </summary>
+        public (int, JsonNode) AuthorizeMfa(string usersPath, JsonObject fields)
+        {
+            lock (gate)
+            {
+                string id = Text(fields["id"]), code = Text(fields["code"]);
+                if (string.IsNullOrEmpty(id) || string.IsNullOrEmpty(code))
+                    return (400, Error("code_and_id_mandatory", "Informe o código."));
+                var user = Collection(usersPath)?.OfType<JsonObject>().FirstOrDefault(u => Text(u["mfaInfo"]?["id"]) == id);
+                if (user == null || Text(user["mfaCode"]) != code)
+                    return (400, Error("invalid_mfa_code", "Código inválido."));
+                var reply = Session(user);
+                reply.Remove("mfaInfo");
+                return (200, reply);
             }
         }
 
@@ -303,6 +325,7 @@ namespace GarmeroApi
             keys[key] = id;
             var reply = (JsonObject)user.DeepClone();
             reply.Remove("password");
+            reply.Remove("mfaCode");
             reply["userId"] = id;
             reply["customerId"] = id;
             reply["userEmail"] = Text(user["email"]);

@@ -137,5 +137,29 @@ namespace Garmero.Tests
             // The device has no location: the charge waits on the location request.
             Assert.StartsWith("activity: LocationRequestActivity", app.Run("click btnContinue"));
         }
+
+        [Fact]
+        public async Task J13_ChargesFilterOffersItsOptionsAndKeepsThePick()
+        {
+            await Start(Payments);
+            Assert.StartsWith("activity: FilterOptionsActivity", app.Run(Charges, "item subList 0", "menu actionFilter", "click spinnerLayout"));
+
+            var screen = app.Run("item optionsList 2");
+            Assert.Contains("valueText TextView \"Vencimento\"", screen);
+            Assert.Contains("titleText TextView \"Período\"", screen);
+        }
+
+        [Fact]
+        public async Task J14_ChargeReceivedInCashSendsValueAndDate()
+        {
+            await Start(Payments.Replace("\"PENDING\",", "\"PENDING\", \"canBeReceivedInCash\": true,"));
+            var screen = app.Run(Charges, "item subList 0", "item paymentRecyclerView 0", "click fabMenu", "item fabMenu 2");
+            Assert.Contains("positive Button \"Confirmar recebimento em dinheiro\"", screen);
+
+            app.Run("click positive");
+            var id = app.Server.Store.Get("api/v2/payment", new JsonObject()).Item2["data"][0]["id"];
+            var sent = app.Server.Store.Get($"api/v3/payment/{id}/receiveInCash", new JsonObject()).Item2["data"].AsArray().Single();
+            Assert.Equal($"250.00|{DateTime.Today:yyyy-MM-dd}", $"{sent["value"]}|{sent["paymentDate"]}");
+        }
     }
 }

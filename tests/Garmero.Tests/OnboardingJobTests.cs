@@ -45,6 +45,41 @@ namespace Garmero.Tests
         }
 
         [Fact]
+        public void J02_LogInWithSmsCode()
+        {
+            app.Install();
+            var email = app.SeedUser();
+            // The account has a second factor: the server holds its phone and the code it sent.
+            var user = (JsonObject)app.Server.Store.Get(GarmeroApi.ApiServer.UserPath, new JsonObject { ["email"] = email }).Item2["data"][0];
+            app.Server.Store.Post(GarmeroApi.ApiServer.UserPath, new JsonObject { ["id"] = user["id"].ToString(),
+                ["mfaInfo"] = new JsonObject { ["id"] = "mfa-1", ["type"] = "SMS", ["mobilePhone"] = "11987654321" }, ["mfaCode"] = "482913" });
+            app.Boot();
+            Assert.Contains("(11) 98765-4321", app.Run("click external_onboarding_left_correct_layout", "type emailText " + email,
+                "type passwordText " + AppFixture.Password, "click btnLogin"));
+            // A wrong code is refused by the server.
+            Assert.StartsWith("activity: MfaCodeValidationActivity", app.Run("type code_edit_text 111111", "click confirm_code_button"));
+            Assert.StartsWith("activity: NavigationActivity", app.Run("type code_edit_text 482913", "click confirm_code_button"));
+        }
+
+        [Fact]
+        public async Task J02_CommunityAppLogsInWithGarmero()
+        {
+            app.Install();
+            await app.LogIn(app.SeedUser());
+            // The server gives each token it generates to the community app.
+            app.Seed("{\"api/v2/community/generateUserAuthToken/new\": {\"authToken\": \"tok-ana\"}}");
+            app.Boot();
+            // Another app asks for a log-in with its access token.
+            var intent = new Android.Content.Intent(Android.Host.Device.Application, typeof(Garmero.Droid.Views.Community.Activities.CommunityLoginActivity));
+            intent.PutExtra("access_token", "<COMMUNITY_ACCESS_TOKEN>");
+            Android.Host.Device.StartActivity(null, intent, -1, null);
+            Assert.Contains("Permitir login com Garmero", app.Run("screen"));
+            // The user allows it: the token is asked of the server and handed back as the screen closes.
+            Assert.StartsWith("activity: NavigationActivity", app.Run("click positive"));
+            Assert.Single(Held("api/v2/community/generateUserAuthToken")["data"].AsArray());
+        }
+
+        [Fact]
         public async Task J03_ReturnAsksPasswordAgain()
         {
             app.Install();

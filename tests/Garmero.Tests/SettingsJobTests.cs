@@ -116,6 +116,29 @@ namespace Garmero.Tests
             Assert.Empty(Device.TakeErrors());
         }
 
+        const string SmsDevice = "{\"id\": \"d1\", \"type\": \"SMS_TOKEN\", \"status\": \"ACTIVE\", \"phoneNumber\": \"11987654321\"}";
+
+        [Fact]
+        public async Task J43_DeleteAccount()
+        {
+            // An account with an SMS authorization device: the server holds it in the config and the device list,
+            // and groups the disable request into a critical action to authorize.
+            app.Install();
+            string email = app.SeedUser();
+            app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig[..^1] + ", \"hasCriticalActionConfig\": true, \"authorizationDevice\": " + SmsDevice + "}, "
+                + "\"api/v2/authorizationDevice/\": {\"activeDevice\": " + SmsDevice + "}, \"api/v3/account/validateIfAccountCanBeDisabled\": {}, "
+                + "\"api/v2/criticalActions/group\": {\"data\": [{\"id\": \"7\", \"authorizationKey\": \"k7\"}]}}");
+            await Open("Encerrar conta", email);
+            string screen = app.Run("click continueButton", "check checkbox1", "check checkbox2", "check checkbox3", "type excludeReasonText Vou parar", "click continueButton", "click positive");
+            Assert.Contains("Celular (11) 98765-4321", screen);
+            app.Run("click activity_delete_account_authorization_continue_button", "type activity_delete_account_authorization_activity_code 123456", "click activity_delete_account_authorization_continue_button");
+
+            Assert.Equal("Vou parar", (string)app.Server.Store.Get("api/v3/account/disableAccount", new JsonObject()).Item2["data"][0]["excludeReason"]);
+            var validated = app.Server.Store.Get("api/v2/criticalActions/validate", new JsonObject()).Item2["data"][0];
+            Assert.Equal("k7 123456", $"{validated["authorizationKey"]} {validated["code"]}");
+            Assert.Empty(Device.TakeErrors());
+        }
+
         bool LogsIn(string email, string password) =>
             app.Server.Store.LogIn(GarmeroApi.ApiServer.UserPath, new JsonObject { ["username"] = email, ["password"] = password }).Item1 == 200;
 
