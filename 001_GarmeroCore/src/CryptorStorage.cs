@@ -35,6 +35,7 @@ namespace Garmero.Core
         /// Chave Privada para Descriptografar AppSecretKey do Token
         /// </summary>
         public static string TokenAppSecretKeyPrivateKey =>
+            !string.IsNullOrEmpty(DebugSettings.CustomTokenAppSecretKeyPrivateKey) ? DebugSettings.CustomTokenAppSecretKeyPrivateKey :
             Connection.IsProduction ? TokenAppSecretKeyPrivateKeyProduction : TokenAppSecretKeyPrivateKeySandbox;
     }
 }

@@ -21,6 +21,13 @@ namespace Garmero.Core
         public static string CustomPasswordPublicKey = System.Environment.GetEnvironmentVariable("GARMERO_PASSWORD_PUBLIC_KEY");
 
         /// <summary>
+        /// The private key that opens the token-app secret keys the server of CustomDebugUrl sends
+        /// (base64 of its RSA key XML), from the GARMERO_TOKEN_APP_PRIVATE_KEY environment variable
+        /// unless set here.
+        /// </summary>
+        public static string CustomTokenAppSecretKeyPrivateKey = System.Environment.GetEnvironmentVariable("GARMERO_TOKEN_APP_PRIVATE_KEY");
+
+        /// <summary>
         /// An explicit custom URL wins; otherwise emulators and physical devices get separate URLs.
         /// </summary>
         public static string DebugUrl

@@ -1183,8 +1183,6 @@ namespace Garmero.Core
     public enum PaymentDunningType
     {
         DEBT_RECOVERY_ASSISTANCE = 0,
-        CREDIT_BUREAU = 1,
-        DUNNING = 2,
-        RECEIVABLES_ANTICIPATION = 3
+        CREDIT_BUREAU = 1
     }
 }

@@ -7,7 +7,10 @@ namespace Garmero.Core
     {
         public WizardInvoiceFiscalConfigModel Config { get; set; }
         public GenericInvoiceServiceModel Service { get; set; }
-        public CustomerInvoiceTaxesModel Taxes { get; set; }
+        /// <summary>
+        /// Starts empty: the invoice screens set RetainIss and read the taxes before any is typed.
+        /// </summary>
+        public CustomerInvoiceTaxesModel Taxes { get; set; } = new CustomerInvoiceTaxesModel();
         public CustomerModel CustomerAccount { get; set; }
         public decimal Deductions { get; set; }
         public decimal InvoiceValue { get; set; }

@@ -3920,6 +3920,10 @@ namespace Garmero.Droid
             public const int WasSend = 2131889817;
             public const int customer_action_EDIT = 2131889901;
             public const int customer_action_RESTORE = 2131889903;
+            public const int invoice_estimated_taxes_type_SERVICE_CODE = 2131889951;
+            public const int garmero_card_LOCKED = 2131889871;
+            public const int garmero_card_NORMAL = 2131889872;
+            public const int garmero_card_ORDERED = 2131889873;
         }
 
         public partial class Style

@@ -103,7 +103,7 @@ namespace Garmero.Droid
         private void ShowService()
         {
             mFilling = true;
-            mServiceText.Text = mSelectedService?.Name ?? "Selecionar serviço";
+            mServiceText.Text = mSelectedService?.BuildServiceDescriptionField() ?? "Selecionar serviço";
             mIssText.Text = mSelectedService != null ? mSelectedService.IssTax.FormatPercentage(2) : string.Empty;
             mIssText.Enabled = mSelectedService != null;
             mFilling = false;

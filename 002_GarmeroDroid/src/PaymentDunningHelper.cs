@@ -19,7 +19,9 @@ namespace Garmero.Droid
             if (paymentModel == null)
                 PaymentDunningRequestPaymentSelectionActivity.Start(activity);
             else
-                PaymentDunningRequestSelectedPaymentViewActivity.Start(activity, new PaymentAvailableForDunningModel(paymentModel), PaymentDunningType.DUNNING);
+                // DUNNING is no member of the first commit's PaymentDunningType: the credit bureau, the one type the request
+                // steps handle (PaymentDunningService).
+                PaymentDunningRequestSelectedPaymentViewActivity.Start(activity, new PaymentAvailableForDunningModel(paymentModel), PaymentDunningType.CREDIT_BUREAU);
 
             Garmero.Core.Managers.Segment.Trackers.PaymentDunningTracker.OnWizardOpened(paymentModel);
         }

@@ -81,9 +81,10 @@ namespace Garmero.Droid
                 
                 PaymentDunningTracker.OnPaymentSelected(mSelectedPayment);
                 
-                // Every request started from this screen uses the receivables-anticipation dunning
-                // type.
-                PaymentDunningRequestSelectedPaymentViewActivity.Start(this, mSelectedPayment, PaymentDunningType.RECEIVABLES_ANTICIPATION);
+                // Every request started from this screen uses one dunning type: the first commit's PaymentDunningType has no
+                // receivables-anticipation member; the credit bureau, the one type the request steps
+                // handle (PaymentDunningService).
+                PaymentDunningRequestSelectedPaymentViewActivity.Start(this, mSelectedPayment, PaymentDunningType.CREDIT_BUREAU);
             };
             
             this.SetBottomReachedListener(recyclerView);

@@ -284,7 +284,7 @@ namespace Garmero.Droid
             
             // Update and reissue both open the invoice wizard with the caller's request code. Any
             // action not matched by an earlier branch falls through and does nothing.
-            if (selectedOption == PaymentActionEnum.EDIT || selectedOption == PaymentActionEnum.EDIT)
+            if (selectedOption == PaymentActionEnum.CREATE_INVOICE || selectedOption == PaymentActionEnum.SYNC_INVOICE)
                 WizardInvoiceActivity.Start(baseActivity, paymentModel, requestCode);
         }
         

@@ -1,6 +1,7 @@
 // The device's part: boots the app on the Android stand-in, prints the screen, then reads one command
 // a line (type ID TEXT, click ID, check ID, select ID N, item ID N, menu ID, back, screen, quit,
-// push KEY=VALUE … for a push message, notification N to open one) and prints the screen again after each.
+// push KEY=VALUE … for a push message, notification N to open one, file PATH to pick that file in an
+// open system file picker) and prints the screen again after each.
 // dotnet run --project examples/Start -- --server http://127.0.0.1:5080 [--grant]
 using System;
 using System.Net.Http;
@@ -41,7 +42,7 @@ namespace Garmero.Start
         }
 
         /// <summary>
-        /// Points the app at the server and takes that server's password key, unless set already.
+        /// Points the app at the server and takes that server's password and token-app keys, unless set already.
         /// </summary>
         public static void Connect(string server)
         {
@@ -51,6 +52,13 @@ namespace Garmero.Start
                 using (var client = new HttpClient())
                 {
                     DebugSettings.CustomPasswordPublicKey = client.GetStringAsync(server.TrimEnd('/') + "/passwordPublicKey").Result;
+                }
+            }
+            if (string.IsNullOrEmpty(DebugSettings.CustomTokenAppSecretKeyPrivateKey) && !string.IsNullOrEmpty(server))
+            {
+                using (var client = new HttpClient())
+                {
+                    DebugSettings.CustomTokenAppSecretKeyPrivateKey = client.GetStringAsync(server.TrimEnd('/') + "/tokenAppPrivateKey").Result;
                 }
             }
         }

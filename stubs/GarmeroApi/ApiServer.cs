@@ -30,6 +30,16 @@ namespace GarmeroApi
         public static readonly string PasswordPublicKey =
             Convert.ToBase64String(Encoding.ASCII.GetBytes(PasswordKey.ToXmlString(false)));
 
+        static readonly RSA TokenAppKey = RSA.Create(2048);
+
+        /// <summary>
+        /// The private half of the key the server seals token-app secret keys with (base64 of its RSA
+        /// key XML), for the app's GARMERO_TOKEN_APP_PRIVATE_KEY setting; also served at GET
+        /// /tokenAppPrivateKey. A "secretKey" the server holds (base32) goes out sealed with it.
+        /// </summary>
+        public static readonly string TokenAppPrivateKey =
+            Convert.ToBase64String(Encoding.ASCII.GetBytes(TokenAppKey.ToXmlString(true)));
+
         static readonly string[] PasswordFields = { "password", "passwordConfirm", "currentPassword", "newPassword", "newPasswordConfirm" };
 
         static readonly JsonSerializerOptions Json = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -80,6 +90,12 @@ namespace GarmeroApi
                 return;
             }
 
+            if (path == "tokenAppPrivateKey")
+            {
+                await context.Response.WriteAsync(TokenAppPrivateKey);
+                return;
+            }
+
             (int Status, JsonNode Reply) result;
             if (post && path == UserPath + "/save")
                 result = store.SignUp(UserPath, fields);
@@ -103,6 +119,7 @@ namespace GarmeroApi
             else
                 result = (405, Store.Error("method_not_allowed", "Operação não suportada."));
 
+            Seal(result.Reply);
             context.Response.StatusCode = result.Status;
             context.Response.ContentType = "application/json; charset=utf-8";
             await context.Response.WriteAsync(result.Reply.ToJsonString(Json));
@@ -121,6 +138,23 @@ namespace GarmeroApi
             {
                 return value;
             }
+        }
+
+        /// <summary>
+        /// Each "secretKey" in a reply (the replies are copies of the records) is sent sealed with TokenAppKey.
+        /// </summary>
+        static void Seal(JsonNode node)
+        {
+            if (node is JsonArray list)
+                foreach (var item in list)
+                    Seal(item);
+            if (!(node is JsonObject record))
+                return;
+            foreach (var pair in record.ToList())
+                if (pair.Key == "secretKey" && pair.Value is JsonValue value && value.TryGetValue(out string secret))
+                    record[pair.Key] = Convert.ToBase64String(TokenAppKey.Encrypt(Convert.FromBase64String(secret), RSAEncryptionPadding.Pkcs1));
+                else
+                    Seal(pair.Value);
         }
 
         /// <summary>

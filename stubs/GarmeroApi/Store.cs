@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 namespace GarmeroApi
@@ -36,7 +37,8 @@ namespace GarmeroApi
             {
                 foreach (var pair in records)
                 {
-                    var node = pair.Value.DeepClone();
+                    // A path seeded with null holds no record (the server has none: GET answers 404).
+                    var node = pair.Value?.DeepClone();
                     foreach (var record in (node as JsonArray)?.OfType<JsonObject>() ?? Enumerable.Empty<JsonObject>())
                         record["id"] ??= NewId();
                     paths[pair.Key.Trim('/')] = node;
@@ -76,7 +78,14 @@ namespace GarmeroApi
 
         string NewId() => (++lastId).ToString();
 
-        JsonArray Collection(string path) => paths.TryGetValue(path, out var node) ? node as JsonArray : null;
+        JsonArray Collection(string path)
+        {
+            if (paths.TryGetValue(path, out var node))
+                return node as JsonArray;
+            // A collection under a record is also the one its list action lists: …/c1/statements is …/c1/listStatements.
+            var (parent, last) = Split(path);
+            return last.Length > 0 && paths.TryGetValue(parent + "/list" + char.ToUpper(last[0]) + last.Substring(1), out node) ? node as JsonArray : null;
+        }
 
         JsonObject Find(string path, string id) =>
             id == null ? null : Collection(path)?.OfType<JsonObject>().FirstOrDefault(r => Text(r["id"]) == id);
@@ -90,10 +99,41 @@ namespace GarmeroApi
         {
             foreach (var pair in fields.Where(p => p.Key != "id"))
                 record[pair.Key] = pair.Value?.DeepClone();
+            // A charge's interest, fine and discount sent flat (the wizard's "interest": 1, "fine": 2,
+            // "fineType": "FIXED" …) are kept as the objects the app reads back (PaymentInterestModel,
+            // PaymentFineModel, PaymentDiscountModel: value, type). Only with interest among them: a
+            // bill's lone discount stays a number, as BillModel reads it.
+            if (record["interest"]?.GetValueKind() == JsonValueKind.Number)
+                foreach (var name in new[] { "interest", "fine", "discount" }.Where(n => record[n]?.GetValueKind() == JsonValueKind.Number))
+                    record[name] = record[name + "Type"] == null ? new JsonObject { ["value"] = record[name].DeepClone() }
+                        : new JsonObject { ["value"] = record[name].DeepClone(), ["type"] = record[name + "Type"].DeepClone() };
+            foreach (var pair in record.Where(p => p.Value is JsonValue))
+                if (Find("api/v2/" + pair.Key, Text(pair.Value)) is JsonObject related && Text(related["object"]) == pair.Key)
+                    embedded.GetOrCreateValue(record).Add(pair.Key);
+            return Shown(record);
+        }
+
+        /// <summary>Per stored record, the fields its replies show as the records they name (Merge).</summary>
+        readonly System.Runtime.CompilerServices.ConditionalWeakTable<JsonObject, HashSet<string>> embedded =
+            new System.Runtime.CompilerServices.ConditionalWeakTable<JsonObject, HashSet<string>>();
+
+        /// <summary>
+        /// A stored record as the server shows it, in every reply (a list's too): the fields Merge
+        /// embedded are the records they name; a field "{name}Id" holding the "{name}Id" of a record of
+        /// api/v2/{name} (a transfer's bankAccountInfoId) comes with that record as "{name}" (bankAccountInfo).
+        /// </summary>
+        JsonObject Shown(JsonObject record)
+        {
             var reply = (JsonObject)record.DeepClone();
             foreach (var pair in reply.ToList().Where(p => p.Value is JsonValue))
-                if (Find("api/v2/" + pair.Key, Text(pair.Value)) is JsonObject related && Text(related["object"]) == pair.Key)
+            {
+                if (embedded.TryGetValue(record, out var names) && names.Contains(pair.Key) && Find("api/v2/" + pair.Key, Text(pair.Value)) is JsonObject related)
                     reply[pair.Key] = related.DeepClone();
+                string name = pair.Key.EndsWith("Id") ? pair.Key.Substring(0, pair.Key.Length - 2) : null;
+                if (name != null && reply[name] == null
+                    && Collection("api/v2/" + name)?.OfType<JsonObject>().FirstOrDefault(r => r != record && Text(r[pair.Key]) == Text(pair.Value)) is JsonObject named)
+                    reply[name] = named.DeepClone();
+            }
             return reply;
         }
 
@@ -122,14 +162,35 @@ namespace GarmeroApi
                 record = Find(grandParent, id);
                 if (record != null)
                 {
+                    // What the server checks before it takes the action: a record seeded at "{path}/checks" maps a
+                    // field to the refusal it answers when the value sent is not the record's (a card's last digits …).
+                    if (paths.TryGetValue(path + "/checks", out var checks) && checks is JsonObject rules)
+                        foreach (var rule in rules.Where(r => Text(fields[r.Key]) != Text(record[r.Key])))
+                            return (400, Error("invalid_" + rule.Key, Text(rule.Value)));
                     var actions = record["actions"] as JsonArray ?? new JsonArray();
                     actions.Add(last);
                     record["actions"] = actions;
+                    // What the server sets on the record when it takes the action (a dispute's status …): a record seeded at "{path}/new".
+                    if (paths.TryGetValue(path + "/new", out var taken) && taken is JsonObject changes)
+                        Merge(record, changes);
+                    // The fields sent with the action (a dispute's reason …) are kept as a record at the action's path.
+                    if (fields.Count > 0)
+                    {
+                        var sent = new JsonObject { ["id"] = NewId() };
+                        Merge(sent, fields);
+                        (Collection(path) ?? (JsonArray)(paths[path] = new JsonArray())).Add(sent);
+                    }
                     return (200, record.DeepClone());
                 }
 
                 if (paths.TryGetValue(path, out var node) && node is JsonObject single)
-                    return (200, Merge(single, fields));
+                {
+                    var answer = Merge(single, fields);
+                    // The dunning simulation gives the charge back as the id sent (PaymentDunningSimulationModel.PaymentId), not embedded.
+                    if (path == "api/v2/paymentDunning/simulate")
+                        answer["payment"] = fields["payment"]?.DeepClone();
+                    return (200, answer);
+                }
 
                 record = Find(path, Text(fields["id"]));
                 if (record != null)
@@ -140,10 +201,26 @@ namespace GarmeroApi
                 if (record != null)
                     return Post(parent + "/" + Text(fields["id"]) + "/" + last, fields);
 
+                // … or the id of a record made or listed at another path of that collection (…/request,
+                // …/list): the action is on that record, which gets what a record seeded at "{path}/new"
+                // holds (its new status …); the reply is that record, its references expanded.
+                var other = paths.Keys.FirstOrDefault(k => Split(k).Item1 == parent && Find(k, Text(fields["id"])) != null);
+                if (other != null)
+                {
+                    record = Find(other, Text(fields["id"]));
+                    var done = record["actions"] as JsonArray ?? new JsonArray();
+                    done.Add(last);
+                    record["actions"] = done;
+                    return (200, Merge(record, paths.TryGetValue(path + "/new", out var change) && change is JsonObject changes ? changes : new JsonObject()));
+                }
+
                 var collection = Collection(path);
                 if (collection == null)
                     paths[path] = collection = new JsonArray();
                 record = new JsonObject { ["id"] = NewId() };
+                // An uploaded file is known to the app by its publicId (GarmeroFileModel): the server gives its id.
+                if (path == "api/v2/temporaryFile")
+                    record["publicId"] = record["id"].DeepClone();
                 // What the server sets on every new record of the path (its status …): a record seeded at "{path}/new".
                 if (paths.TryGetValue(path + "/new", out var given) && given is JsonObject defaults)
                     Merge(record, defaults);
@@ -169,7 +246,9 @@ namespace GarmeroApi
                 if (record == null && last == "show")
                     record = Find(Split(parent).Item1, Split(parent).Item2);
                 if (record != null)
-                    return (200, record.DeepClone());
+                    return (200, Shown(record));
+                if (paths.TryGetValue(path, out var none) && none == null)
+                    return (404, Error("not_found", "Registro não encontrado."));
                 if (paths.TryGetValue(path, out var node) && node is JsonObject single)
                     return query.All(f => !(single[f.Key] is JsonValue) || string.Equals(Text(single[f.Key]), Text(f.Value), StringComparison.OrdinalIgnoreCase))
                         ? (200, single.DeepClone())
@@ -183,7 +262,7 @@ namespace GarmeroApi
                     .Where(r => filters.All(f => r[f.Key] == null
                         || string.Equals(Text(r[f.Key]), Text(f.Value), StringComparison.OrdinalIgnoreCase)))
                     .ToList();
-                var page = new JsonArray(found.Skip(offset).Take(limit).Select(r => r.DeepClone()).ToArray());
+                var page = new JsonArray(found.Skip(offset).Take(limit).Select(r => (JsonNode)Shown(r)).ToArray());
                 return (200, new JsonObject
                 {
                     ["object"] = "list",

@@ -64,10 +64,34 @@ namespace Garmero.Tests
         }
 
         [Fact]
-        public async Task J34_ActivationRefusesDifferentPinsThenActivatesWithTheSmsCode()
+        public async Task J33_AFailedDeliveryPushAsksForTheAddressAndSavesItOnTheCard()
         {
-            await OpenCards("\"api/v2/garmeroCard\": [" + C2 + "], \"api/v2/garmeroCard/c2/syncWithExternalCard\": " + C2);
-            app.Run("click ButtonLeft", "type last_four_digits_edit_text 9876", "type garmeroCardPinDefinitionPasswordEditText 2580",
+            app.Install();
+            var email = app.SeedUser();
+            app.Seed("{\"api/v2/garmeroCard\": [{\"id\": \"c3\", \"status\": \"IN_TRANSIT\", \"type\": \"ELO_PREPAID\", \"lastDigits\": \"5555\"}], "
+                + "\"api/v2/postalCode\": {\"success\": true, \"postalCode\": {\"address\": \"Av Paulista\", \"province\": \"Bela Vista\", \"cityId\": \"7\"}}, "
+                + "\"api/v2/city\": [{\"id\": \"7\", \"name\": \"São Paulo\", \"state\": \"SP\"}]}");
+            await app.LogIn(email);
+            app.Boot();
+            app.Run("push gcm.notification.sender=garmero google.message_id=d1 gcm.notification.title=Entrega gcm.notification.color=#0030B9 "
+                + "gcm.notification.clickAction=OPEN action=GARMERO_CARD_DELIVERY_FAILED garmeroCardId=c3", "notification 0");
+            await Task.Delay(500);
+            app.Run("click proceed", "type post_code 01310100");
+            await Task.Delay(500);
+            Assert.Contains("address EditText \"Av Paulista\"", app.Run("type address_number 200", "screen"));
+
+            Assert.Contains("Endereço de entrega atualizado.", app.Run("click proceed"));
+            var card = Records("api/v2/garmeroCard")[0];
+            Assert.Equal("01310100 Av Paulista 200 Bela Vista 7", $"{card["postalCode"]} {card["address"]} {card["addressNumber"]} {card["province"]} {card["city"]}");
+        }
+
+        [Fact]
+        public async Task J34_ActivationRefusesDifferentPinsAndWrongLastDigitsThenActivatesWithTheSmsCode()
+        {
+            // The server checks the last four digits typed against the card's when it activates it.
+            await OpenCards("\"api/v2/garmeroCard\": [" + C2 + "], \"api/v2/garmeroCard/c2/syncWithExternalCard\": " + C2
+                + ", \"api/v2/garmeroCard/c2/activate/checks\": {\"lastDigits\": \"Os 4 últimos dígitos não conferem com os do cartão.\"}");
+            app.Run("click ButtonLeft", "type last_four_digits_edit_text 9875", "type garmeroCardPinDefinitionPasswordEditText 2580",
                 "type garmeroCardPinDefinitionConfirmPasswordEditText 2581");
             Assert.Contains("error \"As senhas precisam ser iguais.\"", app.Run("click garmeroCardPinDefinitionGarmeroButton"));
             Assert.StartsWith("activity: GarmeroCardPinDefinitionActivity", app.Screen);
@@ -76,19 +100,38 @@ namespace Garmero.Tests
             app.Run("type garmeroCardPinDefinitionConfirmPasswordEditText 2580", "click garmeroCardPinDefinitionGarmeroButton", "click confirm_code_button");
             await Task.Delay(800);
             app.Run("type code_edit_text 123456", "click confirm_code_button");
-            Assert.Equal("[\"requestActivateCardToken\",\"activate\"]", Records("api/v2/garmeroCard")[0]["actions"].ToJsonString());
+            await Task.Delay(800);
+            Assert.Contains("snackbar_body_text=\"Os 4 últimos dígitos não conferem com os do cartão.\"", app.Run("screen"));
+            Assert.Equal("[\"requestActivateCardToken\"]", Records("api/v2/garmeroCard")[0]["actions"].ToJsonString());
+
+            // Back on the digits screen, the right ones activate the card.
+            app.Run("back", "back", "type last_four_digits_edit_text 9876", "type garmeroCardPinDefinitionPasswordEditText 2580",
+                "type garmeroCardPinDefinitionConfirmPasswordEditText 2580", "click garmeroCardPinDefinitionGarmeroButton", "click confirm_code_button");
+            await Task.Delay(800);
+            Assert.Contains("Cartão ativado com sucesso.", app.Run("type code_edit_text 123456", "click confirm_code_button"));
+            Assert.Equal("[\"requestActivateCardToken\",\"requestActivateCardToken\",\"activate\"]", Records("api/v2/garmeroCard")[0]["actions"].ToJsonString());
         }
 
         [Fact]
-        public async Task J35_CardDetailShowsThePurchaseAndBlocksTheCard()
+        public async Task J35_CardDetailShowsThePurchaseBlocksTheCardAndUnblocksItWithTheSmsCode()
         {
-            await OpenCards(ActiveCard);
+            // What the server sets on the card when it blocks it.
+            await OpenCards(ActiveCard + ", \"api/v2/garmeroCard/c1/block/new\": {\"status\": \"LOCKED\", \"canBlock\": false, \"canUnblock\": true}");
             string detail = app.Run("click ButtonLeft");
             Assert.Contains("Padaria Central", detail);
             Assert.Contains("R$ 25,50", detail);
 
             Assert.Contains("Cartão bloqueado com sucesso", app.Run("menu 5", "click garmeroCardBlockActionButton"));
-            Assert.Equal("[\"block\"]", Records("api/v2/garmeroCard")[0]["actions"].ToJsonString());
+            await Task.Delay(500);
+            Assert.Contains("- TextView \"Bloqueado\"", app.Run("screen"));
+
+            // Unblocking asks for the SMS code of the account's authorization device.
+            app.Run("menu 8", "click activityGarmeroCardUnblockRequestSendRequestButton");
+            await Task.Delay(800);
+            app.Run("click confirm_code_button");
+            await Task.Delay(800);
+            Assert.Contains("Cartão desbloqueado com sucesso.", app.Run("type code_edit_text 123456", "click confirm_code_button"));
+            Assert.Equal("[\"block\",\"requestUnblockCardToken\",\"unblock\"]", Records("api/v2/garmeroCard")[0]["actions"].ToJsonString());
         }
 
         [Fact]
@@ -104,9 +147,11 @@ namespace Garmero.Tests
         }
 
         [Fact]
-        public async Task J37_DisputeOfAPurchaseReachesTheServer()
+        public async Task J37_DisputeOfAPurchaseReachesTheServerAndShowsItInAnalysis()
         {
-            await OpenCards(ActiveCard);
+            // What the server sets on the purchase when it takes the dispute.
+            await OpenCards(ActiveCard + ", \"api/v2/garmeroCard/c1/statements/t1/requestChargeback/new\": "
+                + "{\"canRequestChargeback\": false, \"chargebackDispute\": {\"isInProgressRequested\": true}}");
             app.Run("click ButtonLeft");
             await Task.Delay(500);
             app.Run("click garmeroCardStatement_itemLayout");
@@ -114,7 +159,13 @@ namespace Garmero.Tests
             app.Run("menu 1", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
             await Task.Delay(800);
             app.Run("type report_edit_text Não fiz esta compra", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
+            await Task.Delay(800);
 
+            // The dispute screen closes on the updated purchase: the detail shows it in analysis, without "REPORTAR".
+            string detail = app.Run("screen");
+            Assert.StartsWith("activity: GarmeroCardStatementDetailActivity", detail);
+            Assert.Contains("Estorno em análise", detail);
+            Assert.DoesNotContain("REPORTAR", detail);
             Assert.Equal("Não fiz esta compra", (string)Records("api/v2/garmeroCard/c1/statements/t1/requestChargeback")[0]["reason"]);
         }
     }

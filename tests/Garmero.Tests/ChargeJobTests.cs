@@ -50,40 +50,44 @@ namespace Garmero.Tests
         }
 
         [Fact]
-        public async Task J10_WizardRefusesAnEmptyValueThenSendsTheNewCharge()
+        public async Task J10_WizardSendsTheNewChargeAndOpensItThenRefusesAnEmptyValueOrAPastDueDate()
         {
             await Start();
-            Assert.Contains("toast: \"O valor mínimo é R$ 5,00\"", app.Run(NewCharge, "click btnContinue"));
-
-            app.Run("type valueText 150,00", "type nameText Bruno Lima", "type cpfCnpjText 52998224725",
-                "type descriptionText Aula de violão", "click btnContinue");
+            app.Run(NewCharge, "type valueText 150,00", "type nameText Bruno Lima", "type cpfCnpjText 52998224725",
+                "type descriptionText Aula de violão", "type fineValueText 200", "click btnContinue");
             Assert.StartsWith("activity: WizardSummaryActivity", app.Run("click continue_button"));
-            app.Run("click wizarSummaryFinalizeButton");
+            var screen = app.Run("click wizarSummaryFinalizeButton");
 
             var sent = app.Server.Store.Get("api/v2/wizard/save", new JsonObject()).Item2["data"].AsArray().Single();
             Assert.Equal(150m, sent["paymentValue"].GetValue<decimal>());
             Assert.Equal("Bruno Lima|BOLETO|DETACHED", $"{sent["customerAccountName"]}|{sent["paymentBillingType"]}|{sent["chargeType"]}");
+            Assert.StartsWith("activity: PaymentViewActivity", screen);
+            Assert.Contains("display_text CustomTextView \"2,00%\"", screen); // the fine typed, read back as the charge's fine
+
+            // The server registers due dates from tomorrow on: the wizard's date, today, is refused.
+            var tomorrow = DateTime.Today.AddDays(1).ToString("dd/MM/yyyy");
+            app.Seed(new JsonObject { ["api/v2/wizard/getConfig"] = new JsonObject { ["minimumDueDateToBeRegistered"] = tomorrow } }.ToJsonString());
+            Assert.Contains("toast: \"O valor mínimo é R$ 5,00\"", app.Run("back", "menu home", NewCharge, "click btnContinue"));
+            Assert.Contains($"toast: \"O vencimento deve ser a partir de {tomorrow}\"", app.Run("type valueText 150,00", "click btnContinue"));
         }
 
         [Fact]
-        public async Task J13_ChargesListShowsTheAccountsCharges()
+        public async Task J14_ChargeOpensWithItsValueThenItsInformationAndFineAreEdited()
         {
-            await Start(Payments);
-            var screen = app.Run(Charges, "item subList 0");
-
-            Assert.Contains("customerNameTextView TextView \"Carla Mendes\"", screen);
-            Assert.Contains("paymentValueTextView TextView \"Cobrança de R$ 90,00\"", screen);
-        }
-
-        [Fact]
-        public async Task J14_ChargeOpensWithItsValueAndDescription()
-        {
-            await Start(Payments);
+            await Start(Payments.Replace("\"PENDING\",", "\"PENDING\", \"canEdit\": true, \"fine\": {\"value\": 2.0, \"type\": \"PERCENTAGE\"},"));
             var screen = app.Run(Charges, "item subList 0", "item paymentRecyclerView 0");
-
             Assert.StartsWith("activity: PaymentViewActivity", screen);
             Assert.Contains("\"R$ 250,00\"", screen);
             Assert.Contains("\"Mensalidade de dezembro\"", screen);
+
+            app.Run("click paymentInformationView/contentLayout");
+            screen = app.Run("type paymentInformationEditDescriptionEditText Mensalidade de janeiro", "menu actionSave", "click positive");
+            Assert.StartsWith("activity: PaymentViewActivity", screen);
+            Assert.Contains("\"Mensalidade de janeiro\"", screen);
+
+            app.Run("click paymentInterestView/contentLayout", "type fine_value_text 500", "menu actionSave", "click positive");
+            var stored = app.Server.Store.Get("api/v2/payment", new JsonObject()).Item2["data"][0];
+            Assert.Equal("Mensalidade de janeiro|5.0|PERCENTAGE", $"{stored["description"]}|{stored["fine"]["value"]}|{stored["fine"]["type"]}");
         }
 
         [Fact]
@@ -125,7 +129,7 @@ namespace Garmero.Tests
         }
 
         [Fact]
-        public async Task J11_ChargeNowReachesItsSummaryThenAsksForLocation()
+        public async Task J11_ChargeNowReachesItsSummaryThenWaitsOnTheLocationItCannotGet()
         {
             await Start("{\"api/v2/postalCode\": {\"success\": true, \"postalCode\": {\"address\": \"Avenida Paulista\", \"province\": \"Bela Vista\", \"cityId\": \"7\"}}, "
                 + "\"api/v2/city\": [{\"id\": \"7\", \"name\": \"São Paulo\"}]}");
@@ -134,19 +138,48 @@ namespace Garmero.Tests
                 "type credit_card_name_text BRUNO LIMA", "type credit_card_due_date_text 1230", "type credit_card_security_code_text 123",
                 "click continue_button", "type postalCodeTextBox 01310100", "type holderAddressNumberText 1000");
             Assert.Contains("valueInfo TextView \"R$ 120,00 (à vista)\"", app.Run("click btnContinue"));
-            // The device has no location: the charge waits on the location request.
-            Assert.StartsWith("activity: LocationRequestActivity", app.Run("click btnContinue"));
+            // The device has no location: the charge waits on the location request, whose settings
+            // screen turns nothing on; back and cancel return to the summary, nothing charged.
+            Assert.StartsWith("activity: LocationRequestActivity", app.Run("click btnContinue", "click requestLocationRequestButton"));
+            Assert.Contains("A localização do dispositivo é necessária", app.Run("back"));
+            Assert.StartsWith("activity: ChargeNowSummaryActivity", app.Run("click negative"));
+            Assert.Equal(0, app.Server.Store.Get("api/v2/payment", new JsonObject()).Item2["totalCount"].GetValue<int>());
         }
 
         [Fact]
-        public async Task J13_ChargesFilterOffersItsOptionsAndKeepsThePick()
+        public async Task J10_InstallmentChargeOpensTheInstallmentPlanTheServerCreated()
+        {
+            // The plan the server creates for the charge sent, named on its reply.
+            await Start("{\"api/v2/installments\": [{\"id\": \"i1\", \"value\": 300.0, \"paymentValue\": 100.0, \"installmentCount\": 3, \"status\": \"PENDING\", "
+                + "\"customerAccount\": {\"id\": \"c1\", \"name\": \"Bruno Lima\"}}], \"api/v2/wizard/save/new\": {\"installment\": \"i1\"}}");
+            app.Run(NewCharge, "check radioInstallment", "type installmentCountText 3", "type valueText 300,00", "type nameText Bruno Lima",
+                "type cpfCnpjText 52998224725", "click btnContinue", "click continue_button");
+            var screen = app.Run("click wizarSummaryFinalizeButton");
+
+            var sent = app.Server.Store.Get("api/v2/wizard/save", new JsonObject()).Item2["data"].AsArray().Single();
+            Assert.Equal("INSTALLMENT|3", $"{sent["chargeType"]}|{sent["installments"]}");
+            Assert.StartsWith("activity: InstallmentDetailActivity", screen);
+            Assert.Contains("valueText TextView \"R$ 300,00\"", screen);
+        }
+
+        [Fact]
+        public async Task J13_ChargesListedThenFilteredOnTheServerByThePickedStatus()
         {
             await Start(Payments);
-            Assert.StartsWith("activity: FilterOptionsActivity", app.Run(Charges, "item subList 0", "menu actionFilter", "click spinnerLayout"));
+            var screen = app.Run(Charges, "item subList 0");
+            Assert.Contains("customerNameTextView TextView \"Carla Mendes\"", screen);
+            Assert.Contains("paymentValueTextView TextView \"Cobrança de R$ 90,00\"", screen);
 
-            var screen = app.Run("item optionsList 2");
+            Assert.StartsWith("activity: FilterOptionsActivity", app.Run("menu actionFilter", "click spinnerLayout"));
+            screen = app.Run("item optionsList 2");
             Assert.Contains("valueText TextView \"Vencimento\"", screen);
             Assert.Contains("titleText TextView \"Período\"", screen);
+
+            // The third row is now the status: "Recebida" goes to the server, which lists only that charge.
+            screen = app.Run("click spinnerLayout#3", "item optionsList 1", "click asaasfilter_completebutton");
+            Assert.Contains("valueText TextView \"Recebida\"", screen);
+            Assert.Contains("customerNameTextView TextView \"Diego Rocha\"", screen);
+            Assert.DoesNotContain("Carla Mendes", screen);
         }
 
         [Fact]

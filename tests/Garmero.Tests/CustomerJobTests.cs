@@ -90,24 +90,49 @@ namespace Garmero.Tests
             Assert.Equal(0, app.Server.Store.Get("api/v2/customer", new System.Text.Json.Nodes.JsonObject()).Item2["totalCount"].GetValue<int>());
         }
 
-        /// <summary>A logged user with the invoice module, the records given, on the drawer's invoices.</summary>
-        async Task StartInvoices(string records)
+        /// <summary>
+        /// A logged user with the invoice module and valid fiscal info (as the server holds them
+        /// once the account's fiscal data is sent), the records given, on the drawer row given.
+        /// </summary>
+        async Task StartInvoices(string records, string row = "Nota fiscal")
         {
             app.Install();
             string email = app.SeedUser();
             app.Seed("{\"api/v2/user/getModulePermission\": {\"modules\": [\"admin\", \"financial\", \"commercial\", \"config\", \"invoice\"]},"
-                + " \"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig.Replace("\"customerFeature\": {}", "\"customerFeature\": {\"invoice\": true}") + ", " + records + "}");
+                + " \"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig.Replace("\"customerFeature\": {}", "\"customerFeature\": {\"invoice\": true}")
+                    .Replace("\"invoiceConfig\": {}", "\"invoiceConfig\": {\"hasValidFiscalInfo\": true, \"daysBeforePaymentDueDateForEffectiveDate\": [5, 10, 15]}") + ", "
+                + "\"api/v2/customerFiscalConfig\": {\"estimatedTaxesType\": \"NONE\", \"defaultExtraObservations\": \"Serviço prestado conforme contrato\"}, " + records + "}");
             await app.LogIn(email);
             app.Boot();
             app.Run("menu home");
-            Tap("nav_tab_list", "Nota fiscal");
+            Tap("nav_tab_list", row);
         }
 
         [Fact]
-        public async Task J19_ListServiceInvoicesAndViewOne()
+        public async Task J20_IssueAnInvoiceForACharge()
+        {
+            await StartInvoices("\"api/v2/customerInvoice/municipalServices\": [{\"description\": \"Desenvolvimento de software\"}, {\"description\": \"Consultoria em tecnologia\", \"issTax\": 2}], \"api/v2/payment\": [{\"value\": 250.0,"
+                + " \"description\": \"Mensalidade de dezembro\", \"billingType\": \"BOLETO\", \"status\": \"PENDING\", \"dueDate\": \"20/12/2026\", \"canBeInvoiced\": true, \"paymentDunningInfo\": {},"
+                + " \"customer\": {\"id\": \"c1\", \"name\": \"Carla Mendes\"}}], \"api/v2/customerInvoice/new\": {\"status\": \"SCHEDULED\", \"effectiveDate\": \"20/12/2026\", \"value\": 250}", "Cobranças");
+
+            string screen = app.Run("item subList 0", "item paymentRecyclerView 0", "click fabMenu", "item fabMenu 5", "click invoice_service_picker_service_text",
+                "type search_src_text Consultoria em tecnologia", "item recycler_view 1", "type invoice_taxes_input_ir 150", "type edtDeductions 0", "click on_due_date_radio", "click btnProceed");
+            Assert.StartsWith("activity: CreateInvoiceSummaryActivity", screen);
+
+            screen = app.Run("click button_sync");
+            Assert.StartsWith("activity: CustomerInvoiceViewActivity", screen);
+            Assert.Contains("\"1,50%\"", screen);
+            var sent = app.Server.Store.Get("api/v2/customerInvoice", new System.Text.Json.Nodes.JsonObject()).Item2["data"][0];
+            Assert.Equal(app.Server.Store.Get("api/v2/payment", new System.Text.Json.Nodes.JsonObject()).Item2["data"][0]["id"].ToString(), sent["payment"].ToString());
+            Assert.Equal("BEFORE_PAYMENT_DUE_DATE|0|Consultoria em tecnologia|1.5", $"{sent["fiscalConfig"]["invoiceCreationPeriod"]}|{sent["fiscalConfig"]["daysBeforeDueDate"]}|{sent["customerProduct"]["municipalServiceDescription"]}|{sent["taxes"]["ir"]}");
+            Assert.Empty(Device.TakeErrors());
+        }
+
+        [Fact]
+        public async Task J19_ListServiceInvoicesViewOneAndCancelIt()
         {
             await StartInvoices("\"api/v2/customerInvoice\": [{\"status\": \"SCHEDULED\", \"value\": 100, \"serviceDescription\": \"Consultoria\", \"effectiveDate\": \"20/12/2026\","
-                + " \"customerName\": \"Maria Souza\", \"number\": \"17\", \"taxes\": {\"iss\": 5}}]");
+                + " \"customerName\": \"Maria Souza\", \"number\": \"17\", \"taxes\": {\"iss\": 5}, \"canBeCanceled\": true}]");
 
             string screen = app.Screen;
             Assert.Contains("invoice_customer_name_text_view TextView \"Maria Souza\"", screen);
@@ -117,6 +142,12 @@ namespace Garmero.Tests
             Assert.StartsWith("activity: CustomerInvoiceViewActivity", screen);
             Assert.Contains("\"Consultoria\"", screen);
             Assert.Contains("- TextView \"Agendada\"", screen);
+
+            Assert.Contains("positive Button \"Sim, cancelar\"", app.Run("click invoice_details_icons_menu", "item invoice_details_icons_menu 1"));
+            screen = app.Run("click positive");
+            Assert.Contains("snackbar: snackbar_body_text=\"Nota fiscal cancelada\"", screen);
+            var invoice = app.Server.Store.Get("api/v2/customerInvoice", new System.Text.Json.Nodes.JsonObject()).Item2["data"][0];
+            Assert.Equal("[\"cancel\"]", invoice["actions"].ToJsonString());
         }
 
         [Fact]
@@ -131,6 +162,22 @@ namespace Garmero.Tests
             Assert.Contains("\"Serviço adicionado\"", screen);
             string sent = app.Server.Store.Get("api/v2/customerInvoiceServices", new System.Text.Json.Nodes.JsonObject()).Item2["data"][0].ToJsonString();
             Assert.True(sent.Contains("\"Consultoria mensal\"") && sent.Contains("\"1.07\""), sent);
+        }
+
+        [Fact]
+        public async Task J21_FiscalSettingsSaved()
+        {
+            await StartInvoices("\"api/v2/customerFiscalInfo/validateFiscalUse\": {}");
+
+            string screen = app.Run("item tablayout_host_tabs 3", "select customer_fiscal_config_estimated_taxes_spinner 2",
+                "type input_text_customer_fiscal_config_estimated_taxes 1250", "check customer_fiscal_config_default_inss_switch", "menu actionSave");
+
+            Assert.Contains("\"Configuração fiscal salva\"", screen);
+            Assert.Contains("\"Impostos estimados: 12,50%\"", screen);
+            // The settings form stays hidden (not laid out) until its data loads: its spinner reports no selection before.
+            Assert.Empty(Device.TakeErrors());
+            var saved = app.Server.Store.Get("api/v2/customerFiscalConfig", new System.Text.Json.Nodes.JsonObject()).Item2;
+            Assert.Equal("CUSTOM|12.50|true", $"{saved["estimatedTaxesType"]}|{saved["estimatedTaxesPercentage"]}|{saved["includeDefaultRetainedInssDescription"]}");
         }
 
         [Fact]

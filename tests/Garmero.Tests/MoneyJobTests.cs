@@ -1,4 +1,5 @@
-// Jobs of "my money" anticipations and dunning (J22–J24, J26, J27) from the app's start: a logged user on the drawer.
+// Jobs of "my money" anticipations and dunning (J22–J27) from the app's start: a logged user on the drawer.
+using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Xunit;
@@ -12,6 +13,13 @@ namespace Garmero.Tests
         const string Account = "\"api/v2/finance/getDetailedBalance\": {\"balance\": 1500}, "
             + "\"api/v2/bankAccountInfo\": [{\"bankAccountInfoId\": \"b1\", \"status\": \"APPROVED\", \"mainAccount\": true, \"name\": \"Ana Teste\", "
             + "\"cpfCnpj\": \"52998224725\", \"bank\": \"1\", \"agency\": \"1234\", \"account\": \"56789\", \"accountDigit\": \"0\", \"bankAccountType\": \"CONTA_CORRENTE\"}]";
+
+        /// <summary>Two charges of the account the server can anticipate: a boleto and a card one.</summary>
+        const string Payments = "\"api/v2/payment\": ["
+            + "{\"id\": \"p1\", \"object\": \"payment\", \"value\": 300, \"netValue\": 295, \"billingType\": \"BOLETO\", \"status\": \"CONFIRMED\", "
+            + "\"dueDate\": \"20/01/2027\", \"canAnticipate\": true, \"paymentDunningInfo\": {}, \"customer\": {\"id\": \"c1\", \"name\": \"João Lima\"}}, "
+            + "{\"id\": \"p2\", \"object\": \"payment\", \"value\": 200, \"netValue\": 195, \"billingType\": \"CREDIT_CARD\", \"status\": \"CONFIRMED\", "
+            + "\"dueDate\": \"25/01/2027\", \"paymentDunningInfo\": {}, \"customer\": {\"id\": \"c2\", \"name\": \"Carla Dias\"}}]";
 
         readonly AppFixture app;
 
@@ -35,6 +43,14 @@ namespace Garmero.Tests
             return app.Run("menu home", "item nav_tab_list 13", "item subList " + tab);
         }
 
+        /// <summary>An invoice on the device, for the steps that ask for a document.</summary>
+        static string Document()
+        {
+            var path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "nota-fiscal.pdf");
+            System.IO.File.WriteAllText(path, "%PDF-1.4");
+            return path;
+        }
+
         JsonArray Records(string path) =>
             (JsonArray)app.Server.Store.Get(path, new JsonObject { ["deleted"] = "true" }).Item2["data"];
 
@@ -49,7 +65,7 @@ namespace Garmero.Tests
         }
 
         [Fact]
-        public async Task J23_TransferAboveTheBalanceIsRefusedAndOneWithinItReachesTheServer()
+        public async Task J23_TransferAboveTheBalanceIsRefusedAndOneWithinItReachesTheServerAndTheList()
         {
             await OpenMyMoney(1, Account + ", \"api/v2/transfer/extraData\": {\"balance\": 1500}, "
                 + "\"api/v2/transfer/getSummary\": {\"transferAllowed\": true, \"estimatedDaysInfo\": {\"listOfReason\": []}}");
@@ -62,6 +78,11 @@ namespace Garmero.Tests
             var transfer = Assert.Single(Records("api/v2/transfer"));
             Assert.Equal("500.00", transfer["value"].ToString());
             Assert.Equal("b1", transfer["bankAccountInfoId"].ToString());
+
+            // Back on the list, the new transfer's row with its bank account.
+            var screen = app.Run("back");
+            Assert.Contains("transferText TextView \"R$ 500,00\"", screen);
+            Assert.Contains("transferTextBankName TextView \"Ana Teste\"", screen);
         }
 
         [Fact]
@@ -79,6 +100,59 @@ namespace Garmero.Tests
             var bill = Assert.Single(Records("api/v2/bill"));
             Assert.Equal(Code, bill["linhaDigitavel"].ToString());
             Assert.Equal("true", bill["deleted"].ToString());
+        }
+
+        [Fact]
+        public async Task J25_BatchAnticipationSendsEachChargeWithItsDocument()
+        {
+            app.Install();
+            var email = app.SeedUser();
+            app.Seed("{\"api/v3/receivableAnticipation/getBatchAnticipationInfo\": {\"canAnticipate\": true, \"canAnticipateBoleto\": true, \"hasCreatedPayments\": true, "
+                + "\"totalBalanceAvailable\": 500, \"creditCardBalanceAvailable\": 200, \"boletoBalanceAvailable\": 300, \"boletoLimitAvailable\": 300}, " + Payments + ", "
+                // What the server finds among the account's charges for the value asked.
+                + "\"api/v3/receivableAnticipation/listPaymentsAndInstallmentsAvailableForAnticipation\": {\"totalSize\": 2, \"totalValue\": 500, \"totalFee\": 15, \"totalNetValue\": 485, \"items\": ["
+                + "{\"payment\": \"p1\", \"value\": 300, \"dueDate\": \"20/01/2027\", \"billingType\": \"BOLETO\", \"customerName\": \"João Lima\"}, "
+                + "{\"payment\": \"p2\", \"value\": 200, \"dueDate\": \"25/01/2027\", \"billingType\": \"CREDIT_CARD\", \"customerName\": \"Carla Dias\"}]}}");
+            await app.LogIn(email);
+            app.Boot();
+
+            // The boleto charge needs its invoice before the summary.
+            var screen = app.Run("menu home", "item nav_tab_list 12", "click mRequestAnticipationButton", "click buttonSearchPayments", "item anticipatedItemsList 0",
+                "click addAttachmentView", "file " + Document(), "click button_advance", "click nextButton");
+            Assert.StartsWith("activity: BatchAnticipationSummaryActivity", screen);
+            Assert.Contains("\"R$ 485,00\"", screen);
+
+            Assert.Contains("Antecipações solicitadas", app.Run("click executeButton"));
+            Assert.Contains("Suas antecipações foram solicitadas com sucesso", app.Run("click backButton"));
+            var sent = Records("api/v2/receivableAnticipation/request");
+            var file = Assert.Single(Records("api/v2/temporaryFile"))["id"].ToString();
+            Assert.Equal("p2 [] p1 [\"" + file + "\"]", string.Join(" ", sent.Select(r => r["payment"]["id"] + " " + r["temporaryFileIdList"].ToJsonString())));
+        }
+
+        [Fact]
+        public async Task J26_ChargeIsAnticipatedWithItsDocumentAndTheContractSigned()
+        {
+            app.Install();
+            var email = app.SeedUser();
+            app.Seed("{" + Payments + ", \"api/v2/receivableAnticipation/simulate\": {\"value\": 300, \"fee\": 9, \"netValue\": 291, \"anticipationDays\": 30, "
+                + "\"dueDate\": \"20/01/2027\", \"status\": \"PENDING\", \"isDocumentationRequired\": true}, "
+                + "\"api/v2/receivableAnticipation/request/new\": {\"status\": \"AWAITING_CONTRACT_AGREEMENT\", \"terms\": \"Contrato de cessão de recebíveis\"}, "
+                + "\"api/v2/receivableAnticipation/agree/new\": {\"status\": \"PENDING\"}}");
+            await app.LogIn(email);
+            app.Boot();
+
+            // The charge's action "antecipar", its invoice, then the contract.
+            var screen = app.Run("menu home", "item nav_tab_list 7", "item subList 0", "item paymentRecyclerView 0", "click fabMenu", "item fabMenu 3");
+            Assert.StartsWith("activity: AnticipationRequestActivity", screen);
+            app.Run("click addAttachmentView", "file " + Document(), "click button_advance", "click positive", "click button_advance");
+            Assert.Contains("Contrato de cessão de recebíveis", app.Run("check AcceptAdditiveTermCheckBox"));
+            screen = app.Run("click ContractActivityButtonText");
+            Assert.StartsWith("activity: AnticipationViewActivity", screen);
+            Assert.Contains("\"Pendente\"", screen);
+
+            var sent = Assert.Single(Records("api/v2/receivableAnticipation/request"));
+            Assert.Equal("p1 [\"" + Assert.Single(Records("api/v2/temporaryFile"))["id"] + "\"] [\"agree\"]",
+                sent["payment"]["id"] + " " + sent["temporaryFileIdList"].ToJsonString() + " " + sent["actions"].ToJsonString());
         }
 
         [Fact]
@@ -103,16 +177,40 @@ namespace Garmero.Tests
         }
 
         [Fact]
-        public async Task J27_DunningIsFollowedFromTheListAndCancelled()
+        public async Task J27_DunningIsRequestedWithItsDocumentThenFollowedFromTheListAndCancelled()
         {
             app.Install();
             var email = app.SeedUser();
-            app.Seed("{\"api/v2/myAccount\": {\"personType\": \"JURIDICA\"}, \"api/v2/paymentDunning\": [{\"id\": \"d1\", \"dunningNumber\": \"1001\", "
-                + "\"type\": \"CREDIT_BUREAU\", \"status\": \"AWAITING_APPROVAL\", \"canBeCancelled\": true, \"value\": 400, \"netValue\": 380, "
-                + "\"payment\": {\"customer\": {\"name\": \"Carla Dias\"}, \"value\": 400}}]}");
+            var config = JsonNode.Parse(AppFixture.AccountConfig).AsObject();
+            // The account's dunning: the credit bureau's fee, and documents asked with each request.
+            config["paymentDunningConfig"] = JsonNode.Parse("{\"shouldRequestDocumentation\": true, \"typeFeeList\": [{\"type\": \"CREDIT_BUREAU\", \"feeValue\": 9.99}]}");
+            app.Seed(new JsonObject { ["api/v2/account/getAccountConfig"] = config }.ToJsonString());
+            app.Seed("{" + Payments + ", \"api/v2/myAccount\": {\"personType\": \"JURIDICA\"}, \"api/v2/paymentDunning\": [{\"id\": \"d1\", \"dunningNumber\": \"1001\", "
+                + "\"type\": \"CREDIT_BUREAU\", \"status\": \"AWAITING_APPROVAL\", \"canBeCancelled\": true, \"value\": 400, \"netValue\": 380, \"documents\": [], "
+                + "\"payment\": {\"customer\": {\"name\": \"Carla Dias\"}, \"value\": 400}}], "
+                + "\"api/v2/paymentDunning/new\": {\"status\": \"AWAITING_APPROVAL\", \"canBeCancelled\": true, \"documents\": []}, "
+                + "\"api/v2/paymentDunning/paymentsAvailableForDunning\": [{\"payment\": \"p1\", \"value\": 300, \"status\": \"OVERDUE\", \"billingType\": \"BOLETO\", "
+                + "\"dueDate\": \"01/11/2026\", \"customer\": \"c1\", \"customerName\": \"João Lima\"}], "
+                + "\"api/v2/paymentDunning/getLatestCustomerInfo\": {\"name\": \"João Lima\", \"cpfCnpj\": \"52998224725\", \"primaryPhone\": \"11987654321\", \"postalCode\": \"01310100\", "
+                + "\"address\": \"Avenida Paulista\", \"addressNumber\": \"1000\", \"province\": \"Bela Vista\", \"city\": {\"id\": \"3550308\", \"name\": \"São Paulo\", \"state\": \"SP\"}}, "
+                + "\"api/v2/paymentDunning/simulate\": {\"value\": 300, \"feeValue\": 9.99, \"netValue\": 290.01, \"startDate\": \"16/12/2026\", \"terms\": \"Aditivo do serviço de negativação\"}}");
             await app.LogIn(email);
             app.Boot();
-            var screen = app.Run("menu home", "item nav_tab_list 11", "item recycler_view 0");
+
+            // The overdue charge, its payer as last given, a document (the sheet's "Escolher arquivo"), the summary, the agreement.
+            var screen = app.Run("menu home", "item nav_tab_list 11", "click request_dunning_fab_button", "item recyclerView 0", "click advance_button",
+                "click advance_button", "click advance_button", "click addAttachmentView", "item dialog 2", "file " + Document(), "click advance_button");
+            Assert.StartsWith("activity: PaymentDunningRequestSummaryActivity", screen);
+            Assert.Contains("\"R$ 290,01\"", screen);
+            screen = app.Run("click primaryButton", "click advanceButton", "check agreementCheckBox", "click activateButton", "screen");
+            Assert.StartsWith("activity: PaymentDunningViewActivity", screen);
+            Assert.Contains("Negativação solicitada", screen);
+            Assert.Contains("João Lima", screen);
+            var sent = Records("api/v2/paymentDunning").Last();
+            Assert.Equal("p1 CREDIT_BUREAU 01310100 [\"" + Assert.Single(Records("api/v2/temporaryFile"))["id"] + "\"]",
+                $"{sent["payment"]["id"]} {sent["type"]} {sent["customerInfo"]["postalCode"]} {sent["temporaryFileIdList"].ToJsonString()}");
+
+            screen = app.Run("back", "item recycler_view 0");
             Assert.StartsWith("activity: PaymentDunningViewActivity", screen);
             Assert.Contains("Carla Dias", screen);
 

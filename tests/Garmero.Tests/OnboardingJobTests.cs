@@ -11,7 +11,7 @@ namespace Garmero.Tests
         const string Next = "click external_onboarding_right_correct_layout";
 
         // What the server holds before a sign-up: what it gives new users, its registries and lists.
-        const string Server = @"{""api/v2/user/save"": {""modules"": [""admin"", ""financial"", ""commercial"", ""config""]},
+        internal const string Server = @"{""api/v2/user/save"": {""modules"": [""admin"", ""financial"", ""commercial"", ""config""]},
             ""api/v2/externalOnboarding/validateIfCpfCnpjCanBeUsed"": {""canCpfCnpjBeUsed"": true},
             ""api/v2/externalOnboarding/saveCommercialInfo"": {""isBusinessActivityRequired"": true},
             ""api/v2/externalOnboarding/shouldRequestCustomerDocuments"": {""shouldRequestCustomerDocuments"": true},
@@ -86,8 +86,12 @@ namespace Garmero.Tests
             await app.LogIn(app.SeedUser());
             // The account's configuration, kept from the last session, asks for it.
             Garmero.Core.UserSharedSettings.AccountConfig = new Garmero.Core.AccountConfigModel { ShouldRequestFingerprint = true };
+            // Fingerprint log-in was on; this device has no fingerprint reader: it is turned off and only the password is asked.
+            Garmero.Core.UserSharedSettings.AuthenticationWithFingerprintEnabled = true;
 
             Assert.StartsWith("activity: AuthenticationActivity", app.Boot());
+            Assert.DoesNotContain("layout_fingerprint", app.Screen);
+            Assert.False(Garmero.Core.UserSharedSettings.AuthenticationWithFingerprintEnabled);
             Assert.Contains("Senha incorreta", app.Run("type input_password senha-errada", "click crossBtnProceed"));
             Assert.StartsWith("activity: NavigationActivity", app.Run("type input_password " + AppFixture.Password, "click crossBtnProceed"));
         }
@@ -106,6 +110,30 @@ namespace Garmero.Tests
             Assert.Empty(Held("api/v2/accountActivationRequest")["data"].AsArray());
             Assert.Contains("Código de ativação", app.Run("type edit_text_phone (11) 98765-4321", "click button_proceed"));
             Assert.Equal("(11) 98765-4321", Held("api/v2/accountActivationRequest")["data"][0]["phone"].ToString());
+        }
+
+        [Fact]
+        public async Task J08_HomeChecklistSendsIdentityPictureFromGallery()
+        {
+            app.Install();
+            await app.LogIn(app.SeedUser());
+            // Data and bank account approved; the identity document is still to be sent.
+            app.Seed(@"{""api/v2/home"": {""accountBalance"": 0, ""dashboardStatistics"": {}, ""registerStatus"": {""commercialInfoStatus"": ""APPROVED"",
+                ""bankAccountInfoStatus"": ""APPROVED"", ""documentStatus"": ""PENDING"", ""generalApproval"": ""PENDING""}}, ""api/v2/documentation"": {""customerDocumentGroups"": [
+                {""id"": ""g1"", ""type"": ""ASAAS_ACCOUNT_OWNER"", ""title"": ""Titular da conta"", ""customerDocuments"": [{""id"": ""d1"", ""groupType"": ""ASAAS_ACCOUNT_OWNER"",
+                ""type"": ""IDENTIFICATION"", ""status"": ""PENDING"", ""title"": ""Documento de identificação"", ""description"": ""RG ou CNH"", ""files"": []}]}]}}");
+            var picture = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rg-maria.png");
+            System.IO.File.WriteAllBytes(picture, System.Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg=="));
+
+            Assert.Contains("envie seus documentos", app.Boot());
+            // The sheet's "Galeria" opens the system picker, which waits for the user's picture.
+            Assert.Contains("picker: android.intent.action.OPEN_DOCUMENT image/*", app.Run("click account_no_verification_view/action_button",
+                "item LayoutDocumentGroupItems 0", "click addAttachmentView", "item dialog 0"));
+            app.Run("file " + picture, "click finalizeButton");
+
+            var upload = Assert.Single(Held("api/v2/temporaryFile")["data"].AsArray());
+            Assert.Equal("rg-maria.png", upload["file"].ToString());
+            Assert.Equal("d1 [\"" + upload["id"] + "\"]", Held("api/v2/documentation")["documentId"] + " " + Held("api/v2/documentation")["temporaryFileList"].ToJsonString());
         }
 
         [Fact]
@@ -134,6 +162,29 @@ namespace Garmero.Tests
         }
 
         [Fact]
+        public void J04_SignUpIndividualToSmsCode()
+        {
+            app.Install();
+            app.Seed(Server);
+            app.Seed(@"{""api/v2/externalOnboarding/validateBirthDate"": {""isValidBirthDate"": true}, ""api/v2/revenueService/52998224725"": {""name"": ""Maria Souza""}}");
+            app.Boot();
+            app.Run(Next, "click termsOfUseCheckbox", Next, "type emailText maria@souza.com.br", Next, "type passwordText segredo123",
+                "type passwordConfirmationText segredo123", Next, "click fisicaView", Next, "type cpfText 529.982.247-25", Next);
+            // An impossible date is refused on its screen.
+            Assert.Contains("Por favor informe uma data de nascimento válida.", app.Run("type birthDateText 31/02/1990"));
+            // The revenue service names the CPF's holder for the user to confirm.
+            Assert.Contains("Maria Souza", app.Run("type birthDateText 10/05/1990", Next));
+            app.Run(Next, "type external_onboarding_postal_code_step_postal_code 01310-100", Next, "type address_number_text 1000", Next,
+                "click productsRadio", Next, "click productEditText/selectLayout", "item cross_select_recyclerview 0", Next,
+                "type mobilePhoneEditText (11) 98765-4321", Next);
+
+            Assert.Contains("celular (11) 98765-4321", app.Screen);
+            var info = Held("api/v2/externalOnboarding/saveCommercialInfo");
+            Assert.Equal("52998224725 1990-05-10 Maria Souza", info["cpfCnpj"] + " " + info["birthDate"] + " " + info["name"]);
+            Assert.Equal("(11) 98765-4321", Held("api/v2/accountActivationRequest")["data"][0]["phone"].ToString());
+        }
+
+        [Fact]
         public async Task J05_ResumedSignUpSavesBankAccountThenOpensCamera()
         {
             app.Install();
@@ -151,8 +202,9 @@ namespace Garmero.Tests
             var account = Held("api/v2/bankAccountInfo")["data"][0];
             Assert.Equal("56789", account["account"].ToString());
             Assert.Equal("52998224725", account["cpfCnpj"].ToString());
-            // The document step opens the in-app camera, which takes no picture here.
+            // The document step opens the in-app camera, which takes no picture here: the shot ends in an error (told from the camera's thread).
             Assert.Contains("dentro da moldura", app.Run(Next, Next, "click cnhRadio", Next));
+            Assert.Contains("Ocorreu um erro inesperado. Tente novamente.", app.Run("click frame_take_preview", "screen"));
         }
     }
 }

@@ -1,6 +1,8 @@
 // Pix jobs (J28–J32) from the app's start: a logged user on NavigationActivity opens the Pix area the
-// way the app's Pix button does (FragmentViewActivity, SideBarTabId.PIX; Core's PixService.CanDisplayPix
-// keeps the drawer entry off as written).
+// way the app's Pix button does (FragmentViewActivity, SideBarTabId.PIX). No tap reaches it as written:
+// Core's PixService.CanDisplayPix() is false, so SideBar leaves the Pix tab out of the drawer, the Pix
+// FAB is hidden, and Home's Pix option (NavigationActivity.ChangeFragment(PIX)) finds no Pix tab and
+// reopens the home.
 using System.Linq;
 using System.Text.Json.Nodes;
 using JsonObject = System.Text.Json.Nodes.JsonObject;
@@ -128,6 +130,25 @@ namespace Garmero.Tests
                 "type cpfCnpjEditText 11144477735", "click checkingType", "type valueEditText 5000", "click proceedButton", "click transferButton");
             Assert.Contains("\"Transferência solicitada\"", await Do(Authorize));
             Assert.Contains("\"ispb\":60701190,\"ispbName\":\"Banco Exemplo\",\"agency\":\"1234\",\"account\":\"567890\"", Held("api/v2/pixTransfers"));
+        }
+
+        [Fact]
+        public async Task J30_APixPushTappedOutsideTheAppOpensTheTransaction()
+        {
+            app.Install();
+            var email = app.SeedUser();
+            app.Seed("{\"api/v2/pixTransactions\": [{\"id\": \"t1\", \"value\": 42.5, \"status\": \"DONE\", \"type\": \"CREDIT\", \"originType\": \"ADDRESS_KEY\", "
+                + "\"effectiveDate\": \"2026-12-13 10:00:00\", \"externalAccount\": {\"ispbName\": \"Banco Exemplo\", \"name\": \"João Silva\", \"cpfCnpj\": \"11144477735\"}}]}");
+            await app.LogIn(email);
+            app.Boot();
+            // Shown while the app is open, tapped after leaving it (back on home): the click action
+            // opens the launcher, which hands the push data on to NavigationActivity.
+            app.Run("push gcm.notification.sender=garmero google.message_id=px1 gcm.notification.title=Pix gcm.notification.color=#0030B9 "
+                + "gcm.notification.clickAction=OPEN action=PIX_CREDIT_RECEIVED objectId=t1", "back");
+            Assert.StartsWith("activity: PixTransactionDetailActivity", await Do("notification 0"));
+            Assert.Contains("display_text CustomTextView \"R$ 42,50\"", app.Screen);
+            Assert.Contains("display_text CustomTextView \"João Silva\"", app.Screen);
+            Assert.Empty(Device.TakeErrors());
         }
 
         [Fact]

@@ -29,6 +29,7 @@ namespace Garmero.Tests
             // The same setting the app's start uses for Connection.ServerUrl.
             DebugSettings.CustomDebugUrl = Url;
             DebugSettings.CustomPasswordPublicKey = ApiServer.PasswordPublicKey;
+            DebugSettings.CustomTokenAppSecretKeyPrivateKey = ApiServer.TokenAppPrivateKey;
             ServiceLocator.Instance.Register<IPhoneUtils, TestPhone>();
         }
 

@@ -139,6 +139,95 @@ namespace Garmero.Tests
             Assert.Empty(Device.TakeErrors());
         }
 
+        [Fact]
+        public async Task J44_TokenAppCode()
+        {
+            // A new account without an authorization device sets the token app up on this phone; the
+            // server holds the device's secret and, once activated, lists it as the active device.
+            const string Secret = "JBSWY3DPEHPK3PXP", TokenDevice = "{\"id\": \"d9\", \"type\": \"MOBILE_APP_TOKEN\", \"status\": \"ACTIVE\", \"secretKey\": \"" + Secret + "\"}";
+            app.Install();
+            string email = app.SeedUser();
+            app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig[..^1] + ", \"hasCriticalActionConfig\": true}, "
+                + "\"api/v2/criticalActionConfig\": {\"transfer\": true}, \"api/v2/accountValidateActivationCode\": {\"authorizationDevice\": " + TokenDevice + "}}");
+            await Open("Token SMS", email);
+            Assert.Contains("transferCriticalActionConfigSwitch CriticalActionConfigSwitch \"Transferências\" [x]", app.Screen);
+            app.Run("click configureTokenAppButton", "type edit_text_phone 11987654321", "click button_proceed", "type edit_text_code 123456", "click button_proceed");
+            app.Seed("{\"api/v2/authorizationDevice/\": {\"activeDevice\": " + TokenDevice + "}}");
+            string screen = app.Run("click button_proceed", "click tokenAppCodeIntroductionProceedButton");
+
+            var totp = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(Secret));
+            string code = ((TextView)Device.Find("tokenAppCodeText")).Text;
+            Assert.Contains(code, new[] { totp.ComputeTotp(), totp.ComputeTotp(System.DateTime.UtcNow.AddSeconds(-30)) });
+            Assert.Contains("tabs: *CÓDIGO", screen);
+            Assert.Empty(Device.TakeErrors());
+            // Leaving the screen ends the code's refresh loop, which would keep posting to the next tests' main loop.
+            app.Run("menu home");
+            app.Run("item nav_tab_list " + Row("nav_tab_list", "Início"));
+        }
+
+        [Fact]
+        public async Task J45_AuthorizePendingCriticalAction()
+        {
+            // The server holds a transfer waiting in a pending group (7) and the SMS code it sent for it.
+            app.Install();
+            string email = app.SeedUser();
+            app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig[..^1] + ", \"hasCriticalActionConfig\": true, \"authorizationDevice\": " + SmsDevice + "}, "
+                + "\"api/v2/authorizationDevice/\": {\"activeDevice\": " + SmsDevice + "}, \"api/v2/authorizationDeviceUpdateRequest/\": null, \"api/v2/criticalActionConfig\": {\"transfer\": true}, "
+                + "\"api/v2/criticalActions\": [{\"id\": \"7\", \"status\": \"PENDING\", \"authorizationToken\": \"654321\"}], \"api/v2/criticalActions/7/authorize/checks\": {\"authorizationToken\": \"Código inválido\"}, "
+                + "\"api/v2/criticalActions/7/authorize/new\": {\"status\": \"AUTHORIZED\"}, "
+                + "\"api/v2/criticalActions/list\": {\"object\": \"list\", \"data\": [{\"id\": \"31\", \"type\": \"TRANSFER\", \"status\": \"PENDING\", \"description\": \"Transferência para Bia\", "
+                + "\"group\": {\"id\": \"7\", \"status\": \"PENDING\", \"authorizationDevice\": " + SmsDevice + "}}], \"extraData\": [{\"authorizationDevice\": " + SmsDevice + ", \"pendingOrAwaitingAuthorizationActionsCount\": 1}]}}");
+            await Open("Token SMS", email);
+            string screen = app.Run("item tl_content 1");
+            Assert.Contains("\"Transferência para Bia\"", screen);
+            app.Run("type edtAuthenticationCode 654321", "click btnGroupAndAuthorize");
+
+            Assert.Equal("AUTHORIZED", (string)app.Server.Store.Get("api/v2/criticalActions/7", new JsonObject()).Item2["status"]);
+            Assert.Empty(Device.TakeErrors());
+        }
+
+        [Fact]
+        public async Task J40_AccountDocuments()
+        {
+            // A new account's identity document to send: a file is picked and sent.
+            app.Install();
+            string email = app.SeedUser();
+            app.Seed("{\"api/v2/documentation/\": {\"customerDocumentGroups\": [{\"id\": \"g1\", \"type\": \"ASAAS_ACCOUNT_OWNER\", \"title\": \"Titular da conta\", \"customerDocuments\": "
+                + "[{\"object\": \"document\", \"id\": \"doc1\", \"type\": \"IDENTIFICATION\", \"status\": \"PENDING\", \"title\": \"Documento de identidade\", \"description\": \"RG\\nCNH\", \"files\": []}]}]}}");
+            await Open("Documentos", email);
+            Assert.Contains("LabelStatus TextView \"Pendente\"", app.Screen);
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rg-ana.pdf");
+            System.IO.File.WriteAllText(path, "%PDF-1.4");
+            string screen = app.Run("item LayoutDocumentGroupItems 0", "click addAttachmentView", "item dialog 2", "file " + path, "click finalizeButton");
+
+            Assert.StartsWith("activity: NavigationActivity", screen);
+            var file = Assert.Single(app.Server.Store.Get("api/v2/temporaryFile", new JsonObject()).Item2["data"].AsArray());
+            var sent = app.Server.Store.Get("api/v2/documentation", new JsonObject()).Item2;
+            Assert.Equal($"doc1 IDENTIFICATION [\"{file["id"]}\"]", $"{sent["documentId"]} {sent["documentType"]} {sent["temporaryFileList"].ToJsonString()}");
+            Assert.Empty(Device.TakeErrors());
+        }
+
+        [Fact]
+        public async Task J46_ChangeAuthorizationDevice()
+        {
+            // An SMS device that may stay the authorization device: a new phone, its SMS code, then the selfie (the camera gives no picture).
+            app.Install();
+            string email = app.SeedUser();
+            app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig[..^1] + ", \"hasCriticalActionConfig\": true, \"canUseSmsTokenAsAuthorizationDevice\": true, \"authorizationDevice\": " + SmsDevice + "}, "
+                + "\"api/v2/authorizationDevice/\": {\"activeDevice\": " + SmsDevice + "}, \"api/v2/authorizationDeviceUpdateRequest/\": null, \"api/v2/criticalActionConfig\": {}, "
+                + "\"api/v2/authorizationDeviceUpdateRequest/validateAuthorizationToken/new\": {\"status\": \"COMPLETED\"}}");
+            await Open("Token SMS", email);
+            app.Run("click changeDeviceButton", "click negative", "type phoneNumberText 11912345678", "click nextStepButton", "type validationCodeText 123456", "click nextStepButton");
+            Assert.Contains("grave um vídeo selfie", app.Screen);
+            Assert.StartsWith("activity: DeviceUpdateRequestSelfieActivity", app.Run("click nextStepButton", "click device_update_request_btn_continue"));
+            Assert.StartsWith("activity: DeviceUpdateRequestSelfieTipsActivity", app.Run("click fl_take_preview"));
+
+            var device = app.Server.Store.Get("api/v2/authorizationDeviceUpdateRequest/saveSmsTokenAuthorizationDevice", new JsonObject()).Item2["data"][0];
+            var validated = app.Server.Store.Get("api/v2/authorizationDeviceUpdateRequest/validateAuthorizationToken", new JsonObject()).Item2["data"][0];
+            Assert.Equal($"11912345678 {device["id"]} 123456", $"{device["phoneNumber"]} {validated["authorizationDeviceId"]} {validated["authorizationToken"]}");
+            Assert.Empty(Device.TakeErrors());
+        }
+
         bool LogsIn(string email, string password) =>
             app.Server.Store.LogIn(GarmeroApi.ApiServer.UserPath, new JsonObject { ["username"] = email, ["password"] = password }).Item1 == 200;
 

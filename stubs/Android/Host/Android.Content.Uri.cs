@@ -1,6 +1,7 @@
 // Stands in for the parts of Mono.Android's Android.Content, Android.App and Android.OS that take
 // an Android.Net.Uri: intent data, clip data, the content resolver (no content providers on the
-// plain device: queries find nothing, content URIs cannot be opened), download requests.
+// plain device: queries find nothing, content URIs cannot be opened, but for the documents the user
+// picked in the system picker, Device.PickFile), download requests.
 using System;
 using System.IO;
 using Android.Database;
@@ -74,18 +75,28 @@ namespace Android.Content
 
     public partial class ContentResolver
     {
-        /// <summary>No provider answers: an empty cursor with the asked columns.</summary>
+        /// <summary>A picked document answers its name and size; no other provider answers: an empty cursor with the asked columns.</summary>
         public ICursor Query(Android.Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
         {
+            if (uri != null && Android.Host.Device.Documents.TryGetValue(uri.ToString(), out var path))
+            {
+                var document = new MatrixCursor(projection ?? new[] { Android.Provider.OpenableColumns.DisplayName, Android.Provider.OpenableColumns.Size });
+                document.AddRow(new object[] { Path.GetFileName(path), new FileInfo(path).Length });
+                return document;
+            }
             return new MatrixCursor(projection ?? new string[0]);
         }
 
-        /// <summary>file: URIs open the file; content: URIs have no provider here.</summary>
+        /// <summary>file: URIs open the file, content: URIs only a picked document.</summary>
         public Stream OpenInputStream(Android.Net.Uri uri)
         {
             if (uri?.Scheme == SchemeFile)
             {
                 return File.OpenRead(uri.Path);
+            }
+            if (uri != null && Android.Host.Device.Documents.TryGetValue(uri.ToString(), out var path))
+            {
+                return File.OpenRead(path);
             }
             throw new Java.IO.FileNotFoundException("No content provider: " + uri);
         }
@@ -105,8 +116,13 @@ namespace Android.Content
             return null;
         }
 
+        /// <summary>A picked document's MIME type, from its extension.</summary>
         public string GetType(Android.Net.Uri uri)
         {
+            if (uri != null && Android.Host.Device.Documents.TryGetValue(uri.ToString(), out var path))
+            {
+                return Android.Webkit.MimeTypeMap.TypeOf(Path.GetExtension(path).TrimStart('.'));
+            }
             return null;
         }
     }

@@ -385,8 +385,19 @@ namespace Android.Views
         public virtual ViewStates Visibility
         {
             get => visibility;
-            set => visibility = value;
+            set
+            {
+                var shown = visibility != ViewStates.Visible && value == ViewStates.Visible;
+                visibility = value;
+                if (shown)
+                {
+                    BecameVisible?.Invoke();
+                }
+            }
         }
+
+        /// <summary>Raised when any view turns visible: views waiting for their first layout (a spinner's selection) check again.</summary>
+        internal static event Action BecameVisible;
 
         public virtual bool Enabled
         {

@@ -714,6 +714,20 @@ namespace Android.Widget
         {
             MainLoop.Instance.Post(() =>
             {
+                // A hidden spinner is not laid out, so, as on the device, its selection is reported once it is shown.
+                if (IsAttachedToWindow && !IsShown)
+                {
+                    void OnShown()
+                    {
+                        BecameVisible -= OnShown;
+                        if (IsAttachedToWindow)
+                        {
+                            ScheduleSelectionEvent();
+                        }
+                    }
+                    BecameVisible += OnShown;
+                    return;
+                }
                 if (SelectedItemPosition != reportedPosition)
                 {
                     reportedPosition = SelectedItemPosition;

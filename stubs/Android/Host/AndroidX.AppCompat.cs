@@ -508,20 +508,33 @@ namespace AndroidX.AppCompat.Widget
         public bool ShowText { get; set; }
     }
 
-    /// <summary>A search field: the query is its text; typing raises QueryTextChange, Enter raises QueryTextSubmit.</summary>
+    /// <summary>A search field: the query is the text of its inner field; typing raises QueryTextChange, Enter raises QueryTextSubmit.</summary>
     public class SearchView : LinearLayout
     {
         private IOnQueryTextListener queryTextListener;
-        private string query = string.Empty;
+        private EditText searchText;
 
         public SearchView(Context context)
             : base(context)
         {
+            AddSearchText(context);
         }
 
         public SearchView(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
+            AddSearchText(context);
+        }
+
+        /// <summary>
+        /// As on the device, the query is typed in an inner field with the id search_src_text (the
+        /// app's Resource.Id of that name); each change of its text reaches the listener.
+        /// </summary>
+        private void AddSearchText(Context context)
+        {
+            searchText = new EditText(context) { Id = AppResources.IdOf("Id", "search_src_text") };
+            searchText.TextChanged += (sender, e) => queryTextListener?.OnQueryTextChange(Query);
+            AddView(searchText);
         }
 
         protected SearchView(IntPtr javaReference, JniHandleOwnership transfer)
@@ -529,7 +542,7 @@ namespace AndroidX.AppCompat.Widget
         {
         }
 
-        public string Query => query;
+        public string Query => searchText?.Text ?? string.Empty;
 
         public string QueryHint { get; set; }
 
@@ -551,11 +564,10 @@ namespace AndroidX.AppCompat.Widget
 
         public void SetQuery(string value, bool submit)
         {
-            query = value ?? string.Empty;
-            queryTextListener?.OnQueryTextChange(query);
+            searchText.Text = value ?? string.Empty;
             if (submit)
             {
-                queryTextListener?.OnQueryTextSubmit(query);
+                queryTextListener?.OnQueryTextSubmit(Query);
             }
         }
 

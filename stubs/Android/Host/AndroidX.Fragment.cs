@@ -858,9 +858,11 @@ namespace AndroidX.Fragment.App
             {
                 ExecutePendingTransactions();
             }
+            // Going down, the host asks before its own state changes: its children go down with it (to the state asked).
+            var target = Rank(state) < Rank(TargetState) ? state : TargetState;
             foreach (var fragment in added.ToList())
             {
-                MoveFragment(fragment, TargetState);
+                MoveFragment(fragment, target);
             }
         }
 
@@ -1276,6 +1278,15 @@ namespace AndroidX.Fragment.App
         protected FragmentStatePagerAdapter(IntPtr javaReference, JniHandleOwnership transfer)
             : base(javaReference, transfer)
         {
+        }
+
+        /// <summary>A page that goes is removed (its fragment ends; a new one is asked for when the page comes back).</summary>
+        public override void DestroyItem(ViewGroup container, int position, Java.Lang.Object @object)
+        {
+            if (@object is Fragment fragment && fragment.FragmentManager != null)
+            {
+                fragment.FragmentManager.BeginTransaction().Remove(fragment).CommitNowAllowingStateLoss();
+            }
         }
     }
 }

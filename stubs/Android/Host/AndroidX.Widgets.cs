@@ -99,6 +99,8 @@ namespace AndroidX.ViewPager.Widget
                 if (adapter != null)
                 {
                     adapter.Changed -= Rebuild;
+                    // The pages of the adapter set before go with it.
+                    DestroyPages(adapter);
                 }
                 adapter = value;
                 if (adapter != null)
@@ -157,22 +159,29 @@ namespace AndroidX.ViewPager.Widget
             SetCurrentItem(item, true);
         }
 
+        /// <summary>
+        /// The adapter destroys each page (a page's view leaves the pager as its DestroyItem says;
+        /// views that are the pager's own children stay).
+        /// </summary>
+        private void DestroyPages(PagerAdapter owner)
+        {
+            owner.StartUpdate(this);
+            for (var i = 0; i < pages.Count; i++)
+            {
+                owner.DestroyItem(this, i, pages[i]);
+            }
+            owner.FinishUpdate(this);
+            pages.Clear();
+        }
+
         private void Rebuild()
         {
-            if (adapter != null)
-            {
-                adapter.StartUpdate(this);
-                for (var i = 0; i < pages.Count; i++)
-                {
-                    adapter.DestroyItem(this, i, pages[i]);
-                }
-            }
-            pages.Clear();
-            RemoveAllViews();
             if (adapter == null)
             {
                 return;
             }
+            DestroyPages(adapter);
+            adapter.StartUpdate(this);
             for (var i = 0; i < adapter.Count; i++)
             {
                 pages.Add(adapter.InstantiateItem(this, i));

@@ -66,6 +66,7 @@ namespace Android.Host
         private static readonly List<IOverlay> overlays = new List<IOverlay>();
         private static readonly Dictionary<Activity, (int RequestCode, object Requester)> requests = new Dictionary<Activity, (int, object)>();
         private static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> receivers = new List<(BroadcastReceiver, IntentFilter, Context)>();
+        private static readonly List<(Activity Caller, int RequestCode, object Requester, Intent Intent)> picks = new List<(Activity, int, object, Intent)>();
 
         /// <summary>Something drawn above the activity (a snackbar): its root view and how it prints.</summary>
         public interface IOverlay
@@ -168,11 +169,13 @@ namespace Android.Host
             overlays.Clear();
             requests.Clear();
             receivers.Clear();
+            picks.Clear();
             Loop.Remove(null);
             if (clearStorage)
             {
                 SharedPreferences.ClearAll();
                 ExternalIntents.Clear();
+                Documents.Clear();
                 Services.Clear();
                 (Application?.GetSystemService(Context.NotificationService) as NotificationManager)?.Posted.Clear();
                 TakeErrors();
@@ -241,7 +244,9 @@ namespace Android.Host
             var component = intent?.Component;
             if (component == null)
             {
-                return null;
+                // An action sent to the app's own package goes to its activity whose [IntentFilter] names that action.
+                return intent?.Package != AppResources.PackageName || AppResources.AppAssembly == null ? null
+                    : SafeTypes(AppResources.AppAssembly).FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)));
             }
             if (component.Type != null)
             {
@@ -270,8 +275,14 @@ namespace Android.Host
             if (type == null)
             {
                 ExternalIntents.Add(intent);
-                // An intent for no screen at all (a device service's own, as the sign-in's) started for a result comes back cancelled.
-                if (requestCode >= 0 && intent.Action == null && intent.Component == null && from is Activity waiting)
+                // A pick of a document started for a result waits, as the system's picker, for the user's file or back.
+                if (requestCode >= 0 && from is Activity picking && IsPick(intent))
+                {
+                    picks.Add((picking, requestCode, requester, intent));
+                    return;
+                }
+                // An intent for no screen at all (a device service's own, as the sign-in's) or for a photo, started for a result, comes back cancelled.
+                if (requestCode >= 0 && (intent.Action == null && intent.Component == null || intent.Action == Android.Provider.MediaStore.ActionImageCapture) && from is Activity waiting)
                 {
                     Loop.Post(() => waiting.HostActivityResult(requestCode, Result.Canceled, null, requester));
                     return;
@@ -279,6 +290,16 @@ namespace Android.Host
                 // The system's share chooser is always there: it opens (listing no app) instead of failing.
                 if (intent.Action == Intent.ActionChooser)
                 {
+                    return;
+                }
+                // The system's settings screens (android.settings.…) are always there; nothing can be turned on in
+                // them (no location…): one started for a result comes back cancelled.
+                if (intent.Action?.StartsWith("android.settings.") == true)
+                {
+                    if (requestCode >= 0 && from is Activity settingsCaller)
+                    {
+                        Loop.Post(() => settingsCaller.HostActivityResult(requestCode, Result.Canceled, null, requester));
+                    }
                     return;
                 }
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
@@ -291,6 +312,42 @@ namespace Android.Host
             var caller = from as Activity;
             Loop.Post(() => Launch(intent, caller, requestCode, requester));
         }
+
+        private static bool IsPick(Intent intent)
+        {
+            var target = intent.Action == Intent.ActionChooser ? intent.GetParcelableExtra(Intent.ExtraIntent) as Intent : intent;
+            return target?.Action == Intent.ActionOpenDocument || target?.Action == Intent.ActionGetContent;
+        }
+
+        /// <summary>
+        /// The user picks the file at <paramref name="path"/> in the newest open system picker: its
+        /// caller gets Result.Ok and a content Uri the content resolver opens (name, size, type, bytes).
+        /// </summary>
+        public static void PickFile(string path)
+        {
+            if (picks.Count == 0)
+            {
+                throw new HostException("No file picker is open.");
+            }
+            var full = System.IO.Path.GetFullPath(path);
+            if (!System.IO.File.Exists(full))
+            {
+                throw new HostException("No file " + full + ".");
+            }
+            Act(() =>
+            {
+                var pick = picks[picks.Count - 1];
+                picks.RemoveAt(picks.Count - 1);
+                var uri = Android.Net.Uri.Parse("content://com.android.providers.downloads.documents/document/" + (Documents.Count + 1));
+                Documents[uri.ToString()] = full;
+                var data = new Intent();
+                data.SetData(uri);
+                pick.Caller.HostActivityResult(pick.RequestCode, Result.Ok, data, pick.Requester);
+            });
+        }
+
+        /// <summary>The files the user picked, by the content Uri handed to the app.</summary>
+        internal static Dictionary<string, string> Documents { get; } = new Dictionary<string, string>();
 
         private static void Launch(Intent intent, Activity caller, int requestCode, object requester)
         {
@@ -791,6 +848,18 @@ namespace Android.Host
                 var inner = IdOf(idName.Substring(slash + 1));
                 return Find(idName.Substring(0, slash))?.Descendants().FirstOrDefault(v => v.Id == inner && Visible(v));
             }
+            // ID#N: the Nth (from 1) visible view with that id, top layer first (rows built with the same ids, as a filter's spinnerLayout#2).
+            int hash = idName.IndexOf('#');
+            if (hash > 0 && int.TryParse(idName.Substring(hash + 1), out var nth))
+            {
+                var repeated = IdOf(idName.Substring(0, hash));
+                return Layers().SelectMany(l => l.Descendants()).Where(v => v.Id == repeated && Visible(v)).ElementAtOrDefault(nth - 1);
+            }
+            // "dialog": the content of the topmost dialog, for rows without ids (item dialog N taps a sheet's option N).
+            if (idName == "dialog")
+            {
+                return dialogs.Count == 0 ? null : (dialogs[dialogs.Count - 1].Window.DecorView as ViewGroup)?.GetChildAt(0);
+            }
             var id = IdOf(idName);
             foreach (var layer in Layers())
             {
@@ -798,6 +867,19 @@ namespace Android.Host
                 if (found != null)
                 {
                     return found;
+                }
+            }
+            // The action view of a toolbar item (a search field) is in the toolbar while the item shows
+            // it: always, or once expanded when the item collapses it.
+            foreach (var item in CurrentActivity?.OptionsMenu?.AllItems() ?? Enumerable.Empty<HostMenuItem>())
+            {
+                if (item.IsVisible && item.ActionView != null && (!item.ShowAsAction.HasFlag(ShowAsAction.CollapseActionView) || item.IsActionViewExpanded))
+                {
+                    var found = item.ActionView.Descendants().FirstOrDefault(v => v.Id == id && Visible(v));
+                    if (found != null)
+                    {
+                        return found;
+                    }
                 }
             }
             return null;
@@ -1010,6 +1092,14 @@ namespace Android.Host
         {
             Act(() =>
             {
+                // An open system picker is above the app: back closes it, cancelled.
+                if (picks.Count > 0)
+                {
+                    var pick = picks[picks.Count - 1];
+                    picks.RemoveAt(picks.Count - 1);
+                    pick.Caller.HostActivityResult(pick.RequestCode, Result.Canceled, null, pick.Requester);
+                    return;
+                }
                 var dialog = dialogs.LastOrDefault();
                 if (dialog != null)
                 {
@@ -1023,7 +1113,7 @@ namespace Android.Host
 
         /// <summary>
         /// Runs one command line of the start program: "type ID TEXT", "click ID", "check ID",
-        /// "select ID N", "item ID N", "menu ID", "enter ID", "back", "screen". Returns false for an
+        /// "select ID N", "item ID N", "menu ID", "enter ID", "back", "screen", "file PATH". Returns false for an
         /// unknown command. Host errors (no such view…) are thrown as HostException.
         /// </summary>
         public static bool Execute(string line)
@@ -1086,6 +1176,11 @@ namespace Android.Host
                 case "notification":
                     OpenNotification(Number(1));
                     return true;
+                case "file":
+                    // file PATH: the path is the rest of the line (it may hold spaces).
+                    Id();
+                    PickFile(line.Trim().Substring(4).Trim());
+                    return true;
                 default:
                     return false;
             }
@@ -1137,6 +1232,11 @@ namespace Android.Host
             foreach (var toast in toasts)
             {
                 text.Append("toast: \"").Append(toast).Append("\"\n");
+            }
+            foreach (var pick in picks)
+            {
+                var target = pick.Intent.Action == Intent.ActionChooser ? (Intent)pick.Intent.GetParcelableExtra(Intent.ExtraIntent) : pick.Intent;
+                text.Append("picker: ").Append(target.Action).Append(' ').Append(target.Type ?? "*/*").Append(" (file PATH, or back)\n");
             }
             foreach (var notification in Application == null ? new List<Notification>() : Notifications)
             {

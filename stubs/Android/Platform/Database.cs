@@ -1,5 +1,6 @@
-// Stands in for Mono.Android's Android.Database: the cursor interface and an empty cursor over
-// named columns (what a query answers on the stand-in, where no content provider exists).
+// Stands in for Mono.Android's Android.Database: the cursor interface and a cursor over named
+// columns (what a query answers on the stand-in: empty where no content provider exists, the rows
+// the content resolver adds for a picked document).
 using System;
 
 namespace Android.Database
@@ -19,10 +20,12 @@ namespace Android.Database
         bool MoveToNext();
     }
 
-    /// <summary>Knows its columns and holds no row, so every move answers false.</summary>
+    /// <summary>Knows its columns and the rows added (none: every move answers false).</summary>
     public class MatrixCursor : Java.Lang.Object, ICursor
     {
         private readonly string[] mColumns;
+        private readonly System.Collections.Generic.List<object[]> mRows = new System.Collections.Generic.List<object[]>();
+        private int mPosition = -1;
 
         public MatrixCursor(string[] columnNames)
         {
@@ -38,13 +41,23 @@ namespace Android.Database
 
         public int GetColumnIndex(string columnName) => Array.IndexOf(mColumns, columnName);
 
-        public int GetInt(int columnIndex) => throw new Java.Lang.IllegalStateException("cursor is not on a row");
+        public void AddRow(object[] columnValues) => mRows.Add(columnValues);
 
-        public string GetString(int columnIndex) => throw new Java.Lang.IllegalStateException("cursor is not on a row");
+        public int GetInt(int columnIndex) => Convert.ToInt32(Row[columnIndex]);
 
-        public bool MoveToFirst() => false;
+        public string GetString(int columnIndex) => Row[columnIndex]?.ToString();
 
-        public bool MoveToNext() => false;
+        public bool MoveToFirst() => Move(0);
+
+        public bool MoveToNext() => Move(mPosition + 1);
+
+        private object[] Row => mPosition >= 0 && mPosition < mRows.Count ? mRows[mPosition] : throw new Java.Lang.IllegalStateException("cursor is not on a row");
+
+        private bool Move(int position)
+        {
+            mPosition = Math.Min(position, mRows.Count);
+            return mPosition < mRows.Count;
+        }
 
         protected override void Dispose(bool disposing)
         {

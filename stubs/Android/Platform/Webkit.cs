@@ -172,6 +172,9 @@ namespace Android.Webkit
 
         public static MimeTypeMap Singleton { get; } = new MimeTypeMap();
 
+        /// <summary>The MIME type of an extension, or null (the content resolver's answer for a picked document).</summary>
+        internal static string TypeOf(string extension) => Types.TryGetValue(extension ?? string.Empty, out var type) ? type : null;
+
         public string GetExtensionFromMimeType(string mimeType)
         {
             if (mimeType == null)

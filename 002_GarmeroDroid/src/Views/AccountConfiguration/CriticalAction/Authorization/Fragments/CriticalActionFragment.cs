@@ -259,6 +259,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
             // Sub-groups and items are not built here; they look up their containers through
             // ParentGroupLayout, so this group view must exist before they are built.
             mContent.AddView(groupLayout);
+            criticalActionGroupLayout.CriticalActionGroupTypes.ForEach(BuildSubGroupLayout);
         }
 
         private void BuildSubGroupLayout(CriticalActionSubGroupLayout criticalActionGroupType)
@@ -306,6 +307,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
             }
 
             criticalActionGroupTypeContainerLayout.AddView(groupTypeLayout);
+            criticalActionGroupType.CriticalActionsItemsLayout.ForEach(BuildCriticalActionItemLayout);
         }
 
         private void BuildCriticalActionItemLayout(CriticalActionItemLayout criticalActionItem)

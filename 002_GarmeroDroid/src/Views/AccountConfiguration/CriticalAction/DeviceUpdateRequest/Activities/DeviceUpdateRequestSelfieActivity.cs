@@ -40,6 +40,36 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.DeviceUpdateRe
 
         #region Methods
 
+        #region View
+
+        /// <summary>
+        /// The front camera fills the screen with the overlay's capture, confirm and cancel actions
+        /// over it; the device the request is for comes from the intent.
+        /// </summary>
+        protected override void OnCreate(Android.OS.Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            mAuthorizationDeviceModel = IntentUtils.GetModel<AuthorizationDeviceModel>(Intent);
+
+            mOverlayView = new DeviceUpdateRequestSelfieOverlayView(this)
+            {
+                OnCaptureClick = TakePicture,
+                OnCaptureConfirmClick = ConfirmSelfie,
+                OnCancelClick = OnBackPressed
+            };
+
+            mCameraViewFragment = new CameraViewFragment();
+            mCameraViewFragment.AddOverlay(mOverlayView);
+            mCameraViewFragment.CaptureCompleted = OnCaptureCompleted;
+            mCameraViewFragment.CaptureError = OnCaptureError;
+            mCameraViewFragment.Start(Android.Hardware.Camera2.LensFacing.Front);
+
+            SupportFragmentManager.BeginTransaction().Add(Resource.Id.container, mCameraViewFragment, nameof(CameraViewFragment)).CommitAllowingStateLoss();
+        }
+
+        #endregion
+
         #region Events
 
         private void TakePicture()
