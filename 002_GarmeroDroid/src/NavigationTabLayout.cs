@@ -92,7 +92,9 @@ namespace Garmero.Droid
             {
                 image.SetImageDrawable(DrawableUtils.GetDrawable(tab.Icon.Cast<int>(), ColorUtils.BLACK_54));
             }
-            texto.SetText(tab.GetTitle<int>());
+            // The row shows the tab's own title (GetTitle gives a child tab its parent's, for the
+            // toolbar of the tabbed screen it opens), else every "Meu dinheiro" row read the same.
+            texto.SetText(tab.Title.Cast<int>());
         }
 
         public void SetViewPaddingByPosition(View view, int position, int listCount)

@@ -218,9 +218,14 @@ namespace GarmeroApi
                 if (collection == null)
                     paths[path] = collection = new JsonArray();
                 record = new JsonObject { ["id"] = NewId() };
-                // An uploaded file is known to the app by its publicId (GarmeroFileModel): the server gives its id.
+                // An uploaded file is known to the app by its publicId (GarmeroFileModel): the server gives its id,
+                // and the name and extension of the file part sent (the row shows that name).
                 if (path == "api/v2/temporaryFile")
+                {
                     record["publicId"] = record["id"].DeepClone();
+                    record["originalName"] = Text(fields["file"]);
+                    record["extension"] = Path.GetExtension(Text(fields["file"]) ?? "").TrimStart('.');
+                }
                 // What the server sets on every new record of the path (its status …): a record seeded at "{path}/new".
                 if (paths.TryGetValue(path + "/new", out var given) && given is JsonObject defaults)
                     Merge(record, defaults);

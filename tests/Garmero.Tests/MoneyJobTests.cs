@@ -62,6 +62,8 @@ namespace Garmero.Tests
 
             Assert.Contains("Cobrança recebida de João", screen);
             Assert.Contains("R$ 250,00", screen);
+            // The drawer's "Meu dinheiro" rows each show their own title.
+            Assert.Matches("texto TextView \"Extrato\"[^\"]*texto TextView \"Transferências\"[^\"]*texto TextView \"Pagar contas\"", app.Run("menu home"));
         }
 
         [Fact]

@@ -160,9 +160,6 @@ namespace Garmero.Tests
             Assert.Contains(code, new[] { totp.ComputeTotp(), totp.ComputeTotp(System.DateTime.UtcNow.AddSeconds(-30)) });
             Assert.Contains("tabs: *CÓDIGO", screen);
             Assert.Empty(Device.TakeErrors());
-            // Leaving the screen ends the code's refresh loop, which would keep posting to the next tests' main loop.
-            app.Run("menu home");
-            app.Run("item nav_tab_list " + Row("nav_tab_list", "Início"));
         }
 
         [Fact]
@@ -198,7 +195,10 @@ namespace Garmero.Tests
             Assert.Contains("LabelStatus TextView \"Pendente\"", app.Screen);
             string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "rg-ana.pdf");
             System.IO.File.WriteAllText(path, "%PDF-1.4");
-            string screen = app.Run("item LayoutDocumentGroupItems 0", "click addAttachmentView", "item dialog 2", "file " + path, "click finalizeButton");
+            app.Run("item LayoutDocumentGroupItems 0", "click addAttachmentView", "item dialog 2", "file " + path);
+            // The sent file's row shows its name and its status, no longer "Enviando".
+            Assert.Matches("statusText TextView \"Anexado\"[^\"]*fileName TextView \"rg-ana.pdf\"", app.Screen);
+            string screen = app.Run("click finalizeButton");
 
             Assert.StartsWith("activity: NavigationActivity", screen);
             var file = Assert.Single(app.Server.Store.Get("api/v2/temporaryFile", new JsonObject()).Item2["data"].AsArray());

@@ -163,6 +163,18 @@ namespace Android.Host
         /// </summary>
         public static void Reset(bool clearStorage = true)
         {
+            // As when the process is killed: its activities and fragments end without running any
+            // callback of theirs, so work still going on a pool thread (a loop that checks IsAdded
+            // or IsDestroyed before posting) finds them ended and posts no more.
+            foreach (var activity in stack)
+            {
+                foreach (var fragment in activity.HostFragments().ToList())
+                {
+                    fragment.State = ActivityState.None;
+                    fragment.Activity = null;
+                }
+                activity.State = ActivityState.Destroyed;
+            }
             stack.Clear();
             dialogs.Clear();
             toasts.Clear();
