@@ -105,8 +105,7 @@ namespace GarmeroApi
             // bill's lone discount stays a number, as BillModel reads it.
             if (record["interest"]?.GetValueKind() == JsonValueKind.Number)
                 foreach (var name in new[] { "interest", "fine", "discount" }.Where(n => record[n]?.GetValueKind() == JsonValueKind.Number))
-                    record[name] = record[name + "Type"] == null ? new JsonObject { ["value"] = record[name].DeepClone() }
-                        : new JsonObject { ["value"] = record[name].DeepClone(), ["type"] = record[name + "Type"].DeepClone() };
+                    record[name] = new JsonObject { ["value"] = record[name].DeepClone(), ["type"] = record[name + "Type"]?.DeepClone() };
             foreach (var pair in record.Where(p => p.Value is JsonValue))
                 if (Find("api/v2/" + pair.Key, Text(pair.Value)) is JsonObject related && Text(related["object"]) == pair.Key)
                     embedded.GetOrCreateValue(record).Add(pair.Key);
@@ -135,6 +134,20 @@ namespace GarmeroApi
                     reply[name] = named.DeepClone();
             }
             return reply;
+        }
+
+        /// <summary>
+        /// Records the action (the last part of <paramref name="path"/>) on the record, which gets what the server
+        /// sets when it takes the action (a dispute's status …): a record seeded at "{path}/new". Returns it as shown.
+        /// </summary>
+        JsonObject Take(JsonObject record, string path)
+        {
+            var actions = record["actions"] as JsonArray ?? new JsonArray();
+            actions.Add(Split(path).Item2);
+            record["actions"] = actions;
+            if (paths.TryGetValue(path + "/new", out var taken) && taken is JsonObject changes)
+                Merge(record, changes);
+            return Shown(record);
         }
 
         public bool IsKnownKey(string key)
@@ -167,12 +180,7 @@ namespace GarmeroApi
                     if (paths.TryGetValue(path + "/checks", out var checks) && checks is JsonObject rules)
                         foreach (var rule in rules.Where(r => Text(fields[r.Key]) != Text(record[r.Key])))
                             return (400, Error("invalid_" + rule.Key, Text(rule.Value)));
-                    var actions = record["actions"] as JsonArray ?? new JsonArray();
-                    actions.Add(last);
-                    record["actions"] = actions;
-                    // What the server sets on the record when it takes the action (a dispute's status …): a record seeded at "{path}/new".
-                    if (paths.TryGetValue(path + "/new", out var taken) && taken is JsonObject changes)
-                        Merge(record, changes);
+                    Take(record, path);
                     // The fields sent with the action (a dispute's reason …) are kept as a record at the action's path.
                     if (fields.Count > 0)
                     {
@@ -208,10 +216,7 @@ namespace GarmeroApi
                 if (other != null)
                 {
                     record = Find(other, Text(fields["id"]));
-                    var done = record["actions"] as JsonArray ?? new JsonArray();
-                    done.Add(last);
-                    record["actions"] = done;
-                    return (200, Merge(record, paths.TryGetValue(path + "/new", out var change) && change is JsonObject changes ? changes : new JsonObject()));
+                    return (200, Take(record, path));
                 }
 
                 var collection = Collection(path);

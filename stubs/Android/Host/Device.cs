@@ -293,25 +293,19 @@ namespace Android.Host
                     picks.Add((picking, requestCode, requester, intent));
                     return;
                 }
-                // An intent for no screen at all (a device service's own, as the sign-in's) or for a photo, started for a result, comes back cancelled.
-                if (requestCode >= 0 && (intent.Action == null && intent.Component == null || intent.Action == Android.Provider.MediaStore.ActionImageCapture) && from is Activity waiting)
+                // The system's settings screens (android.settings.…) are always there; nothing can be turned on in
+                // them (no location…).
+                bool settings = intent.Action?.StartsWith("android.settings.") == true;
+                // An intent for no screen at all (a device service's own, as the sign-in's), for a photo or for a
+                // settings screen, started for a result, comes back cancelled.
+                if (requestCode >= 0 && (intent.Action == null && intent.Component == null || intent.Action == Android.Provider.MediaStore.ActionImageCapture || settings) && from is Activity waiting)
                 {
                     Loop.Post(() => waiting.HostActivityResult(requestCode, Result.Canceled, null, requester));
                     return;
                 }
-                // The system's share chooser is always there: it opens (listing no app) instead of failing.
-                if (intent.Action == Intent.ActionChooser)
+                // The system's share chooser is always there too: it opens (listing no app) instead of failing.
+                if (intent.Action == Intent.ActionChooser || settings)
                 {
-                    return;
-                }
-                // The system's settings screens (android.settings.…) are always there; nothing can be turned on in
-                // them (no location…): one started for a result comes back cancelled.
-                if (intent.Action?.StartsWith("android.settings.") == true)
-                {
-                    if (requestCode >= 0 && from is Activity settingsCaller)
-                    {
-                        Loop.Post(() => settingsCaller.HostActivityResult(requestCode, Result.Canceled, null, requester));
-                    }
                     return;
                 }
                 throw new ActivityNotFoundException("No Activity found to handle " + intent);
@@ -325,10 +319,22 @@ namespace Android.Host
             Loop.Post(() => Launch(intent, caller, requestCode, requester));
         }
 
+        /// <summary>What a pick intent asks for: the intent a chooser wraps, else itself.</summary>
+        private static Intent PickTarget(Intent intent) =>
+            intent.Action == Intent.ActionChooser ? intent.GetParcelableExtra(Intent.ExtraIntent) as Intent : intent;
+
         private static bool IsPick(Intent intent)
         {
-            var target = intent.Action == Intent.ActionChooser ? intent.GetParcelableExtra(Intent.ExtraIntent) as Intent : intent;
+            var target = PickTarget(intent);
             return target?.Action == Intent.ActionOpenDocument || target?.Action == Intent.ActionGetContent;
+        }
+
+        /// <summary>The newest open system picker, taken off the list as the user answers it.</summary>
+        private static (Activity Caller, int RequestCode, object Requester, Intent Intent) TakePick()
+        {
+            var pick = picks[picks.Count - 1];
+            picks.RemoveAt(picks.Count - 1);
+            return pick;
         }
 
         /// <summary>
@@ -348,8 +354,7 @@ namespace Android.Host
             }
             Act(() =>
             {
-                var pick = picks[picks.Count - 1];
-                picks.RemoveAt(picks.Count - 1);
+                var pick = TakePick();
                 var uri = Android.Net.Uri.Parse("content://com.android.providers.downloads.documents/document/" + (Documents.Count + 1));
                 Documents[uri.ToString()] = full;
                 var data = new Intent();
@@ -1107,8 +1112,7 @@ namespace Android.Host
                 // An open system picker is above the app: back closes it, cancelled.
                 if (picks.Count > 0)
                 {
-                    var pick = picks[picks.Count - 1];
-                    picks.RemoveAt(picks.Count - 1);
+                    var pick = TakePick();
                     pick.Caller.HostActivityResult(pick.RequestCode, Result.Canceled, null, pick.Requester);
                     return;
                 }
@@ -1247,7 +1251,7 @@ namespace Android.Host
             }
             foreach (var pick in picks)
             {
-                var target = pick.Intent.Action == Intent.ActionChooser ? (Intent)pick.Intent.GetParcelableExtra(Intent.ExtraIntent) : pick.Intent;
+                var target = PickTarget(pick.Intent);
                 text.Append("picker: ").Append(target.Action).Append(' ').Append(target.Type ?? "*/*").Append(" (file PATH, or back)\n");
             }
             foreach (var notification in Application == null ? new List<Notification>() : Notifications)
