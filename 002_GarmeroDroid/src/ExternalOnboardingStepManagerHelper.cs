@@ -38,8 +38,9 @@ namespace Garmero.Droid
                     return ExternalOnboadingStepId.CNPJ;
             }
 
+            // With no postal code, resuming opens the house-number step (the address step), not the postal-code step.
             if ( data.Address.PostalCode.IsNullOrEmpty() )
-                return ExternalOnboadingStepId.POSTAL_CODE;
+                return ExternalOnboadingStepId.ADDRESS;
 
             if ( data.IsAddressCompleted() == false )
                 return ExternalOnboadingStepId.ADDRESS;
