@@ -435,7 +435,10 @@ namespace Android.Views
 
         public IViewParent Parent { get; internal set; }
 
-        public IViewParent ParentForAccessibility => Parent;
+        /// <summary>The nearest parent that accessibility sees: a plain inner frame (a text field's) is passed over.</summary>
+        public IViewParent ParentForAccessibility => Parent is View parent && !parent.IncludeForAccessibility ? parent.ParentForAccessibility : Parent;
+
+        internal bool IncludeForAccessibility { get; set; } = true;
 
         public Android.Content.Res.Resources Resources => Context?.Resources ?? Android.Content.Res.Resources.System;
 

@@ -672,6 +672,19 @@ namespace Google.Android.Material.TextField
         public void SetBoxStrokeColor(Color color)
         {
         }
+
+        /// <summary>As Material does, an edit text goes into an inner frame of the layout (its parent's parent is the layout).</summary>
+        public override void AddView(View child, int index, ViewGroup.LayoutParams @params)
+        {
+            if (child is EditText)
+            {
+                var inputFrame = new FrameLayout(Context) { IncludeForAccessibility = false };
+                base.AddView(inputFrame, index, new LinearLayout.LayoutParams(LayoutParams.MatchParent, LayoutParams.WrapContent));
+                inputFrame.AddView(child, @params);
+                return;
+            }
+            base.AddView(child, index, @params);
+        }
     }
 
     public class TextInputEditText : AndroidX.AppCompat.Widget.AppCompatEditText
