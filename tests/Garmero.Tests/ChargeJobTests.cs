@@ -165,7 +165,12 @@ namespace Garmero.Tests
         [Fact]
         public async Task J13_ChargesListedThenFilteredOnTheServerByThePickedStatus()
         {
-            await Start(Payments);
+            // An account without Pix: the charges list's floating menu has no Pix button.
+            var records = JsonNode.Parse(Payments).AsObject();
+            var config = JsonNode.Parse(AppFixture.AccountConfig).AsObject();
+            config.Remove("pixConfig");
+            records["api/v2/account/getAccountConfig"] = config;
+            await Start(records.ToJsonString());
             var screen = app.Run(Charges, "item subList 0");
             Assert.Contains("customerNameTextView TextView \"Carla Mendes\"", screen);
             Assert.Contains("paymentValueTextView TextView \"Cobrança de R$ 90,00\"", screen);
@@ -180,6 +185,10 @@ namespace Garmero.Tests
             Assert.Contains("valueText TextView \"Recebida\"", screen);
             Assert.Contains("customerNameTextView TextView \"Diego Rocha\"", screen);
             Assert.DoesNotContain("Carla Mendes", screen);
+
+            screen = app.Run("click fabMenu");
+            Assert.Contains("fabPayNow", screen);
+            Assert.DoesNotContain("fabPix", screen);
         }
 
         [Fact]

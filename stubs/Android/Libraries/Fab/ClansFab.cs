@@ -2,6 +2,7 @@
 // its open/closed state and its buttons; its main button toggles it; buttons raise Click.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Android.Animation;
 using Android.Content;
 using Android.Runtime;
@@ -185,7 +186,8 @@ namespace Clans.Fab
             }
 
             IsOpened = opened;
-            foreach (var fab in menuButtons)
+            // A button the app set GONE stays hidden: the menu opens and closes only the others.
+            foreach (var fab in menuButtons.Where(f => f.Visibility != ViewStates.Gone))
             {
                 fab.Visibility = opened ? ViewStates.Visible : ViewStates.Invisible;
             }
