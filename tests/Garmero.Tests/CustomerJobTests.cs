@@ -132,7 +132,7 @@ namespace Garmero.Tests
         public async Task J19_ListServiceInvoicesViewOneAndCancelIt()
         {
             await StartInvoices("\"api/v2/customerInvoice\": [{\"status\": \"SCHEDULED\", \"value\": 100, \"serviceDescription\": \"Consultoria\", \"effectiveDate\": \"20/12/2026\","
-                + " \"customerName\": \"Maria Souza\", \"number\": \"17\", \"taxes\": {\"iss\": 5}, \"canBeCanceled\": true}]");
+                + " \"customerName\": \"Maria Souza\", \"number\": \"17\", \"taxes\": {\"iss\": 5}, \"canBeCanceled\": true, \"canBeUpdated\": true, \"canEdit\": true}]");
 
             string screen = app.Screen;
             Assert.Contains("invoice_customer_name_text_view TextView \"Maria Souza\"", screen);
@@ -143,11 +143,21 @@ namespace Garmero.Tests
             Assert.Contains("\"Consultoria\"", screen);
             Assert.Contains("- TextView \"Agendada\"", screen);
 
+            // An edit made on its own screen is sent from the invoice's view, whose Salvar shows once back;
+            // the edit screen's refusal (a snackbar in its window) is not on the view.
+            screen = app.Run("click invoice_details_informations_view/contentLayout", "type customer_invoice_information_edit_customer_invoice_description Consultoria de dezembro",
+                "type customer_invoice_information_edit_deductions 50000", "menu actionSave");
+            Assert.Contains("snackbar: snackbar_body_text=\"O valor das deduções não pode ser superior ao valor da nota fiscal\"", screen);
+            Assert.DoesNotContain("snackbar:", app.Run("type customer_invoice_information_edit_deductions 0", "menu actionSave"));
+            app.Run("menu actionSave", "click positive", "back", "item rv_customer_invoices 0");
+            var id = app.Server.Store.Get("api/v2/customerInvoice", new System.Text.Json.Nodes.JsonObject()).Item2["data"][0]["id"];
+            Assert.Equal("Consultoria de dezembro", app.Server.Store.Get($"api/v2/customerInvoice/{id}/update", new System.Text.Json.Nodes.JsonObject()).Item2["data"][0]["serviceDescription"].ToString());
+
             Assert.Contains("positive Button \"Sim, cancelar\"", app.Run("click invoice_details_icons_menu", "item invoice_details_icons_menu 1"));
             screen = app.Run("click positive");
             Assert.Contains("snackbar: snackbar_body_text=\"Nota fiscal cancelada\"", screen);
             var invoice = app.Server.Store.Get("api/v2/customerInvoice", new System.Text.Json.Nodes.JsonObject()).Item2["data"][0];
-            Assert.Equal("[\"cancel\"]", invoice["actions"].ToJsonString());
+            Assert.Equal("[\"update\",\"cancel\"]", invoice["actions"].ToJsonString());
         }
 
         [Fact]
@@ -191,7 +201,10 @@ namespace Garmero.Tests
             Tap("subList", "Consulta Serasa");
 
             string screen = app.Run("click request_button", "click r_create_natural_person_customer", "click bt_credit_bureau_report_advance",
-                "click r_customer_not_registered", "type et_customer_cpf_cnpj 52998224725", "click ss_credit_bureau_report_state_search",
+                "click r_customer_not_registered", "type et_customer_cpf_cnpj 12345678900", "click bt_credit_bureau_report_advance");
+            Assert.Contains("error \"O CPF informado é inválido.\"", screen);
+
+            screen = app.Run("type et_customer_cpf_cnpj 52998224725", "click ss_credit_bureau_report_state_search",
                 "type fl_credit_bureau_report_request_step_host Paulo", "item fl_credit_bureau_report_request_step_host 0",
                 "click bt_credit_bureau_report_advance", "click advance_button", "click advance_button", "check consent_checkbox", "click advance_button");
 

@@ -64,6 +64,7 @@ namespace Android.Host
         private static readonly List<Dialog> dialogs = new List<Dialog>();
         private static readonly List<Toast> toasts = new List<Toast>();
         private static readonly List<IOverlay> overlays = new List<IOverlay>();
+        private static readonly HashSet<IOverlay> timed = new HashSet<IOverlay>();
         private static readonly Dictionary<Activity, (int RequestCode, object Requester)> requests = new Dictionary<Activity, (int, object)>();
         private static readonly List<(BroadcastReceiver Receiver, IntentFilter Filter, Context Context)> receivers = new List<(BroadcastReceiver, IntentFilter, Context)>();
         private static readonly List<(Activity Caller, int RequestCode, object Requester, Intent Intent)> picks = new List<(Activity, int, object, Intent)>();
@@ -73,8 +74,8 @@ namespace Android.Host
         {
             View OverlayView { get; }
 
-            /// <summary>True for timed bars: the host's next action dismisses them (Expire).</summary>
-            bool ExpiresOnNextAction { get; }
+            /// <summary>How long a timed bar shows once seen (null: it stays until dismissed); then it is dismissed (Expire).</summary>
+            TimeSpan? Length { get; }
 
             void Expire();
 
@@ -179,6 +180,7 @@ namespace Android.Host
             dialogs.Clear();
             toasts.Clear();
             overlays.Clear();
+            timed.Clear();
             requests.Clear();
             receivers.Clear();
             picks.Clear();
@@ -560,7 +562,6 @@ namespace Android.Host
                 }
                 Move(top, ActivityState.Resumed);
                 top.CallLifecycle(ActivityState.PostResumed, null);
-                Loop.Post(() => CreateOptionsMenu(top));
             }
             foreach (var activity in finishing)
             {
@@ -599,6 +600,10 @@ namespace Android.Host
             foreach (var dialog in dialogs.Where(d => d.Context == activity).ToList())
             {
                 HideDialog(dialog);
+            }
+            foreach (var overlay in OverlaysOf(activity))
+            {
+                HideOverlay(overlay);
             }
             Move(activity, ActivityState.Destroyed);
             activity.Window.DecorView.DispatchDetached();
@@ -786,16 +791,24 @@ namespace Android.Host
         {
             if (overlays.Remove(overlay))
             {
+                timed.Remove(overlay);
+                Loop.Remove(overlay);
                 overlay.OverlayView?.DispatchDetached();
             }
         }
 
         public static bool IsOverlayShown(IOverlay overlay) => overlays.Contains(overlay);
 
+        /// <summary>The overlays drawn in an activity's window (their view's context), oldest first.</summary>
+        private static List<IOverlay> OverlaysOf(Activity activity)
+        {
+            return overlays.Where(o => o.OverlayView?.Context == activity).ToList();
+        }
+
         /// <summary>The layers the user sees, top first: overlays, dialogs (last shown first), the current activity.</summary>
         private static IEnumerable<View> Layers()
         {
-            foreach (var overlay in overlays.AsEnumerable().Reverse())
+            foreach (var overlay in OverlaysOf(CurrentActivity).AsEnumerable().Reverse())
             {
                 if (overlay.OverlayView != null)
                 {
@@ -920,14 +933,15 @@ namespace Android.Host
         private static void Act(Action action)
         {
             toasts.Clear();
-            var seen = overlays.Where(o => o.ExpiresOnNextAction).ToList();
+            // A timed bar's time runs once the user has seen it on the screen: its dismissal is then
+            // posted, delayed by its length, on the main loop's clock.
+            foreach (var overlay in OverlaysOf(CurrentActivity).Where(o => o.Length.HasValue && timed.Add(o)))
+            {
+                Loop.Post(overlay.Expire, (long)overlay.Length.Value.TotalMilliseconds, overlay);
+            }
             Loop.Run(action);
             Loop.Run(() =>
             {
-                foreach (var overlay in seen.Where(overlays.Contains))
-                {
-                    overlay.Expire();
-                }
                 foreach (var layer in Layers().ToList())
                 {
                     layer.ScheduleLayout();
@@ -1044,11 +1058,11 @@ namespace Android.Host
                         var inner = view.Descendants().FirstOrDefault(v => v is AbsListView || v is AndroidX.RecyclerView.Widget.RecyclerView);
                         if (inner is AbsListView innerList)
                         {
-                            innerList.PerformItemClick(innerList.GetChildAt(position), position, position);
+                            innerList.PerformItemClick(innerList.GetChildAt(position) ?? throw new HostException(idName + " has no row " + position + "."), position, position);
                         }
                         else if (inner != null)
                         {
-                            ((ViewGroup)inner).GetChildAt(position).PerformClick();
+                            (((ViewGroup)inner).GetChildAt(position) ?? throw new HostException(idName + " has no row " + position + ".")).PerformClick();
                         }
                         else
                         {
@@ -1241,7 +1255,7 @@ namespace Android.Host
                 text.Append("dialog: ").Append(dialog.GetType().Name).Append('\n');
                 DumpChildren(text, dialog.Window.DecorView, 1);
             }
-            foreach (var overlay in overlays)
+            foreach (var overlay in OverlaysOf(activity))
             {
                 text.Append(overlay.Describe()).Append('\n');
             }

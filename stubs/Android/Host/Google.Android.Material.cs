@@ -1,6 +1,6 @@
 // Stands in for Google.Android.Material (Snackbar, Tabs, TextField, FloatingActionButton,
 // Navigation, BottomNavigation, Button, Card, BottomSheet, AppBar): plain views that keep their
-// state; snackbars show above the screen the host prints.
+// state; snackbars show above their own activity's screen.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -23,8 +23,8 @@ namespace Google.Android.Material.Snackbar
     }
 
     /// <summary>
-    /// A bar shown above the screen. Timed bars (not LengthIndefinite) are dismissed with the timeout
-    /// event when the host's next action starts.
+    /// A bar shown in its activity's window. Timed bars (not LengthIndefinite) are dismissed with the
+    /// timeout event when their time is up, on the main loop's clock, from when the user has seen them.
     /// </summary>
     public class BaseTransientBottomBar : Java.Lang.Object, Device.IOverlay
     {
@@ -67,7 +67,8 @@ namespace Google.Android.Material.Snackbar
 
         View Device.IOverlay.OverlayView => View;
 
-        bool Device.IOverlay.ExpiresOnNextAction => Duration != LengthIndefinite;
+        TimeSpan? Device.IOverlay.Length => Duration == LengthIndefinite ? (TimeSpan?)null
+            : TimeSpan.FromMilliseconds(Duration == LengthShort ? 1500 : Duration == LengthLong ? 2750 : Duration);
 
         void Device.IOverlay.Expire()
         {
