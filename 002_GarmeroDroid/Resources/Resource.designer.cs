@@ -4127,6 +4127,8 @@ namespace Garmero.Droid
         public partial class String
         {
             public const int product = 2131897900;
+            public const int garmero_card_request_card_name_hint = 2131897901;
+            public const int wizard_installment_count_hint = 2131897902;
         }
     }
 }
