@@ -4129,6 +4129,26 @@ namespace Garmero.Droid
             public const int product = 2131897900;
             public const int garmero_card_request_card_name_hint = 2131897901;
             public const int wizard_installment_count_hint = 2131897902;
+            public const int anticipation_why_documentation_required = 2131897903;
+            public const int create_campaign_fixed_value = 2131897904;
+            public const int pix_end_to_end_id = 2131897905;
+            public const int transaction_date = 2131897906;
+            public const int pix_transaction_origin = 2131897907;
+            public const int pix_refunded_value = 2131897908;
+            public const int batch_anticipation_quantity = 2131897909;
+            public const int customer_invoice_municipal_service = 2131897910;
+            public const int customer_invoice_rps_serie = 2131897911;
+            public const int customer_invoice_rps_number = 2131897912;
+            public const int device_update_request_date = 2131897913;
+            public const int garmero_card_recharge_estimated = 2131897914;
+            public const int garmero_card_new_balance = 2131897915;
+            public const int garmero_card_nickname = 2131897916;
+            public const int garmero_card_statement_payment_mode = 2131897917;
+            public const int anticipation_contract_accept_additive_term = 2131897918;
+            public const int anticipation_what_is_contract = 2131897919;
+            public const int device_update_request_resend = 2131897920;
+            public const int customer_invoice_update_summary_will_not_change_installment_payments = 2131897921;
+            public const int about_critical_action_update_my_data = 2131897922;
         }
     }
 }

@@ -155,8 +155,8 @@ namespace Garmero.Tests
         {
             await StartInvoices("\"api/v2/customerInvoice/municipalServices\": [{\"description\": \"Consultoria em tecnologia\"}]");
 
-            string screen = app.Run("item tablayout_host_tabs 1", "click fab_add_customer_invoice_service", "click customer_invoice_service_detail_service_button",
-                "item recycler_view 0", "type customer_invoice_service_detail_spn_text 1.07", "type customer_invoice_service_detail_description_text Consultoria mensal",
+            // Without the municipal service list enabled for the account the code is typed (the picker stays hidden).
+            string screen = app.Run("item tablayout_host_tabs 1", "click fab_add_customer_invoice_service", "type customer_invoice_service_detail_spn_text 1.07", "type customer_invoice_service_detail_description_text Consultoria mensal",
                 "type customer_invoice_service_detail_iss_text 500", "menu actionSave");
 
             Assert.Contains("\"Serviço adicionado\"", screen);

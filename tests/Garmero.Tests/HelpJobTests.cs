@@ -59,7 +59,12 @@ namespace Garmero.Tests
         public async Task J47_InviteAFriendByEmailReachesTheServer()
         {
             await Open("Indique amigos");
-            Assert.StartsWith("activity: InviteFriendsActivity", app.Run("click BtnInviteBottom"));
+            // With a friend already invited the screen lists them and invites more from the top button.
+            app.Seed("{\"api/v3/referral/listAlreadyInvited\": [{\"object\": \"referral\", \"id\": \"21\", \"name\": \"Davi Rocha\", \"status\": \"PENDING\"}]}");
+            app.Run("menu home");
+            var rows = ((ViewGroup)Device.Find("nav_tab_list")).Children.Select(row => ((TextView)row.FindViewById(Resource.Id.texto)).Text).ToList();
+            Assert.Contains("InviteeName TextView \"Davi Rocha\"", app.Run("item nav_tab_list " + rows.IndexOf("Indique amigos")));
+            Assert.StartsWith("activity: InviteFriendsActivity", app.Run("click BtnInviteTop"));
             Assert.StartsWith("activity: ManualInviteActivity", app.Run("item InviteOptionsList 0"));
 
             string screen = app.Run("type Name Bia Souza", "type Email bia@example.com", "click BtnInvite");

@@ -40,6 +40,7 @@ namespace Garmero.Tests
             app.Run("click forgotPasswordText", "type emailText maria@souza", "click sendButton");
             // An invalid address stays on the screen and is not sent.
             Assert.StartsWith("activity: ForgotPasswordActivity", app.Screen);
+            Assert.Contains("hint \"E-mail\" error \"Email inválido\"", app.Screen);
             Assert.Contains("E-mail enviado", app.Run("type emailText maria@souza.com.br", "click sendButton"));
             Assert.Single(Held("api/v2/user/forgotPassword")["data"].AsArray());
         }
@@ -91,6 +92,7 @@ namespace Garmero.Tests
 
             Assert.StartsWith("activity: AuthenticationActivity", app.Boot());
             Assert.DoesNotContain("layout_fingerprint", app.Screen);
+            Assert.Contains("tvForgotPassword CustomTextView \"Esqueci minha senha\"", app.Screen);
             Assert.False(Garmero.Core.UserSharedSettings.AuthenticationWithFingerprintEnabled);
             Assert.Contains("Senha incorreta", app.Run("type input_password senha-errada", "click crossBtnProceed"));
             Assert.StartsWith("activity: NavigationActivity", app.Run("type input_password " + AppFixture.Password, "click crossBtnProceed"));

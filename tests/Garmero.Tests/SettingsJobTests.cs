@@ -77,7 +77,10 @@ namespace Garmero.Tests
             await Open("Minha conta", email);
             string screen = app.Run("type " + F + "text_cpf 52998224725", "type " + F + "text_birthDate 10051990", "type " + F + "text_name Ana Teste",
                 "type " + F + "text_mobilePhone 11987654321", "type " + F + "text_postalCode 01310100", "type " + F + "text_addressNumber 1000",
-                "click " + F + "business_activity_search_view", "item search_view_recycler 0", "menu 0");
+                "click " + F + "business_activity_search_view", "item search_view_recycler 0");
+            // Picking the activity keeps the form on the screen.
+            Assert.Contains(F + "text_name CustomTextInputEditText \"Ana Teste\"", screen);
+            screen = app.Run("menu 0");
 
             Assert.Contains("snackbar: snackbar_body_text=\"Alteração salva com sucesso\"", screen);
             var saved = app.Server.Store.Get("api/v3/account/saveProviderInfo", new JsonObject()).Item2["data"][0];
