@@ -4149,6 +4149,7 @@ namespace Garmero.Droid
             public const int device_update_request_resend = 2131897920;
             public const int customer_invoice_update_summary_will_not_change_installment_payments = 2131897921;
             public const int about_critical_action_update_my_data = 2131897922;
+            public const int authentication_fingerprint = 2131897923;
         }
     }
 }
