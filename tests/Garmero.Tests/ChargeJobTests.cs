@@ -118,13 +118,14 @@ namespace Garmero.Tests
         public async Task J12_PaymentLinkNeedsABillingTypeThenIsCreated()
         {
             await Start();
-            app.Run(CreateLink, "type name_text Aulas de violão", "check fixed_value_rbutton", "type value_text 200,00");
+            app.Run(CreateLink, "type name_text Aulas de violão");
             Assert.Contains("toast: \"Nenhuma forma de pagamento selecionada\"", app.Run("click proceed_button"));
 
             app.Run("check boleto_checkbox_icon", "click proceed_button");
             var screen = app.Run("click proceed_button");
             Assert.StartsWith("activity: PaymentCampaignDetailActivity", screen);
             Assert.Contains("toast: \"Link criado com sucesso\"", screen);
+            Assert.Contains("payment_campaign_item_name_edit_text EditText \"Aulas de violão\"", screen);
             Assert.Equal("Aulas de violão", app.Server.Store.Get("api/v2/paymentLink", new JsonObject()).Item2["data"][0]["name"].ToString());
         }
 
