@@ -68,6 +68,11 @@ namespace Garmero.Tests
             var sent = (JsonArray)app.Server.Store.Get("api/v3/referral/inviteFriends", new JsonObject()).Item2["data"];
             Assert.Contains("bia@example.com", sent.ToJsonString());
 
+            // "Contatos no app" lists the clients the server holds.
+            app.Seed("{\"api/v3/referral/listCanBeInvited\": [{\"object\": \"referral\", \"id\": \"31\", \"name\": \"Fabio Cliente\", \"email\": \"fabio@example.com\", \"customerAccount\": {\"id\": \"501\"}}]}");
+            Assert.Contains("ItemName TextView \"Fabio Cliente\"", app.Run("item InviteOptionsList 2"));
+            app.Run("back");
+
             // "Mais" opens the system's share sheet with the invitation.
             app.Run("item InviteOptionsList 5");
             Assert.Equal("android.intent.action.CHOOSER", Device.ExternalIntents.Last().Action);
@@ -122,6 +127,7 @@ namespace Garmero.Tests
 
             Assert.Contains("toast: \"Informe ao menos um meio de contato\"", app.Run("click BtnInvite"));
             Assert.StartsWith("activity: ManualInviteActivity", app.Run("type Email bia@", "click BtnInvite"));
+            Assert.Contains("toast: \"Verifique E-mail\"", app.Screen);
             Assert.DoesNotContain("Bia", app.Server.Store.Get("api/v3/referral/inviteFriends", new JsonObject()).Item2.ToJsonString());
             Assert.Empty(Device.TakeErrors());
         }

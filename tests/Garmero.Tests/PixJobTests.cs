@@ -157,7 +157,8 @@ namespace Garmero.Tests
             const string payload = "00020126360014br.gov.bcb.pix0114joao@example.com5204000053039865802BR5910Joao Silva6009SAO PAULO62070503***6304ABCD";
             await OpenPix(ActiveKey + ", \"api/v2/pixQrCode/decode\": {\"pixKey\": \"joao@example.com\", \"canUpdateValue\": true, \"receiver\": {\"ispbName\": \"Banco Exemplo\", \"name\": \"João Silva\", \"cpfCnpj\": \"***.456.789-**\"}, \"staticInfo\": {\"description\": \"Café\"}, \"canBePaidValidation\": []}");
             Assert.StartsWith("activity: FragmentViewActivity", await Do("click zxingQrCodeOptionView"));
-            await Do("click pastePayloadOptionView", "type edittext_activity_pix_paste_code " + payload, "click button_activity_pix_paste_qrcode_verify");
+            Assert.Contains("error \"Insira o código\"", await Do("click pastePayloadOptionView", "click button_activity_pix_paste_qrcode_verify"));
+            await Do("type edittext_activity_pix_paste_code " + payload, "click button_activity_pix_paste_qrcode_verify");
             Assert.Contains("display_text CustomTextView \"Café\"", app.Screen);
             await Do("type edittext_activity_pix_qr_code_summary_static_info_value 1550", "click buttonmaterial_activity_pix_qr_code_summary_confirm");
             Assert.Contains("\"Pagamento solicitado\"", await Do(Authorize));

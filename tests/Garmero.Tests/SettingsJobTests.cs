@@ -47,6 +47,7 @@ namespace Garmero.Tests
             string screen = app.Run("type currentPasswordText " + AppFixture.Password, "type newPasswordText Nova#4567", "type repeatNewPasswordText Nova#4567", "click changePasswordButton");
 
             Assert.Contains("toast: \"Senha alterada com sucesso.\"", screen);
+            Assert.DoesNotContain("fingerprintSwitch", screen);
             Assert.True(LogsIn(email, "Nova#4567"));
             Assert.Empty(Device.TakeErrors());
         }
@@ -57,6 +58,7 @@ namespace Garmero.Tests
             string email = await Open("Senha");
             app.Run("type currentPasswordText " + AppFixture.Password, "type newPasswordText Nova#4567", "type repeatNewPasswordText Nova#4568", "click changePasswordButton");
             Assert.True(Warns("repeatNewPasswordText"));
+            Assert.Contains("error \"As senhas não conferem\"", app.Screen);
 
             app.Run("type currentPasswordText errada1", "type repeatNewPasswordText Nova#4567", "click changePasswordButton");
             Assert.True(Warns("currentPasswordText"));
@@ -177,6 +179,7 @@ namespace Garmero.Tests
             await Open("Token SMS", email);
             string screen = app.Run("item tl_content 1");
             Assert.Contains("\"Transferência para Bia\"", screen);
+            Assert.Contains("snackbar_body_text=\"Informe o código\"", app.Run("click btnGroupAndAuthorize"));
             app.Run("type edtAuthenticationCode 654321", "click btnGroupAndAuthorize");
 
             Assert.Equal("AUTHORIZED", (string)app.Server.Store.Get("api/v2/criticalActions/7", new JsonObject()).Item2["status"]);
