@@ -4123,5 +4123,38 @@ namespace Garmero.Droid
             public static int[] TextAppearance = new int[] { Attribute.android_textColor };
             public const int TextAppearance_android_textColor = 0;
         }
+        public partial class String
+        {
+            public const int activity_pix_paste_code_hint = 2131897600;
+            public const int address_number_hint = 2131897601;
+            public const int province_hint = 2131897602;
+            public const int current_password_hint = 2131897603;
+            public const int new_password_hint = 2131897604;
+            public const int repeat_new_password_hint = 2131897605;
+            public const int fingerprint_switch_label = 2131897606;
+            public const int dunning_agreement_check = 2131897607;
+            public const int no_partial_payments = 2131897608;
+            public const int bank_account_third_party = 2131897609;
+            public const int authorization_code_hint = 2131897610;
+            public const int installment_no_payments = 2131897611;
+            public const int location_request_button = 2131897612;
+            public const int dunning_attach_documents = 2131897613;
+            public const int retain_iss = 2131897614;
+            public const int transfer_send_receipt = 2131897615;
+            public const int invoice_emit_now = 2131897616;
+            public const int invoice_schedule_emission = 2131897617;
+            public const int wizard_summary_customer_chooses = 2131897618;
+            public const int about_taxes = 2131897619;
+            public const int boleto_protest = 2131897620;
+            public const int batch_anticipation_tutorial = 2131897621;
+            public const int batch_anticipation_limit_increment = 2131897622;
+            public const int delete_account_check_1 = 2131897623;
+            public const int delete_account_check_2 = 2131897624;
+            public const int delete_account_check_3 = 2131897625;
+            public const int delete_account_reason_hint = 2131897626;
+            public const int delete_account_manage_account = 2131897627;
+            public const int pix_register_key = 2131897628;
+            public const int barcode_see_tutorial = 2131897629;
+        }
     }
 }
