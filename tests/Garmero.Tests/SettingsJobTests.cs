@@ -96,7 +96,9 @@ namespace Garmero.Tests
             app.Seed("{\"api/v3/account/getCommercialInfo\": {\"personType\": \"FISICA\", \"status\": \"APPROVED\", \"cpfCnpj\": \"52998224725\", \"name\": \"Ana Teste\", \"email\": \"" + email + "\"}, "
                 + "\"api/v2/bank\": [{\"code\": \"001\", \"name\": \"Banco do Brasil\"}]}");
             await Open("Minha conta", email);
-            string screen = app.Run("item fragment_tabbedhost_with_customtoolbar_innerTabLayout 1", "click informationPersonalAddButton2", "type agencyText 1234", "type agencyDigitText 5", "type accountText 12345", "type accountDigitText 6", "type accountNameText Conta Ana", "select bankSpinner 2", "menu actionSave");
+            string screen = app.Run("item fragment_tabbedhost_with_customtoolbar_innerTabLayout 1", "click informationPersonalAddButton2", "type agencyDigitText 5", "type accountText 12345", "type accountDigitText 6", "type accountNameText Conta Ana", "select bankSpinner 2", "menu actionSave");
+            Assert.Contains("toast: \"Informe Agência\"", screen);
+            screen = app.Run("type agencyText 1234", "menu actionSave");
             Assert.Contains("snackbar: snackbar_body_text=\"Conta bancária adicionada com sucesso\"", screen);
             var saved = app.Server.Store.Get("api/v2/bankAccountInfo", new JsonObject()).Item2["data"][0];
             Assert.Equal("1234-5 12345-6 Conta Ana", $"{saved["agency"]}-{saved["agencyDigit"]} {saved["account"]}-{saved["accountDigit"]} {saved["accountName"]}");
