@@ -4155,6 +4155,25 @@ namespace Garmero.Droid
             public const int delete_account_manage_account = 2131897627;
             public const int pix_register_key = 2131897628;
             public const int barcode_see_tutorial = 2131897629;
+            public const int bank_agency_digit_hint = 2131897630;
+            public const int bank_account_name_hint = 2131897631;
+            public const int installment_value_hint = 2131897632;
+            public const int quantity_hint = 2131897633;
+            public const int other_phone_hint = 2131897634;
+            public const int complement_hint = 2131897635;
+            public const int gross_value_hint = 2131897636;
+            public const int pix_key_hint = 2131897637;
+            public const int deductions_hint = 2131897638;
+            public const int observations_hint = 2131897639;
+            public const int additional_info_hint = 2131897640;
+            public const int protest_days_hint = 2131897641;
+            public const int search_hint = 2131897642;
+            public const int municipal_inscription_hint = 2131897643;
+            public const int notification_email_to_me = 2131897644;
+            public const int notification_sms_to_me = 2131897645;
+            public const int notification_email_to_customer = 2131897646;
+            public const int notification_sms_to_customer = 2131897647;
+            public const int notification_call_customer = 2131897648;
         }
     }
 }
