@@ -4151,5 +4151,58 @@ namespace Garmero.Droid
             public const int about_critical_action_update_my_data = 2131897922;
             public const int authentication_fingerprint = 2131897923;
         }
+
+        public partial class String
+        {
+            public const int activity_pix_paste_code_hint = 2131897600;
+            public const int address_number_hint = 2131897601;
+            public const int province_hint = 2131897602;
+            public const int current_password_hint = 2131897603;
+            public const int new_password_hint = 2131897604;
+            public const int repeat_new_password_hint = 2131897605;
+            public const int fingerprint_switch_label = 2131897606;
+            public const int dunning_agreement_check = 2131897607;
+            public const int no_partial_payments = 2131897608;
+            public const int bank_account_third_party = 2131897609;
+            public const int authorization_code_hint = 2131897610;
+            public const int installment_no_payments = 2131897611;
+            public const int location_request_button = 2131897612;
+            public const int dunning_attach_documents = 2131897613;
+            public const int retain_iss = 2131897614;
+            public const int transfer_send_receipt = 2131897615;
+            public const int invoice_emit_now = 2131897616;
+            public const int invoice_schedule_emission = 2131897617;
+            public const int wizard_summary_customer_chooses = 2131897618;
+            public const int about_taxes = 2131897619;
+            public const int boleto_protest = 2131897620;
+            public const int batch_anticipation_tutorial = 2131897621;
+            public const int batch_anticipation_limit_increment = 2131897622;
+            public const int delete_account_check_1 = 2131897623;
+            public const int delete_account_check_2 = 2131897624;
+            public const int delete_account_check_3 = 2131897625;
+            public const int delete_account_reason_hint = 2131897626;
+            public const int delete_account_manage_account = 2131897627;
+            public const int pix_register_key = 2131897628;
+            public const int barcode_see_tutorial = 2131897629;
+            public const int bank_agency_digit_hint = 2131897630;
+            public const int bank_account_name_hint = 2131897631;
+            public const int installment_value_hint = 2131897632;
+            public const int quantity_hint = 2131897633;
+            public const int other_phone_hint = 2131897634;
+            public const int complement_hint = 2131897635;
+            public const int gross_value_hint = 2131897636;
+            public const int pix_key_hint = 2131897637;
+            public const int deductions_hint = 2131897638;
+            public const int observations_hint = 2131897639;
+            public const int additional_info_hint = 2131897640;
+            public const int protest_days_hint = 2131897641;
+            public const int search_hint = 2131897642;
+            public const int municipal_inscription_hint = 2131897643;
+            public const int notification_email_to_me = 2131897644;
+            public const int notification_sms_to_me = 2131897645;
+            public const int notification_email_to_customer = 2131897646;
+            public const int notification_sms_to_customer = 2131897647;
+            public const int notification_call_customer = 2131897648;
+        }
     }
 }

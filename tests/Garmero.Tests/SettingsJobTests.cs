@@ -47,6 +47,7 @@ namespace Garmero.Tests
             string screen = app.Run("type currentPasswordText " + AppFixture.Password, "type newPasswordText Nova#4567", "type repeatNewPasswordText Nova#4567", "click changePasswordButton");
 
             Assert.Contains("toast: \"Senha alterada com sucesso.\"", screen);
+            Assert.DoesNotContain("fingerprintSwitch", screen);
             Assert.True(LogsIn(email, "Nova#4567"));
             Assert.Empty(Device.TakeErrors());
         }
@@ -57,6 +58,7 @@ namespace Garmero.Tests
             string email = await Open("Senha");
             app.Run("type currentPasswordText " + AppFixture.Password, "type newPasswordText Nova#4567", "type repeatNewPasswordText Nova#4568", "click changePasswordButton");
             Assert.True(Warns("repeatNewPasswordText"));
+            Assert.Contains("error \"As senhas não conferem\"", app.Screen);
 
             app.Run("type currentPasswordText errada1", "type repeatNewPasswordText Nova#4567", "click changePasswordButton");
             Assert.True(Warns("currentPasswordText"));
@@ -97,7 +99,9 @@ namespace Garmero.Tests
             app.Seed("{\"api/v3/account/getCommercialInfo\": {\"personType\": \"FISICA\", \"status\": \"APPROVED\", \"cpfCnpj\": \"52998224725\", \"name\": \"Ana Teste\", \"email\": \"" + email + "\"}, "
                 + "\"api/v2/bank\": [{\"code\": \"001\", \"name\": \"Banco do Brasil\"}]}");
             await Open("Minha conta", email);
-            string screen = app.Run("item fragment_tabbedhost_with_customtoolbar_innerTabLayout 1", "click informationPersonalAddButton2", "type agencyText 1234", "type agencyDigitText 5", "type accountText 12345", "type accountDigitText 6", "type accountNameText Conta Ana", "select bankSpinner 2", "menu actionSave");
+            string screen = app.Run("item fragment_tabbedhost_with_customtoolbar_innerTabLayout 1", "click informationPersonalAddButton2", "type agencyDigitText 5", "type accountText 12345", "type accountDigitText 6", "type accountNameText Conta Ana", "select bankSpinner 2", "menu actionSave");
+            Assert.Contains("toast: \"Informe Agência\"", screen);
+            screen = app.Run("type agencyText 1234", "menu actionSave");
             Assert.Contains("snackbar: snackbar_body_text=\"Conta bancária adicionada com sucesso\"", screen);
             var saved = app.Server.Store.Get("api/v2/bankAccountInfo", new JsonObject()).Item2["data"][0];
             Assert.Equal("1234-5 12345-6 Conta Ana", $"{saved["agency"]}-{saved["agencyDigit"]} {saved["account"]}-{saved["accountDigit"]} {saved["accountName"]}");
@@ -180,6 +184,7 @@ namespace Garmero.Tests
             await Open("Token SMS", email);
             string screen = app.Run("item tl_content 1");
             Assert.Contains("\"Transferência para Bia\"", screen);
+            Assert.Contains("snackbar_body_text=\"Informe o código\"", app.Run("click btnGroupAndAuthorize"));
             app.Run("type edtAuthenticationCode 654321", "click btnGroupAndAuthorize");
 
             Assert.Equal("AUTHORIZED", (string)app.Server.Store.Get("api/v2/criticalActions/7", new JsonObject()).Item2["status"]);
