@@ -1,6 +1,7 @@
 // Stands in for the app's REST server: one in-memory store of records keyed by path.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.Json;
@@ -82,13 +83,23 @@ namespace GarmeroApi
         {
             if (paths.TryGetValue(path, out var node))
                 return node as JsonArray;
-            // A collection under a record is also the one its list action lists: …/c1/statements is …/c1/listStatements.
+            // The api/v3 paths reach the same records as the api/v2 ones (a charge's api/v3/payment/{id}/receiveInCash).
+            if (path.StartsWith("api/v3/") && paths.TryGetValue("api/v2/" + path.Substring(7), out node))
+                return node as JsonArray;
+            // A collection under a record is also the one its list action lists: …/c1/statements is …/c1/listStatements;
+            // and what a request action makes is what the list action beside it lists: …/request is …/list.
             var (parent, last) = Split(path);
+            if ((last == "request" || last == "list") && paths.TryGetValue(parent + (last == "list" ? "/request" : "/list"), out node))
+                return node as JsonArray;
             return last.Length > 0 && paths.TryGetValue(parent + "/list" + char.ToUpper(last[0]) + last.Substring(1), out node) ? node as JsonArray : null;
         }
 
         JsonObject Find(string path, string id) =>
             id == null ? null : Collection(path)?.OfType<JsonObject>().FirstOrDefault(r => Text(r["id"]) == id);
+
+        /// <summary>The one record held at the path (an empty one is made when it holds none).</summary>
+        JsonObject Single(string path) =>
+            paths.TryGetValue(path, out var node) && node is JsonObject single ? single : (JsonObject)(paths[path] = new JsonObject());
 
         /// <summary>
         /// Stores the fields in the record; the reply shows a field sent as the id of a record of
@@ -118,8 +129,9 @@ namespace GarmeroApi
 
         /// <summary>
         /// A stored record as the server shows it, in every reply (a list's too): the fields Merge
-        /// embedded are the records they name; a field "{name}Id" holding the "{name}Id" of a record of
-        /// api/v2/{name} (a transfer's bankAccountInfoId) comes with that record as "{name}" (bankAccountInfo).
+        /// embedded are the records they name; a field "{name}Id" holding the "{name}Id" (or else the id) of a
+        /// record of api/v2/{name} (a transfer's bankAccountInfoId, the commercial information's businessActivityId)
+        /// comes with that record as "{name}" (bankAccountInfo, businessActivity).
         /// </summary>
         JsonObject Shown(JsonObject record)
         {
@@ -129,8 +141,8 @@ namespace GarmeroApi
                 if (embedded.TryGetValue(record, out var names) && names.Contains(pair.Key) && Find("api/v2/" + pair.Key, Text(pair.Value)) is JsonObject related)
                     reply[pair.Key] = related.DeepClone();
                 string name = pair.Key.EndsWith("Id") ? pair.Key.Substring(0, pair.Key.Length - 2) : null;
-                if (name != null && reply[name] == null
-                    && Collection("api/v2/" + name)?.OfType<JsonObject>().FirstOrDefault(r => r != record && Text(r[pair.Key]) == Text(pair.Value)) is JsonObject named)
+                if (name != null
+                    && Collection("api/v2/" + name)?.OfType<JsonObject>().FirstOrDefault(r => r != record && (Text(r[pair.Key]) ?? Text(r["id"])) == Text(pair.Value)) is JsonObject named)
                     reply[name] = named.DeepClone();
             }
             return reply;
@@ -143,8 +155,13 @@ namespace GarmeroApi
         JsonObject Take(JsonObject record, string path)
         {
             var actions = record["actions"] as JsonArray ?? new JsonArray();
-            actions.Add(Split(path).Item2);
+            string action = Split(path).Item2;
+            actions.Add(action);
             record["actions"] = actions;
+            // toggle{Field} flips the record's field (a payment link's toggleActive: active).
+            string toggled = action.StartsWith("toggle") && action.Length > 6 ? char.ToLower(action[6]) + action.Substring(7) : null;
+            if (toggled != null)
+                record[toggled] = Text(record[toggled]) != "true";
             if (paths.TryGetValue(path + "/new", out var taken) && taken is JsonObject changes)
                 Merge(record, changes);
             return Shown(record);
@@ -161,12 +178,23 @@ namespace GarmeroApi
         /// single record merges into it; otherwise the path is a collection: the "id" sent updates
         /// that record (or, when it is a record of the collection above, POST …/{action} records
         /// the action on it), else a new record is added (first given the fields seeded at "{path}/new").
+        /// POST …/list lists (Pending); the wizard's save makes its charge (Wizard).
         /// </summary>
         public (int, JsonNode) Post(string path, JsonObject fields)
         {
             lock (gate)
             {
                 var (parent, last) = Split(path);
+                if (last == "list")
+                    return Pending(path, fields);
+                if (path == "api/v2/wizard/save")
+                    return (200, Wizard(fields));
+                // Saving the commercial information (saveProviderInfo) saves the record getCommercialInfo answers.
+                if (path == "api/v3/account/saveProviderInfo")
+                    return (200, Merge(Single("api/v3/account/getCommercialInfo"), fields));
+                // A bill is paid by the line sent (linhaDigitavel), which the bill shows as its identificationField.
+                if (path == "api/v2/bill")
+                    fields["identificationField"] ??= fields["linhaDigitavel"]?.DeepClone();
                 var record = Find(parent, last);
                 if (record != null)
                     return (200, Merge(record, fields));
@@ -188,6 +216,19 @@ namespace GarmeroApi
                         Merge(sent, fields);
                         (Collection(path) ?? (JsonArray)(paths[path] = new JsonArray())).Add(sent);
                     }
+                    // A charge received in cash is received: its status, with the value and the date sent.
+                    if (last == "receiveInCash")
+                    {
+                        record["status"] = "RECEIVED_IN_CASH";
+                        record["value"] = fields["value"]?.DeepClone();
+                        record["paymentDate"] = fields["paymentDate"]?.DeepClone();
+                    }
+                    // A critical actions' group is cancelled; the answer is the pending list left (the app reads its envelope).
+                    if (last == "cancelGroup")
+                    {
+                        record["status"] = "CANCELLED";
+                        return Pending(grandParent + "/list", new JsonObject());
+                    }
                     return (200, record.DeepClone());
                 }
 
@@ -197,10 +238,18 @@ namespace GarmeroApi
                     // The dunning simulation gives the charge back as the id sent (PaymentDunningSimulationModel.PaymentId), not embedded.
                     if (path == "api/v2/paymentDunning/simulate")
                         answer["payment"] = fields["payment"]?.DeepClone();
+                    // The device of a validated activation code (the token app's) is the account's authorization device from then on.
+                    if (path == "api/v2/accountValidateActivationCode" && answer["authorizationDevice"] is JsonObject device)
+                    {
+                        Single("api/v2/authorizationDevice")["activeDevice"] = device.DeepClone();
+                        Single("api/v2/account/getAccountConfig")["authorizationDevice"] = device.DeepClone();
+                    }
                     return (200, answer);
                 }
 
-                record = Find(path, Text(fields["id"]));
+                // The id sent names the record to update; so does "{name}Id" for a record the app knows by it (a bank
+                // account's bankAccountInfoId).
+                record = Find(path, Text(fields["id"] ?? fields[last + "Id"]));
                 if (record != null)
                     return (200, Merge(record, fields));
 
@@ -219,24 +268,99 @@ namespace GarmeroApi
                     return (200, Take(record, path));
                 }
 
-                var collection = Collection(path);
-                if (collection == null)
-                    paths[path] = collection = new JsonArray();
-                record = new JsonObject { ["id"] = NewId() };
-                // An uploaded file is known to the app by its publicId (GarmeroFileModel): the server gives its id,
-                // and the name and extension of the file part sent (the row shows that name).
-                if (path == "api/v2/temporaryFile")
-                {
-                    record["publicId"] = record["id"].DeepClone();
-                    record["originalName"] = Text(fields["file"]);
-                    record["extension"] = Path.GetExtension(Text(fields["file"]) ?? "").TrimStart('.');
-                }
-                // What the server sets on every new record of the path (its status …): a record seeded at "{path}/new".
-                if (paths.TryGetValue(path + "/new", out var given) && given is JsonObject defaults)
-                    Merge(record, defaults);
-                collection.Add(record);
-                return (200, Merge(record, fields));
+                return (200, Add(path, fields));
             }
+        }
+
+        /// <summary>
+        /// Adds a new record of the fields to the path's collection; returns it as shown.
+        /// </summary>
+        JsonObject Add(string path, JsonObject fields)
+        {
+            var collection = Collection(path);
+            if (collection == null)
+                paths[path] = collection = new JsonArray();
+            var record = new JsonObject { ["id"] = NewId() };
+            // An uploaded file is known to the app by its publicId (GarmeroFileModel): the server gives its id,
+            // and the name and extension of the file part sent (the row shows that name).
+            if (path == "api/v2/temporaryFile")
+            {
+                record["publicId"] = record["id"].DeepClone();
+                record["originalName"] = Text(fields["file"]);
+                record["extension"] = Path.GetExtension(Text(fields["file"]) ?? "").TrimStart('.');
+            }
+            // What the server sets on every new record of the path (its status …): a record seeded at "{path}/new".
+            if (paths.TryGetValue(path + "/new", out var given) && given is JsonObject defaults)
+                Merge(record, defaults);
+            collection.Add(record);
+            Merge(record, fields);
+            // A bank account is known to the app by its bankAccountInfoId (BankAccountInfoModel): the server gives its id.
+            if (path == "api/v2/bankAccountInfo")
+                record["bankAccountInfoId"] = record["id"].DeepClone();
+            return Shown(record);
+        }
+
+        /// <summary>
+        /// The wizard's save (api/v2/wizard/save) makes what it describes: a charge of its payment* fields
+        /// (paymentValue is the value …) and the rest it sends (interest, fine …), for the customer picked or a
+        /// new one of its customerAccount* fields; with chargeType INSTALLMENT, the plan (api/v2/installments:
+        /// the total, paymentValue and installmentCount) and a charge a month of it; with RECURRENT, the
+        /// subscription (api/v2/subscription: its cycle, nextDueDate) and its first charge, which name it by its id
+        /// (PaymentModel.Installment, Subscription). A new charge has no dunning yet (an empty paymentDunningInfo,
+        /// as the app reads it). Answers the first charge.
+        /// </summary>
+        JsonObject Wizard(JsonObject sent)
+        {
+            static string Unprefixed(string key, string prefix) => char.ToLower(key[prefix.Length]) + key.Substring(prefix.Length + 1);
+            var charge = new JsonObject { ["object"] = "payment", ["status"] = "PENDING", ["paymentDunningInfo"] = new JsonObject() };
+            var customer = new JsonObject { ["object"] = "customer" };
+            foreach (var pair in sent.Where(p => p.Key != "customerAccountId"))
+            {
+                if (pair.Key.StartsWith("customerAccount"))
+                    customer[Unprefixed(pair.Key, "customerAccount")] = pair.Value?.DeepClone();
+                else
+                    charge[pair.Key.StartsWith("payment") ? Unprefixed(pair.Key, "payment") : pair.Key] = pair.Value?.DeepClone();
+            }
+            charge["customer"] = (Find("api/v2/customer", Text(sent["customerAccountId"])) ?? Add("api/v2/customer", customer))["id"].DeepClone();
+
+            string type = Text(sent["chargeType"]);
+            int count = type == "INSTALLMENT" ? int.Parse(Text(sent["installments"])) : 1;
+            if (type == "INSTALLMENT" || type == "RECURRENT")
+            {
+                decimal value = decimal.Parse(Text(charge["value"]), CultureInfo.InvariantCulture);
+                var group = type == "INSTALLMENT"
+                    ? new JsonObject { ["value"] = value * count, ["paymentValue"] = value, ["installmentCount"] = count, ["status"] = "PENDING" }
+                    : new JsonObject { ["value"] = value, ["cycle"] = Text(sent["subscriptionCycle"]), ["nextDueDate"] = Text(charge["dueDate"]),
+                        ["endDate"] = Text(sent["subscriptionEndDate"]), ["status"] = "ACTIVE" };
+                foreach (var name in new[] { "billingType", "description", "customer" })
+                    group[name] = charge[name]?.DeepClone();
+                charge[type == "INSTALLMENT" ? "installment" : "subscription"] = Add(type == "INSTALLMENT" ? "api/v2/installments" : "api/v2/subscription", group)["id"].DeepClone();
+            }
+
+            DateTime.TryParseExact(Text(charge["dueDate"]), "dd/MM/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out var due);
+            JsonObject first = null;
+            for (int i = 0; i < count; i++)
+            {
+                var one = (JsonObject)charge.DeepClone();
+                if (i > 0)
+                    one["dueDate"] = due.AddMonths(i).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+                var added = Add("api/v2/payment", one);
+                first ??= added;
+            }
+            return first;
+        }
+
+        /// <summary>
+        /// The pending critical actions (listed by POST …/list, and answered to a group's cancel): as GET lists
+        /// them, less those whose group (a record of the collection above) was authorized or cancelled since.
+        /// </summary>
+        (int, JsonNode) Pending(string path, JsonObject query)
+        {
+            var (status, reply) = Get(path, query);
+            if (reply["data"] is JsonArray actions)
+                foreach (var action in actions.ToList().Where(a => Text(Find(Split(path).Item1, Text(a?["group"]?["id"]))?["status"]) is "AUTHORIZED" or "CANCELLED"))
+                    actions.Remove(action);
+            return (status, reply);
         }
 
         /// <summary>
@@ -252,16 +376,19 @@ namespace GarmeroApi
             {
                 var (parent, last) = Split(path);
                 var record = Find(parent, last) ?? Find(path, Text(query["id"]));
-                // GET …/{id}/show reads the record, as GET …/{id} does.
-                if (record == null && last == "show")
+                // GET …/{id}/show reads the record, as GET …/{id} does; so does a card's sync with the card it issued
+                // (…/{id}/syncWithExternalCard): the server's card is the record.
+                if (record == null && (last == "show" || last == "syncWithExternalCard"))
                     record = Find(Split(parent).Item1, Split(parent).Item2);
                 if (record != null)
                     return (200, Shown(record));
-                if (paths.TryGetValue(path, out var none) && none == null)
+                // GET …/{id} or …?id= of a record the collection doesn't hold (…/{id} naming no other path) answers 404.
+                bool unknown = query["id"] != null ? Collection(path) != null : !paths.ContainsKey(path) && Collection(path) == null && Collection(parent) != null;
+                if (unknown || paths.TryGetValue(path, out var none) && none == null)
                     return (404, Error("not_found", "Registro não encontrado."));
                 if (paths.TryGetValue(path, out var node) && node is JsonObject single)
                     return query.All(f => !(single[f.Key] is JsonValue) || string.Equals(Text(single[f.Key]), Text(f.Value), StringComparison.OrdinalIgnoreCase))
-                        ? (200, single.DeepClone())
+                        ? (200, Shown(single))
                         : (404, Error("not_found", "Registro não encontrado."));
 
                 int offset = int.TryParse(Text(query["offset"]), out var o) ? Math.Max(o, 0) : 0;

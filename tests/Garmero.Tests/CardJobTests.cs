@@ -88,8 +88,8 @@ namespace Garmero.Tests
         [Fact]
         public async Task J34_ActivationRefusesDifferentPinsAndWrongLastDigitsThenActivatesWithTheSmsCode()
         {
-            // The server checks the last four digits typed against the card's when it activates it.
-            await OpenCards("\"api/v2/garmeroCard\": [" + C2 + "], \"api/v2/garmeroCard/c2/syncWithExternalCard\": " + C2
+            // The server checks the last four digits typed against the card's when it activates it, then makes it active.
+            await OpenCards("\"api/v2/garmeroCard\": [" + C2 + "], \"api/v2/garmeroCard/c2/activate/new\": {\"status\": \"ACTIVE\", \"canActivate\": false}"
                 + ", \"api/v2/garmeroCard/c2/activate/checks\": {\"lastDigits\": \"Os 4 últimos dígitos não conferem com os do cartão.\"}");
             app.Run("click ButtonLeft", "type last_four_digits_edit_text 9875", "type garmeroCardPinDefinitionPasswordEditText 2580",
                 "type garmeroCardPinDefinitionConfirmPasswordEditText 2581");
@@ -110,6 +110,8 @@ namespace Garmero.Tests
             await Task.Delay(800);
             Assert.Contains("Cartão ativado com sucesso.", app.Run("type code_edit_text 123456", "click confirm_code_button"));
             Assert.Equal("[\"requestActivateCardToken\",\"requestActivateCardToken\",\"activate\"]", Records("api/v2/garmeroCard")[0]["actions"].ToJsonString());
+            await Task.Delay(800);
+            Assert.Contains("LabelStatus TextView \"Ativo\"", app.Run("screen")); // the card as the server now holds it
         }
 
         [Fact]

@@ -58,10 +58,13 @@ namespace Garmero.Tests
             Assert.StartsWith("activity: WizardSummaryActivity", app.Run("click continue_button"));
             var screen = app.Run("click wizarSummaryFinalizeButton");
 
-            var sent = app.Server.Store.Get("api/v2/wizard/save", new JsonObject()).Item2["data"].AsArray().Single();
-            Assert.Equal(150m, sent["paymentValue"].GetValue<decimal>());
-            Assert.Equal("Bruno Lima|BOLETO|DETACHED", $"{sent["customerAccountName"]}|{sent["paymentBillingType"]}|{sent["chargeType"]}");
+            // The server makes the charge of the wizard's fields, for a new customer of the name typed.
+            var charge = app.Server.Store.Get("api/v2/payment", new JsonObject()).Item2["data"].AsArray().Single();
+            Assert.Equal(150m, charge["value"].GetValue<decimal>());
+            Assert.Equal("Bruno Lima|BOLETO|DETACHED", $"{charge["customer"]["name"]}|{charge["billingType"]}|{charge["chargeType"]}");
             Assert.StartsWith("activity: PaymentViewActivity", screen);
+            Assert.Contains("display_text CustomTextView \"R$ 150,00\"", screen);
+            Assert.Contains("display_text CustomTextView \"Bruno Lima\"", screen);
             Assert.Contains("display_text CustomTextView \"2,00%\"", screen); // the fine typed, read back as the charge's fine
 
             // The server registers due dates from tomorrow on: the wizard's date, today, is refused.
@@ -117,7 +120,7 @@ namespace Garmero.Tests
         [Fact]
         public async Task J12_PaymentLinkNeedsABillingTypeThenIsCreated()
         {
-            await Start();
+            await Start("{\"api/v2/paymentLink/new\": {\"active\": true}}"); // the server makes a link active
             app.Run(CreateLink, "type name_text Aulas de violão", "check fixed_value_rbutton", "type value_text 200,00");
             Assert.Contains("toast: \"Nenhuma forma de pagamento selecionada\"", app.Run("click proceed_button"));
 
@@ -126,6 +129,10 @@ namespace Garmero.Tests
             Assert.StartsWith("activity: PaymentCampaignDetailActivity", screen);
             Assert.Contains("toast: \"Link criado com sucesso\"", screen);
             Assert.Equal("Aulas de violão", app.Server.Store.Get("api/v2/paymentLink", new JsonObject()).Item2["data"][0]["name"].ToString());
+
+            // Disabled from its menu: the server flips the link's active.
+            Assert.Contains("- TextView \"Inativo\"", app.Run("click payment_campaign_edit_detail_menu_fab", "item payment_campaign_edit_detail_menu_fab 1", "click positive"));
+            Assert.Equal("false", app.Server.Store.Get("api/v2/paymentLink", new JsonObject()).Item2["data"][0]["active"].ToString());
         }
 
         [Fact]
@@ -149,17 +156,30 @@ namespace Garmero.Tests
         [Fact]
         public async Task J10_InstallmentChargeOpensTheInstallmentPlanTheServerCreated()
         {
-            // The plan the server creates for the charge sent, named on its reply.
-            await Start("{\"api/v2/installments\": [{\"id\": \"i1\", \"value\": 300.0, \"paymentValue\": 100.0, \"installmentCount\": 3, \"status\": \"PENDING\", "
-                + "\"customerAccount\": {\"id\": \"c1\", \"name\": \"Bruno Lima\"}}], \"api/v2/wizard/save/new\": {\"installment\": \"i1\"}}");
-            app.Run(NewCharge, "check radioInstallment", "type installmentCountText 3", "type valueText 300,00", "type nameText Bruno Lima",
+            // The server makes the plan of the installments sent (each of the value typed) and a charge of each.
+            await Start();
+            app.Run(NewCharge, "check radioInstallment", "type installmentCountText 3", "type valueText 100,00", "type nameText Bruno Lima",
                 "type cpfCnpjText 52998224725", "click btnContinue", "click continue_button");
             var screen = app.Run("click wizarSummaryFinalizeButton");
 
-            var sent = app.Server.Store.Get("api/v2/wizard/save", new JsonObject()).Item2["data"].AsArray().Single();
-            Assert.Equal("INSTALLMENT|3", $"{sent["chargeType"]}|{sent["installments"]}");
+            var plan = app.Server.Store.Get("api/v2/installments", new JsonObject()).Item2["data"].AsArray().Single();
+            Assert.Equal("3|Bruno Lima", $"{plan["installmentCount"]}|{plan["customer"]["name"]}");
+            Assert.Equal(3, app.Server.Store.Get("api/v2/payment", new JsonObject { ["installment"] = plan["id"].DeepClone() }).Item2["totalCount"].GetValue<int>());
             Assert.StartsWith("activity: InstallmentDetailActivity", screen);
             Assert.Contains("valueText TextView \"R$ 300,00\"", screen);
+        }
+
+        [Fact]
+        public async Task J10_RecurrentChargeOpensTheSubscriptionTheServerCreated()
+        {
+            await Start();
+            app.Run(NewCharge, "check radioRecurrent", "type valueText 80,00", "type nameText Bruno Lima", "type cpfCnpjText 52998224725",
+                "type descriptionText Plano mensal", "click btnContinue", "click continue_button");
+            var screen = app.Run("click wizarSummaryFinalizeButton");
+
+            Assert.StartsWith("activity: SubscriptionDetailActivity", screen);
+            Assert.Contains("et_subscription_description EditText \"Plano mensal\"", screen);
+            Assert.Contains("paymentValueTextView TextView \"Cobrança de R$ 80,00\"", screen); // its first charge
         }
 
         [Fact]
@@ -189,10 +209,11 @@ namespace Garmero.Tests
             var screen = app.Run(Charges, "item subList 0", "item paymentRecyclerView 0", "click fabMenu", "item fabMenu 2");
             Assert.Contains("positive Button \"Confirmar recebimento em dinheiro\"", screen);
 
-            app.Run("click positive");
-            var id = app.Server.Store.Get("api/v2/payment", new JsonObject()).Item2["data"][0]["id"];
-            var sent = app.Server.Store.Get($"api/v3/payment/{id}/receiveInCash", new JsonObject()).Item2["data"].AsArray().Single();
+            Assert.Contains("\"Recebida em dinheiro\"", app.Run("click positive"));
+            var charge = app.Server.Store.Get("api/v2/payment", new JsonObject()).Item2["data"][0];
+            var sent = app.Server.Store.Get($"api/v3/payment/{charge["id"]}/receiveInCash", new JsonObject()).Item2["data"].AsArray().Single();
             Assert.Equal($"250.00|{DateTime.Today:yyyy-MM-dd}", $"{sent["value"]}|{sent["paymentDate"]}");
+            Assert.Equal($"RECEIVED_IN_CASH|{DateTime.Today:yyyy-MM-dd}", $"{charge["status"]}|{charge["paymentDate"]}"); // the charge is received
         }
     }
 }

@@ -139,7 +139,8 @@ namespace Garmero.Tests
             app.Seed("{" + Payments + ", \"api/v2/receivableAnticipation/simulate\": {\"value\": 300, \"fee\": 9, \"netValue\": 291, \"anticipationDays\": 30, "
                 + "\"dueDate\": \"20/01/2027\", \"status\": \"PENDING\", \"isDocumentationRequired\": true}, "
                 + "\"api/v2/receivableAnticipation/request/new\": {\"status\": \"AWAITING_CONTRACT_AGREEMENT\", \"terms\": \"Contrato de cessão de recebíveis\"}, "
-                + "\"api/v2/receivableAnticipation/agree/new\": {\"status\": \"PENDING\"}}");
+                + "\"api/v2/receivableAnticipation/agree/new\": {\"status\": \"PENDING\"}, "
+                + "\"api/v3/receivableAnticipation/getBatchAnticipationInfo\": {\"canAnticipate\": true, \"hasAlreadyAnticipated\": true, \"hasCreatedPayments\": true}}");
             await app.LogIn(email);
             app.Boot();
 
@@ -155,6 +156,8 @@ namespace Garmero.Tests
             var sent = Assert.Single(Records("api/v2/receivableAnticipation/request"));
             Assert.Equal("p1 [\"" + Assert.Single(Records("api/v2/temporaryFile"))["id"] + "\"] [\"agree\"]",
                 sent["payment"]["id"] + " " + sent["temporaryFileIdList"].ToJsonString() + " " + sent["actions"].ToJsonString());
+            // The new anticipation is in the list.
+            Assert.Contains("AnticipationStatusText TextView \"Pendente\"", app.Run("back", "back", "back", "menu home", "item nav_tab_list 12"));
         }
 
         [Fact]

@@ -148,6 +148,11 @@ namespace Garmero.Tests
             Assert.StartsWith("activity: PixTransactionDetailActivity", await Do("notification 0"));
             Assert.Contains("display_text CustomTextView \"R$ 42,50\"", app.Screen);
             Assert.Contains("display_text CustomTextView \"João Silva\"", app.Screen);
+
+            // A transaction the server doesn't hold: the server's 404, shown as its message.
+            app.Run("back", "push gcm.notification.sender=garmero google.message_id=px2 gcm.notification.title=Pix gcm.notification.color=#0030B9 "
+                + "gcm.notification.clickAction=OPEN action=PIX_CREDIT_RECEIVED objectId=t9", "back");
+            Assert.Contains("snackbar_body_text=\"Registro não encontrado.\"", await Do("notification 0"));
             Assert.Empty(Device.TakeErrors());
         }
 

@@ -80,9 +80,9 @@ namespace Garmero.Tests
                 "click " + F + "business_activity_search_view", "item search_view_recycler 0", "menu 0");
 
             Assert.Contains("snackbar: snackbar_body_text=\"Alteração salva com sucesso\"", screen);
-            var saved = app.Server.Store.Get("api/v3/account/saveProviderInfo", new JsonObject()).Item2["data"][0];
-            Assert.Equal("52998224725", (string)saved["cpfCnpj"]);
-            Assert.Equal("Ana Teste", (string)saved["name"]);
+            // Saved as the account's commercial information, which the form reads back.
+            var saved = app.Server.Store.Get("api/v3/account/getCommercialInfo", new JsonObject()).Item2;
+            Assert.Equal("52998224725 Ana Teste Aulas", $"{saved["cpfCnpj"]} {saved["name"]} {saved["businessActivity"]["name"]}");
             Assert.Empty(Device.TakeErrors());
         }
 
@@ -98,6 +98,9 @@ namespace Garmero.Tests
             Assert.Contains("snackbar: snackbar_body_text=\"Conta bancária adicionada com sucesso\"", screen);
             var saved = app.Server.Store.Get("api/v2/bankAccountInfo", new JsonObject()).Item2["data"][0];
             Assert.Equal("1234-5 12345-6 Conta Ana", $"{saved["agency"]}-{saved["agencyDigit"]} {saved["account"]}-{saved["accountDigit"]} {saved["accountName"]}");
+            // The form reloads the new account by the id the server gave it; nothing is left unsaved.
+            Assert.Contains("agencyText EditText \"1234\"", screen);
+            Assert.StartsWith("activity: NavigationActivity", app.Run("back"));
             Assert.Empty(Device.TakeErrors());
         }
 
@@ -148,38 +151,48 @@ namespace Garmero.Tests
             app.Install();
             string email = app.SeedUser();
             app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig[..^1] + ", \"hasCriticalActionConfig\": true}, "
-                + "\"api/v2/criticalActionConfig\": {\"transfer\": true}, \"api/v2/accountValidateActivationCode\": {\"authorizationDevice\": " + TokenDevice + "}}");
+                + "\"api/v2/criticalActionConfig\": {\"transfer\": true}, \"api/v2/accountValidateActivationCode\": {\"authorizationDevice\": " + TokenDevice + "}, "
+                + "\"api/v2/authorizationDeviceUpdateRequest/\": null}");
             await Open("Token SMS", email);
             Assert.Contains("transferCriticalActionConfigSwitch CriticalActionConfigSwitch \"Transferências\" [x]", app.Screen);
             app.Run("click configureTokenAppButton", "type edit_text_phone 11987654321", "click button_proceed", "type edit_text_code 123456", "click button_proceed");
-            app.Seed("{\"api/v2/authorizationDevice/\": {\"activeDevice\": " + TokenDevice + "}}");
             string screen = app.Run("click button_proceed", "click tokenAppCodeIntroductionProceedButton");
 
             var totp = new OtpNet.Totp(OtpNet.Base32Encoding.ToBytes(Secret));
             string code = ((TextView)Device.Find("tokenAppCodeText")).Text;
             Assert.Contains(code, new[] { totp.ComputeTotp(), totp.ComputeTotp(System.DateTime.UtcNow.AddSeconds(-30)) });
             Assert.Contains("tabs: *CÓDIGO", screen);
+            // The token app is now the account's authorization device: the protected actions can be switched.
+            Assert.Contains("\"Transferências\" [x]\n", app.Run("item tl_content 1"));
             Assert.Empty(Device.TakeErrors());
         }
 
         [Fact]
         public async Task J45_AuthorizePendingCriticalAction()
         {
-            // The server holds a transfer waiting in a pending group (7) and the SMS code it sent for it.
+            // The server holds a transfer waiting in a pending group (7) with the SMS code it sent for it, and a
+            // bank account change in another (8).
             app.Install();
             string email = app.SeedUser();
             app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig[..^1] + ", \"hasCriticalActionConfig\": true, \"authorizationDevice\": " + SmsDevice + "}, "
                 + "\"api/v2/authorizationDevice/\": {\"activeDevice\": " + SmsDevice + "}, \"api/v2/authorizationDeviceUpdateRequest/\": null, \"api/v2/criticalActionConfig\": {\"transfer\": true}, "
-                + "\"api/v2/criticalActions\": [{\"id\": \"7\", \"status\": \"PENDING\", \"authorizationToken\": \"654321\"}], \"api/v2/criticalActions/7/authorize/checks\": {\"authorizationToken\": \"Código inválido\"}, "
-                + "\"api/v2/criticalActions/7/authorize/new\": {\"status\": \"AUTHORIZED\"}, "
+                + "\"api/v2/criticalActions\": [{\"id\": \"7\", \"status\": \"PENDING\", \"authorizationToken\": \"654321\"}, {\"id\": \"8\", \"status\": \"PENDING\"}], "
+                + "\"api/v2/criticalActions/7/authorize/checks\": {\"authorizationToken\": \"Código inválido\"}, \"api/v2/criticalActions/7/authorize/new\": {\"status\": \"AUTHORIZED\"}, "
                 + "\"api/v2/criticalActions/list\": {\"object\": \"list\", \"data\": [{\"id\": \"31\", \"type\": \"TRANSFER\", \"status\": \"PENDING\", \"description\": \"Transferência para Bia\", "
-                + "\"group\": {\"id\": \"7\", \"status\": \"PENDING\", \"authorizationDevice\": " + SmsDevice + "}}], \"extraData\": [{\"authorizationDevice\": " + SmsDevice + ", \"pendingOrAwaitingAuthorizationActionsCount\": 1}]}}");
+                + "\"group\": {\"id\": \"7\", \"status\": \"PENDING\", \"authorizationDevice\": " + SmsDevice + "}}, {\"id\": \"32\", \"type\": \"BANK_ACCOUNT_UPDATE\", \"status\": \"PENDING\", "
+                + "\"description\": \"Alteração da conta bancária\", \"group\": {\"id\": \"8\", \"status\": \"PENDING\", \"authorizationDevice\": " + SmsDevice + "}}], "
+                + "\"extraData\": [{\"authorizationDevice\": " + SmsDevice + ", \"pendingOrAwaitingAuthorizationActionsCount\": 2}]}}");
             await Open("Token SMS", email);
             string screen = app.Run("item tl_content 1");
             Assert.Contains("\"Transferência para Bia\"", screen);
-            app.Run("type edtAuthenticationCode 654321", "click btnGroupAndAuthorize");
+            screen = app.Run("type edtAuthenticationCode#1 654321", "click btnGroupAndAuthorize#1");
 
+            // The authorized group leaves the pending list; so does the one cancelled.
             Assert.Equal("AUTHORIZED", (string)app.Server.Store.Get("api/v2/criticalActions/7", new JsonObject()).Item2["status"]);
+            Assert.DoesNotContain("\"Transferência para Bia\"", screen);
+            screen = app.Run("click btnCancelGroup");
+            Assert.Contains("snackbar_body_text=\"Autorização cancelada\"", screen);
+            Assert.DoesNotContain("\"Alteração da conta bancária\"", screen);
             Assert.Empty(Device.TakeErrors());
         }
 
