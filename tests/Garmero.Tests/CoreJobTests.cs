@@ -1,9 +1,14 @@
-// Core's jobs (sign-up/log-in, customers, 401 handling) against the server stand-in.
+// Core's jobs (sign-up/log-in, customers, 401 handling) against the server stand-in, and the README's start.
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading.Tasks;
+using Android.Host;
+using Android.Views;
+using Android.Widget;
 using Garmero.Core;
+using Garmero.Droid;
 using Xunit;
 
 namespace Garmero.Tests
@@ -12,10 +17,12 @@ namespace Garmero.Tests
     public class CoreJobTests
     {
         readonly ServerFixture server;
+        readonly AppFixture app;
 
-        public CoreJobTests(ServerFixture server)
+        public CoreJobTests(ServerFixture server, AppFixture app)
         {
             this.server = server;
+            this.app = app;
         }
 
         [Fact]
@@ -73,6 +80,25 @@ namespace Garmero.Tests
             {
                 ApiGenericRequest.OnUnauthorizedResponse = null;
             }
+        }
+
+        /// <summary>
+        /// The README's start: the server holds the seed shipped beside the start program; its user logs
+        /// in to the home, and Help shows the account's manager.
+        /// </summary>
+        [Fact]
+        public void ReadmeSeedsUserLogsInToTheHome()
+        {
+            app.Install();
+            app.Seed(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "../../../../../examples/Start/seed.json")));
+            app.Boot();
+            string screen = app.Run("back", "type emailText ana@example.com", "type passwordText Senha#123", "click btnLogin");
+            Assert.Contains("account_balance TextView \"R$ 0,00\"", screen);
+
+            app.Run("menu home");
+            var rows = ((ViewGroup)Device.Find("nav_tab_list")).Children.Select(row => ((TextView)row.FindViewById(Resource.Id.texto)).Text).ToList();
+            Assert.Contains("title TextView \"rita@example.com\"", app.Run("item nav_tab_list " + rows.IndexOf("Ajuda")));
+            Assert.Empty(Device.TakeErrors());
         }
     }
 }
