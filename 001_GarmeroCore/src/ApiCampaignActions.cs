@@ -142,6 +142,10 @@ namespace Garmero.Core
 
             await objApiGenericRequest.Post<PaymentCampaignDTO>();
 
+            // The caller picks its message from the link passed in, so it takes the state the server answers.
+            if (objApiGenericRequest.GetResponse(out PaymentCampaignDTO toggled))
+                paymentCampaign.Active = toggled.Active;
+
             return objApiGenericRequest;
         }
 

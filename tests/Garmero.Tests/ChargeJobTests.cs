@@ -132,7 +132,9 @@ namespace Garmero.Tests
             Assert.Equal("Aulas de violão", app.Server.Store.Get("api/v2/paymentLink", new JsonObject()).Item2["data"][0]["name"].ToString());
 
             // Disabled from its menu: the server flips the link's active.
-            Assert.Contains("- TextView \"Inativo\"", app.Run("click payment_campaign_edit_detail_menu_fab", "item payment_campaign_edit_detail_menu_fab 1", "click positive"));
+            var disabled = app.Run("click payment_campaign_edit_detail_menu_fab", "item payment_campaign_edit_detail_menu_fab 1", "click positive");
+            Assert.Contains("- TextView \"Inativo\"", disabled);
+            Assert.Contains("snackbar_body_text=\"Link desativado\"", disabled);
             Assert.Equal("false", app.Server.Store.Get("api/v2/paymentLink", new JsonObject()).Item2["data"][0]["active"].ToString());
         }
 

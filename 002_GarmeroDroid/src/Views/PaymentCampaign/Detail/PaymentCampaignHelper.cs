@@ -113,8 +113,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail
 
             if (request.ResponseRequest)
             {
-                // Picks the message from paymentCampaign.Active after the toggle, so ToggleActive
-                // has to have updated the object passed in for the right text to show.
+                // Picks the message from paymentCampaign.Active, which ToggleActive sets from the server's answer.
                 if (paymentCampaign.Active)
                 {
                     GarmeroSnackbar.Build(mActivity).WithText(Resource.String.link_enable_toast).Show();
