@@ -76,7 +76,8 @@ namespace Garmero.Tests
             // "Contatos no app" lists the clients the server holds.
             app.Seed("{\"api/v3/referral/listCanBeInvited\": [{\"object\": \"referral\", \"id\": \"31\", \"name\": \"Fabio Cliente\", \"email\": \"fabio@example.com\", \"customerAccount\": {\"id\": \"501\"}}]}");
             Assert.Contains("ItemName TextView \"Fabio Cliente\"", app.Run("item InviteOptionsList 2"));
-            app.Run("back");
+            // All of them picked at once are invited, back on the invite options.
+            Assert.Contains("toast: \"Convites enviados\"", app.Run("click SelectAllText", "click InviteBtn"));
 
             // "Mais" opens the system's share sheet with the invitation.
             app.Run("item InviteOptionsList 5");

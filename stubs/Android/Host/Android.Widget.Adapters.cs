@@ -445,34 +445,40 @@ namespace Android.Widget
         internal override IAdapter RawAdapter => Adapter;
     }
 
-    /// <summary>A list whose rows are all built (GetView for every position) when the adapter is set or notified.</summary>
+    /// <summary>
+    /// A list whose rows are all built (GetView for every position) when the adapter is set; a
+    /// notified change lays the rows out again once on the main loop, as a device does, each
+    /// position getting its old row of the same view type to reuse.
+    /// </summary>
     public abstract class AbsListView : AdapterView<IListAdapter>
     {
         private IListAdapter adapter;
         private readonly DataSetObserverImpl observer;
+        private readonly List<(View Row, int Type)> rows = new List<(View Row, int Type)>();
+        private bool layoutRequested;
 
         protected AbsListView(Context context)
             : base(context)
         {
-            observer = new DataSetObserverImpl(Rebuild);
+            observer = new DataSetObserverImpl(RequestRebuild);
         }
 
         protected AbsListView(Context context, IAttributeSet attrs)
             : base(context, attrs)
         {
-            observer = new DataSetObserverImpl(Rebuild);
+            observer = new DataSetObserverImpl(RequestRebuild);
         }
 
         protected AbsListView(Context context, IAttributeSet attrs, int defStyleAttr)
             : base(context, attrs, defStyleAttr)
         {
-            observer = new DataSetObserverImpl(Rebuild);
+            observer = new DataSetObserverImpl(RequestRebuild);
         }
 
         protected AbsListView(IntPtr javaReference, JniHandleOwnership transfer)
             : base(javaReference, transfer)
         {
-            observer = new DataSetObserverImpl(Rebuild);
+            observer = new DataSetObserverImpl(RequestRebuild);
         }
 
         public override IListAdapter Adapter
@@ -503,8 +509,24 @@ namespace Android.Widget
             SelectedItemPosition = position;
         }
 
-        private void Rebuild()
+        private void RequestRebuild()
         {
+            if (layoutRequested)
+            {
+                return;
+            }
+            layoutRequested = true;
+            Post(() =>
+            {
+                layoutRequested = false;
+                Rebuild(true);
+            });
+        }
+
+        private void Rebuild(bool reuse = false)
+        {
+            var old = reuse ? rows.ToList() : new List<(View Row, int Type)>();
+            rows.Clear();
             RemoveAllViews();
             if (adapter == null)
             {
@@ -513,9 +535,11 @@ namespace Android.Widget
             var count = adapter.Count;
             for (var i = 0; i < count; i++)
             {
-                var row = adapter.GetView(i, null, this);
+                var type = adapter.GetItemViewType(i);
+                var row = adapter.GetView(i, i < old.Count && old[i].Type == type ? old[i].Row : null, this);
                 if (row != null)
                 {
+                    rows.Add((row, type));
                     if (row.Parent is ViewGroup parent)
                     {
                         parent.RemoveView(row);
