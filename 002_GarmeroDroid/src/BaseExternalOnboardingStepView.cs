@@ -73,7 +73,7 @@ namespace Garmero.Droid
             // Edits go to a copy; leaving a step without SaveData discards them.
             // SetNextButtonVisibleEvent must be wired before this runs, since it is invoked
             // without a null check.
-            Data = SharedExternalOnboarding.Data.Clone<ExternalOnboardingDataModel>();
+            Data = ReflectionUtils.Clone(SharedExternalOnboarding.Data);
             FillFields();
             SetNextButtonVisibleEvent.Invoke( IsAbleToProceed() );
         }

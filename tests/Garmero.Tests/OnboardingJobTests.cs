@@ -148,7 +148,7 @@ namespace Garmero.Tests
             Assert.Contains("A confirmação da senha não confere.", app.Run(Next));
             app.Run("type passwordConfirmationText segredo123", Next, "click juridicaView", Next,
                 "type cnpj_text 11.222.333/0001-81", Next, "click company_name_text/selectLayout", "item cross_select_recyclerview 0",
-                "click company_type_text/selectLayout", "item cross_select_recyclerview 0", Next, Next,
+                "click company_type_text/selectLayout", "item cross_select_recyclerview 2", Next, Next,
                 "type external_onboarding_postal_code_step_postal_code 01310-100", Next,
                 "type address_number_text 1000", Next, "click productsRadio", Next,
                 "click productEditText/selectLayout", "item cross_select_recyclerview 0", Next,
@@ -158,6 +158,8 @@ namespace Garmero.Tests
             Assert.Equal("maria@souza.com.br", Held("api/v2/user")["data"][0]["email"].ToString());
             var info = Held("api/v2/externalOnboarding/saveCommercialInfo");
             Assert.Equal("Souza Modas Ltda", info["company"].ToString());
+            // The step views work on copies of the sign-up's data: the choices made on earlier steps reach the server.
+            Assert.Equal("JURIDICA LIMITED", info["personType"] + " " + info["companyType"]);
             Assert.Equal("11987654321", info["mobilePhone"].ToString());
         }
 
@@ -203,7 +205,7 @@ namespace Garmero.Tests
             Assert.Equal("56789", account["account"].ToString());
             Assert.Equal("52998224725", account["cpfCnpj"].ToString());
             // The document step opens the in-app camera, which takes no picture here: the shot ends in an error (told from the camera's thread).
-            Assert.Contains("dentro da moldura", app.Run(Next, Next, "click cnhRadio", Next));
+            Assert.Contains("seu documento aberto", app.Run(Next, Next, "click cnhRadio", Next));
             Assert.Contains("Ocorreu um erro inesperado. Tente novamente.", app.Run("click frame_take_preview", "screen"));
         }
     }
