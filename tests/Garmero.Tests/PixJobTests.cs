@@ -1,14 +1,11 @@
-// Pix jobs (J28–J32) from the app's start: a logged user on NavigationActivity opens the Pix area the
-// way the app's Pix button does (FragmentViewActivity, SideBarTabId.PIX). No tap reaches it as written:
-// Core's PixService.CanDisplayPix() is false, so SideBar leaves the Pix tab out of the drawer, the Pix
-// FAB is hidden, and Home's Pix option (NavigationActivity.ChangeFragment(PIX)) finds no Pix tab and
-// reopens the home.
+// Pix jobs (J28–J32) from the app's start: a logged user on NavigationActivity opens the Pix area as a
+// user does, from the home's "Pix" option or from the drawer's Pix row (both shown since the account's
+// config holds a Pix config).
 using System.Linq;
 using System.Text.Json.Nodes;
 using JsonObject = System.Text.Json.Nodes.JsonObject;
 using System.Threading.Tasks;
 using Android.Host;
-using Garmero.Core;
 using Xunit;
 
 namespace Garmero.Tests
@@ -27,9 +24,10 @@ namespace Garmero.Tests
 
         /// <summary>
         /// What the server holds for an approved account: its Pix limits, balance, SMS token, data,
-        /// the institutions and, with <paramref name="seed"/>, more records. Returns the Pix area.
+        /// the institutions and, with <paramref name="seed"/>, more records. Returns the Pix area, opened
+        /// by <paramref name="entry"/> (the home's Pix option unless given).
         /// </summary>
-        async Task<string> OpenPix(string seed = "")
+        async Task<string> OpenPix(string seed = "", params string[] entry)
         {
             app.Install();
             var email = app.SeedUser();
@@ -42,8 +40,7 @@ namespace Garmero.Tests
                 + "\"api/v2/pixInstitutions\": [{\"ispb\": 60701190, \"name\": \"Banco Exemplo\", \"code\": \"341\"}]" + seed + "}");
             await app.LogIn(email);
             Assert.StartsWith("activity: NavigationActivity", app.Boot());
-            Device.Loop.Run(() => Garmero.Droid.FragmentViewActivity.Start(Device.CurrentActivity, SideBarTabId.PIX));
-            return await Do();
+            return await Do(entry.Length > 0 ? entry : new[] { "item checkout_options_view 0" });
         }
 
         /// <summary>
@@ -86,7 +83,8 @@ namespace Garmero.Tests
         [Fact]
         public async Task J29_RegisterEmailKeyWithOwnershipCode()
         {
-            Assert.Contains("activity: PixIntroductionCarrouselActivity", await OpenPix());
+            // The drawer's Pix row (after the FAQ and the two home rows).
+            Assert.Contains("activity: PixIntroductionCarrouselActivity", await OpenPix("", "menu home", "item nav_tab_list 3"));
             await Do(Skip6);
             await Do("click addressKeyOptionView", "click skip_button", "click skip_button");
             Assert.Contains("Você ainda não tem chaves Pix cadastradas.", app.Screen);
@@ -156,7 +154,7 @@ namespace Garmero.Tests
         {
             const string payload = "00020126360014br.gov.bcb.pix0114joao@example.com5204000053039865802BR5910Joao Silva6009SAO PAULO62070503***6304ABCD";
             await OpenPix(ActiveKey + ", \"api/v2/pixQrCode/decode\": {\"pixKey\": \"joao@example.com\", \"canUpdateValue\": true, \"receiver\": {\"ispbName\": \"Banco Exemplo\", \"name\": \"João Silva\", \"cpfCnpj\": \"***.456.789-**\"}, \"staticInfo\": {\"description\": \"Café\"}, \"canBePaidValidation\": []}");
-            Assert.StartsWith("activity: FragmentViewActivity", await Do("click zxingQrCodeOptionView"));
+            Assert.StartsWith("activity: NavigationActivity", await Do("click zxingQrCodeOptionView"));
             await Do("click pastePayloadOptionView", "type edittext_activity_pix_paste_code " + payload, "click button_activity_pix_paste_qrcode_verify");
             Assert.Contains("display_text CustomTextView \"Café\"", app.Screen);
             await Do("type edittext_activity_pix_qr_code_summary_static_info_value 1550", "click buttonmaterial_activity_pix_qr_code_summary_confirm");

@@ -21,12 +21,9 @@ namespace Garmero.Core.Services
 {
     public static class PixService
     {
-        /// <summary>
-        /// Always false as written, so Pix display stays off regardless of account settings.
-        /// </summary>
         public static bool CanDisplayPix()
         {
-            return false;
+            return UserSharedSettings.AccountConfig.PixConfig != null;
         }
 
         public static async Task<ApiGenericRequest> FindExternalAddressKey(PixAddressKeyRequestDTO pixAddressKeyRequestDTO)
