@@ -257,9 +257,9 @@ namespace Garmero.Droid
             else if (field == paymentValue)
             {
                 // The mask is applied with this same handler passed in, so the handler can run
-                // again for the text the mask writes. The amount is not copied into the model
-                // here.
+                // again for the text the mask writes. The amount follows the masked text.
                 EditTextUtils.ApplyMoneyMask(field, TextChanged);
+                installment.PaymentValue = DecimalUtils.ToDecimal(paymentValue.Text);
             }
 
             EnableSave();
@@ -299,7 +299,7 @@ namespace Garmero.Droid
                 checkBoleto.Enabled = false;
             }
 
-            if (installment.BillingType == BillingTypeEnum.UNDEFINED.ToString())
+            if (installment.BillingType == BillingTypeEnum.BOLETO.ToString())
             {
                 checkBoleto.Checked = true;
             }
@@ -530,8 +530,8 @@ namespace Garmero.Droid
         }
 
         /// <summary>
-        /// The two checkboxes map to a billing type. Boleto alone gives UNDEFINED, card alone gives
-        /// MANAGED_BY_PROVIDER, both give BOLETO_CARTAO, and neither gives null. The same mapping
+        /// The two checkboxes map to a billing type. Boleto alone gives BOLETO, card alone gives
+        /// CREDIT_CARD, both give UNDEFINED, and neither gives null. The same mapping
         /// is used when RetrieveFields sets the boxes.
         /// </summary>
         public void OnCheckedChange(CheckBoxIcon checkboxIcon, bool isChecked)
@@ -546,7 +546,7 @@ namespace Garmero.Droid
                     }
                     else
                     {
-                        installment.BillingType = BillingTypeEnum.UNDEFINED.ToString();
+                        installment.BillingType = BillingTypeEnum.BOLETO.ToString();
                     }
                 }
                 else
@@ -580,7 +580,7 @@ namespace Garmero.Droid
                 {
                     if (checkBoleto.Checked)
                     {
-                        installment.BillingType = BillingTypeEnum.UNDEFINED.ToString();
+                        installment.BillingType = BillingTypeEnum.BOLETO.ToString();
                     }
                     else
                     {

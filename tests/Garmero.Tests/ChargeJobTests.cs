@@ -93,13 +93,22 @@ namespace Garmero.Tests
         [Fact]
         public async Task J15_InstallmentPlanListedAndOpened()
         {
-            await Start("{\"api/v2/installments\": [{\"value\": 600.0, \"paymentValue\": 100.0, \"installmentCount\": 6, \"status\": \"PENDING\", "
-                + "\"description\": \"Curso de inglês\", \"customerAccount\": {\"id\": \"c1\", \"name\": \"Carla Mendes\"}}]}");
+            await Start("{\"api/v2/installments\": [{\"value\": 600.0, \"paymentValue\": 100.0, \"installmentCount\": 6, \"status\": \"PENDING\", \"billingType\": \"BOLETO\", "
+                + "\"canEdit\": true, \"description\": \"Curso de inglês\", \"customerAccount\": {\"id\": \"c1\", \"name\": \"Carla Mendes\"}}]}");
             Assert.Contains("subtitle TextView \"6 parcelas de R$ 100,00\"", app.Run(Installments));
 
             var screen = app.Run("item installmentList 0");
             Assert.StartsWith("activity: InstallmentDetailActivity", screen);
             Assert.Contains("valueText TextView \"R$ 600,00\"", screen);
+            // A boleto plan opens with boleto ticked; a value below the minimum is refused.
+            Assert.Matches("boletoCheckBoxIcon1 CheckBoxIcon\\s+checkBox CheckBox \\[x\\]", screen);
+            Assert.Contains("toast: \"O valor mínimo por parcela é de R$ 5,00\"", app.Run("type paymentValueText 2,00", "menu actionSave"));
+            // The new value and both payment methods are saved, and the plan reopens with both ticked.
+            screen = app.Run("type paymentValueText 120,00", "check creditCardCheckBoxIcon1", "menu actionSave", "click positive");
+            var stored = app.Server.Store.Get("api/v2/installments", new JsonObject()).Item2["data"][0];
+            Assert.Equal("120.00|UNDEFINED", $"{stored["value"]}|{stored["billingType"]}");
+            Assert.Matches("creditCardCheckBoxIcon1 CheckBoxIcon\\s+checkBox CheckBox \\[x\\]", screen);
+            Assert.Matches("boletoCheckBoxIcon1 CheckBoxIcon\\s+checkBox CheckBox \\[x\\]", screen);
         }
 
         [Fact]
