@@ -445,7 +445,8 @@ namespace Garmero.Core
 
             var postparameters = new Dictionary<string, object>
             {
-                {"reason",chargeBackRequestModel.Reason }
+                {"reason",chargeBackRequestModel.Reason },
+                {"documents",chargeBackRequestModel.Documents }
             };
 
             await objApiGenericRequest.Post<GarmeroCardStatementItemModel>(postparameters);

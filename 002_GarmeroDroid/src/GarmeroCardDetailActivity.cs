@@ -202,9 +202,8 @@ namespace Garmero.Droid
                     requestMessage = "Cartão ativado com sucesso.";
                     break;
 
-                // This code only redraws the statement and shows no message.
+                // This code shows no message; the statement is redrawn with the card below.
                 case 885:
-                    mStatementView.SetGarmeroCard(mGarmeroCardModel);
                     break;
             }
 

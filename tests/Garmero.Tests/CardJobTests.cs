@@ -149,16 +149,19 @@ namespace Garmero.Tests
         [Fact]
         public async Task J37_DisputeOfAPurchaseReachesTheServerAndShowsItInAnalysis()
         {
-            // What the server sets on the purchase when it takes the dispute.
-            await OpenCards(ActiveCard + ", \"api/v2/garmeroCard/c1/statements/t1/requestChargeback/new\": "
-                + "{\"canRequestChargeback\": false, \"chargebackDispute\": {\"isInProgressRequested\": true}}");
+            // What the server sets on the purchase when it takes the dispute; this purchase's dispute takes documents.
+            await OpenCards(ActiveCard.Replace("\"canRequestChargeback\": true,", "\"canRequestChargeback\": true, \"canRequestChargebackDocuments\": true,")
+                + ", \"api/v2/garmeroCard/c1/statements/t1/requestChargeback/new\": {\"canRequestChargeback\": false, \"chargebackDispute\": {\"isInProgressRequested\": true}}");
             app.Run("click ButtonLeft");
             await Task.Delay(500);
             app.Run("click garmeroCardStatement_itemLayout");
             await Task.Delay(500);
             app.Run("menu 1", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
             await Task.Delay(800);
-            app.Run("type report_edit_text Não fiz esta compra", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
+            var receipt = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "comprovante.pdf");
+            System.IO.File.WriteAllText(receipt, "%PDF-1.4");
+            app.Run("type report_edit_text Não fiz esta compra", "click activityGarmeroCardStatementChargebackRequestReportRefundButton",
+                "click addAttachmentView", "item dialog 2", "file " + receipt, "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
             await Task.Delay(800);
 
             // The dispute screen closes on the updated purchase: the detail shows it in analysis, without "REPORTAR".
@@ -166,7 +169,19 @@ namespace Garmero.Tests
             Assert.StartsWith("activity: GarmeroCardStatementDetailActivity", detail);
             Assert.Contains("Estorno em análise", detail);
             Assert.DoesNotContain("REPORTAR", detail);
-            Assert.Equal("Não fiz esta compra", (string)Records("api/v2/garmeroCard/c1/statements/t1/requestChargeback")[0]["reason"]);
+            var dispute = Records("api/v2/garmeroCard/c1/statements/t1/requestChargeback")[0];
+            Assert.Equal("Não fiz esta compra " + Records("api/v2/temporaryFile")[0]["id"], dispute["reason"] + " " + dispute["documents"]);
+
+            // Back on the card, its statement is asked of the server once and the purchase is listed once.
+            var loads = 0;
+            using var requests = new System.Diagnostics.ActivityListener { ShouldListenTo = source => source.Name == "System.Net.Http",
+                Sample = (ref System.Diagnostics.ActivityCreationOptions<System.Diagnostics.ActivityContext> _) => System.Diagnostics.ActivitySamplingResult.AllData,
+                ActivityStopped = request => loads += request.GetTagItem("url.full").ToString().Contains("listStatements") ? 1 : 0 };
+            System.Diagnostics.ActivitySource.AddActivityListener(requests);
+            app.Run("back");
+            await Task.Delay(800);
+            Assert.Single(System.Text.RegularExpressions.Regex.Matches(app.Run("screen"), "Padaria Central"));
+            Assert.Equal(1, loads);
         }
     }
 }
