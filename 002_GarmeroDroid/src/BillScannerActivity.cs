@@ -308,7 +308,7 @@ namespace Garmero.Droid
 
 		/// <summary>
 		/// Schedules the payment; when the server asks for it, the critical action is authorized
-		/// before the bill detail opens.
+		/// before the bill detail opens. This screen then closes, whatever the result.
 		/// </summary>
 		private async Task Proceed()
 		{
@@ -319,6 +319,7 @@ namespace Garmero.Droid
 			{
 				var billCriticalActionSingleAuthorizationManager = new Views.Bill.Managers.BillCriticalActionSingleAuthorizationManager(this, billModel, progressDialog.SetMessage);
 				await billCriticalActionSingleAuthorizationManager.Authorize(billModel.CriticalAction);
+				CloseActivity<BillScannerActivity>();
 			}
 			else
 			{

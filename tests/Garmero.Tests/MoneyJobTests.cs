@@ -99,6 +99,8 @@ namespace Garmero.Tests
             Assert.Contains("Agendado", app.Screen);
 
             Assert.Contains("Pagamento cancelado com sucesso", app.Run("menu actionDelete", "click positive"));
+            // The pay screen closed once the bill was scheduled: the cancelled bill's detail gives way to the list.
+            Assert.StartsWith("activity: NavigationActivity", app.Screen);
             var bill = Assert.Single(Records("api/v2/bill"));
             Assert.Equal(Code, bill["linhaDigitavel"].ToString());
             Assert.Equal("true", bill["deleted"].ToString());
