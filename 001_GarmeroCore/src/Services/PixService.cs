@@ -22,11 +22,12 @@ namespace Garmero.Core.Services
     public static class PixService
     {
         /// <summary>
-        /// Always false as written, so Pix display stays off regardless of account settings.
+        /// Pix shows when the account config the server sent holds the account's Pix settings; an
+        /// empty one holds none, not even the key sync window the Pix screens read without a check.
         /// </summary>
         public static bool CanDisplayPix()
         {
-            return false;
+            return UserSharedSettings.AccountConfig.PixConfig?.AddressKeySyncWindow != null;
         }
 
         public static async Task<ApiGenericRequest> FindExternalAddressKey(PixAddressKeyRequestDTO pixAddressKeyRequestDTO)
