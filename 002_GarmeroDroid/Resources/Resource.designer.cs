@@ -4123,5 +4123,10 @@ namespace Garmero.Droid
             public static int[] TextAppearance = new int[] { Attribute.android_textColor };
             public const int TextAppearance_android_textColor = 0;
         }
+
+        public partial class Id
+        {
+            public const int imageEditLayout = 2131899301;
+        }
     }
 }

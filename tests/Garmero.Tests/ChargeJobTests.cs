@@ -80,12 +80,12 @@ namespace Garmero.Tests
             Assert.Contains("\"R$ 250,00\"", screen);
             Assert.Contains("\"Mensalidade de dezembro\"", screen);
 
-            app.Run("click paymentInformationView/contentLayout");
+            app.Run("click paymentInformationView/imageEditLayout");
             screen = app.Run("type paymentInformationEditDescriptionEditText Mensalidade de janeiro", "menu actionSave", "click positive");
             Assert.StartsWith("activity: PaymentViewActivity", screen);
             Assert.Contains("\"Mensalidade de janeiro\"", screen);
 
-            app.Run("click paymentInterestView/contentLayout", "type fine_value_text 500", "menu actionSave", "click positive");
+            app.Run("click paymentInterestView/imageEditLayout", "type fine_value_text 500", "menu actionSave", "click positive");
             var stored = app.Server.Store.Get("api/v2/payment", new JsonObject()).Item2["data"][0];
             Assert.Equal("Mensalidade de janeiro|5.0|PERCENTAGE", $"{stored["description"]}|{stored["fine"]["value"]}|{stored["fine"]["type"]}");
         }
