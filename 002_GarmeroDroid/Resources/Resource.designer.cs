@@ -4128,5 +4128,10 @@ namespace Garmero.Droid
         {
             public const int imageEditLayout = 2131899301;
         }
+
+        public partial class String
+        {
+            public const int delete_customer_pending_payments = 2131899401;
+        }
     }
 }
