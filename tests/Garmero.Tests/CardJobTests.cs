@@ -158,6 +158,7 @@ namespace Garmero.Tests
             await Task.Delay(500);
             app.Run("menu 1", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
             await Task.Delay(800);
+            Assert.Contains("hint \"Descreva o ocorrido\" error \"Descreva o ocorrido com pelo menos 10 caracteres.\"", app.Run("type report_edit_text curta", "click activityGarmeroCardStatementChargebackRequestReportRefundButton"));
             app.Run("type report_edit_text Não fiz esta compra", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
             await Task.Delay(800);
 

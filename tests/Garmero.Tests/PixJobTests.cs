@@ -92,6 +92,7 @@ namespace Garmero.Tests
             Assert.Contains("Você ainda não tem chaves Pix cadastradas.", app.Screen);
             await Do("click button", "click radio_button_email_type", "type key_edit_text ana@example.com", "click create_key_button");
             Assert.Contains("Informe o código enviado para o e-mail ana@example.com.", app.Screen);
+            Assert.Contains("hint \"Código\" error \"Informe o código.\"", await Do("click confirm_code_button"));
             Assert.Contains("\"Chave ana@example.com solicitada\"", await Do("type code_edit_text 123456", "click confirm_code_button"));
             Assert.Contains("\"ownershipConfirmationToken\":\"123456\"", Held("api/v2/pixAddressKeys"));
         }

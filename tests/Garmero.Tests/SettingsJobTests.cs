@@ -94,10 +94,28 @@ namespace Garmero.Tests
             app.Seed("{\"api/v3/account/getCommercialInfo\": {\"personType\": \"FISICA\", \"status\": \"APPROVED\", \"cpfCnpj\": \"52998224725\", \"name\": \"Ana Teste\", \"email\": \"" + email + "\"}, "
                 + "\"api/v2/bank\": [{\"code\": \"001\", \"name\": \"Banco do Brasil\"}]}");
             await Open("Minha conta", email);
-            string screen = app.Run("item fragment_tabbedhost_with_customtoolbar_innerTabLayout 1", "click informationPersonalAddButton2", "type agencyText 1234", "type agencyDigitText 5", "type accountText 12345", "type accountDigitText 6", "type accountNameText Conta Ana", "select bankSpinner 2", "menu actionSave");
+            Assert.Contains("informationPersonalAddButton2 Button \"Adicionar conta bancária\"", app.Run("item fragment_tabbedhost_with_customtoolbar_innerTabLayout 1"));
+            string screen = app.Run("click informationPersonalAddButton2", "type agencyText 1234", "type agencyDigitText 5", "type accountText 12345", "type accountDigitText 6", "type accountNameText Conta Ana", "select bankSpinner 2", "menu actionSave");
             Assert.Contains("snackbar: snackbar_body_text=\"Conta bancária adicionada com sucesso\"", screen);
             var saved = app.Server.Store.Get("api/v2/bankAccountInfo", new JsonObject()).Item2["data"][0];
             Assert.Equal("1234-5 12345-6 Conta Ana", $"{saved["agency"]}-{saved["agencyDigit"]} {saved["account"]}-{saved["accountDigit"]} {saved["accountName"]}");
+            Assert.Empty(Device.TakeErrors());
+        }
+
+        [Fact]
+        public async Task J39_BankAccountListedAndOpened()
+        {
+            // With an account the tab lists it (only the empty state hides) and a tap opens it.
+            app.Install();
+            string email = app.SeedUser();
+            app.Seed("{\"api/v3/account/getCommercialInfo\": {\"personType\": \"FISICA\", \"status\": \"APPROVED\", \"cpfCnpj\": \"52998224725\", \"name\": \"Ana Teste\", \"email\": \"" + email + "\"}, "
+                + "\"api/v2/bank\": [{\"id\": \"b1\", \"code\": \"001\", \"name\": \"Banco do Brasil\"}], \"api/v2/bankAccountInfo\": [{\"id\": \"10\", \"bankAccountInfoId\": \"10\", \"status\": \"APPROVED\", "
+                + "\"mainAccount\": true, \"cpfCnpj\": \"52998224725\", \"bank\": \"b1\", \"agency\": \"4321\", \"account\": \"55555\", \"bankAccountType\": \"CONTA_CORRENTE\", \"accountName\": \"Conta Ana\"}]}");
+            await Open("Minha conta", email);
+            string screen = app.Run("item fragment_tabbedhost_with_customtoolbar_innerTabLayout 1");
+            Assert.Contains("informationBankAccountName TextView \"Conta Ana (Principal) - Aprovada\"", screen);
+            Assert.DoesNotContain("informationPersonalAddButton2", screen);
+            Assert.StartsWith("activity: InformationBankDetailActivity", app.Run("item informationBankAccountListView 0"));
             Assert.Empty(Device.TakeErrors());
         }
 
@@ -217,7 +235,8 @@ namespace Garmero.Tests
                 + "\"api/v2/authorizationDevice/\": {\"activeDevice\": " + SmsDevice + "}, \"api/v2/authorizationDeviceUpdateRequest/\": null, \"api/v2/criticalActionConfig\": {}, "
                 + "\"api/v2/authorizationDeviceUpdateRequest/validateAuthorizationToken/new\": {\"status\": \"COMPLETED\"}}");
             await Open("Token SMS", email);
-            app.Run("click changeDeviceButton", "click negative", "type phoneNumberText 11912345678", "click nextStepButton", "type validationCodeText 123456", "click nextStepButton");
+            Assert.Contains("hint \"Celular\" error \"É necessário informar um número válido\"", app.Run("click changeDeviceButton", "click negative", "type phoneNumberText 1191234", "click nextStepButton"));
+            app.Run("type phoneNumberText 11912345678", "click nextStepButton", "type validationCodeText 123456", "click nextStepButton");
             Assert.Contains("grave um vídeo selfie", app.Screen);
             Assert.StartsWith("activity: DeviceUpdateRequestSelfieActivity", app.Run("click nextStepButton", "click device_update_request_btn_continue"));
             Assert.StartsWith("activity: DeviceUpdateRequestSelfieTipsActivity", app.Run("click fl_take_preview"));
