@@ -4152,6 +4152,11 @@ namespace Garmero.Droid
             public const int authentication_fingerprint = 2131897923;
         }
 
+        public partial class Id
+        {
+            public const int imageEditLayout = 2131899301;
+        }
+
         public partial class String
         {
             public const int activity_pix_paste_code_hint = 2131897600;
@@ -4203,6 +4208,7 @@ namespace Garmero.Droid
             public const int notification_email_to_customer = 2131897646;
             public const int notification_sms_to_customer = 2131897647;
             public const int notification_call_customer = 2131897648;
+            public const int delete_customer_pending_payments = 2131899401;
         }
     }
 }

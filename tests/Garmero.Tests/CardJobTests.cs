@@ -160,6 +160,7 @@ namespace Garmero.Tests
             await Task.Delay(500);
             app.Run("menu 1", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
             await Task.Delay(800);
+            Assert.Contains("hint \"Descreva o ocorrido\" error \"Descreva o ocorrido com pelo menos 10 caracteres.\"", app.Run("type report_edit_text curta", "click activityGarmeroCardStatementChargebackRequestReportRefundButton"));
             var receipt = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "comprovante.pdf");
             System.IO.File.WriteAllText(receipt, "%PDF-1.4");
             app.Run("type report_edit_text Não fiz esta compra", "click activityGarmeroCardStatementChargebackRequestReportRefundButton",

@@ -145,7 +145,7 @@ namespace Garmero.Tests
 
             // An edit made on its own screen is sent from the invoice's view, whose Salvar shows once back;
             // the edit screen's refusal (a snackbar in its window) is not on the view.
-            screen = app.Run("click invoice_details_informations_view/contentLayout", "type customer_invoice_information_edit_customer_invoice_description Consultoria de dezembro",
+            screen = app.Run("click invoice_details_informations_view/imageEditLayout", "type customer_invoice_information_edit_customer_invoice_description Consultoria de dezembro",
                 "type customer_invoice_information_edit_deductions 50000", "menu actionSave");
             Assert.Contains("snackbar: snackbar_body_text=\"O valor das deduções não pode ser superior ao valor da nota fiscal\"", screen);
             Assert.DoesNotContain("snackbar:", app.Run("type customer_invoice_information_edit_deductions 0", "menu actionSave"));
