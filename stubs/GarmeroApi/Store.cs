@@ -294,9 +294,13 @@ namespace GarmeroApi
                 Merge(record, defaults);
             collection.Add(record);
             Merge(record, fields);
-            // A bank account is known to the app by its bankAccountInfoId (BankAccountInfoModel): the server gives its id.
+            // A bank account is known to the app by its bankAccountInfoId (BankAccountInfoModel): the server gives its id,
+            // and a new one awaits the server's approval.
             if (path == "api/v2/bankAccountInfo")
+            {
                 record["bankAccountInfoId"] = record["id"].DeepClone();
+                record["status"] ??= "AWAITING_APPROVAL";
+            }
             return Shown(record);
         }
 

@@ -108,7 +108,10 @@ namespace Garmero.Tests
             Assert.Equal("1234-5 12345-6 Conta Ana", $"{saved["agency"]}-{saved["agencyDigit"]} {saved["account"]}-{saved["accountDigit"]} {saved["accountName"]}");
             // The form reloads the new account by the id the server gave it; nothing is left unsaved.
             Assert.Contains("agencyText EditText \"1234\"", screen);
-            Assert.StartsWith("activity: NavigationActivity", app.Run("back"));
+            // Back on the tab, the list shows it as the server holds it.
+            screen = app.Run("back");
+            Assert.StartsWith("activity: NavigationActivity", screen);
+            Assert.Contains("informationBankAccountName TextView \"Conta Ana - Em análise\"", screen);
             Assert.Empty(Device.TakeErrors());
         }
 
