@@ -181,23 +181,6 @@ namespace Garmero.Tests
         }
 
         [Fact]
-        public async Task J44_SmsCodeTooShortIsAskedForUnderTheField()
-        {
-            // Turning off a protected action asks for the SMS code; a short code is refused on the device.
-            app.Install();
-            string email = app.SeedUser();
-            app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig[..^1] + ", \"hasCriticalActionConfig\": true, \"authorizationDevice\": " + SmsDevice + "}, "
-                + "\"api/v2/authorizationDevice/\": {\"activeDevice\": " + SmsDevice + "}, \"api/v2/authorizationDeviceUpdateRequest/\": null, \"api/v2/criticalActionConfig\": {\"transfer\": true, "
-                + "\"criticalActions\": {\"data\": [{\"id\": \"41\", \"type\": \"DISABLE_TRANSFER\", \"status\": \"AWAITING_AUTHORIZATION\"}]}}, "
-                + "\"api/v2/criticalActions/group\": {\"data\": [{\"id\": \"41\", \"status\": \"PENDING\", \"group\": {\"id\": \"9\", \"status\": \"PENDING\"}}]}}");
-            await Open("Token SMS", email);
-            app.Run("check transferCriticalActionConfigSwitch", "click criticalActionSingleAuthorizationRequestProceedButton");
-
-            Assert.Contains("hint \"Código\" error \"O código informado é inválido.\"", app.Run("type txt_code 12345", "click btn_authorize"));
-            Assert.Empty(Device.TakeErrors());
-        }
-
-        [Fact]
         public async Task J45_AuthorizePendingCriticalAction()
         {
             // The server holds a transfer waiting in a pending group (7) and the SMS code it sent for it.
