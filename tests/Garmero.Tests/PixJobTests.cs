@@ -1,6 +1,6 @@
 // Pix jobs (J28–J32) from the app's start: a logged user on NavigationActivity opens the Pix area as a
 // user does, from the home's "Pix" option or from the drawer's Pix row (both shown since the account's
-// config holds a Pix config).
+// config holds its Pix settings).
 using System.Linq;
 using System.Text.Json.Nodes;
 using JsonObject = System.Text.Json.Nodes.JsonObject;
