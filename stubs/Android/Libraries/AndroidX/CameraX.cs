@@ -1,7 +1,8 @@
 // Stands in for AndroidX CameraX (AndroidX.Camera.Core/Lifecycle/View) and the Guava
-// ListenableFuture its provider answers with. Plain: there is no camera. The provider is handed
-// over, binding to a lifecycle gives no frames, and TakePicture reports an error through the
-// callback the app passes.
+// ListenableFuture its provider answers with. Plain: the camera shows no frames. The provider is
+// handed over, binding to a lifecycle gives no frames, and TakePicture takes a blank placeholder
+// picture (an 8x8 grey JPEG without EXIF orientation) into the file the app names, then reports it
+// saved through the callback the app passes.
 using System;
 using Android.Content;
 using Android.Runtime;
@@ -93,11 +94,50 @@ namespace AndroidX.Camera.Core
 
         public int TargetRotation { get; set; }
 
-        /// <summary>No camera: the callback gets an error on the executor the app passed.</summary>
+        /// <summary>
+        /// The smallest baseline JPEG: SOI, one quantization table, an 8x8 single-component frame,
+        /// one-symbol DC and AC Huffman tables, and one block whose DC difference is 0 followed by
+        /// end-of-block (a flat grey picture), then EOI.
+        /// </summary>
+        private static readonly byte[] BlankJpeg = BuildBlankJpeg();
+
+        /// <summary>
+        /// Takes the blank placeholder picture into the OutputFileOptions' file, then reports it saved
+        /// on the executor the app passed; a file that can't be written is reported as an error.
+        /// </summary>
         public void TakePicture(OutputFileOptions outputFileOptions, IExecutor executor, IOnImageSavedCallback imageSavedCallback)
         {
-            executor.Execute(new Runnable(() => imageSavedCallback.OnError(
-                new ImageCaptureException(ImageCaptureException.ErrorCameraClosed, "Câmera indisponível."))));
+            executor.Execute(new Runnable(() =>
+            {
+                try
+                {
+                    System.IO.File.WriteAllBytes(outputFileOptions.File.Path, BlankJpeg);
+                }
+                catch (System.Exception exception)
+                {
+                    imageSavedCallback.OnError(new ImageCaptureException(ImageCaptureException.ErrorFileIo, exception.Message));
+                    return;
+                }
+                imageSavedCallback.OnImageSaved(new OutputFileResults());
+            }));
+        }
+
+        private static byte[] BuildBlankJpeg()
+        {
+            var jpeg = new System.Collections.Generic.List<byte> { 0xFF, 0xD8 };
+            jpeg.AddRange(new byte[] { 0xFF, 0xDB, 0x00, 0x43, 0x00 });
+            for (int i = 0; i < 64; i++)
+                jpeg.Add(1);
+            jpeg.AddRange(new byte[] { 0xFF, 0xC0, 0x00, 0x0B, 0x08, 0x00, 0x08, 0x00, 0x08, 0x01, 0x01, 0x11, 0x00 });
+            foreach (byte tableClass in new byte[] { 0x00, 0x10 })
+            {
+                jpeg.AddRange(new byte[] { 0xFF, 0xC4, 0x00, 0x14, tableClass, 0x01 });
+                jpeg.AddRange(new byte[15]);
+                jpeg.Add(0x00);
+            }
+            jpeg.AddRange(new byte[] { 0xFF, 0xDA, 0x00, 0x08, 0x01, 0x01, 0x00, 0x00, 0x3F, 0x00 });
+            jpeg.AddRange(new byte[] { 0x3F, 0xFF, 0xD9 });
+            return jpeg.ToArray();
         }
 
         public interface IOnImageSavedCallback : IJavaObject
@@ -176,7 +216,7 @@ namespace AndroidX.Camera.Core
 
     public class ImageCaptureException : Java.Lang.Exception
     {
-        internal const int ErrorCameraClosed = 3;
+        internal const int ErrorFileIo = 1;
 
         public ImageCaptureException(int imageCaptureError, string message)
             : base(message)
