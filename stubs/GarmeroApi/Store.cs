@@ -195,6 +195,16 @@ namespace GarmeroApi
                 // A bill is paid by the line sent (linhaDigitavel), which the bill shows as its identificationField.
                 if (path == "api/v2/bill")
                     fields["identificationField"] ??= fields["linhaDigitavel"]?.DeepClone();
+                // A device-update request holds the device its authorizationDeviceId names (one saved at a path under it:
+                // saveSmsTokenAuthorizationDevice …) as authorizationDevice, awaiting the server's approval; from then on it
+                // is the one request the path holds (its GET answers it).
+                if (path == "api/v2/authorizationDeviceUpdateRequest")
+                {
+                    var device = paths.Keys.Where(k => Split(k).Item1 == path).Select(k => Find(k, Text(fields["authorizationDeviceId"]))).FirstOrDefault(d => d != null);
+                    var request = new JsonObject { ["id"] = NewId(), ["status"] = "AWAITING_APPROVAL", ["authorizationDevice"] = device?.DeepClone() };
+                    paths[path] = request;
+                    return (200, Merge(request, fields));
+                }
                 var record = Find(parent, last);
                 if (record != null)
                     return (200, Merge(record, fields));
