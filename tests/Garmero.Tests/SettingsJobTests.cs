@@ -252,22 +252,25 @@ namespace Garmero.Tests
         [Fact]
         public async Task J46_ChangeAuthorizationDevice()
         {
-            // An SMS device that may stay the authorization device: a new phone, its SMS code, then the selfie (the camera gives no picture).
+            // An SMS device that may stay the authorization device: a new phone, its SMS code, then the selfie, taken and confirmed.
             app.Install();
             string email = app.SeedUser();
             app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig[..^1] + ", \"hasCriticalActionConfig\": true, \"canUseSmsTokenAsAuthorizationDevice\": true, \"authorizationDevice\": " + SmsDevice + "}, "
                 + "\"api/v2/authorizationDevice/\": {\"activeDevice\": " + SmsDevice + "}, \"api/v2/authorizationDeviceUpdateRequest/\": null, \"api/v2/criticalActionConfig\": {}, "
-                + "\"api/v2/authorizationDeviceUpdateRequest/validateAuthorizationToken/new\": {\"status\": \"COMPLETED\"}}");
+                + "\"api/v2/authorizationDeviceUpdateRequest/validateAuthorizationToken/new\": {\"status\": \"COMPLETED\"}, "
+                + "\"api/v2/criticalActions/list\": {\"object\": \"list\", \"data\": [], \"extraData\": [{\"authorizationDevice\": " + SmsDevice + ", \"pendingOrAwaitingAuthorizationActionsCount\": 0}]}}");
             await Open("Token SMS", email);
             Assert.Contains("hint \"Celular\" error \"É necessário informar um número válido\"", app.Run("click changeDeviceButton", "click negative", "type phoneNumberText 1191234", "click nextStepButton"));
             app.Run("type phoneNumberText 11912345678", "click nextStepButton", "type validationCodeText 123456", "click nextStepButton");
             Assert.Contains("grave um vídeo selfie", app.Screen);
             Assert.StartsWith("activity: DeviceUpdateRequestSelfieActivity", app.Run("click nextStepButton", "click device_update_request_btn_continue"));
-            Assert.StartsWith("activity: DeviceUpdateRequestSelfieTipsActivity", app.Run("click fl_take_preview"));
+            Assert.Contains("\"A selfie ficou boa?\"", app.Run("click fl_take_preview"));
+            Assert.Contains("snackbar_body_text=\"Sua solicitação foi enviada para análise, você terá retorno em até 1 dia útil.\"", app.Run("click btn_confirm_preview"));
 
             var device = app.Server.Store.Get("api/v2/authorizationDeviceUpdateRequest/saveSmsTokenAuthorizationDevice", new JsonObject()).Item2["data"][0];
             var validated = app.Server.Store.Get("api/v2/authorizationDeviceUpdateRequest/validateAuthorizationToken", new JsonObject()).Item2["data"][0];
-            Assert.Equal($"11912345678 {device["id"]} 123456", $"{device["phoneNumber"]} {validated["authorizationDeviceId"]} {validated["authorizationToken"]}");
+            var request = app.Server.Store.Get("api/v2/authorizationDeviceUpdateRequest", new JsonObject()).Item2;
+            Assert.Equal($"11912345678 {device["id"]} 123456 AWAITING_APPROVAL 11912345678", $"{device["phoneNumber"]} {validated["authorizationDeviceId"]} {validated["authorizationToken"]} {request["status"]} {request["authorizationDevice"]?["phoneNumber"]}");
             Assert.Empty(Device.TakeErrors());
         }
 
