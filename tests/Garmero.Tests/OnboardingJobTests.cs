@@ -189,12 +189,13 @@ namespace Garmero.Tests
         }
 
         [Fact]
-        public async Task J05_ResumedSignUpSavesBankAccountThenOpensCamera()
+        public async Task J05_ResumedSignUpSavesBankAccountThenSendsDocuments()
         {
             app.Install();
             app.Seed(Server);
             await app.LogIn(app.SeedUser(false));
-            app.Seed(@"{""api/v2/externalOnboarding/getCustomerInfo"": {""bankAccountInfo"": {}, ""commercialInfo"": {
+            app.Seed(@"{""api/v2/externalOnboarding/getPendingCustomerDocuments"": {""pendingDocuments"": [{""type"": ""IDENTIFICATION""}, {""type"": ""IDENTIFICATION_SELFIE""}]},
+                ""api/v2/externalOnboarding/getCustomerInfo"": {""bankAccountInfo"": {}, ""commercialInfo"": {
                 ""personType"": ""FISICA"", ""cpfCnpj"": ""52998224725"", ""name"": ""Maria Souza"", ""birthDate"": ""1990-05-10"",
                 ""mobilePhone"": ""11987654321"", ""postalCode"": ""01310100"", ""address"": ""Avenida Paulista"", ""addressNumber"": ""1000"", ""province"": ""Bela Vista""}}}");
 
@@ -206,9 +207,20 @@ namespace Garmero.Tests
             var account = Held("api/v2/bankAccountInfo")["data"][0];
             Assert.Equal("56789", account["account"].ToString());
             Assert.Equal("52998224725", account["cpfCnpj"].ToString());
-            // The document step opens the in-app camera, which takes no picture here: the shot ends in an error (told from the camera's thread).
+            // The open CNH is taken with the in-app camera, shown for confirmation and sent; then the selfie.
             Assert.Contains("seu documento aberto", app.Run(Next, Next, "click cnhRadio", Next));
-            Assert.Contains("Ocorreu um erro inesperado. Tente novamente.", app.Run("click frame_take_preview", "screen"));
+            Assert.Contains("A foto ficou boa?", app.Run("click frame_take_preview"));
+            Assert.Contains("Documento enviado!", app.Run("click button_confirm_preview"));
+            Assert.Contains("seu rosto", app.Run(Next, Next));
+            Assert.Contains("Selfie enviada!", app.Run("click frame_take_preview", "click button_confirm_preview"));
+            Assert.Contains("Acessar o Garmero", app.Run(Next));
+            // The server holds each picture sent, named by the document of its type.
+            var files = Held("api/v2/temporaryFile")["data"].AsArray();
+            var documents = Held("api/v2/documentation")["data"].AsArray();
+            Assert.Equal(2, files.Count);
+            Assert.Equal("IDENTIFICATION_SELFIE", documents[1]["documentType"].ToString());
+            for (int i = 0; i < 2; i++)
+                Assert.Equal(files[i]["publicId"].ToString(), documents[i]["temporaryFileList"][0].ToString());
         }
     }
 }
