@@ -1,7 +1,10 @@
 // Stands in for Mono.Android's Java.Security (+Spec), Javax.Crypto and Android.Security.Keystore:
-// a key store that holds no key, a key generator whose provider is unavailable, and a cipher that
-// refuses any key it is given. No secret is ever made or used.
+// the device key store keeps, under its alias, the key its key generator makes (key bytes from .NET's
+// Aes; a key that needs the user's authentication only once a screen lock is set, Device.Fingerprint),
+// and a cipher accepts a key of its algorithm from that store. Nothing is encrypted: no cipher
+// operation is called.
 using System;
+using System.Collections.Generic;
 using Android.Runtime;
 
 namespace Java.Security
@@ -49,6 +52,9 @@ namespace Java.Security
 
     public class KeyStore : Java.Lang.Object
     {
+        /// <summary>The device's keys by alias (a fresh install, Device.Reset, clears them).</summary>
+        internal static readonly Dictionary<string, (string Algorithm, byte[] Encoded)> Entries = new Dictionary<string, (string, byte[])>();
+
         public interface ILoadStoreParameter : IJavaObject
         {
         }
@@ -80,22 +86,22 @@ namespace Java.Security
                 throw new KeyStoreException("Uninitialized keystore");
         }
 
-        /// <summary>The store is always empty.</summary>
         public bool IsKeyEntry(string alias)
         {
             CheckLoaded();
-            return false;
+            return Entries.ContainsKey(alias);
         }
 
         public IKey GetKey(string alias, char[] password)
         {
             CheckLoaded();
-            return null;
+            return Entries.TryGetValue(alias, out var entry) ? new Javax.Crypto.SecretKey(entry.Algorithm, entry.Encoded) : null;
         }
 
         public void DeleteEntry(string alias)
         {
             CheckLoaded();
+            Entries.Remove(alias);
         }
     }
 }
@@ -113,6 +119,20 @@ namespace Javax.Crypto
     {
     }
 
+    /// <summary>A key the store made: its algorithm and bytes.</summary>
+    internal sealed class SecretKey : Java.Lang.Object, ISecretKey
+    {
+        internal SecretKey(string algorithm, byte[] encoded)
+        {
+            Algorithm = algorithm;
+            Encoded = encoded;
+        }
+
+        internal string Algorithm { get; }
+
+        internal byte[] Encoded { get; }
+    }
+
     public enum CipherMode
     {
         EncryptMode = 1,
@@ -121,7 +141,7 @@ namespace Javax.Crypto
         UnwrapMode = 4
     }
 
-    /// <summary>Knows its transformation; Init refuses every key, since no key can exist here.</summary>
+    /// <summary>Knows its transformation; Init takes a key of the store whose algorithm the transformation names.</summary>
     public class Cipher : Java.Lang.Object
     {
         private Cipher(string transformation)
@@ -140,29 +160,48 @@ namespace Javax.Crypto
 
         public void Init(CipherMode opmode, Java.Security.IKey key)
         {
-            throw new Java.Security.InvalidKeyException(key == null ? "chave nula" : "chave indisponível");
+            if (!(key is SecretKey secret) || secret.Algorithm != Algorithm.Split('/')[0])
+                throw new Java.Security.InvalidKeyException(key == null ? "chave nula" : "chave indisponível");
         }
     }
 
-    /// <summary>Key generation needs the device key store, which is unavailable.</summary>
+    /// <summary>Makes an AES key into the device key store ("AndroidKeyStore"), under the alias its spec names.</summary>
     public class KeyGenerator : Java.Lang.Object
     {
-        private KeyGenerator() { }
+        private readonly string mAlgorithm;
+        private Android.Security.Keystore.KeyGenParameterSpec mSpec;
+
+        private KeyGenerator(string algorithm)
+        {
+            mAlgorithm = algorithm;
+        }
 
         public static KeyGenerator GetInstance(string algorithm) => GetInstance(algorithm, (string)null);
 
         public static KeyGenerator GetInstance(string algorithm, string provider)
         {
-            throw new Java.Security.NoSuchProviderException("provedor de chaves indisponível");
+            if (provider != "AndroidKeyStore")
+                throw new Java.Security.NoSuchProviderException("provedor de chaves indisponível");
+            if (algorithm != "AES")
+                throw new Java.Security.NoSuchAlgorithmException(algorithm);
+            return new KeyGenerator(algorithm);
         }
 
         public void Init(Java.Security.Spec.IAlgorithmParameterSpec @params)
         {
+            mSpec = @params as Android.Security.Keystore.KeyGenParameterSpec;
         }
 
         public ISecretKey GenerateKey()
         {
-            throw new Java.Lang.IllegalStateException("gerador de chaves indisponível");
+            // A key that needs the user's authentication can only be made once a screen lock is set.
+            if (mSpec == null || (mSpec.IsUserAuthenticationRequired && !Android.Host.Device.Fingerprint))
+                throw new Java.Lang.IllegalStateException("gerador de chaves indisponível");
+            using (var aes = System.Security.Cryptography.Aes.Create())
+            {
+                Java.Security.KeyStore.Entries[mSpec.KeystoreAlias] = (mAlgorithm, aes.Key);
+                return new SecretKey(mAlgorithm, aes.Key);
+            }
         }
     }
 }
