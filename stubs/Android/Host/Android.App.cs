@@ -1,6 +1,7 @@
 // Stands in for Mono.Android's Android.App: Activity and Application run their lifecycle through
 // the host (Android.Host.Device); dialogs show on top of the screen the host prints; the system
-// managers (download, keyguard, notification) keep what they are given and do nothing more.
+// managers (download, keyguard, notification) keep what they are given and do nothing more; the
+// keyguard reports a screen lock set when the device has its fingerprint reader (Device.Fingerprint).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -1190,10 +1191,10 @@ namespace Android.App
 
     public class KeyguardManager : Java.Lang.Object
     {
-        /// <summary>The plain device has no lock screen.</summary>
-        public bool IsDeviceSecure => false;
+        /// <summary>The plain device has no lock screen; one with the fingerprint reader (--fingerprint) has one set.</summary>
+        public bool IsDeviceSecure => Device.Fingerprint;
 
-        public bool IsKeyguardSecure => false;
+        public bool IsKeyguardSecure => Device.Fingerprint;
 
         public bool IsKeyguardLocked => false;
 

@@ -1,6 +1,7 @@
 // Part of the Android stand-in (the device itself: Mono.Android's activity manager and window
 // manager): boots the app, keeps the activity stack, shows dialogs/toasts/snackbars on top, prints
-// the screen and acts on views by their id names.
+// the screen and acts on views by their id names; with Fingerprint set it has a fingerprint reader
+// (one enrolled finger, a screen lock set) that "finger" / "finger other" touch.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -107,6 +108,24 @@ namespace Android.Host
 
         public static bool PermissionGranted(string permission) => GrantPermissions;
 
+        /// <summary>Whether the device has a fingerprint reader with one enrolled finger and a screen lock set (the start's --fingerprint). Default: none.</summary>
+        public static bool Fingerprint { get; set; }
+
+        /// <summary>The authentication waiting on the reader (set by FingerprintManagerCompat/BiometricPrompt): a touch with the enrolled finger (true) or another (false); it answers false once it no longer waits.</summary>
+        public static Func<bool, bool> FingerPrompt { get; set; }
+
+        /// <summary>A finger touches the reader: the enrolled one, or another finger.</summary>
+        public static void Finger(bool enrolled)
+        {
+            Act(() =>
+            {
+                if (FingerPrompt == null || !FingerPrompt(enrolled))
+                {
+                    throw new HostException("No fingerprint prompt is waiting.");
+                }
+            });
+        }
+
         /// <summary>Errors the app's code threw on the main loop.</summary>
         public static IReadOnlyList<Exception> Errors
         {
@@ -184,9 +203,12 @@ namespace Android.Host
             requests.Clear();
             receivers.Clear();
             picks.Clear();
+            FingerPrompt = null;
             Loop.Remove(null);
             if (clearStorage)
             {
+                Fingerprint = false;
+                Java.Security.KeyStore.Entries.Clear();
                 SharedPreferences.ClearAll();
                 ExternalIntents.Clear();
                 Documents.Clear();
@@ -1143,7 +1165,8 @@ namespace Android.Host
 
         /// <summary>
         /// Runs one command line of the start program: "type ID TEXT", "click ID", "check ID",
-        /// "select ID N", "item ID N", "menu ID", "enter ID", "back", "screen", "file PATH". Returns false for an
+        /// "select ID N", "item ID N", "menu ID", "enter ID", "back", "screen", "file PATH", "finger" (the enrolled
+        /// finger on the reader), "finger other" (a finger not enrolled). Returns false for an
         /// unknown command. Host errors (no such view…) are thrown as HostException.
         /// </summary>
         public static bool Execute(string line)
@@ -1210,6 +1233,9 @@ namespace Android.Host
                     // file PATH: the path is the rest of the line (it may hold spaces).
                     Id();
                     PickFile(line.Trim().Substring(4).Trim());
+                    return true;
+                case "finger":
+                    Finger(parts.Length < 2);
                     return true;
                 default:
                     return false;

@@ -1,6 +1,9 @@
-// Stands in for AndroidX.Biometric (BiometricManager, BiometricPrompt). Plain: the device has no
-// biometric hardware, so CanAuthenticate answers "no hardware" and a prompt reports an error.
+// Stands in for AndroidX.Biometric (BiometricManager, BiometricPrompt). With the device's fingerprint
+// reader (Device.Fingerprint, the start's --fingerprint) CanAuthenticate answers success and a prompt
+// waits for a finger: "finger" succeeds, "finger other" fails and it goes on waiting, each answered
+// on the executor given. Without it CanAuthenticate answers "no hardware" and a prompt reports an error.
 using Android.Content;
+using Android.Host;
 using Android.Runtime;
 using AndroidX.Fragment.App;
 using Java.Lang;
@@ -20,7 +23,7 @@ namespace AndroidX.Biometric
 
         public static BiometricManager From(Context context) => new BiometricManager();
 
-        public int CanAuthenticate() => BiometricErrorNoHardware;
+        public int CanAuthenticate() => Device.Fingerprint ? BiometricSuccess : BiometricErrorNoHardware;
     }
 
     public class BiometricPrompt : Java.Lang.Object
@@ -36,10 +39,27 @@ namespace AndroidX.Biometric
             this.callback = callback;
         }
 
-        /// <summary>No hardware: the callback gets an error on the executor given.</summary>
+        /// <summary>Waits for a finger on the reader; no hardware: the callback gets an error on the executor given.</summary>
         public void Authenticate(PromptInfo info)
         {
-            executor.Execute(new Runnable(() => callback.OnAuthenticationError(ErrorHwNotPresent, new Java.Lang.String("Biometria indisponível."))));
+            if (!Device.Fingerprint)
+            {
+                executor.Execute(new Runnable(() => callback.OnAuthenticationError(ErrorHwNotPresent, new Java.Lang.String("Biometria indisponível."))));
+                return;
+            }
+            Device.FingerPrompt = enrolled =>
+            {
+                if (enrolled)
+                {
+                    Device.FingerPrompt = null;
+                    executor.Execute(new Runnable(() => callback.OnAuthenticationSucceeded(new AuthenticationResult())));
+                }
+                else
+                {
+                    executor.Execute(new Runnable(() => callback.OnAuthenticationFailed()));
+                }
+                return true;
+            };
         }
 
         public abstract class AuthenticationCallback : Java.Lang.Object
