@@ -1,8 +1,9 @@
 // The device's part: boots the app on the Android stand-in, prints the screen, then reads one command
 // a line (type ID TEXT, click ID, check ID, select ID N, item ID N, menu ID, back, screen, quit,
 // push KEY=VALUE … for a push message, notification N to open one, file PATH to pick that file in an
-// open system file picker) and prints the screen again after each.
-// dotnet run --project examples/Start -- --server http://127.0.0.1:5080 [--grant]
+// open system file picker, finger / finger other to touch the fingerprint reader with the enrolled
+// finger or another) and prints the screen again after each.
+// dotnet run --project examples/Start -- --server http://127.0.0.1:5080 [--grant] [--fingerprint]
 using System;
 using System.Net.Http;
 using Android.Host;
@@ -19,6 +20,8 @@ namespace Garmero.Start
             Connect(server);
             // --grant: the user allows the permissions the app asks for (phone state at the first log-in).
             Device.GrantPermissions = Array.IndexOf(args, "--grant") >= 0;
+            // --fingerprint: the device has a fingerprint reader with one enrolled finger and a screen lock set.
+            Device.Fingerprint = Array.IndexOf(args, "--fingerprint") >= 0;
 
             Device.Boot(typeof(Garmero.Droid.GarmeroAndroid));
             Print();
