@@ -99,6 +99,26 @@ namespace Garmero.Tests
         }
 
         [Fact]
+        public async Task J03_FingerprintLogIn()
+        {
+            app.Install();
+            await app.LogIn(app.SeedUser());
+            // The account asks for re-authentication; this device has a fingerprint reader with one enrolled finger (the start's --fingerprint).
+            app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig.Replace("{\"garmeroCardConfig", "{\"shouldRequestFingerprint\": true, \"garmeroCardConfig") + "}");
+            Android.Host.Device.Fingerprint = true;
+
+            app.Boot();
+            app.Run("menu home", "item nav_tab_list 14", "item subList 3");
+            Assert.Contains("Acesso com digital habilitado com sucesso", app.Run("check fingerprintSwitch"));
+            // Back in the app later: the finger is asked; another finger is refused, the enrolled one opens the home.
+            Assert.Contains("Confirme sua digital", app.Boot());
+            Assert.Contains("Digital não reconhecida", app.Run("finger other"));
+            Assert.StartsWith("activity: NavigationActivity", app.Run("finger"));
+            app.Run("menu home", "item nav_tab_list 14", "item subList 3", "check fingerprintSwitch");
+            Assert.Contains("Acesso com digital desabilitado com sucesso", app.Run("finger"));
+        }
+
+        [Fact]
         public async Task J08_HomeChecklistActivatesPhone()
         {
             app.Install();
