@@ -116,6 +116,11 @@ namespace Garmero.Tests
             Assert.StartsWith("activity: NavigationActivity", app.Run("finger"));
             app.Run("menu home", "item nav_tab_list 14", "item subList 3", "check fingerprintSwitch");
             Assert.Contains("Acesso com digital desabilitado com sucesso", app.Run("finger"));
+            // Off again, the re-authentication screen's fingerprint opens the activation steps: request, password and finger, success.
+            Assert.StartsWith("activity: AuthenticationActivity", app.Boot());
+            Assert.Contains("Confirme sua digital", app.Run("click layout_fingerprint", "click crossBtnProceed", "type input_password " + AppFixture.Password, "click crossBtnProceed"));
+            Assert.StartsWith("activity: NavigationActivity", app.Run("finger", "click crossBtnProceed"));
+            Assert.True(Garmero.Core.UserSharedSettings.AuthenticationWithFingerprintEnabled);
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Android.App;
 using Android.Content;
+using Android.OS;
 using AndroidX.Fragment.App;
 using AndroidX.ViewPager2.Widget;
 using Garmero.Core;
@@ -34,6 +35,19 @@ namespace Garmero.Droid.Views.Authentication.Reauthentication.FingerprintActivat
         private DefaultFragmentStateAdapter mAdapter;
 
         protected override int LayoutResource => Resource.Layout.activity_fingerprint_activation_host;
+
+        protected override void OnCreate(Bundle savedInstanceState)
+        {
+            base.OnCreate(savedInstanceState);
+
+            mCloseImageView = FindViewById<CustomImageView>(Resource.Id.close_image_view, new SafeOnClickListener(() => ActivityUtils.CloseActivityToDown(this)));
+
+            mViewPager2 = FindViewById<ViewPager2>(Resource.Id.view_pager);
+            mViewPager2.Adapter = mAdapter = new DefaultFragmentStateAdapter(SupportFragmentManager, Lifecycle, BuildFragments());
+            // Pages change only through the steps' buttons and back, so the password step can't be
+            // swiped past.
+            mViewPager2.UserInputEnabled = false;
+        }
 
         List<Fragment> BuildFragments()
         {
