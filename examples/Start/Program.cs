@@ -2,8 +2,9 @@
 // a line (type ID TEXT, click ID, check ID, select ID N, item ID N, menu ID, back, screen, quit,
 // push KEY=VALUE … for a push message, notification N to open one, file PATH to pick that file in an
 // open system file picker) and prints the screen again after each.
-// dotnet run --project examples/Start -- --server http://127.0.0.1:5080 [--grant]
+// dotnet run --project examples/Start -- --server http://127.0.0.1:5080 [--grant] [--location LAT,LON]
 using System;
+using System.Globalization;
 using System.Net.Http;
 using Android.Host;
 using Garmero.Core;
@@ -19,6 +20,13 @@ namespace Garmero.Start
             Connect(server);
             // --grant: the user allows the permissions the app asks for (phone state at the first log-in).
             Device.GrantPermissions = Array.IndexOf(args, "--grant") >= 0;
+            // --location LAT,LON: where the device is, as an emulator's location setting (without it the device has no location).
+            at = Array.IndexOf(args, "--location");
+            if (at >= 0 && at + 1 < args.Length)
+            {
+                var place = args[at + 1].Split(',');
+                Device.Location = (double.Parse(place[0], CultureInfo.InvariantCulture), double.Parse(place[1], CultureInfo.InvariantCulture));
+            }
 
             Device.Boot(typeof(Garmero.Droid.GarmeroAndroid));
             Print();

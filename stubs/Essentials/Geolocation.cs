@@ -1,4 +1,6 @@
-// Stands in for Xamarin.Essentials.Geolocation: there is no location here, every request answers null.
+// Stands in for Xamarin.Essentials.Geolocation: the device's own provider answers the place the
+// device is set to (DeviceLocation, the start's --location), timestamped now; with none set the
+// device has no location and every request answers null.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -39,14 +41,23 @@ namespace Xamarin.Essentials
 
     public static class Geolocation
     {
+        /// <summary>The device's setting: where it is (latitude, longitude), or null when it has no location.</summary>
+        public static (double Latitude, double Longitude)? DeviceLocation { get; set; }
+
         public static Task<Location> GetLastKnownLocationAsync()
         {
-            return Task.FromResult<Location>(null);
+            return Task.FromResult(Fix());
         }
 
         public static Task<Location> GetLocationAsync(GeolocationRequest request, CancellationToken cancelToken)
         {
-            return Task.FromResult<Location>(null);
+            return Task.FromResult(Fix());
+        }
+
+        private static Location Fix()
+        {
+            var place = DeviceLocation;
+            return place == null ? null : new Location { Latitude = place.Value.Latitude, Longitude = place.Value.Longitude, Timestamp = DateTimeOffset.Now };
         }
     }
 }

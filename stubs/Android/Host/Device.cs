@@ -107,6 +107,13 @@ namespace Android.Host
 
         public static bool PermissionGranted(string permission) => GrantPermissions;
 
+        /// <summary>Where the device is (latitude, longitude), as an emulator's location setting; null (the default): no location. Its GPS provider and Essentials' Geolocation answer it.</summary>
+        public static (double Latitude, double Longitude)? Location
+        {
+            get => Xamarin.Essentials.Geolocation.DeviceLocation;
+            set => Xamarin.Essentials.Geolocation.DeviceLocation = value;
+        }
+
         /// <summary>Errors the app's code threw on the main loop.</summary>
         public static IReadOnlyList<Exception> Errors
         {
@@ -191,6 +198,7 @@ namespace Android.Host
                 ExternalIntents.Clear();
                 Documents.Clear();
                 Services.Clear();
+                Location = null;
                 (Application?.GetSystemService(Context.NotificationService) as NotificationManager)?.Posted.Clear();
                 TakeErrors();
             }

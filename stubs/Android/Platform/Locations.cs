@@ -1,5 +1,6 @@
-// Stands in for Mono.Android's Android.Locations: a location manager with no providers. Nothing
-// is ever located; listeners are kept and never called.
+// Stands in for Mono.Android's Android.Locations: a location manager whose one provider, GPS,
+// exists and is on when the device has a location (Xamarin.Essentials.Geolocation.DeviceLocation,
+// the start's --location); otherwise it has no providers. Listeners are kept and never called.
 using System.Collections.Generic;
 
 namespace Android.Locations
@@ -51,10 +52,10 @@ namespace Android.Locations
 
         public IReadOnlyList<ILocationListener> Listeners => mListeners;
 
-        /// <summary>No provider exists on the stand-in.</summary>
-        public virtual LocationProvider GetProvider(string name) => null;
+        /// <summary>Only GPS exists, and only on a device that has a location.</summary>
+        public virtual LocationProvider GetProvider(string name) => IsProviderEnabled(name) ? new LocationProvider(name) : null;
 
-        public virtual bool IsProviderEnabled(string provider) => false;
+        public virtual bool IsProviderEnabled(string provider) => provider == GpsProvider && Xamarin.Essentials.Geolocation.DeviceLocation != null;
 
         public virtual void RequestLocationUpdates(string provider, long minTime, float minDistance, ILocationListener listener)
         {

@@ -1,5 +1,6 @@
-// Stands in for Google Play services' location settings (Android.Gms.Location). Plain: there is
-// no location; a settings check fails with "settings change unavailable".
+// Stands in for Google Play services' location settings (Android.Gms.Location). A settings check
+// succeeds when the device has a location (Xamarin.Essentials.Geolocation.DeviceLocation, the
+// start's --location) and otherwise fails with "settings change unavailable".
 using Android.Content;
 using Android.Gms.Common.Apis;
 using Android.Gms.Tasks;
@@ -73,7 +74,9 @@ namespace Android.Gms.Location
 
         public Task CheckLocationSettings(LocationSettingsRequest locationSettingsRequest)
         {
-            return DoneTask.FromException(new ApiException(SettingsChangeUnavailable));
+            return Xamarin.Essentials.Geolocation.DeviceLocation != null
+                ? DoneTask.FromResult(null)
+                : DoneTask.FromException(new ApiException(SettingsChangeUnavailable));
         }
     }
 }
