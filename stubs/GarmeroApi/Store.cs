@@ -189,6 +189,21 @@ namespace GarmeroApi
                     return Pending(path, fields);
                 if (path == "api/v2/wizard/save")
                     return (200, Wizard(fields));
+                // A charge now (an api/v2/payment sent with a card's number) charges the card at once: the charge is
+                // CONFIRMED, with no dunning yet (an empty paymentDunningInfo, as the app reads it), for the customer of its
+                // customer.* fields (the one customer.id names, else a new one); the rest it sends (geolocationInfo …) is kept.
+                if (path == "api/v2/payment" && fields["creditCardNumber"] != null)
+                {
+                    var charge = new JsonObject { ["object"] = "payment", ["status"] = "CONFIRMED", ["paymentDunningInfo"] = new JsonObject() };
+                    var customer = new JsonObject { ["object"] = "customer" };
+                    foreach (var pair in fields)
+                        if (pair.Key.StartsWith("customer."))
+                            customer[pair.Key.Substring("customer.".Length)] = pair.Value?.DeepClone();
+                        else
+                            charge[pair.Key] = pair.Value?.DeepClone();
+                    charge["customer"] = (Find("api/v2/customer", Text(customer["id"])) ?? Add("api/v2/customer", customer))["id"].DeepClone();
+                    return (200, Add(path, charge));
+                }
                 // Saving the commercial information (saveProviderInfo) saves the record getCommercialInfo answers.
                 if (path == "api/v3/account/saveProviderInfo")
                     return (200, Merge(Single("api/v3/account/getCommercialInfo"), fields));
