@@ -4,6 +4,7 @@ using System;
 using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
+using Android.Host;
 using Xunit;
 
 namespace Garmero.Tests
@@ -148,7 +149,7 @@ namespace Garmero.Tests
         }
 
         [Fact]
-        public async Task J11_ChargeNowReachesItsSummaryThenWaitsOnTheLocationItCannotGet()
+        public async Task J11_ChargeNowWaitsOnTheLocationThenChargesTheCardWhereTheDeviceIs()
         {
             await Start("{\"api/v2/postalCode\": {\"success\": true, \"postalCode\": {\"address\": \"Avenida Paulista\", \"province\": \"Bela Vista\", \"cityId\": \"7\"}}, "
                 + "\"api/v2/city\": [{\"id\": \"7\", \"name\": \"São Paulo\"}]}");
@@ -163,6 +164,15 @@ namespace Garmero.Tests
             Assert.Contains("A localização do dispositivo é necessária", app.Run("back"));
             Assert.StartsWith("activity: ChargeNowSummaryActivity", app.Run("click negative"));
             Assert.Equal(0, app.Server.Store.Get("api/v2/payment", new JsonObject()).Item2["totalCount"].GetValue<int>());
+
+            // Given a location, the card is charged with that place as the charge's origin, and the new charge opens.
+            Device.Location = (-23.5505, -46.6333);
+            var screen = app.Run("click btnContinue");
+            var charge = app.Server.Store.Get("api/v2/payment", new JsonObject()).Item2["data"].AsArray().Single();
+            Assert.Equal("{\"latitude\":-23.5505,\"longitude\":-46.6333,\"accuracy\":null}", charge["geolocationInfo"].ToString());
+            Assert.Contains("toast: \"Criado com sucesso\"", screen);
+            Assert.StartsWith("activity: PaymentViewActivity", screen);
+            Assert.Contains("display_text CustomTextView \"Bruno Lima\"", screen);
         }
 
         [Fact]
