@@ -3,8 +3,9 @@
 // push KEY=VALUE … for a push message, notification N to open one, file PATH to pick that file in an
 // open system file picker, finger / finger other to touch the fingerprint reader with the enrolled
 // finger or another) and prints the screen again after each.
-// dotnet run --project examples/Start -- --server http://127.0.0.1:5080 [--grant] [--fingerprint]
+// dotnet run --project examples/Start -- --server http://127.0.0.1:5080 [--grant] [--location LAT,LON] [--fingerprint]
 using System;
+using System.Globalization;
 using System.Net.Http;
 using Android.Host;
 using Garmero.Core;
@@ -20,6 +21,13 @@ namespace Garmero.Start
             Connect(server);
             // --grant: the user allows the permissions the app asks for (phone state at the first log-in).
             Device.GrantPermissions = Array.IndexOf(args, "--grant") >= 0;
+            // --location LAT,LON: where the device is, as an emulator's location setting (without it the device has no location).
+            at = Array.IndexOf(args, "--location");
+            if (at >= 0 && at + 1 < args.Length)
+            {
+                var place = args[at + 1].Split(',');
+                Device.Location = (double.Parse(place[0], CultureInfo.InvariantCulture), double.Parse(place[1], CultureInfo.InvariantCulture));
+            }
             // --fingerprint: the device has a fingerprint reader with one enrolled finger and a screen lock set.
             Device.Fingerprint = Array.IndexOf(args, "--fingerprint") >= 0;
 
