@@ -192,7 +192,7 @@ namespace Garmero.Core
 
 			//O CPF/CNPJ do titular do cartão é obrigatório, porém se vir vazio em algum momento
 			//ele será preenchido com o CPF/CNPJ do cliente
-			if (creditCardModel.HolderInfo.CpfCnpj != null)
+			if (!string.IsNullOrEmpty(creditCardModel.HolderInfo.CpfCnpj))
 			{
 				postDictionary.Add(apiPaymentWithCreditCardParameters.creditCardHolderEmail, creditCardModel.HolderInfo.Email);
 				postDictionary.Add(apiPaymentWithCreditCardParameters.creditCardHolderCpfCnpj, creditCardModel.HolderInfo.CpfCnpj);
