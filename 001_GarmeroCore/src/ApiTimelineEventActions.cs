@@ -18,8 +18,8 @@ namespace Garmero.Core
 		}
 
 		/// <summary>
-		/// Either filter may be null; with both null the list is unfiltered. Only the limit is
-		/// sent, so the offset argument has no effect on the query.
+		/// Either filter may be null; with both null the list is unfiltered. The offset and
+		/// limit are both sent with the query.
 		/// </summary>
 		public static async Task<ApiGenericRequest> List(PaymentModel payment, CustomerModel customer, int offset, int limit)
 		{
@@ -28,6 +28,7 @@ namespace Garmero.Core
 			var request = new ApiGenericRequest(ApiUrl.apiTimelineEvents);
 
 			var parameters = new Dictionary<string, object> {
+				{globalParameters.offSet, offset}, 
 				{globalParameters.limit, limit}, 
 			};
 
