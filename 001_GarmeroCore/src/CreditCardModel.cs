@@ -37,7 +37,7 @@ namespace Garmero.Core
         {
             get
             {
-                string[] descriptionCardSplit = CreditCardMaskViewModel.Mask(Number).Split(' ');
+                string[] descriptionCardSplit = (CreditCardMaskViewModel.Mask(Number) ?? string.Empty).Split(' ');
                 string descriptionCard = "";
 
                 for (int j = 0; j < descriptionCardSplit.Length; j++)
