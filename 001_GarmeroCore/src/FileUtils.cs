@@ -100,7 +100,7 @@ namespace Garmero.Core
                     MobileAlertManager.TrackAction("FileUtils.CopyToAsync", $"IsDirectory! New directory -> {destinationPath}");
                 }
 
-                using (Stream source = new FileStream(filePath, FileMode.OpenOrCreate, FileAccess.Read, FileShare.Read))
+                using (Stream source = new FileStream(filePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                 {
                     // FileMode.Create overwrites an existing destination file.
                     using (Stream destination = new FileStream(destinationPath, FileMode.Create, FileAccess.ReadWrite))
