@@ -19,10 +19,10 @@ namespace Garmero.Core
 		public static GarmeroCardExtraDataModel Build(ObjectListModel<GarmeroCardModel> listModel)
 		{
 			var extraDataModel = new GarmeroCardExtraDataModel();
-			// The null-conditional covers a missing list, but First throws if the list is present
-			// and empty.
-			extraDataModel.RequestDenialReason = listModel.GetExtraObject<System.Collections.Generic.List<ErrorModel>>("requestDenialReasons")?.First();
-			extraDataModel.DenialReason = listModel.GetExtraObject<System.Collections.Generic.List<ErrorModel>>("denialReasons")?.First();
+			// The null-conditional covers a missing list, and FirstOrDefault gives null if the list
+			// is present and empty.
+			extraDataModel.RequestDenialReason = listModel.GetExtraObject<System.Collections.Generic.List<ErrorModel>>("requestDenialReasons")?.FirstOrDefault();
+			extraDataModel.DenialReason = listModel.GetExtraObject<System.Collections.Generic.List<ErrorModel>>("denialReasons")?.FirstOrDefault();
             // These reads depend on GetExtraAttribute for a missing key, since their types are not
             // nullable.
             extraDataModel.Balance = listModel.GetExtraAttribute<decimal>("balance");
