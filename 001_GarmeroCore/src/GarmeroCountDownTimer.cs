@@ -67,14 +67,14 @@ namespace Garmero.Core
                     return;
                 }
 
-                mOnTickCallback(GetRemaingTime(remainingTime));
+                mOnTickCallback?.Invoke(GetRemaingTime(remainingTime));
             };
 
             mTimer.Start();
 
             if (tickOnStart)
             {
-                mOnTickCallback(GetRemaingTime(remainingTime));
+                mOnTickCallback?.Invoke(GetRemaingTime(remainingTime));
             }
 
             mRunning = true;
