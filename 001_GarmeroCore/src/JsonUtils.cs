@@ -104,7 +104,7 @@ namespace Garmero.Core
 
             if (value is JValue jValue)
             {
-                return (T)jValue.Value;
+                return jValue.Value == null ? default(T) : (T)jValue.Value;
             }
 
             if (value is JContainer jContainer)
