@@ -305,7 +305,7 @@ namespace Garmero.Core
                 }
             }
 
-            savedValues = values;
+            entities = values;
         }
         /// <summary>
         /// Clears all except.
