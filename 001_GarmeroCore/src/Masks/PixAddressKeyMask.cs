@@ -31,8 +31,8 @@ namespace Garmero.Core.Masks
 
             // The prefix is added only if it is missing, so input that already starts with 55 is
             // not prefixed twice.
-            if (listChars.Count >= 2 && listChars[1] != '5')
-                listChars.Insert(1, '5');
+            if (listChars.Count >= 2 && (listChars[1] != '5' || (listChars.Count >= 3 && listChars[2] != '5')))
+                listChars.InsertRange(1, new[] { '5', '5' });
             else if (listChars.Count <= 1)
                 listChars.Insert(1, '5');
 
