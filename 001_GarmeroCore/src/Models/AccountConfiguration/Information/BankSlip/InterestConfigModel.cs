@@ -83,16 +83,16 @@ namespace Garmero.Core.Models.AccountConfiguration.Information.BankSlip
                 return (false, "O valor máximo de multa é de 100%.");
             }
 
-            // Compared after Convert.ToInt32, which rounds to even: with a minimum of 5, payment
-            // values 5.00 and 5.40 both match and are refused even with zero discount.
-            if (Convert.ToInt32(minValue) == Convert.ToInt32(paymentValue))
+            // Compared as exact decimal values: with a minimum of 5, only a payment value of 5.00 matches.
+            if (minValue == paymentValue)
             {
                 return (false, "Essa cobrança não pode ter desconto porque o seu valor é igual ao valor mínimo para essa cobrança (" + minValue.FormatWithCurrencySymbol(false) + ").");
             }
 
             // Passes when the discounted value stays at or above the minimum: 100 - 90 = 10 is
             // fine with minimum 5.
-            if (paymentValue - discountValue >= minValue) return (true, null);
+            var discountAmount = discountType == TypeEnum.FIXED ? discountValue : paymentValue * discountValue / 100;
+            if (paymentValue - discountAmount >= minValue) return (true, null);
             
             var discountMaxValue = paymentValue - minValue;
 
