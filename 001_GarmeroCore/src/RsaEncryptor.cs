@@ -32,7 +32,7 @@ namespace Garmero.Core
         {
             var encryptedBytes = Convert.FromBase64String(value);
             var decryptedBytes = mRsa.Decrypt(encryptedBytes, false);
-            var decrypted = Convert.ToBase64String(decryptedBytes);
+            var decrypted = Encoding.UTF8.GetString(decryptedBytes);
             return decrypted;
         }
 

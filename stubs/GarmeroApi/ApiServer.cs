@@ -152,7 +152,7 @@ namespace GarmeroApi
                 return;
             foreach (var pair in record.ToList())
                 if (pair.Key == "secretKey" && pair.Value is JsonValue value && value.TryGetValue(out string secret))
-                    record[pair.Key] = Convert.ToBase64String(TokenAppKey.Encrypt(Convert.FromBase64String(secret), RSAEncryptionPadding.Pkcs1));
+                    record[pair.Key] = Convert.ToBase64String(TokenAppKey.Encrypt(Encoding.UTF8.GetBytes(secret), RSAEncryptionPadding.Pkcs1));
                 else
                     Seal(pair.Value);
         }
