@@ -123,7 +123,7 @@ namespace Garmero.Droid
                 // Set after the merge, so "fromWizard" is always true whatever the bundles
                 // contained.
                 fragment.mTempBundle.PutBoolean("fromWizard", true);
-                fragment.Arguments = fragment.mTempBundle;
+                fragment.Arguments = new Bundle(fragment.mTempBundle);
 
                 if (firstBundle != null)
                 {
@@ -148,8 +148,7 @@ namespace Garmero.Droid
                         return;
                     }
                 }
-                // Cleared before ChangeFragment; Arguments already refers to the same Bundle
-                // instance.
+                // Arguments holds a copy, so clearing mTempBundle leaves it intact.
                 fragment.mTempBundle.Clear();
                 GarmeroAndroid.NavigationActivityInstance.ChangeFragment(fragment);
             }
@@ -210,12 +209,12 @@ namespace Garmero.Droid
                     if (decorView != null && decorView.ChildCount > 0)
                     {
                         activity.Window.SetNavigationBarColor(ColorUtils.WHITE);
-                        activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
+                        activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)(SystemUiFlags.LightStatusBar | SystemUiFlags.LightNavigationBar);
                     }
                     else if (decorChildView != null && decorChildView is LinearLayout)
                     {
                         activity.Window.SetNavigationBarColor(ColorUtils.WHITE);
-                        activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)SystemUiFlags.LightStatusBar;
+                        activity.Window.DecorView.SystemUiVisibility = (StatusBarVisibility)(SystemUiFlags.LightStatusBar | SystemUiFlags.LightNavigationBar);
                     }
                 }
             }

@@ -66,6 +66,7 @@ namespace Android.Views
         Immersive = 2048,
         ImmersiveSticky = 4096,
         LightStatusBar = 8192,
+        LightNavigationBar = 16,
     }
 
     [Flags]
