@@ -210,7 +210,11 @@ namespace Garmero.Droid
 
             // The await may finish after the fragment has been detached, and touching its views
             // then would fail.
-            if (!IsAdded) return;
+            if (!IsAdded)
+            {
+                mIsFetching = false;
+                return;
+            }
 
             // On success the out parameter fills the info model; on failure it is left as the
             // loading layout sets it and the views are not updated.
@@ -223,8 +227,8 @@ namespace Garmero.Droid
                 GarmeroSnackbar.Build(this).WithText(response.ErrorMessage).Show(true);
             }
 
-            // Both run on every completed path except the detached one, so the refresh spinner
-            // stops and later calls are unblocked.
+            // Both run on every completed path (the detached one clears only the flag), so the
+            // refresh spinner stops and later calls are unblocked.
             mSwipeRefreshLayout.Refreshing = false;
             mIsFetching = false;
         }
