@@ -61,6 +61,13 @@ namespace Garmero.Droid
         /// </summary>
         private static DateTime? mLastPauseDateTime = null;
 
+        /// <summary>
+        /// Number of screens between OnStart and OnStop; when it rises from zero the app is
+        /// coming back from background or starting cold.
+        /// </summary>
+        private static int mStartedCount = 0;
+        private static bool mReturningFromBackground = false;
+
         public static BaseCompatActivity CurrentActivity
         {
             get { return _currentActivity; }
@@ -525,15 +532,35 @@ namespace Garmero.Droid
             return base.OnOptionsItemSelected(item);
         }
 
+        protected override void OnStart()
+        {
+            base.OnStart();
+
+            if (mStartedCount == 0)
+                mReturningFromBackground = true;
+
+            mStartedCount++;
+        }
+
+        protected override void OnStop()
+        {
+            if (mStartedCount > 0)
+                mStartedCount--;
+
+            base.OnStop();
+        }
+
         protected override void OnResume()
         {
             if (!FingerprintUtils.CanUseFingerprint() && SharedCurrentUser.Logged)
                 UserSharedSettings.AuthenticationWithFingerprintEnabled = false;
 
-            // This is checked before Foreground is set to true, so it holds only when no screen is
-            // in the foreground, which means a return from background or a cold start.
-            if (!IsAppOnForeground())
+            // This holds only when no screen was started before this one, which means a return
+            // from background or a cold start.
+            if (mReturningFromBackground)
             {
+                mReturningFromBackground = false;
+
                 OnAppResume();
                 
                 if (FingerprintUtils.ShouldRequestReauthentication(this, mLastPauseDateTime))
