@@ -138,10 +138,9 @@ namespace Garmero.Droid
         /// </summary>
         public override bool OnBackPressed()
         {
-            // mOverlayView is dereferenced without a null check and is not guarded by
-            // mShouldUseFallbackCamera, so the fallback-only path depends on the overlay having
-            // been created.
-            if (!mFallbackCameraIsPresenting && mOverlayView.IsPreviewMode)
+            // mOverlayView is null when overlay construction failed, so the fallback-only path
+            // skips the preview check.
+            if (!mFallbackCameraIsPresenting && mOverlayView != null && mOverlayView.IsPreviewMode)
             {
                 mLastPath = null;
                 mOverlayView.SetToCaptureState();
@@ -161,19 +160,27 @@ namespace Garmero.Droid
             // for the upload. Completion is signalled through safeTaskCompletionSource instead.
             await Task.Factory.StartNew(async () =>
             {
-                var temporaryFileIds = await UploadFiles();
-                // A null list means at least one upload failed, and the document is not posted.
-                if (temporaryFileIds.IsNull())
+                try
                 {
-                    safeTaskCompletionSource.SetResult(false);
-                    return;
+                    var temporaryFileIds = await UploadFiles();
+                    // A null list means at least one upload failed, and the document is not posted.
+                    if (temporaryFileIds.IsNull())
+                    {
+                        safeTaskCompletionSource.SetResult(false);
+                        return;
+                    }
+
+                    var response = await ApiDocumentActions.Post(BuildDocumentModel(), temporaryFileIds);
+
+                    if (!response.ResponseRequest) MobileAlertManager.TrackAction("ExternalOnboardingDocument", $"Erro no envio do Documento {response.ResponseStatusCode} -> {response.ErrorMessage}");
+
+                    safeTaskCompletionSource.SetResult(response.ResponseRequest);
                 }
-
-                var response = await ApiDocumentActions.Post(BuildDocumentModel(), temporaryFileIds);
-
-                if (!response.ResponseRequest) MobileAlertManager.TrackAction("ExternalOnboardingDocument", $"Erro no envio do Documento {response.ResponseStatusCode} -> {response.ErrorMessage}");
-
-                safeTaskCompletionSource.SetResult(response.ResponseRequest);
+                catch (Exception e)
+                {
+                    MobileAlertManager.Alert(e, $"{nameof(BaseExternalOnboardingDocumentIdentificationStepView)}.{nameof(Proceed)}", $"{DocumentType}");
+                    safeTaskCompletionSource.SetResult(false);
+                }
             });
 
             var success = await safeTaskCompletionSource.Task;
