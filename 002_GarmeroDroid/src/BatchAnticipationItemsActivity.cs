@@ -49,7 +49,7 @@ namespace Garmero.Droid
             mIsOnlyVisualization = Intent.GetBooleanExtra(ONLY_VISUALIZATION_PARAM, false);
 
             ViewVisibilityUtils.SetVisible(View, Resource.Id.infoText, !mIsOnlyVisualization);
-            ViewVisibilityUtils.SetVisible(View, Resource.Id.anticipatedItemsList, !mIsOnlyVisualization);
+            ViewVisibilityUtils.SetVisible(View, Resource.Id.nextButton, !mIsOnlyVisualization);
 
             mAdvanceButton = FindViewById<GarmeroButton>(Resource.Id.nextButton);
             mAdvanceButton.OnClick = () =>
