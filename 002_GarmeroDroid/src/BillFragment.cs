@@ -314,13 +314,12 @@ namespace Garmero.Droid
                 else
                 {
                     var barcodeValue = data.GetStringExtra(GoogleBarCodeReaderActivity.BARCODE_VALUE);
-                    // When the value is empty, the progress dialog created above is not dismissed
-                    // on this path.
+                    // The progress dialog created above is dismissed whether or not a value was read.
                     if (!string.IsNullOrEmpty(barcodeValue))
                     {
                         await StartBillScannerActivity(barcodeValue);
-                        progressDialog.Dismiss();
                     }
+                    progressDialog.Dismiss();
                 }
             }
         }
