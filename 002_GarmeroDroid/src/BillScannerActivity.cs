@@ -46,6 +46,7 @@ namespace Garmero.Droid
 		private EditText thirdPartyPhoneText;
 		private EditText thirdPartyMessageText;
 		private BillSimulationModel mBillSimulationModel;
+		private BillSimulationModel filledBillModel;
 		private Button proceedButton;
 		private LinearLayout layoutBoletoInfo;
 		private LinearLayout layoutBoletoValue;
@@ -161,6 +162,7 @@ namespace Garmero.Droid
 		/// </summary>
 		private void FillBillInfo()
 		{
+			filledBillModel = mBillSimulationModel;
 			ViewVisibilityUtils.SetVisible(suggestedPasteLayout, false);
 			ViewVisibilityUtils.SetVisible(layoutBoletoInfo);
 			ViewVisibilityUtils.SetVisible(identificationFieldWriteLayout, false);
@@ -552,7 +554,7 @@ namespace Garmero.Droid
 		protected override void OnResume()
 		{
 			// Called on every resume. With no model it offers a clipboard code to paste; with a
-			// model it redraws the bill, which formats its dates again.
+			// model not yet shown it draws the bill once.
 			ShowTooltipPasteCode();
 			base.OnResume();
 		}
@@ -587,7 +589,7 @@ namespace Garmero.Droid
 					};
 				}
 			}
-			else
+			else if (filledBillModel != mBillSimulationModel)
 			{
 				FillBillInfo();
 			}
