@@ -254,10 +254,6 @@ namespace Garmero.Droid
 
                 var config = Bitmap.Config.Rgb565;
                 var result = Bitmap.CreateBitmap(pix, width, height, config);
-                // Clears the shared cached blur bitmap before returning a new result.
-                if (blueredBitmap != null)
-                    blueredBitmap.Recycle();
-                blueredBitmap = null;
                 return result;
             }
             catch
