@@ -159,9 +159,9 @@ namespace Garmero.Droid
                 instructionText.Text = mBankSlipInfoModel.Instructions;
             }
 
-            // Only the first load fills the protest fields and oldMap. Later calls, after a save
-            // or an undo, leave the fields as they are and keep that first baseline.
-            if (!oldMap.Contains("showNotarialProtestMessage"))
+            // Every load fills the protest fields and oldMap, so a save or an undo moves the
+            // displayed values and the baseline to the loaded model.
+            oldMap.Clear();
             {
                 protestValueText.Text = paymentConfigModel.DaysToProtest.ToString();
                 protestValueText.SetSelection(protestValueText.Text.Length);
@@ -298,11 +298,10 @@ namespace Garmero.Droid
 
                         dialog.SetPositiveButton(GetString(Resource.String.save_changes), async (a, b) =>
                         {
-                            // A failed save reloads the baseline before moving on, so the tab
-                            // changes either way.
+                            // A failed save keeps the edits and stays on tab 1.
                             if (!await Save())
                             {
-                                LoadFields();
+                                return;
                             }
 
                             HostFragment.SetTab(tab.Position);
