@@ -828,6 +828,9 @@ namespace Garmero.Droid
         {
             customerModel = new CustomerModel();
 
+            customerEmailText.Enabled = true;
+            customerMobilePhoneText.Enabled = true;
+
             TextViewUtils.Clear(customerEmailText);
             TextViewUtils.Clear(customerCpfCnpjText);
             TextViewUtils.Clear(customerMobilePhoneText);
