@@ -43,7 +43,8 @@ namespace Garmero.Droid
                     Color = a.GetColor(0, (int)Color.White);
 
                     colorLayout.SetBackgroundColor(Color);
-                    titleText.SetText(titleResourceKey);
+                    if (titleResourceKey != 0)
+                        titleText.SetText(titleResourceKey);
                 }
                 finally
                 {
