@@ -11,6 +11,6 @@ namespace Garmero.Droid.Components.Dialogs.BottomSheet
         NONE = 0,
         CAMERA = 1,
         GALLERY = 2,
-        FILES = 3
+        FILES = 4
     }
 }
