@@ -126,7 +126,7 @@ namespace Garmero.Droid.Components.Lists
                 var view = Android.Views.LayoutInflater.From(Context).Inflate(mLayoutResource, null);
                 view.SetOnClickListener(new SafeOnClickListener(() =>
                 {
-                    mOnItemClicked.Invoke(item);
+                    mOnItemClicked?.Invoke(item);
                 }));
 
                 adapter.BindView(view, item);
