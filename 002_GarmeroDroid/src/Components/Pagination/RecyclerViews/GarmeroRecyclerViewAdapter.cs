@@ -89,14 +89,18 @@ namespace Garmero.Droid.Components.Pagination.RecyclerViews
         }
 
         /// <summary>
-        /// Moves the item. Only the target position is notified, so the row it left is not
-        /// refreshed.
+        /// Moves the item. The move is notified, and the target position is refreshed.
         /// </summary>
         public void SetIndex(T obj, int index)
         {
+            var oldIndex = mData.IndexOf(obj);
             mData.Remove(obj);
             mData.Insert(index, obj);
 
+            if (oldIndex < 0)
+                NotifyItemInserted(index);
+            else
+                NotifyItemMoved(oldIndex, index);
             NotifyItemChanged(index);
         }
         
