@@ -294,6 +294,7 @@ namespace Garmero.Droid.Components.SnackBar
         private readonly TextView mBottomAction;
 
         private bool mHasAction;
+        private EventHandler mActionClickHandler;
 
         public GarmeroSnackbarBase(View parent, View content) : base
         (
@@ -372,21 +373,22 @@ namespace Garmero.Droid.Components.SnackBar
         }
 
         /// <summary>
-        /// Each call adds another handler, so calling SetAction twice on the same bar runs both
-        /// actions.
+        /// Each call replaces the previous handler, so only the latest action runs on a tap.
         /// </summary>
         private void SetActionClick(Action onClick)
         {
-            mRightAction.Click += (obj, args) =>
+            if (mActionClickHandler != null)
+            {
+                mRightAction.Click -= mActionClickHandler;
+                mBottomAction.Click -= mActionClickHandler;
+            }
+            mActionClickHandler = (obj, args) =>
             {
                 Dismiss();
                 onClick?.Invoke();
             };
-            mBottomAction.Click += (obj, args) =>
-            {
-                Dismiss();
-                onClick?.Invoke();
-            };
+            mRightAction.Click += mActionClickHandler;
+            mBottomAction.Click += mActionClickHandler;
         }
 
         public void SetActionText(string text)
