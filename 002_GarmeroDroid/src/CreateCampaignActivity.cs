@@ -217,11 +217,10 @@ namespace Garmero.Droid
 
         public override Boolean OnOptionsItemSelected(IMenuItem item)
         {
-            // Every other menu item falls through to deleting the selection, including items this
-            // screen did not add.
+            // Only the delete item removes the selection; other items keep their own action.
             if (item.ItemId == Resource.Id.menu_option_favoritar)
                 mImagesGridView.SetSelectedAsMain();
-            else
+            else if (item.ItemId == Resource.Id.menu_option_excluir)
                 mImagesGridView.DeletedSelected();
 
             return base.OnOptionsItemSelected(item);
