@@ -247,10 +247,10 @@ namespace Garmero.Droid
                 restoreInformation = false;
                 creditCardNumberText.Text = objCreditCard.Number;
                 creditCardNameText.Text = objCreditCard.HolderName;
-                // Restored expiry reads as "MM/20YY" because the year was stored with the "20"
-                // prefix; the text listeners are already attached in OnResume, so the date mask
+                // Restored expiry reads as "MM/YY" because the "20" prefix stored with the year is
+                // dropped; the text listeners are already attached in OnResume, so the date mask
                 // runs over this value.
-                creditCardDueDateText.Text = objCreditCard.ExpiryMonth + "/" + objCreditCard.ExpiryYear;
+                creditCardDueDateText.Text = objCreditCard.ExpiryMonth + "/" + (objCreditCard.ExpiryYear != null && objCreditCard.ExpiryYear.Length > 2 ? objCreditCard.ExpiryYear.Substring(objCreditCard.ExpiryYear.Length - 2) : objCreditCard.ExpiryYear);
                 creditCardSecurityCodeText.Text = objCreditCard.Ccv;
             }
             else
@@ -312,6 +312,11 @@ namespace Garmero.Droid
                 if (payment.Installment != null)
                 {
                     ApiGenericRequest installmentResponse = await ApiInstallmentActions.Get(payment.Installment);
+                    if (!installmentResponse.ResponseRequest || installmentResponse.ResponseGet == null)
+                    {
+                        CustomToast.Create(installmentResponse.ErrorMessage, ToastLength.Long);
+                        return;
+                    }
                     // The fetched installment is stored in the field, so the next screen receives
                     // it under "installment" instead of the payment.
                     installment = (InstallmentModel)installmentResponse.ResponseGet;
