@@ -311,7 +311,7 @@ namespace Garmero.Droid
         {
             SetHint(Resource.String.email);
 
-            mEditText.InputType = InputTypes.TextVariationEmailAddress;
+            mEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
             mEditText.SetSingleLine(true);
         }
 
@@ -388,7 +388,7 @@ namespace Garmero.Droid
         private void SetPasswordInputType()
         {
             mEditText.SetSingleLine(true);
-            mEditText.InputType = InputTypes.TextVariationVisiblePassword;
+            mEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationPassword;
             mEditText.TransformationMethod = PasswordTransformationMethod.Instance;
             // 1 is the Material TextInputLayout end-icon mode for toggling password visibility.
             mTextInputLayout.EndIconMode = 1;
