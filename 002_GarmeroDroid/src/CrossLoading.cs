@@ -71,6 +71,7 @@ namespace Garmero.Droid
             ViewUtils.RunOnUiThread(() =>
             {
                 mRunning = true;
+                mCircularProgressBar.RevertProgress = false;
                 mCircularProgressBar.SetProgress(START_PROGRESS);
 
                 mCircularProgressBar.SetProgressWithAnimation(END_PROGRESS, PROGRESS_INTERVAL, new LinearInterpolator());
