@@ -50,6 +50,7 @@ namespace Garmero.Droid
             // Preselecting skips RadioSelected, so OnRadioSelected does not fire.
             if (radioButton.Checked)
             {
+                radioButton.Checked = false;
                 radioButton.SetSelected(true);
             }
 
