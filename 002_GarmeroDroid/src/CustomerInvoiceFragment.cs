@@ -37,10 +37,11 @@ namespace Garmero.Droid
         private Map mSearch = new Map();
         private Boolean mHasMore = true;
         /// <summary>
-        /// Guards against overlapping page requests; it is cleared only after a request has
-        /// finished, or just before a validator retry.
+        /// Guards against overlapping page requests; it is cleared after a request has
+        /// finished, just before a validator retry, or when the criteria are reset.
         /// </summary>
         private Boolean mInLoading = false;
+        private int mRequestGeneration = 0;
 
         protected override int LayoutResource => Resource.Layout.fragment_customer_invoice;
 
@@ -113,6 +114,8 @@ namespace Garmero.Droid
         public void ResetValuesAndSearch()
         {
             mSkeletonView.StartLoading();
+            mRequestGeneration++;
+            mInLoading = false;
             mListAdapter?.Clear();
             mHasMore = true;
             FetchData();
@@ -144,7 +147,13 @@ namespace Garmero.Droid
                 mProgressBar.SetVisible(true);
             }
 
+            int generation = mRequestGeneration;
             ApiGenericRequest request = await ApiCustomerInvoiceActions.List(mListAdapter.ItemCount, Global.pageSize, mSearch);
+
+            if (generation != mRequestGeneration)
+            {
+                return;
+            }
 
             if (mSkeletonView.GetRequestResponse(request))
             {
