@@ -308,7 +308,7 @@ namespace Garmero.Droid
             intent.PutExtra("isMunicipalServiceCodeEnabled", isMunicipalServiceCodeEnabled);
             // A null model opens the screen for a new service, since an empty model has no Id.
             IntentUtils.PutModel(intent, customerInvoiceServiceModel ?? new CustomerInvoiceServiceModel());
-            activity.StartActivityForResult(intent, 0);
+            activity.StartActivityForResult(intent, REQUEST_CODE);
         }
     }
 }
