@@ -320,7 +320,13 @@ namespace Garmero.Droid
         public static void Start(Activity activity, string customerInvoiceId, int requestCode = -1)
         {
             // Fetches the invoice first and then opens the screen with the loaded model.
-            CustomerInvoiceHelper.Get(activity, customerInvoiceId, (customerInvoiceModel) => Start(activity, customerInvoiceModel, requestCode));
+            CustomerInvoiceHelper.Get(activity, customerInvoiceId, (customerInvoiceModel) =>
+            {
+                if (customerInvoiceModel.IsNotNull())
+                {
+                    Start(activity, customerInvoiceModel, requestCode);
+                }
+            });
         }
 
         public static void Start(Activity activity, CustomerInvoiceModel customerInvoiceModel, int requestCode = -1)
