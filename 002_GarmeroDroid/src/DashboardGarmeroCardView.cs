@@ -63,6 +63,7 @@ namespace Garmero.Droid
 
             mNameText.Text = garmeroCardModel.GetName();
             mHolderNameText.Text = garmeroCardModel.Holder.Name;
+            mStatusText.Text = string.Empty;
 
             // A card waiting activation shows a sync label in place of a balance, and no transit
             // status.
