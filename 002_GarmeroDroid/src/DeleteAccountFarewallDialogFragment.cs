@@ -51,7 +51,7 @@ namespace Garmero.Droid
         
         public static void Start(BaseCompatActivity activity)
         {
-            // Any exception from showing the fragment is swallowed, so a failed show does nothing.
+            // If showing the fragment fails, user data is still cleared and login is started.
             try
             {
                 DeleteAccountFarewallDialogFragment fragment = new DeleteAccountFarewallDialogFragment();
@@ -61,6 +61,13 @@ namespace Garmero.Droid
             }
             catch (Exception)
             {
+                GarmeroAndroid.ClearUserData();
+                BaseCompatActivity.CloseAllActivitis();
+
+                var intent = new Intent(AndroidApp.Context, typeof(LoginActivity));
+
+                intent.AddFlags(ActivityFlags.NewTask);
+                AndroidApp.Context.StartActivity(intent);
             }
         }
     }
