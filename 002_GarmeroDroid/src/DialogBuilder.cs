@@ -19,8 +19,7 @@ namespace Garmero.Droid
 {
     /// <summary>
     /// Builds and shows the dialog in its constructor, then exposes setters that change the live
-    /// window. Any failure during setup is swallowed, so fields may be null afterwards and most
-    /// setters will then throw.
+    /// window. Any failure during setup is thrown from the constructor.
     /// </summary>
     public class DialogBuilder
     {
@@ -69,7 +68,9 @@ namespace Garmero.Droid
                 mMessageContentRoot = mAlertDialogWindow.FindViewById<ViewGroup>(Resource.Id.dlg_txt_message_container);
             }
             catch
-            { }
+            {
+                throw;
+            }
         }
 
         /// <summary>
