@@ -246,6 +246,7 @@ namespace Garmero.Droid
                 // Dismissing after an option was tapped hits an already-set source. That relies on
                 // SafeTaskCompletionSource ignoring a second result.
                 selectOptionCompletionSource.SetResult(false);
+                safeTaskCompletionSource.SetResult((null, true));
             };
 
             bottomSheetOptionsDialog.AddOption(Resource.String.browse_library, Resource.Drawable.ic_gallery, new SafeOnClickListener(async () =>
@@ -254,8 +255,7 @@ namespace Garmero.Droid
 
                 if (multipleFilesAllowed)
                 {
-                    var filesResult = await MediaPickerManager.PickImages(mActivity, ActionPermission.UPLOAD_DOCUMENTS);
-                    safeTaskCompletionSource.SetResult(filesResult);
+                    processFilesResult(await MediaPickerManager.PickImages(mActivity, ActionPermission.UPLOAD_DOCUMENTS));
                 }
                 else
                 {
@@ -269,7 +269,7 @@ namespace Garmero.Droid
                 selectOptionCompletionSource.SetResult(true);
                 // For a single pick the last argument is true, so the camera path is asked to
                 // finish with one picture.
-                safeTaskCompletionSource.SetResult(await DocumentHelper.TakePicture(mDocumentModel, ActionPermission.UPLOAD_DOCUMENTS, !multipleFilesAllowed));
+                processFilesResult(await DocumentHelper.TakePicture(mDocumentModel, ActionPermission.UPLOAD_DOCUMENTS, !multipleFilesAllowed));
             }));
 
             bottomSheetOptionsDialog.AddOption(Resource.String.choose_file, Resource.Drawable.ic_insert_drive_file, new SafeOnClickListener(async () =>
@@ -278,8 +278,7 @@ namespace Garmero.Droid
 
                 if (multipleFilesAllowed)
                 {
-                    var filesResult = await MediaPickerManager.PickFiles(mActivity, ActionPermission.UPLOAD_DOCUMENTS);
-                    safeTaskCompletionSource.SetResult(filesResult);
+                    processFilesResult(await MediaPickerManager.PickFiles(mActivity, ActionPermission.UPLOAD_DOCUMENTS));
                 }
                 else
                 {
@@ -311,24 +310,34 @@ namespace Garmero.Droid
                 }
             });
 
+            // A refused permission (false flag) sets nothing, so the sheet stays open for another
+            // choice.
+            void processFilesResult((List<string>, bool) filesResult)
+            {
+                if (filesResult.Item2)
+                    safeTaskCompletionSource.SetResult(filesResult);
+            }
+
             void processPickResult((string, bool) pickResult)
             {
                 // Repeats the set from the option handler. The later call has no effect once the
                 // result is set.
                 selectOptionCompletionSource.SetResult(true);
 
-                // An empty single pick keeps the picker's own close flag so the sheet can stay
-                // open.
+                // An empty single pick with a false close flag sets nothing, so the sheet stays
+                // open for another choice.
                 if (ObjectUtils.IsNotNull(pickResult.Item1))
                     safeTaskCompletionSource.SetResult((new List<string> { pickResult.Item1 }, true));
-                else
+                else if (pickResult.Item2)
                     safeTaskCompletionSource.SetResult((null, pickResult.Item2));
             }
         }
 
         private void RecordVideo(Activity activity, string phrase, System.Action<string> onRecordFinished)
         {
-            PermissionActivity.Create(ActionPermission.RECORD_VIDEO, AppPermissionMethods.RecordVideoPermissions(), OnPermissionResult);
+            // A refused permission finishes the recording with no file, so the pick does not wait
+            // forever.
+            PermissionActivity.Create(ActionPermission.RECORD_VIDEO, AppPermissionMethods.RecordVideoPermissions(), OnPermissionResult, () => onRecordFinished(null));
 
             void OnPermissionResult(bool permissionGranted)
             {
@@ -354,7 +363,11 @@ namespace Garmero.Droid
                         // Starts recording with a fixed 5000 duration.
                         VideoRecordActivity.Start(5000, onRecordFinished, 0);
                     });
-                    dialog.SetNegativeButton(Resource.String.cancel);
+                    dialog.SetNegativeButton(Resource.String.cancel, (s, a) =>
+                    {
+                        dialog.Dismiss();
+                        onRecordFinished(null);
+                    });
                     dialog.SetNegativeButtonTextColor(ColorUtils.BLACK_87);
                 }
             }
