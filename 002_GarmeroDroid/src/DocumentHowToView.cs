@@ -117,7 +117,7 @@ namespace Garmero.Droid
         public void SetNextStep()
         {
             // Moves one page forward while the check holds. Otherwise OnFinishAction runs.
-            if (viewPager.CurrentItem < viewPager.ChildCount)
+            if (viewPager.CurrentItem < viewPager.Adapter.Count - 1)
             {
                 viewPager.SetCurrentItem(viewPager.CurrentItem + 1, true);
                 return;
