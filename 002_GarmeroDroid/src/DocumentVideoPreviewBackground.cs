@@ -107,14 +107,14 @@ namespace Garmero.Droid
 
             // 10 ms ticks drive the ring smoothly. The label changes only on whole seconds.
             // Progress is remaining × 100 / 5000, so 2500 ms gives 50.
-            mRemainingRecordingTimeCountDown = CountDownTimerBuilder.With(5000, 10).OnTick((remainingTime) =>
+            mRemainingRecordingTimeCountDown = CountDownTimerBuilder.With(5000, 10).OnTick((remainingTime) => ViewUtils.RunOnUiThread(() =>
             {
                 if (remainingTime % 1000 == 0)
                     mButtonCountDownText.Text = (remainingTime / 1000).ToString();
 
                 mRecordingProgressBar.SetProgress(remainingTime * 100 / 5000);
 
-            }).OnFinish(() => ViewUtils.RunOnUiThread(StopRecording));
+            })).OnFinish(() => ViewUtils.RunOnUiThread(StopRecording));
         }
 
         void StartRecording()
