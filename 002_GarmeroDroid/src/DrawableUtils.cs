@@ -80,12 +80,12 @@ namespace Garmero.Droid
         }
 
         /// <summary>
-        /// Here the tint is set before Mutate, so it can reach the shared state of other drawables
-        /// loaded from this resource.
+        /// Mutate comes before SetTint, so the tint does not reach the shared state of other
+        /// drawables loaded from this resource.
         /// </summary>
         public static Drawable GetDrawable(int resId, string colorName)
         {
-            Drawable drawable = GetDrawable(resId);
+            Drawable drawable = GetDrawable(resId).Mutate();
             Color color = ColorUtils.GetColor(colorName);
             DrawableCompat.SetTint(drawable, color);
 
@@ -94,7 +94,7 @@ namespace Garmero.Droid
 
         public static Drawable GetDrawable(string iconName, string colorName)
         {
-            Drawable drawable = GetDrawable(iconName);
+            Drawable drawable = GetDrawable(iconName).Mutate();
             Color color = ColorUtils.GetColor(colorName);
             DrawableCompat.SetTint(drawable, color);
 
@@ -120,18 +120,18 @@ namespace Garmero.Droid
             var resId = context.Resources.GetIdentifier(iconName, "drawable", context.PackageName);
             var originalDrawable = ResourcesCompat.GetDrawable(context.Resources, resId, null);
 
-            var drawable = DrawableCompat.Wrap(originalDrawable);
+            var drawable = DrawableCompat.Wrap(originalDrawable).Mutate();
             DrawableCompat.SetTint(drawable, color);
             return drawable.Mutate();
         }
 
         /// <summary>
-        /// Tints before Mutate, so the colour can also show on other drawables sharing this
+        /// Mutates before tinting, so the colour does not show on other drawables sharing this
         /// resource's state.
         /// </summary>
         public static Drawable GetDrawableFromData(string data, Color color)
         {
-            Drawable drawable = GetDrawableFromData(data);
+            Drawable drawable = GetDrawableFromData(data).Mutate();
             DrawableCompat.SetTint(drawable, color);
 
             return drawable.Mutate();
@@ -239,9 +239,9 @@ namespace Garmero.Droid
 
             var drawable = AndroidX.VectorDrawable.Graphics.Drawable.VectorDrawableCompat.Create(context.Resources, resId, context.Theme)?.Mutate();
 
-            // Falls back to plain loading only below Lollipop MR1, and returns null if that fails
+            // Falls back to plain loading when the vector load fails, and returns null if that fails
             // too.
-            if (drawable == null && AndroidVersionUtils.IsLowerThan(BuildVersionCodes.LollipopMr1))
+            if (drawable == null)
             {
                 try
                 {
@@ -258,8 +258,7 @@ namespace Garmero.Droid
                 }
             }
 
-            // On newer versions a failed vector load leaves drawable null and SetTint is reached
-            // with null.
+            // A failed vector load has been handled above, so drawable is not null here.
             if (color != null)
             {
                 DrawableCompat.SetTint(drawable, color.Value);
