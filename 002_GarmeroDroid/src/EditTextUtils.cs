@@ -439,10 +439,11 @@ namespace Garmero.Droid
 				if (eventArgs.Action != Android.Views.MotionEventActions.Up)
 					return false;
 				
-				// The touch counts as a drawable click when RawX, a screen coordinate, is within
-				// the drawable's width of Right, which is relative to the parent. The click fires
+				// The touch counts as a drawable click when its X, relative to the field, is within
+				// the drawable's width of the field's right edge. The click fires
 				// only on Up.
-				if (eventArgs.RawX >= (editText.Right - editText.GetCompoundDrawables()[drawablePosition.ToInt()].Bounds.Width()))
+				var drawable = editText.GetCompoundDrawables()[drawablePosition.ToInt()];
+				if (drawable != null && eventArgs.GetX() >= (editText.Width - drawable.Bounds.Width()))
 				{
 					onClick();
 					return true;
