@@ -50,8 +50,8 @@ namespace Garmero.Droid
 
 		public override void FillFields()
 		{
-			// A saved activity of the other type (product vs service) is discarded from the
-			// fields, not shown.
+			// A saved activity of the other type (product vs service) is discarded, not
+			// shown.
 			if (Data.BusinessActivity.IsNotNull() && Data.BusinessActivity.TypeEnum == Data.BusinessActivityType)
 			{
 				mProductText.Text = Data.BusinessActivity.Name;
@@ -59,6 +59,7 @@ namespace Garmero.Droid
 			}
 			else
 			{
+				Data.BusinessActivity = null;
 				mProductText.Text = null;
 				mOthersDescriptionText.Text = null;
 			}
