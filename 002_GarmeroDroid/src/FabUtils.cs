@@ -129,7 +129,7 @@ namespace Garmero.Droid
             fabButton.Click += (object sender, EventArgs e) =>
             {
                 floatingActionMenu.Close(true);
-                action.Invoke();
+                action?.Invoke();
             };
 
             floatingActionMenu.AddMenuButton(fabButton);
