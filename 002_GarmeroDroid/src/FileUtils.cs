@@ -92,9 +92,10 @@ namespace Garmero.Droid
             if (AndroidVersionUtils.ApiLevelIs(BuildVersionCodes.M))
                 return path;
 
+            IsoFile file = null;
             try
             {
-                var file = new IsoFile(new FileDataSourceImpl(path));
+                file = new IsoFile(new FileDataSourceImpl(path));
 
                 var trackBoxes = file.MovieBox.GetBoxes(Java.Lang.Class.FromType(typeof(TrackBox)));
 
@@ -135,6 +136,10 @@ namespace Garmero.Droid
             catch (global::System.Exception e)
             {
                 MobileAlertManager.Alert(e, "ExternalFileUtils.FixVideoFileIfNecessary() - System.Exception");
+            }
+            finally
+            {
+                file?.Close();
             }
 
             return path;

@@ -39,6 +39,10 @@ namespace Com.Coremedia.Iso
         }
 
         public MovieBox MovieBox { get; }
+
+        public void Close()
+        {
+        }
     }
 }
 
