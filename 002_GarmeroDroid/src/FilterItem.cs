@@ -219,8 +219,8 @@ namespace Garmero.Droid
 
         public int ResetOriginal()
         {
-            // Stops one short of the end, so the last option's Values are not restored.
-            for (var i = 0; i < originalOptions.Count - 1; i++)
+            // Restores each option's Values from its copy.
+            for (var i = 0; i < originalOptions.Count; i++)
             {
                 var option = options[i];
                 var originalOption = originalOptions[i];
