@@ -58,7 +58,7 @@ namespace Garmero.Droid
 
                 // NotificationId doubles as the request code, so each notification gets its own
                 // PendingIntent instead of replacing the extras of another.
-                builder.SetContentIntent(PendingIntent.GetService(context, builder.NotificationId, notificationIntent, PendingIntentFlags.OneShot));
+                builder.SetContentIntent(PendingIntent.GetService(context, builder.NotificationId, notificationIntent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable));
 
                 string action = intent.GetStringExtra("action");
 
