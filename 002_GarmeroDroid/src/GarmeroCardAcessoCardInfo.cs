@@ -83,7 +83,7 @@ namespace Garmero.Droid
 
         /// <summary>
         /// Builds the update request from the screen fields, but only calls the API when HasChanges
-        /// finds a difference. The saved toast is shown in either case.
+        /// finds a difference. The saved toast is shown in either case, unless the API call fails.
         /// </summary>
         public async Task Save()
             {
@@ -113,6 +113,8 @@ namespace Garmero.Droid
                     OnSaveAction?.Invoke(updatedGarmeroCardModel);
                     }
                 DialogUtils.TryDismiss(progressDialog);
+                if(!request.ResponseRequest)
+                    return;
                 }
             CustomToast.Create(Resource.String.acesso_card_data_saved);
             }
