@@ -83,7 +83,7 @@ namespace Garmero.Droid
                 // timeline ends there. Every other item's line takes the item's full height.
                 if(isLastGroup && view.GetIndex() == listItems.ChildCount - 1)
                     {
-                    line.SetHeightInPx(PixelConvert.DpToPx(statusIcon.Bottom - statusIcon.Top - statusIcon.Height / 4));
+                    line.SetHeightInPx(statusIcon.Bottom - statusIcon.Top - statusIcon.Height / 4);
                     return;
                     }
                 line.SetHeightInPx(view.Height);
