@@ -102,7 +102,10 @@ namespace Garmero.Droid
                 mCompanyText.SetVisible(false);
                 }
             else
+                {
                 mCompanyText.Text = garmeroCardModel.FourthLine;
+                mCompanyText.SetVisible(true);
+                }
             mExpirationDateText.Text = garmeroCardModel.DueDate;
             UpdateAccordingStatus(garmeroCardModel.StatusEnum);
             }
