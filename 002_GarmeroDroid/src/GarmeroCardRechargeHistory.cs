@@ -33,6 +33,7 @@ namespace Garmero.Droid
         public bool AwaitingCriticalActionAuthorization => rechargeModeList.Any( obj => obj.AwaitingCriticalActionAuthorization && obj.StatusEnum != StatusEnum.CANCELLED );
         private string GarmeroCardId;
         private bool inLoading;
+        private int loadGeneration;
         private int maxItems;
         private bool autoLoad;
         private bool parentScrollView;
@@ -62,9 +63,6 @@ namespace Garmero.Droid
             // autoLoad is off.
             ViewUtils.RunAfterLayoutChanged(view, async () =>
             {
-                if (this.autoLoad)
-                    await ResetAndRetrieveList();
-
                 if (this.maxItems != -1)
                 {
                     this.ScrollView = view.FindViewById<ScrollView>(Resource.Id.assistance_scrollView);
@@ -78,6 +76,9 @@ namespace Garmero.Droid
                 }
 
                 this.ScrollView.ViewTreeObserver.AddOnScrollChangedListener(this);
+
+                if (this.autoLoad)
+                    await ResetAndRetrieveList();
             });
 
             this.skeletonView.OnTryAgainAction = async () =>
@@ -103,6 +104,7 @@ namespace Garmero.Droid
             this.rechargeList.RemoveAllViews();
             this.hasMore = true;
             this.inLoading = false;
+            this.loadGeneration++;
 
             await RetrieveList();
 
@@ -140,7 +142,10 @@ namespace Garmero.Droid
 
             // The count of rows already shown is the offset, so rows must be added only from
             // fetched data.
+            int generation = this.loadGeneration;
             var garmeroCardRechargeListRequest = await ApiGarmeroCardRechargeActions.List(GarmeroCardId, this.rechargeList.ChildCount, Global.pageSize);
+            if (generation != this.loadGeneration)
+                return;
 
             if (skeletonView.GetRequestResponse(garmeroCardRechargeListRequest))
             {
@@ -183,7 +188,8 @@ namespace Garmero.Droid
             // scroll events.
             ActionUtils.RunAfter(() =>
             {
-                this.inLoading = false;
+                if (generation == this.loadGeneration)
+                    this.inLoading = false;
                 loadingImage.SetVisibleAndRotateAnimate(false);
             }, 1000);
         }
