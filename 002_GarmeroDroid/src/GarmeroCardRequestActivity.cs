@@ -225,9 +225,8 @@ namespace Garmero.Droid
 			viewToFocus = ExecuteValidation(mAddressText, null, viewToFocus);
 			viewToFocus = ExecuteValidation(mAddressNumberText, null, viewToFocus);
 			viewToFocus = ExecuteValidation(mProvinceText, null, viewToFocus);
-			// A missing city model skips this check, since null == 0 is false; only a city with Id
-			// 0 is flagged.
-			if (mCitySearchView.CityModel?.Id == 0)
+			// A missing city model or a city with Id 0 is flagged.
+			if (mCitySearchView.CityModel == null || mCitySearchView.CityModel.Id == 0)
 			{
 				mCitySearchView.GetGarmeroEditText().SetError(AndroidString.Get(Resource.String.city_required));
 				if (viewToFocus == null)
@@ -321,17 +320,17 @@ namespace Garmero.Droid
 		}
 
 		/// <summary>
-		/// The city search view gets the back event after the base handling; if it consumes it, the
-		/// exit animation is skipped.
+		/// The city search view gets the back event before the base handling; if it consumes it, the
+		/// screen stays open.
 		/// </summary>
 		public override void OnBackPressed()
 		{
-			base.OnBackPressed();
-
 			if (mCitySearchView.OnBackPressedEvent())
 			{
 				return;
 			}
+
+			base.OnBackPressed();
 
 			this.CloseActivityToRight();
 		}
