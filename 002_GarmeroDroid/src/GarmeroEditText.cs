@@ -49,13 +49,13 @@ namespace Garmero.Droid
             {
                 onTextChangedAction = value;
 
-                // The constructor already subscribes OnTextChanged, so assigning a non-null action
-                // subscribes it a second time and each edit runs the handler once more per
-                // assignment.
+                // The constructor already subscribes OnTextChanged, so it is detached before
+                // attaching to keep a single subscription.
                 if (value == null)
                     editText.TextChanged -= OnTextChanged;
                 else
                 {
+                    editText.TextChanged -= OnTextChanged;
                     editText.TextChanged += OnTextChanged;
                     // Resyncs the read-only view at the moment a listener is attached.
                     textView.Text = editText.Text;
