@@ -165,6 +165,7 @@ namespace Garmero.Droid
             SetUpCameraOutputs(width, height);
             ConfigureTransform(width, height);
             var manager = (CameraManager)GarmeroAndroid.Context.GetSystemService(Context.CameraService);
+            var lockAcquired = false;
 
             try
             {
@@ -174,11 +175,14 @@ namespace Garmero.Droid
                 {
                     throw new RuntimeException("Time out waiting to lock camera opening.");
                 }
+                lockAcquired = true;
 
                 manager.OpenCamera(mCameraId, mStateCallback, mBackgroundHandler);
             }
             catch (Java.Lang.Exception e) // InterruptedException
             {
+                if (lockAcquired)
+                    mCameraOpenCloseLock.Release();
                 CloseCamera();
                 App.Println($"GarmeroCamera.OpenCamera()");
             }
@@ -203,6 +207,8 @@ namespace Garmero.Droid
                     mCameraDevice.Close();
                     mCameraDevice = null;
                 }
+
+                mStillCaptureBuilder = null;
 
                 if (mImageReader != null)
                 {
