@@ -78,9 +78,9 @@ namespace Garmero.Droid
                     }
                     else
                     {
-                        // This reads the AE state into afState but compares it with the AF locked
-                        // value, so the decision rests on the exposure key.
-                        var afState = (Java.Lang.Integer) result.Get(CaptureResult.ControlAeState);
+                        // This reads the AF state into afState and compares it with the AF locked
+                        // value, so the decision rests on the focus key.
+                        var afState = (Java.Lang.Integer) result.Get(CaptureResult.ControlAfState);
                         if (afState == null || afState.IntValue() == (int) ControlAFState.FocusedLocked)
                         {
                             garmeroCamera.State = GarmeroCameraStates.STATE_PICTURE_TAKEN;
