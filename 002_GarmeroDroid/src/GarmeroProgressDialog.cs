@@ -96,7 +96,8 @@ namespace Garmero.Droid {
         }
 
         public static GarmeroProgressDialog Create(string message) {
-            return new GarmeroProgressDialog(BaseCompatActivity.CurrentActivity, message);
+            Context context = BaseCompatActivity.CurrentActivity;
+            return Create(context, message);
         }
 
         public static GarmeroProgressDialog Create(Context context) {
