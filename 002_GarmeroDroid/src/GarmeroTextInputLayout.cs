@@ -20,9 +20,10 @@ namespace Garmero.Droid
             if (attrs != null)
             {
                 var a = context.ObtainStyledAttributes(attrs, Resource.Styleable.TextAppearance, 0, 0);
-                // A missing textColor comes back as -1, which is still a color, so mTextColor is
-                // never null when attrs were given.
-                mTextColor = a.GetColor(Resource.Styleable.TextAppearance_android_textColor, -1);
+                // A missing textColor would come back as -1, which is still a color, so mTextColor
+                // is only set when the attribute is present.
+                if (a.HasValue(Resource.Styleable.TextAppearance_android_textColor))
+                    mTextColor = a.GetColor(Resource.Styleable.TextAppearance_android_textColor, -1);
 
                 a.Recycle();
             }
