@@ -41,7 +41,7 @@ namespace Garmero.Droid
 
             if (child.Id != Resource.Id.app_bar_root && mContentView != null)
             {
-                mContentView.AddView(child);
+                mContentView.AddView(child, @params);
                 return;
             }
 
