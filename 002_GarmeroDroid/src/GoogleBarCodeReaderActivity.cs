@@ -63,14 +63,14 @@ namespace Garmero.Droid
             mRepetingtime = new Java.Util.Timer();
             // Java.Util.Timer runs this on its own background thread, starting at once and
             // repeating every 400 ms until OnDestroy cancels it.
-            mRepetingtime.ScheduleAtFixedRate(new TimerTaskImpl(() =>
+            mRepetingtime.ScheduleAtFixedRate(new TimerTaskImpl(() => RunOnUiThread(() =>
             {
                 mSurfaceView.Focusable = false;
                 mSurfaceView.FocusableInTouchMode = false;
                 mSurfaceView.Focusable = true;
                 mSurfaceView.FocusableInTouchMode = true;
                 mSurfaceView.RequestFocus();
-            }), 0, 400);
+            })), 0, 400);
 
             mCameraSource = new CameraSource.Builder(this, mBarcodeDetector)
                 .SetAutoFocusEnabled(true)
