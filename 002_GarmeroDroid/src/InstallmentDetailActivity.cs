@@ -283,8 +283,10 @@ namespace Garmero.Droid
             paymentCount.Text = installment.InstallmentCount.ToString();
             dueDateValueText.Text = installment.ExpirationDay.ToString();
             // When the description is empty, a placeholder string is shown. That fires TextChanged
-            // with the placeholder, which then goes into the model before the snapshot is taken.
+            // with the placeholder, so the model's description is restored right after.
+            var description = installment.Description;
             descriptionText.Text = !string.IsNullOrEmpty(installment.Description) ? installment.Description : GetString(Resource.String.installment_without_description);
+            installment.Description = description;
             postalServiceCheck.Checked = installment.PostalService;
 
             postalServiceCheck.SetVisible(installment.BillingType != BillingTypeEnum.CREDIT_CARD.ToString());
@@ -703,10 +705,12 @@ namespace Garmero.Droid
                 exitAlert.SetPositiveButton(GetString(Resource.String.yes),
                     async (sender, e) =>
                     {
-                        // The screen closes after Save returns, even if the save failed or was
-                        // rejected by validation.
-                        await Save();
-                        CloseActivity();
+                        // The screen closes only when Save succeeds, so edits stay when the save
+                        // failed or was rejected by validation.
+                        if (await Save())
+                        {
+                            CloseActivity();
+                        }
                     });
 
                 exitAlert.SetNegativeButton(GetString(Resource.String.alert_exit_without_save_btn_exit),
