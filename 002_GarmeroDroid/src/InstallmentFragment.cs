@@ -33,6 +33,7 @@ namespace Garmero.Droid
         private GarmeroFilter garmeroFilter;
         private InstallmentFilterAdapter filterAdapter;
         private Core.Map searchMap;
+        private int queryVersion;
 
         protected override int LayoutResource => Resource.Layout.content_installment;
 
@@ -139,7 +140,12 @@ namespace Garmero.Droid
 
             // The offset is the number of rows already loaded, or 0 after a reset because the
             // adapter was cleared.
+            var version = queryVersion;
             var actionResponse = await ApiInstallmentActions.List(installmentAdapter?.Count ?? 0, Core.Global.pageSize, searchMap);
+            if (version != queryVersion)
+            {
+                return;
+            }
             if (skeletonView.GetRequestResponse(actionResponse))
             {
                 var pagedList = (ObjectListModel<InstallmentModel>)actionResponse.ResponseList;
@@ -227,6 +233,7 @@ namespace Garmero.Droid
         public async Task ResetValuesAndSearch()
         {
             skeletonView.StartLoading();
+            queryVersion++;
             installmentAdapter = null;
             hasMore = true;
             await RetrieveList();
