@@ -243,6 +243,11 @@ namespace Garmero.Droid
             mOldMap.Add("interest", interestConfigModel.Interest);
 
             mSaveMap.Add(mOldMap);
+
+            if (!mDiscountValueText.Enabled)
+            {
+                mSaveMap.SetValue("discount", 0m);
+            }
         }
         
         public void SetInterestModel(PaymentInterestModel paymentInterestModel)
