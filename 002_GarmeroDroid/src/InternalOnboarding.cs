@@ -73,6 +73,7 @@ namespace Garmero.Droid
         public void SetDashboardModel(DashboardModel dashboardModel)
         {
             mRegisterStatusModel = dashboardModel.RegisterStatus;
+            mContinueButton.SetVisible();
 
             if (UserSharedSettings.CanRequestActivation)
             {
