@@ -300,8 +300,8 @@ namespace Garmero.Droid
             textOriginalColor = textItem.Color;
 
             // The flag is only ever set here, never cleared. Every later permission grant runs
-            // SetLogo again, and the local file check in DownloadLogo keeps that from downloading
-            // twice.
+            // SetLogo again unless a picked logo is pending, and the local file check in
+            // DownloadLogo keeps that from downloading twice.
             if (invoiceConfig.LogoUrl != null)
             {
                 isNecessarySetLogo = true;
@@ -565,13 +565,15 @@ namespace Garmero.Droid
                 return;
             }
 
-            // The FAB restores the colours and logo captured at the last load or save, then hides
-            // the save item. invoiceConfig.LogoUrl is not reset here.
+            // The FAB restores the colours and logo captured at the last load or save, then
+            // updates the save item. invoiceConfig.LogoUrl is reset from the snapshot.
             if(v == fab)
             {
                 SetItemColor(logoItem, logoOriginalColor);
                 SetItemColor(topItem, topOriginalColor);
                 SetItemColor(textItem, textOriginalColor);
+
+                invoiceConfig.LogoUrl = invoiceConfigOld.LogoUrl;
 
                 if (logoOriginalUrl != null)
                 {
@@ -583,7 +585,7 @@ namespace Garmero.Droid
                     addLogoLayout.SetVisible(true);
                 }
 
-                SaveItem.SetVisible(false);
+                EnableSave();
 
                 return;
             }
@@ -660,7 +662,7 @@ namespace Garmero.Droid
 
         public async Task OnPermissionGranted(ActionPermission permission)
         {
-            if (isNecessarySetLogo)
+            if (isNecessarySetLogo && invoiceConfig.LogoUrl == invoiceConfigOld.LogoUrl)
             {
                 await SetLogo();
             }
