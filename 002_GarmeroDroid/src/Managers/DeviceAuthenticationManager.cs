@@ -53,6 +53,8 @@ namespace Garmero.Droid.Managers
         private void AuthenticateWithBiometricPrompt()
         {
             mBiometricManager = new BiometricManager(mAppCompatActivity, Title, Subtitle);
+            mBiometricManager.SetOnSuccessAction(() => mAuthenticationResult.SetResult(true));
+            mBiometricManager.SetOnCancelAction(() => mAuthenticationResult.SetResult(false));
             mBiometricManager.Authenticate();
         }
 
