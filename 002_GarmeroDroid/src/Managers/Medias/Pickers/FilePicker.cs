@@ -31,9 +31,9 @@ namespace Garmero.Droid.Managers.Medias.Pickers
             MobileAlertManager.TrackAction("FilePicker.OpenFileManager", $"multipleFiles: {multipleFiles}");
             var completionSource = new SafeTaskCompletionSource<List<string>>();
 
-            // The intent is aimed at the external images collection, and no MIME type is set on
-            // it.
-            var intent = new Intent(Intent.ActionOpenDocument, Android.Provider.MediaStore.Images.Media.ExternalContentUri);
+            // The intent opens any openable document, with a wildcard MIME type.
+            var intent = new Intent(Intent.ActionOpenDocument);
+            intent.SetType("*/*");
             intent.AddCategory(Intent.CategoryOpenable);
             intent.PutExtra(Intent.ExtraAllowMultiple, multipleFiles);
 
