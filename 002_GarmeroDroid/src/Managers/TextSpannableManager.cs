@@ -240,6 +240,9 @@ namespace Garmero.Droid.Managers
                 while (replaceWith.Contains("!!"))
                     replaceWith = replaceWith.Replace("!!", "!");
 
+                if (!sentence.Contains(replaceWith))
+                    replaceWith = code.Groups[0].ToString();
+
                 builder.Replace(replaceWith, string.Empty);
                 sentence = builder.ToString();
             }
