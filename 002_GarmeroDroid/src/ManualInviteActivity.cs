@@ -49,8 +49,8 @@ namespace Garmero.Droid
 
         void ValidateFields()
         {
-            // Order matters: name first, then presence of any contact, then format of whichever
-            // single field was filled.
+            // Order matters: name first, then presence of any contact, then format of each
+            // field that was filled.
             if (!EditTextUtils.ValidateField(mNameText, () => !string.IsNullOrEmpty(mNameText.Text)))
             {
                 return;
@@ -63,13 +63,13 @@ namespace Garmero.Droid
                 return;
             }
 
-            // Email format is checked only when the phone is empty, and the phone only when the
-            // email is empty; with both filled neither is validated here.
-            if (string.IsNullOrEmpty(mCellPhoneText.Text) && !EditTextUtils.ValidateField(mEmailText, () => EmailValidator.Validate(mEmailText.Text)))
+            // Email format is checked whenever the email is filled, and the phone format whenever
+            // the phone is filled.
+            if (!string.IsNullOrEmpty(mEmailText.Text) && !EditTextUtils.ValidateField(mEmailText, () => EmailValidator.Validate(mEmailText.Text)))
             {
                 return;
             }
-            if (string.IsNullOrEmpty(mEmailText.Text) && !EditTextUtils.ValidateField(mCellPhoneText, () => MobilePhoneValidator.Validate(mCellPhoneText.Text)))
+            if (!string.IsNullOrEmpty(mCellPhoneText.Text) && !EditTextUtils.ValidateField(mCellPhoneText, () => MobilePhoneValidator.Validate(mCellPhoneText.Text)))
             {
                 return;
             }
