@@ -387,7 +387,7 @@ namespace Garmero.Droid
 
 					mTimer.Elapsed += (sender, e) =>
 					{
-						openedButton.Handler.Post(() =>
+						openedButton.Handler?.Post(() =>
 						{
 							openedButton.Visibility = ViewStates.Invisible;
 						});
