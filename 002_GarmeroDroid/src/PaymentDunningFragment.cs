@@ -40,6 +40,7 @@ namespace Garmero.Droid
         /// </summary>
         private bool mHasMore = true;
         private bool mIsBusy;
+        private int mFetchGeneration;
         private readonly Map mFiltersMap = new Map();
 
         protected override int LayoutResource => Resource.Layout.fragment_payment_dunning;
@@ -121,6 +122,8 @@ namespace Garmero.Droid
             mSkeletonView.StartLoading();
             mListAdapter.Clear();
             mHasMore = true;
+            mFetchGeneration++;
+            mIsBusy = false;
             await Fetch();
         }
 
@@ -174,7 +177,12 @@ namespace Garmero.Droid
             
             // Offset is the number of rows already loaded, e.g. 20 loaded with a page size of 20
             // asks for rows 20 to 39.
+            var generation = mFetchGeneration;
             var listRequest = await ApiPaymentDunningActions.List(mListAdapter.ItemCount, Global.pageSize, mFiltersMap);
+
+            // A reset happened while this request was running; its results belong to the old query.
+            if (generation != mFetchGeneration)
+                return;
 
             if (mSkeletonView.GetRequestResponse(listRequest))
             {
