@@ -50,10 +50,10 @@ namespace Garmero.Droid
             attachmentView.SetTitle("Nota fiscal e/ou contrato com firma reconhecida em cartório");
             attachmentView.SetSubtitle("Toque aqui para selecionar o arquivo.");
             // After every attachment change, the button is re-enabled or disabled depending on
-            // whether any file remains.
+            // whether any file remains, for credit-bureau requests only.
             attachmentView.OnUpdateNecessary += () =>
             {
-                if (mAdapter.Files.Any())
+                if (mAdapter.Files.Any() || !mRequestModel.Type.IsCreditBureau())
                     advanceButton.SetEnabledWithAlpha();
                 else
                     advanceButton.SetDisabledWithAlpha();
