@@ -27,6 +27,7 @@ namespace Garmero.Droid
         private GarmeroSkeletonView mSkeletonView;
 
         private bool mIsBusy;
+        private int mFetchGeneration;
         /// <summary>
         /// The first fetch must run, so mHasMore starts out true.
         /// </summary>
@@ -140,10 +141,13 @@ namespace Garmero.Droid
             // Clearing the adapter also resets the paging offset, because Fetch uses the item
             // count as the offset.
             mHasMore = true;
+            mFetchGeneration++;
+            mIsBusy = false;
             mListAdapter.Clear();
             
             mAdvanceButton.SetParentVisible(false);
             mEmptyStateText.SetVisible(false);
+            mProgressBarLayout.SetVisible(false);
             
             mSkeletonView.StartLoading();
             
@@ -168,6 +172,7 @@ namespace Garmero.Droid
                 mProgressBarLayout.SetVisible(true);
 
             mIsBusy = true;
+            var generation = mFetchGeneration;
 
             // The offset is the number of items already loaded. For example, with 20 items loaded
             // the next request asks for the page starting at 20.
@@ -176,6 +181,9 @@ namespace Garmero.Droid
                 Global.pageSize,
                 mCustomerNameSearch
             );
+
+            if (generation != mFetchGeneration)
+                return;
             
             if (mSkeletonView.GetRequestResponse(apiGenericRequest))
             {
