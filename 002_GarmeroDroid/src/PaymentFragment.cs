@@ -35,6 +35,7 @@ namespace Garmero.Droid
         private CustomerModel mStartSelectedSearch;
         private bool mIsBusy = false;
         private bool mHasMore = true;
+        private int mFetchGeneration;
 
         protected override int LayoutResource => Resource.Layout.fragment_alias;
 
@@ -154,11 +155,20 @@ namespace Garmero.Droid
                 mProgressBar.SetVisible(true);
             }
 
+            var generation = mFetchGeneration;
             ApiGenericRequest apiRequest = await ApiPaymentActions.List(mListAdapter.ItemCount, Global.pageSize, mSearchMap);
 
+            // A reset happened while this request was running; its results belong to the old query.
+            if (generation != mFetchGeneration)
+                return;
+
             // The fragment may be detached or the user logged out while awaiting. In that case
-            // nothing is touched and mIsBusy stays set.
-            if (!IsAdded || !SharedCurrentUser.Logged) return;
+            // only mIsBusy is cleared and nothing else is touched.
+            if (!IsAdded || !SharedCurrentUser.Logged)
+            {
+                mIsBusy = false;
+                return;
+            }
 
             if (mSkeletonView.GetRequestResponse(apiRequest))
             {
@@ -210,6 +220,8 @@ namespace Garmero.Droid
             mSkeletonView.StartLoading();
 
             mHasMore = true;
+            mFetchGeneration++;
+            mIsBusy = false;
             mListAdapter.Clear();
             await RetrievePaymentList();
         }
