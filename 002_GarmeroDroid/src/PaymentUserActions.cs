@@ -174,7 +174,7 @@ namespace Garmero.Droid
                         var installmentModel = (InstallmentModel)apiGenericRequest.ResponseGet;
                     
                         message = string.Format(baseActivity.GetString(Resource.String.payment_share_link_from_installment_with_message),
-                            installmentModel.Value.FormatWithCurrencySymbol(), installmentModel.InstallmentCount, installmentModel.TransactionReceiptUrl);
+                            installmentModel.Value.FormatWithCurrencySymbol(), installmentModel.InstallmentCount, paymentModel.InvoiceUrl);
                     }
                 }
                 
