@@ -180,6 +180,7 @@ namespace Garmero.Droid
             // Only the key-up is handled, so one press acts once, and returning true consumes it.
             if (e.KeyCode == Keycode.Back && e.Action == KeyEventActions.Up)
             {
+                canClose = false;
                 DialogUtils.TryDismiss(dialog);
                 this.Finish();
                 onPermissionDeniedAction?.Invoke();
