@@ -79,6 +79,7 @@ namespace Garmero.Droid
             int width = ListUtils.GetListViewMaxWidth(this.Context, (BaseAdapter)listItems.Adapter);
             popupView.LayoutParameters = new ViewGroup.LayoutParams(width, ViewGroup.LayoutParams.WrapContent);
 
+            this.RemoveView(popupView);
             this.AddView(popupView);
             popupView.Post(() =>
             {
@@ -126,10 +127,8 @@ namespace Garmero.Droid
             container?.AddView(this);
 
             // Taps on the overlay outside the popup close it.
-            this.Click += delegate
-            {
-                this.Dismiss();
-            };
+            this.Click -= OnOverlayClick;
+            this.Click += OnOverlayClick;
         }
 
         //PUBLIC METHODS
@@ -161,6 +160,11 @@ namespace Garmero.Droid
         }
 
         //PRIVATE METHODS
+        private void OnOverlayClick(object sender, EventArgs e)
+        {
+            this.Dismiss();
+        }
+
         /// <summary>
         /// Faz a transição horizontal do view
         /// </summary>
