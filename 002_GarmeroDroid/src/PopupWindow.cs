@@ -105,11 +105,14 @@ namespace Garmero.Droid
             // Unlike Popup, there is no null check here; a missing root throws.
             container.AddView(this);
 
-            // Each call to Show adds one more click handler.
-            this.Click += delegate
-            {
-                Dismiss();
-            };
+            // The click handler is registered once, however often Show is called.
+            this.Click -= OnOverlayClick;
+            this.Click += OnOverlayClick;
+        }
+
+        private void OnOverlayClick(object sender, EventArgs e)
+        {
+            Dismiss();
         }
 
         public void SetView(View view)
