@@ -32,6 +32,7 @@ namespace Garmero.Droid
         ImageView mLoadingImage;
         bool mHasMore = true;
         bool mInLoading;
+        int mLoadGeneration;
         protected override int LayoutResource => Resource.Layout.Referral;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -137,8 +138,13 @@ namespace Garmero.Droid
 
             mLoadingImage.SetVisibleAndRotateAnimate(true);
             mInLoading = true;
+            int generation = mLoadGeneration;
 
             ApiGenericRequest request = await ApiReferralActions.GetAlreadyInvitedList(Global.pageSize, mData.Count);
+
+            // A reset while this request was in flight makes its page obsolete.
+            if (generation != mLoadGeneration)
+                return;
 
             if (mLoadingLayout.GetRequestResponse(request))
             {
@@ -329,6 +335,7 @@ namespace Garmero.Droid
             mInvitedCardContent.RemoveAllViews();
             mHasMore = true;
             mInLoading = false;
+            mLoadGeneration++;
             mData = new List<ReferralModel>();
             RetriveInvitedFriends();
         }
