@@ -32,6 +32,8 @@ namespace Garmero.Droid
 
         LinearLayout? mEmptyState = null!;
 
+        int searchGeneration = 0;
+
         public Action? ClearAction { get; set; }
 
         public Action<CustomerModel>? OnCustomerSelected { get; set; }
@@ -183,8 +185,13 @@ namespace Garmero.Droid
 
         public async Task Filter(string name)
         {
+            int generation = ++searchGeneration;
+
             // The first page is 10 rows for an empty query and 5 otherwise.
             ApiGenericRequest request = await ApiCustomerActions.Search(name, 0, name.IsNullOrEmpty() ? 10 : 5);
+
+            // A newer Filter call has started since this one, so its results take precedence.
+            if (generation != searchGeneration) return;
 
             List<CustomerModel> listCustomers = new List<CustomerModel>();
 
