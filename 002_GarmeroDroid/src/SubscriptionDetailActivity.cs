@@ -466,7 +466,7 @@ namespace Garmero.Droid
                 return;
             }
 
-            var anticipationInfoModel = payments.First(x => x.AnticipationInfo.IsAwaitingContractAgreement()).AnticipationInfo;
+            var anticipationInfoModel = payments.First(x => x.AnticipationInfo?.IsAwaitingContractAgreement() ?? false).AnticipationInfo;
 
             var materialDialog = MaterialDialogManager.Create(this, Resource.String.anticipation);
 
@@ -769,8 +769,8 @@ namespace Garmero.Droid
 
         public override bool OnMenuItemSelected(IMenuItem item)
         {
-            // While online, Delete and Save are handled here, and any other item shows the
-            // no-connection toast. While offline, every item goes to the base class.
+            // While online, Delete and Save are handled here, and any other item goes to the base
+            // class. While offline, Delete and Save show the no-connection toast.
             if (ConnectionUtils.IsNetworkAvailable())
             {
                 if (item == DeleteItem)
@@ -798,6 +798,11 @@ namespace Garmero.Droid
                     return true;
                 }
 
+                return base.OnMenuItemSelected(item);
+            }
+
+            if (item == DeleteItem || item == SaveItem)
+            {
                 CustomToast.Create(GetString(Resource.String.do_not_have_internet_connection), ToastLength.Long);
                 return true;
             }
@@ -854,9 +859,7 @@ namespace Garmero.Droid
             var progressDialog = GarmeroProgressDialog.Create(this);
 
             ApiGenericRequest objApiGenericRequest = await ApiSubscriptionActions.Delete(mSubscriptionModel.Id, deletePendingPayments);
-            // A second delete call is made on the returned request. The success check reads
-            // ResponseRequest and ResponseDelete.Deleted after both calls.
-            await objApiGenericRequest.Delete(mSubscriptionModel.Id);
+            // The success check reads ResponseRequest and ResponseDelete.Deleted from the request.
             if (objApiGenericRequest.ResponseRequest && objApiGenericRequest.ResponseDelete.Deleted)
             {
                 isNecessaryUpdate = true;
