@@ -181,6 +181,7 @@ namespace Garmero.Droid
             else if (!skeletonView.HasNetworkProblem)
                 ResponseValidator.Validate(request.GarmeroRequest, async () => await RetrieveSubscriptionList());
 
+            listSubscriptions.Scroll -= KeepScrollingInfinitely;
             listSubscriptions.Scroll += KeepScrollingInfinitely;
         }
 
