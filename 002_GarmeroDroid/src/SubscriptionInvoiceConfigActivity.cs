@@ -56,6 +56,7 @@ namespace Garmero.Droid
             retainIssCheckBox.CheckedChange += (sender, args) =>
             {
                 mUpdatedTaxesModel.RetainIss = retainIssCheckBox.Checked;
+                mInvoiceNetValue.SetText(CalculateNextInvoiceValue().FormatWithCurrencySymbol());
                 EnableSave();
             };
 
