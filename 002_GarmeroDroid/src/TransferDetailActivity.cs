@@ -354,8 +354,8 @@ namespace Garmero.Droid
 
             if (async.GetResponse(out TransferModel transferModel))
             {
-                MobileAlertManager.TrackAction("TransferDetailActivity.Start", $"TransferId {transferId} -> TransferModel > {transferModel} BankAccountInfo > {transferModel?.BankAccountInfo}");
-                MobileAlertManager.TrackAction("TransferDetailActivity.Start", "Response " + async?.ResponseContent);
+                MobileAlertManager.TrackAction("TransferDetailActivity.Start", $"TransferId {transferId}");
+                MobileAlertManager.TrackAction("TransferDetailActivity.Start", "Response received");
 
                 return await Start(transferModel);
             }
