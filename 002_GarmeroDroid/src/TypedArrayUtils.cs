@@ -47,9 +47,8 @@ public static class TypedArrayUtils
         if (resId == -1)
             return null;
 
-        // Resource.Color.BLACK is a resource id, yet it is passed as the default color value
-        // itself.
-        var color = typedArray.GetColor(colorAttrId, Resource.Color.BLACK);
+        // Opaque black is used as the default color value when the attribute is absent.
+        var color = typedArray.GetColor(colorAttrId, Color.Black.ToArgb());
         return DrawableUtils.GetDrawable(resId, color);
     }
 
