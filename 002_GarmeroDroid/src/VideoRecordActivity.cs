@@ -42,6 +42,12 @@ namespace Garmero.Droid
             mDurationLimitInMilliseconds = Intent.GetIntExtra(PARAM_DURATION_LIMIT, -1);
             mMediaQuality = Intent.GetIntExtra(PARAM_MEDIA_QUALITY, 0);
 
+            if (savedInstanceState != null)
+            {
+                mPath = savedInstanceState.GetString(nameof(mPath));
+                return;
+            }
+
             RunOnUiThread(StartVideoIntent);
         }
 
@@ -84,13 +90,22 @@ namespace Garmero.Droid
             }
         }
 
+        protected override void OnSaveInstanceState(Bundle outState)
+        {
+            base.OnSaveInstanceState(outState);
+            outState.PutString(nameof(mPath), mPath);
+        }
+
         protected override void OnDestroy()
         {
             base.OnDestroy();
 
-            // Runs on every destroy, rotation included, and reports the path even if the file was
+            // Runs only when the screen is finishing, and reports the path even if the file was
             // never written.
-            mOnRecordFinished?.Invoke(mPath);
+            if (IsFinishing)
+            {
+                mOnRecordFinished?.Invoke(mPath);
+            }
         }
 
         public static void Start(int durationLimitInMilliseconds, System.Action<string> onRecordFinished, int mediaQuality = 0)
