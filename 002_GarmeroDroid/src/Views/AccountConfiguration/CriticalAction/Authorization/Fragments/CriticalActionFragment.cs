@@ -559,12 +559,13 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Authorization.
         {
             var response = await ApiCriticalActionActions.AuthorizeGroup(id, code);
 
-            // On success the activity is flagged to refresh and the group is checked for an
-            // account shutdown, which forces a logout.
+            // On success the activity is flagged to refresh; once the group is authorized it is
+            // checked for an account shutdown, which forces a logout.
             if (response.ResponseRequest)
             {
                 BaseActivity.SetNecessaryUpdate();
-                NotifyOnGroupAuthorized(id);
+                if ((response.ResponsePost as CriticalActionGroupModel)?.StatusEnum == StatusEnum.AUTHORIZED)
+                    NotifyOnGroupAuthorized(id);
             }
 
             return response;
