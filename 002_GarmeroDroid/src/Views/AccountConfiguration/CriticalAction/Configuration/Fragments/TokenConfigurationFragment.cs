@@ -189,9 +189,10 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.Configuration.
             {
                 mCriticalActionConfigModel = response.ResponseGet.Cast<CriticalActionConfigModel>();
             }
-            else if (!mLoadingLayout.HasNetworkProblem && IsAdded)
+            else
             {
-                GarmeroSnackbar.Show(this, response);
+                if (!mLoadingLayout.HasNetworkProblem && IsAdded)
+                    GarmeroSnackbar.Show(this, response);
                 return false;
             }
 
