@@ -20,9 +20,10 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.TokenApp.Activ
 
             // Committed now so the fragment exists straight after OnCreate; state loss is allowed
             // so the commit still succeeds after state is saved.
-            SupportFragmentManager.BeginTransaction()
-                .Add(Resource.Id.fragmentFrame, new TokenAppCodeFragment())
-                .CommitNowAllowingStateLoss();
+            if (savedInstanceState == null)
+                SupportFragmentManager.BeginTransaction()
+                    .Add(Resource.Id.fragmentFrame, new TokenAppCodeFragment())
+                    .CommitNowAllowingStateLoss();
         }
 
         public override void OnHomeButtonClick()
