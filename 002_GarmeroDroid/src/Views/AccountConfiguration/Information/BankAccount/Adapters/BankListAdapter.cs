@@ -137,7 +137,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.BankAccount.Adapt
 				var mainAccount = mainAccountList.Find(obj => obj.Status == StatusEnum.AWAITING_ACTION_AUTHORIZATION.ToString());
 				var newMainAccount = mainAccountList.Find(obj => obj.Status != StatusEnum.AWAITING_ACTION_AUTHORIZATION.ToString());
 
-				if (mainAccount != null)
+				if (mainAccount != null && newMainAccount != null)
 				{
 					mainAccount.MainBankAccountInfoId = newMainAccount.BankAccountInfoId;
 					mainAccount.MainAccount = false;
