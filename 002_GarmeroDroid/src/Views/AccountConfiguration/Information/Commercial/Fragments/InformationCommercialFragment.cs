@@ -904,7 +904,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Fragme
                 {
                     MobileAlertManager.TrackAction(nameof(InformationCommercialFragment) + "." + nameof(OnTextChanged), "CPF");
                     // The mask is applied before Text is read, so the length checks below compare
-                    // against masked forms. Example: a full CPF such as "99.999.999-99" is 13
+                    // against masked forms. Example: a full CPF such as "999.999.999-99" is 14
                     // characters.
                     EditTextUtils.ApplyCpfMask(mCpfText, OnTextChanged, e);
 
@@ -912,7 +912,7 @@ namespace Garmero.Droid.Views.AccountConfiguration.Information.Commercial.Fragme
                     // caused by the mask or by fills do nothing here.
                     if (StringUtils.RemoveAllExceptNumbers(mCpfText.Text) != mCommercialInfo.CpfCnpj)
                     {
-                        if (mCpfText.Text.Length == "99.999.999-99".Length)
+                        if (mCpfText.Text.Length == "999.999.999-99".Length)
                         {
                             if (CpfValidator.Validate(mCpfText.Text))
                             {
