@@ -188,6 +188,8 @@ namespace Java.Util.Concurrent
 
     public interface IExecutorService : IExecutor
     {
+        bool IsShutdown { get; }
+
         void Shutdown();
     }
 
@@ -226,7 +228,7 @@ namespace Java.Util.Concurrent
         private readonly object mLock = new object();
         private Task mTail = Task.CompletedTask;
 
-        private bool IsShutdown { get; set; }
+        public bool IsShutdown { get; private set; }
 
         public void Execute(Java.Lang.IRunnable command)
         {

@@ -107,6 +107,11 @@ namespace Garmero.Droid.Views.CameraX
         {
             ApplyOverlay();
 
+            if (CameraExecutor == null || CameraExecutor.IsShutdown)
+            {
+                CameraExecutor = Executors.NewSingleThreadExecutor();
+            }
+
             var cameraProviderFuture = ProcessCameraProvider.GetInstance(RequireContext());
 
             // Runs on the main executor after the future completes, so Get() returns without
@@ -169,6 +174,8 @@ namespace Garmero.Droid.Views.CameraX
 
         private void CloseCamera()
         {
+            CameraProvider?.UnbindAll();
+            CameraProvider = null;
             CameraExecutor?.Shutdown();
             DisplayManager?.UnregisterDisplayListener(DisplayListener);
         }
