@@ -102,6 +102,11 @@ namespace Garmero.Droid.Views.Community.Activities
             {
                 RequestLoginAuthorization();
             }
+            else
+            {
+                SetResult(Result.Canceled);
+                Finish();
+            }
             base.OnActivityResult(requestCode, resultCode, data);
         }
     }
