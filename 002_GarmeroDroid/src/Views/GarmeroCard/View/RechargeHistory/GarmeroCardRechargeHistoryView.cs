@@ -34,6 +34,8 @@ namespace Garmero.Droid.Views.GarmeroCard.View.RechargeHistory
 
         private int mOffset;
 
+        private int mRequestVersion;
+
         private GarmeroCardModel mGarmeroCardModel;
 
         public GarmeroCardRechargeHistoryView(Context context, IAttributeSet attrs) : base(context, attrs)
@@ -94,6 +96,8 @@ namespace Garmero.Droid.Views.GarmeroCard.View.RechargeHistory
             mHasMore = true;
             mLastGroupView = null;
             mOffset = 0;
+            mRequestVersion++;
+            mIsLoading = false;
 
             GarmeroMainThread.InvokeOnMainThreadAsync(async () => await Fetch());
         }
@@ -122,7 +126,14 @@ namespace Garmero.Droid.Views.GarmeroCard.View.RechargeHistory
                 mCenterProgressBar.SetVisible(true);
             }
 
+            var requestVersion = mRequestVersion;
             var result = await ApiGarmeroCardRechargeActions.List(mGarmeroCardModel.Id, mOffset, Global.pageSize);
+
+            // A reset happened while this page was loading; its result belongs to the old list.
+            if (requestVersion != mRequestVersion)
+            {
+                return;
+            }
 
             var success = result.GetResponse(out ObjectListModel<GarmeroCardRechargeModel> listModel);
             if (success)
