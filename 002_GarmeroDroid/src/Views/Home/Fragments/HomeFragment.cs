@@ -152,6 +152,7 @@ namespace Garmero.Droid.Views.Home.Fragments
                 ApiGenericRequest apiGenericRequest = await ApiHomeActions.Get();
                 if (!IsAdded)
                 {
+                    mIsBusy = false;
                     return;
                 }
 
