@@ -48,8 +48,8 @@ namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments {
 
             mCustomerSearchView = FindViewById<CreditBureauReportRequestCustomerSearchView>(Resource.Id.s_customer_search);
             mCustomerSearchView.ParentView = FindViewById<FrameLayout>(Resource.Id.fl_credit_bureau_report_request_step_host);
-            // The person type comes from the previous step and is read once, when the view is
-            // created.
+            // The person type comes from the previous step; Init refreshes it each time the step
+            // is shown.
             mCustomerSearchView.PersonType = StepHost.RequestDTO.PersonType;
             mCustomerSearchView.OnItemSelected += (CustomerModel model) => {
                 ViewVisibilityUtils.SetVisible(mStateInformationLayout, true);
@@ -96,6 +96,7 @@ namespace Garmero.Droid.Views.MyCustomers.CreditBureauReport.Request.Fragments {
             // Every time the step is shown its fields are cleared, so a changed person type can't
             // leave a stale client or document behind.
             ResetFields();
+            mCustomerSearchView.PersonType = StepHost.RequestDTO.PersonType;
 
             // The radio choice survives the reset, so advancing stays enabled if one was already
             // made.
