@@ -349,6 +349,12 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Views
             ViewUtils.GetParentView(view).GetChildAt(0).Cast<ViewGroup>().AddView(progressBar);
 
             var response = await ApiNotificationActions.Save(notification.Id, receiver, type, enabled);
+            if (!mCustomSemaphore.ContainsKey(rootView))
+            {
+                ViewUtils.DetachFromParent(progressBar);
+                progressBar.Dispose();
+                return;
+            }
             mCustomSemaphore[rootView]--;
 
             if (response.ResponseRequest == true)
@@ -387,6 +393,12 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Detail.Views
             ViewUtils.GetParentView(view).AddView(progressBar);
 
             var response = await ApiNotificationActions.SaveOffset(notification.Id, offset);
+            if (!mCustomSemaphore.ContainsKey(rootView))
+            {
+                ViewUtils.DetachFromParent(progressBar);
+                progressBar.Dispose();
+                return;
+            }
             mCustomSemaphore[rootView]--;
 
             if (response.ResponseRequest == true)
