@@ -30,6 +30,7 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Index.Fragments
         private GarmeroFilter garmeroFilter;
         private CustomerFilterAdapter filterAdapter;
         private FloatingActionButton fab;
+        private int searchGeneration;
         /// <summary>
         /// The next page loads once the last visible row comes within this many rows of the end of
         /// the list.
@@ -115,7 +116,9 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Index.Fragments
                 listCustomers.Scroll -= KeepScrollingInfinitely;
                 ViewVisibilityUtils.SetVisibleAndRotateAnimate(this.loadingImage, true);
 
+                var generation = this.searchGeneration;
                 var response = await ApiCustomerActions.List(customerListCount, Global.pageSize, this.searchMap);
+                if (generation != this.searchGeneration) { return; }
 
                 // The result is used only if the fragment is still attached when the response
                 // arrives.
@@ -165,6 +168,7 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Index.Fragments
                     ResponseValidator.Validate(response.GarmeroRequest, async () => { await RetrieveCustomerList(); });
                 }
 
+                listCustomers.Scroll -= KeepScrollingInfinitely;
                 listCustomers.Scroll += KeepScrollingInfinitely;
                 ViewVisibilityUtils.SetVisibleAndRotateAnimate(this.loadingImage, false);
             }
@@ -223,6 +227,7 @@ namespace Garmero.Droid.Views.MyCustomers.Customer.Index.Fragments
             ViewVisibilityUtils.SetVisible(listViewCustomersText, false);
 
             mCustomerListAdapter = null;
+            this.searchGeneration++;
             this.hasMore = true;
             await this.RetrieveCustomerList();
         }
