@@ -244,9 +244,9 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Activities
                 mPeriodSpinner.Spinner.SetSelected(installments.Find(x => x.Item1 == mPaymentCampaign.MaxInstallmentCount));
             }
 
-            // An empty description shows a placeholder text; that text then becomes the
-            // description if the field is edited, because the text handler copies it back.
-            mDescriptionText.Text = string.IsNullOrEmpty(mPaymentCampaign.Description) ? "Sem descrição" : mPaymentCampaign.Description;
+            // An empty description shows a placeholder hint, which the text handler never copies.
+            mDescriptionText.Hint = "Sem descrição";
+            mDescriptionText.Text = mPaymentCampaign.Description ?? string.Empty;
 
             GarmeroDisplayText.Set(View, Resource.Id.payment_campaign_count_amount_text_view, mPaymentCampaign.GeneratedCount.ToString());
             GarmeroDisplayText.Set(View, Resource.Id.payment_campaign_count_done_text_view, mPaymentCampaign.ReceivedCount.ToString());
@@ -336,6 +336,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Activities
                 // A new adapter replaces the old one each time, so the previous OnItemSelected
                 // handler goes with it and is never kept alongside the new one.
                 mPeriodSpinner.Spinner.Adapter = adapter;
+                mPeriodSpinner.Spinner.SetSelected(list.Find(x => x.Item1 == mPaymentCampaign.MaxInstallmentCount));
                 adapter.OnItemSelected = tuple =>
                 {
                     // Switching to installments puts the cycle back to its last loaded value, so
