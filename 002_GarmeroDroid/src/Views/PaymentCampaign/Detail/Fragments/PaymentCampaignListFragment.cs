@@ -35,6 +35,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Fragments
         private GarmeroSkeletonView mSkeletonView;
         private PaymentCampaignHelper mPaymentCampaignHelper;
         private bool mIsBusy;
+        private int mFetchVersion;
 
         public override void OnViewCreated(View view, Bundle savedInstanceState)
         {
@@ -129,6 +130,9 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Fragments
 
         private async Task ResetAndFetch()
         {
+            // A newer load supersedes any request still in flight.
+            mFetchVersion++;
+            mIsBusy = false;
             mSkeletonView.StartLoading();
             // The adapter is cleared before fetching because its ItemCount is the paging offset.
             mPaymentCampaignListAdapter.Clear();
@@ -150,6 +154,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Fragments
             }
 
             mIsBusy = true;
+            var version = mFetchVersion;
             // The small progress bar shows only for later pages; the first load uses the skeleton
             // view.
             if (!mPaymentCampaignListAdapter.IsEmpty)
@@ -158,6 +163,11 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Fragments
             }
             
             var request = await ApiCampaignActions.List(mPaymentCampaignListAdapter.ItemCount, Global.pageSize, mFilterMap);
+
+            if (version != mFetchVersion)
+            {
+                return;
+            }
 
             if (mSkeletonView.GetRequestResponse(request))
             {
