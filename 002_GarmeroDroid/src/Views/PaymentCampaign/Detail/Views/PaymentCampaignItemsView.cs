@@ -34,6 +34,7 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Views
         private readonly Map mFilterMap = new Map();
 
         private bool mHasMore = true;
+        private int mFetchGeneration;
 
         public PaymentCampaignItemsView(Context context, IAttributeSet attrs) : base(context, attrs)
         {
@@ -68,6 +69,8 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Views
         {
             // Clears the paging state and the rows before fetching, so the results from the old
             // filter are dropped.
+            mFetchGeneration++;
+            mIsBusy = false;
             mHasMore = true;
             mOffSet = 0;
             mRootLayout.RemoveAllViews();
@@ -83,10 +86,15 @@ namespace Garmero.Droid.Views.PaymentCampaign.Detail.Views
                 return;
             }
 
+            var generation = mFetchGeneration;
             mCardView.SetNotFoundVisible(false);
             mIsBusy = true;
             ViewVisibilityUtils.SetVisible(mProgressBar, true);
             var request = await ApiCampaignActions.GetItems(mPaymentCampaign, mOffSet, Global.pageSize, mFilterMap);
+            if (generation != mFetchGeneration)
+            {
+                return;
+            }
             if (request.ResponseRequest)
             {
                 var listModel = (ObjectListModel<CampaignItemDTO>)request.ResponseList;
