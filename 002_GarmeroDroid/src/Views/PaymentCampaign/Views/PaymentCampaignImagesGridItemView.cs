@@ -111,11 +111,11 @@ namespace Garmero.Droid.Views.PaymentCampaign.Views
 
                 var garmeroModel = CampaignFileModel?.Image ?? GarmeroFileModel;
 
-                // The file name takes its PublicId from CampaignFileModel.Image when set, but the
-                // extension test reads GarmeroFileModel. For example, PublicId "abc" with
+                // The file name takes its PublicId and extension from CampaignFileModel.Image when
+                // set, otherwise from GarmeroFileModel. For example, PublicId "abc" with
                 // Extension "jpg" gives CampaignImages/abc.jpg, and with no extension gives
                 // CampaignImages/abc.png.
-                return GarmeroFileModel?.Extension?.IsNotNull() ?? false ? Path.Combine(DirectoryManager.CampaignImages, $"{garmeroModel.PublicId}.{garmeroModel.Extension}")
+                return garmeroModel?.Extension?.IsNotNull() ?? false ? Path.Combine(DirectoryManager.CampaignImages, $"{garmeroModel.PublicId}.{garmeroModel.Extension}")
                     : Path.Combine(DirectoryManager.CampaignImages, $"{garmeroModel.PublicId}.png");
             }
         }
