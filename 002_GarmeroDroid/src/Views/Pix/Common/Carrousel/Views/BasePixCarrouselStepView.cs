@@ -40,9 +40,12 @@ namespace Garmero.Droid.Views.Pix.Common.Carrousel.Views
             SetGravity(GravityFlags.CenterHorizontal);
             Orientation = Orientation.Vertical;
 
-            AddView(mCustomImageView);
-            AddView(mTitleText);
-            AddView(mBodyText);
+            if (mCustomImageView.Parent == null)
+            {
+                AddView(mCustomImageView);
+                AddView(mTitleText);
+                AddView(mBodyText);
+            }
 
             mCustomImageView.SetLayoutParamsInDp(160, 160);
             mCustomImageView.SetMarginTopInDp(18);
