@@ -124,7 +124,7 @@ namespace Garmero.Droid.Views.Pix.Common
                 activity = navigationActivity;
             }
 
-            activity.OnNecessaryUpdate();
+            activity?.OnNecessaryUpdate();
 
             CloseActivity<Activities_PixTransferRequestActivity>();
             CloseActivity<Activities_PixManualTransferRequestActivity>();
