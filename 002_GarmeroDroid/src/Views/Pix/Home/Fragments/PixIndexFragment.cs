@@ -49,6 +49,10 @@ namespace Garmero.Droid.Views.Pix.Home.Fragments
                 // Only one key is requested (page 0, size 1). That is enough to know whether any
                 // key exists and to get the extra config sent with the list.
                 var apiRequest = await ApiAddressKeyActions.List(0, 1);
+                if (Activity == null)
+                {
+                    return;
+                }
                 if (apiRequest.GetResponse(out ObjectListModel<PixAddressKeyDTO> listModel))
                 {
                     var pixExtraDataConfig = listModel.GetExtraObject<PixExtraDataConfigDTO>("pixExtraDataInfo");
@@ -57,6 +61,10 @@ namespace Garmero.Droid.Views.Pix.Home.Fragments
                     if (pixExtraDataConfig.CanUsePix || listModel.Data.Any())
                     {
                         var accountBalance = await ApiFinanceActions.GetBalance();
+                        if (Activity == null)
+                        {
+                            return;
+                        }
                         // The home fragment is created once and reused, so a refresh only calls
                         // OnUpdate. Its arguments keep the config from the first load, while
                         // OnUpdate gets the latest one.
