@@ -63,9 +63,9 @@ namespace Garmero.Droid
 
             this.anticipationView = FindViewById<WizardAnticipationView>(Resource.Id.anticipationView);
             this.anticipationView.SetPaymentModel(this.paymentModel);
-            // This keeps the address in step with the anticipation choice, using the same
-            // boleto-only condition as ShouldShowAddressView.
-            this.anticipationView.SetRadioGroupListener((bool isAnticipation) => ViewVisibilityUtils.SetVisible(this.addressView, isAnticipation && this.paymentModel.IsOnlyBoleto()));
+            // This keeps the address in step with the anticipation choice, using
+            // ShouldShowAddressView.
+            this.anticipationView.SetRadioGroupListener((bool isAnticipation) => this.ChangeAddressViewVisibilityIfNecessary());
             this.interestFineView = FindViewById<InterestFineView>(Resource.Id.interestFineView);
             this.dateTextView = FindViewById<DateTextView>(Resource.Id.editTextDate);
             this.mSubscriptionEndDateTextView = FindViewById<DateTextView>(Resource.Id.editTextSubscriptionEndDate);
@@ -854,6 +854,11 @@ namespace Garmero.Droid
         public void ClearCustomerFields()
         {
             this.paymentModel.Customer = null;
+            this.paymentModel.CustomerId = null;
+            this.paymentModel.OriginalSelectedCustomer = null;
+            this.emailText.Enabled = true;
+            this.mobilePhoneText.Enabled = true;
+            this.phoneText.Enabled = true;
             TextViewUtils.Clear(emailText);
             TextViewUtils.Clear(mobilePhoneText);
             TextViewUtils.Clear(phoneText);
