@@ -55,6 +55,7 @@ namespace Garmero.Droid
             base.OpenCamera(width, height);
 
             var manager = (CameraManager)GarmeroAndroid.Context.GetSystemService(Context.CameraService);
+            var lockAcquired = false;
 
             try
             {
@@ -87,11 +88,14 @@ namespace Garmero.Droid
                 {
                     throw new RuntimeException("Time out waiting to lock camera opening.");
                 }
+                lockAcquired = true;
 
                 manager.OpenCamera(mCameraId, mStateCallback, mBackgroundHandler);
             }
             catch (Exception e)
             {
+                if (lockAcquired)
+                    mCameraOpenCloseLock.Release();
                 MobileAlertManager.Alert(e, $"{nameof(GarmeroVideoCamera)}.{nameof(OpenCamera)}");
                 CameraOpeningHasFailed = true;
                 CloseCamera();
