@@ -36,7 +36,7 @@ namespace Garmero.Droid
                     newIntent.PutExtras(intent.Extras);
                     // Sent immediately; notificationId as the request code keeps it apart from
                     // other taps.
-                    PendingIntent.GetActivity(GarmeroAndroid.Context, notificationId, newIntent, PendingIntentFlags.OneShot).Send();
+                    PendingIntent.GetActivity(GarmeroAndroid.Context, notificationId, newIntent, PendingIntentFlags.OneShot | PendingIntentFlags.Immutable).Send();
                 }
             }
 
