@@ -107,6 +107,8 @@ namespace Garmero.Tests
             // A boleto plan opens with boleto ticked; a value below the minimum is refused.
             Assert.Matches("boletoCheckBoxIcon1 CheckBoxIcon\\s+checkBox CheckBox \\[x\\]", screen);
             Assert.Contains("toast: \"O valor mínimo por parcela é de R$ 5,00\"", app.Run("type paymentValueText 2,00", "menu actionSave"));
+            // Leaving with "save" while the value is refused keeps the screen and its edits.
+            Assert.StartsWith("activity: InstallmentDetailActivity", app.Run("back", "click positive"));
             // The new value and both payment methods are saved, and the plan reopens with both ticked.
             screen = app.Run("type paymentValueText 120,00", "check creditCardCheckBoxIcon1", "menu actionSave", "click positive");
             var stored = app.Server.Store.Get("api/v2/installments", new JsonObject()).Item2["data"][0];
