@@ -217,8 +217,8 @@ namespace Garmero.Droid
             oldMap.Clear();
             var fineType = interestConfigModel.FineType == "FIXED" ? "FIXED_VALUE" : interestConfigModel.FineType;
             var discountType = interestConfigModel.DiscountType == "FIXED" ? "FIXED_VALUE" : interestConfigModel.DiscountType;
-            // When the discount field is disabled, the field shows zero, but oldMap and saveMap
-            // still receive the configured discount.
+            // When the discount field is disabled, the field shows zero, and saveMap records
+            // zero while oldMap keeps the configured discount.
             if (discountValueText.Enabled)
             {
                 discountValueText.Text = ValueFormat.FormatPercentage(interestConfigModel.Discount);
@@ -244,6 +244,11 @@ namespace Garmero.Droid
             oldMap.Add("interest", interestConfigModel.Interest);
 
             saveMap.Add(oldMap);
+
+            if (!discountValueText.Enabled)
+            {
+                saveMap.SetValue("discount", 0m);
+            }
         }
 
         /// <summary>
