@@ -134,6 +134,8 @@ namespace Garmero.Tests
             Assert.Contains("toast: \"Informe ao menos um meio de contato\"", app.Run("click BtnInvite"));
             Assert.StartsWith("activity: ManualInviteActivity", app.Run("type Email bia@", "click BtnInvite"));
             Assert.Contains("toast: \"Verifique E-mail\"", app.Screen);
+            // A phone beside the bad email doesn't let it through.
+            Assert.StartsWith("activity: ManualInviteActivity", app.Run("type Phone 11987654321", "click BtnInvite"));
             Assert.DoesNotContain("Bia", app.Server.Store.Get("api/v3/referral/inviteFriends", new JsonObject()).Item2.ToJsonString());
             Assert.Empty(Device.TakeErrors());
         }
