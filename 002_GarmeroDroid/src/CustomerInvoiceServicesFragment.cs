@@ -28,6 +28,7 @@ namespace Garmero.Droid
         private FloatingActionButton mAddServiceFabBtn;
         private Boolean mHasMore = true;
         private Boolean mInLoading = false;
+        private int mRequestGeneration = 0;
         /// <summary>
         /// Null until the first successful page arrives; OpenServiceDetailActivity reads .Value, so
         /// no detail screen may open before then.
@@ -102,6 +103,8 @@ namespace Garmero.Droid
         public void ResetValuesAndSearch()
         {
             mSkeletonView.StartLoading();
+            mRequestGeneration++;
+            mInLoading = false;
             mListAdapter?.Clear();
             mHasMore = true;
             FetchData();
@@ -130,7 +133,13 @@ namespace Garmero.Droid
                 mProgressBar.SetVisible(true);
             }
 
+            int generation = mRequestGeneration;
             ApiGenericRequest request = await ApiCustomerInvoiceServiceActions.List(mListAdapter.ItemCount, Global.pageSize, null);
+
+            if (generation != mRequestGeneration)
+            {
+                return;
+            }
 
             if (mSkeletonView.GetRequestResponse(request))
             {
