@@ -127,7 +127,7 @@ namespace Garmero.Droid.Managers
 
         private void SetEmail()
         {
-            mEditText.InputType = InputTypes.TextVariationEmailAddress;
+            mEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationEmailAddress;
             mEditText.SetSingleLine();
         }
 
@@ -208,9 +208,8 @@ namespace Garmero.Droid.Managers
         private void SetPersonName()
         {
             EditTextUtils.SetMaxLength(mEditText, int.MaxValue);
-            // DateTimeVariationNormal is zero, so this OR leaves only the person-name variation
-            // bit.
-            mEditText.InputType = InputTypes.TextVariationPersonName | InputTypes.DateTimeVariationNormal;
+            // The person-name variation needs the text class, or the keyboard gets no class.
+            mEditText.InputType = InputTypes.ClassText | InputTypes.TextVariationPersonName;
             mEditText.SetSingleLine();
         }
 
