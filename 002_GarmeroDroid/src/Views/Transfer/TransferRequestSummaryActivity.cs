@@ -112,10 +112,8 @@ namespace Garmero.Droid.Views.Transfer
 
 			if (response.GetResponse<TransferModel>(out var transferModel))
 			{
-				// Logs the transfer id, the serialized model and the raw response for tracing.
+				// Logs the transfer id for tracing.
 				MobileAlertManager.TrackAction(nameof(TransferRequestSummaryActivity) + ".RequestTransfer", "TransferId -> " + transferModel?.Id);
-				MobileAlertManager.TrackAction(nameof(TransferRequestSummaryActivity) + ".RequestTransfer", "Transfer -> " + JsonUtils.TrySerializeObject(transferModel));
-				MobileAlertManager.TrackAction(nameof(TransferRequestSummaryActivity) + ".RequestTransfer", "ResponseContent -> " + response.ResponseContent);
 				var transferCriticalActionSingleAuthorizationManager = new TransferCriticalActionSingleAuthorizationManager(this, transferModel, CriticalActionType.TRANSFER, progressDialog.SetMessage);
 				// Both screens of the request flow close once authorization finishes, whatever its
 				// result.
