@@ -204,11 +204,13 @@ namespace Garmero.Tests
             string email = app.SeedUser();
             app.Seed("{\"api/v2/account/getAccountConfig\": " + AppFixture.AccountConfig[..^1] + ", \"hasCriticalActionConfig\": true, \"authorizationDevice\": " + SmsDevice + "}, "
                 + "\"api/v2/authorizationDevice/\": {\"activeDevice\": " + SmsDevice + "}, \"api/v2/authorizationDeviceUpdateRequest/\": null, \"api/v2/criticalActionConfig\": {\"transfer\": true}, "
-                + "\"api/v2/criticalActions\": [{\"id\": \"7\", \"status\": \"PENDING\", \"authorizationToken\": \"654321\"}, {\"id\": \"8\", \"status\": \"PENDING\"}], "
+                + "\"api/v2/criticalActions\": [{\"id\": \"7\", \"status\": \"PENDING\", \"authorizationToken\": \"654321\"}, {\"id\": \"8\", \"status\": \"PENDING\"}, {\"id\": \"9\", \"status\": \"PENDING\"}], "
+                + "\"api/v2/criticalActions/9/authorize/new\": {\"status\": \"PENDING\", \"remainingAuthorizationAttempts\": 2}, "
                 + "\"api/v2/criticalActions/7/authorize/checks\": {\"authorizationToken\": \"Código inválido\"}, \"api/v2/criticalActions/7/authorize/new\": {\"status\": \"AUTHORIZED\"}, "
                 + "\"api/v2/criticalActions/list\": {\"object\": \"list\", \"data\": [{\"id\": \"31\", \"type\": \"TRANSFER\", \"status\": \"PENDING\", \"description\": \"Transferência para Bia\", "
                 + "\"group\": {\"id\": \"7\", \"status\": \"PENDING\", \"authorizationDevice\": " + SmsDevice + "}}, {\"id\": \"32\", \"type\": \"BANK_ACCOUNT_UPDATE\", \"status\": \"PENDING\", "
-                + "\"description\": \"Alteração da conta bancária\", \"group\": {\"id\": \"8\", \"status\": \"PENDING\", \"authorizationDevice\": " + SmsDevice + "}}], "
+                + "\"description\": \"Alteração da conta bancária\", \"group\": {\"id\": \"8\", \"status\": \"PENDING\", \"authorizationDevice\": " + SmsDevice + "}}, {\"id\": \"33\", \"type\": \"ACCOUNT_DISABLE\", "
+                + "\"status\": \"PENDING\", \"description\": \"Desativação da conta\", \"group\": {\"id\": \"9\", \"status\": \"PENDING\", \"authorizationDevice\": " + SmsDevice + "}}], "
                 + "\"extraData\": [{\"authorizationDevice\": " + SmsDevice + ", \"pendingOrAwaitingAuthorizationActionsCount\": 2}]}}");
             await Open("Token SMS", email);
             string screen = app.Run("item tl_content 1");
@@ -222,6 +224,8 @@ namespace Garmero.Tests
             screen = app.Run("click btnCancelGroup");
             Assert.Contains("snackbar_body_text=\"Autorização cancelada\"", screen);
             Assert.DoesNotContain("\"Alteração da conta bancária\"", screen);
+            // A code the server answers with the account's shutdown still pending keeps the user logged in.
+            Assert.StartsWith("activity: NavigationActivity", app.Run("type edtAuthenticationCode#1 000000", "click btnGroupAndAuthorize#1"));
             Assert.Empty(Device.TakeErrors());
         }
 
