@@ -19,7 +19,7 @@ namespace Garmero.Droid.Views.Transfer.Managers
 
         public TransferCriticalActionSingleAuthorizationManager(BaseCompatActivity activity, TransferModel transferModel, CriticalActionType type, Action<string> setMessageFunc) : base(activity, type, setMessageFunc)
         {
-            MobileAlertManager.TrackAction("TransferCriticalActionSingleAuthorizationManager.Ctor", "Transfer -> " + JsonConvert.SerializeObject(transferModel));
+            MobileAlertManager.TrackAction("TransferCriticalActionSingleAuthorizationManager.Ctor", "TransferId -> " + transferModel?.Id);
 
             mTransferModel = transferModel;
 
@@ -32,7 +32,7 @@ namespace Garmero.Droid.Views.Transfer.Managers
             // Authorize opens the transfer detail; cancel stays on the current activity.
             if (Type == CriticalActionType.TRANSFER)
             {
-                MobileAlertManager.TrackAction("GetNextActivity.Transfer", "TransferId -> " + mTransferModel.Id + " Transfer -> " + JsonConvert.SerializeObject(mTransferModel));
+                MobileAlertManager.TrackAction("GetNextActivity.Transfer", "TransferId -> " + mTransferModel.Id);
 
                 TransferDetailActivity activity = await TransferDetailActivity.Start(Activity, mTransferModel.Id);
 
