@@ -77,6 +77,8 @@ namespace Garmero.Tests
 
             app.Run("click positive", "type valueText 50000", "click btnContinue", "click btn_request");
             Assert.StartsWith("activity: TransferDetailActivity", app.Screen);
+            // The payee's tax id stays out of the tracking log sent with alerts.
+            Assert.DoesNotContain("52998224725", Garmero.Core.AppSharedSettings.UserActionTracking);
             var transfer = Assert.Single(Records("api/v2/transfer"));
             Assert.Equal("500.00", transfer["value"].ToString());
             Assert.Equal("b1", transfer["bankAccountInfoId"].ToString());
