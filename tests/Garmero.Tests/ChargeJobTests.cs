@@ -148,6 +148,11 @@ namespace Garmero.Tests
             Assert.Contains("- TextView \"Inativo\"", disabled);
             Assert.Contains("snackbar_body_text=\"Link desativado\"", disabled);
             Assert.Equal("false", app.Server.Store.Get("api/v2/paymentLink", new JsonObject()).Item2["data"][0]["active"].ToString());
+
+            // Saved with no description typed: none is sent (the field's placeholder isn't one).
+            app.Run("type payment_campaign_item_name_edit_text Aulas de canto", "menu actionSave", "click positive");
+            var saved = app.Server.Store.Get("api/v2/paymentLink", new JsonObject()).Item2["data"][0];
+            Assert.Equal("Aulas de canto|", $"{saved["name"]}|{saved["description"]}");
         }
 
         [Fact]

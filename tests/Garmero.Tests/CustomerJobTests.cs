@@ -213,6 +213,12 @@ namespace Garmero.Tests
             Assert.Equal("52998224725", sent["cpfCnpj"].ToString());
             Assert.Equal("SP", sent["state"].ToString());
             Assert.Empty(Device.TakeErrors());
+
+            // A person type changed on going back: the client search offers clients of the new one.
+            app.Seed("{\"api/v2/customer\": [{\"name\": \"Padaria Sol Ltda\", \"cpfCnpj\": \"11222333000181\", \"personType\": \"JURIDICA\"}]}");
+            screen = app.Run("click ctv_credit_bureau_report_close", "click request_button", "click r_create_natural_person_customer", "click bt_credit_bureau_report_advance", "back",
+                "click r_create_legal_person_customer", "click bt_credit_bureau_report_advance", "click r_customer_already_registered", "click s_customer_search", "type fl_credit_bureau_report_request_step_host Padaria Sol Ltda");
+            Assert.Contains("name TextView \"Padaria Sol Ltda\"", screen);
         }
     }
 }
