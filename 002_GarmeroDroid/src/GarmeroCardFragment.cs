@@ -49,6 +49,7 @@ namespace Garmero.Droid
         /// </summary>
         private bool mHasMore = true;
         private bool mIsBusy;
+        private int mFetchVersion;
 
         // Variaveis para captar se tem algum cartao que esperando aprovacao
         private GarmeroCardModel _pendingAccountApprovalCard;
@@ -143,6 +144,9 @@ namespace Garmero.Droid
         private async Task ResetAndFetch()
         {
             mHasMore = true;
+            // A newer load supersedes a page request still in flight.
+            mFetchVersion++;
+            mIsBusy = false;
             mGarmeroCardListView.Clear();
             mLoadingLayout.StartLoading();
             
@@ -156,6 +160,7 @@ namespace Garmero.Droid
                 return;
 
             mIsBusy = true;
+            var version = mFetchVersion;
 
             // Pages after the first show only the small progress bar, so the cards already shown
             // stay visible.
@@ -168,6 +173,8 @@ namespace Garmero.Droid
             // Global.pageSize cards and later pages ask for 5, so with 12 cards shown the request
             // is offset 12, size 5.
             var response = await ApiGarmeroCardActions.List(mGarmeroCardListView.Count, mGarmeroCardListView.Count == 0 ? Global.pageSize : 5);
+            if (version != mFetchVersion)
+                return;
             // On failure the network error is shown only while the loading layout has not
             // completed a load. A failed later page leaves the shown list as it is.
             if (mLoadingLayout.GetRequestResponseWithoutFinishLoading(response))
