@@ -23,8 +23,8 @@ namespace Garmero.Droid
             base.OnInitialize(view);
             mAddressText = this.FindViewById<CrossEditText>(Resource.Id.addressText);
             mProvinceText = this.FindViewById<CrossEditText>(Resource.Id.provinceText);
-            mAddressNumberText = this.FindViewById<CrossEditText>(2131361957);
-            mComplementText = this.FindViewById<CrossEditText>(2131361949);
+            mAddressNumberText = this.FindViewById<CrossEditText>(Resource.Id.address_number_text);
+            mComplementText = this.FindViewById<CrossEditText>(Resource.Id.address_complement_text);
             mCityText = this.FindViewById<CrossDisplayText>(Resource.Id.cityText);
             mPostalCodeText = this.FindViewById<CrossDisplayText>(Resource.Id.postalCodeText);
             mStateText = this.FindViewById<CrossDisplayText>(Resource.Id.stateText);

@@ -26,22 +26,22 @@ namespace Garmero.Droid
 
         private TextView mTitleText;
 
-        public ExternalOnboardingBankAccountInfoDataStepView(ExternalOnboardingHostActivity activity) : base(activity, 2131558708)
+        public ExternalOnboardingBankAccountInfoDataStepView(ExternalOnboardingHostActivity activity) : base(activity, Resource.Layout.external_onboarding_bank_account_info_data_step)
         {
         }
 
         protected override void OnInitialize(Android.Views.View view)
         {
-            mCpfCnpjText = FindViewById<CrossEditText>(2131362461);
-            mAgencyText = FindViewById<CrossEditText>(2131361969);
-            mAccountText = FindViewById<CrossEditText>(2131361892);
-            mAccountDigitText = FindViewById<CrossEditText>(2131361887);
+            mCpfCnpjText = FindViewById<CrossEditText>(Resource.Id.cpf_cnpj_text);
+            mAgencyText = FindViewById<CrossEditText>(Resource.Id.agency_text);
+            mAccountText = FindViewById<CrossEditText>(Resource.Id.account_text);
+            mAccountDigitText = FindViewById<CrossEditText>(Resource.Id.account_digit_text);
 
-            mCpfCnpjDisplayText = FindViewById<CrossDisplayText>(2131362458);
+            mCpfCnpjDisplayText = FindViewById<CrossDisplayText>(Resource.Id.cpf_cnpj_display_text);
 
-            mResponsibleText = FindViewById<CrossEditText>(2131363823);
+            mResponsibleText = FindViewById<CrossEditText>(Resource.Id.responsible_name_text);
 
-            mTitleText = FindViewById<TextView>(2131364186);
+            mTitleText = FindViewById<TextView>(Resource.Id.title_text);
 
             // Each edit clears that field's error and writes straight into Data.BankAccountInfo,
             // so the model always holds what is on screen.
@@ -287,7 +287,7 @@ namespace Garmero.Droid
             }
             else
             {
-                mCpfCnpjDisplayText.Hint = AndroidString.Get(2131886636);
+                mCpfCnpjDisplayText.Hint = AndroidString.Get(Resource.String.cpf);
                 mCpfCnpjDisplayText.Text = CpfCnpjMaskViewModel.Mask(Data.BankAccountInfo.CpfCnpj);
             }
 
@@ -307,7 +307,7 @@ namespace Garmero.Droid
             else
             {
                 mCpfCnpjText.SetInputType(CrossEditTextInputType.CPF_CNPJ);
-                mCpfCnpjDisplayText.Hint = AndroidString.Get(2131886566);
+                mCpfCnpjDisplayText.Hint = AndroidString.Get(Resource.String.cnpj);
                 mCpfCnpjDisplayText.Text = CpfCnpjMaskViewModel.Mask(Data.BankAccountInfo.CpfCnpj);
             }
 

@@ -13,7 +13,7 @@ namespace Garmero.Droid
     /// </summary>
     public class ExternalOnboardingBankAccountInfoIntroductionStepView : BaseExternalOnboardingStepView
     {
-        public ExternalOnboardingBankAccountInfoIntroductionStepView(ExternalOnboardingHostActivity activity) : base(activity, 2131558709)
+        public ExternalOnboardingBankAccountInfoIntroductionStepView(ExternalOnboardingHostActivity activity) : base(activity, Resource.Layout.external_onboarding_bank_account_info_introduction_step)
         {
         }
 
@@ -29,7 +29,7 @@ namespace Garmero.Droid
 
             if (!success)
             {
-                GarmeroSnackbar.Build((Activity)Activity).WithText(2131888489).Show();
+                GarmeroSnackbar.Build((Activity)Activity).WithText(Resource.String.unexpected_error_try_again).Show();
                 MobileAlertManager.Alert($"{nameof(ExternalOnboardingBankAccountInfoIntroductionStepView)}.Procced", "Não foi possível recuperar as contas bancárias.");
             }
 

@@ -10,13 +10,13 @@ namespace Garmero.Droid
     {
         private CrossEditText mBankText;
 
-        public ExternalOnboardingBankAccountInfoSelectBankStepView(ExternalOnboardingHostActivity activity) : base(activity, 2131558711)
+        public ExternalOnboardingBankAccountInfoSelectBankStepView(ExternalOnboardingHostActivity activity) : base(activity, Resource.Layout.external_onboarding_bank_account_info_select_bank_step)
         {
         }
 
         protected override void OnInitialize(Android.Views.View view)
         {
-            mBankText = FindViewById<CrossEditText>(2131362091);
+            mBankText = FindViewById<CrossEditText>(Resource.Id.bank_text);
             mBankText.OnClick = () =>
             {
                 ExternalOnboardingBankSelectActivity.Start(bankModel =>

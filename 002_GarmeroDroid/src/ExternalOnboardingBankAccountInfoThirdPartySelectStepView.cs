@@ -18,15 +18,15 @@ namespace Garmero.Droid
         private CrossRadioButton mThirdPartyAccountRadio;
         private CrossRadioGroup mCrossRadioGroup;
 
-        public ExternalOnboardingBankAccountInfoThirdPartySelectStepView(ExternalOnboardingHostActivity activity) : base(activity, 2131558712)
+        public ExternalOnboardingBankAccountInfoThirdPartySelectStepView(ExternalOnboardingHostActivity activity) : base(activity, Resource.Layout.external_onboarding_bank_account_info_type_step)
         {
         }
 
         protected override void OnInitialize(Android.Views.View view)
         {
-            mCrossRadioGroup = FindViewById<CrossRadioGroup>(2131362480);
-            mNotThirdPartyAccountRadio = FindViewById<CrossRadioButton>(2131362451);
-            mThirdPartyAccountRadio = FindViewById<CrossRadioButton>(2131363687);
+            mCrossRadioGroup = FindViewById<CrossRadioGroup>(Resource.Id.cross_radio_group);
+            mNotThirdPartyAccountRadio = FindViewById<CrossRadioButton>(Resource.Id.corrente_radio);
+            mThirdPartyAccountRadio = FindViewById<CrossRadioButton>(Resource.Id.poupanca_radio);
             mCrossRadioGroup.OnRadioSelected = (radioButton) =>
             {
                 OnDataChanged();

@@ -22,9 +22,9 @@ namespace Garmero.Droid
         #region Funções Públicas
         protected override void OnInitialize(View view)
         {
-            mCrossRadioGroup = this.FindViewById<CrossRadioGroup>(2131362480);
+            mCrossRadioGroup = this.FindViewById<CrossRadioGroup>(Resource.Id.cross_radio_group);
             mCorrenteRadio = this.FindViewById<CrossRadioButton>(Resource.Id.correntRadio);
-            mPoupancaRadio = this.FindViewById<CrossRadioButton>(2131363687);
+            mPoupancaRadio = this.FindViewById<CrossRadioButton>(Resource.Id.poupanca_radio);
             // Any radio other than the checking one is stored as savings, so a new option added to
             // this group would also be saved as savings.
             mCrossRadioGroup.OnRadioSelected = (CrossRadioButton radioButton) =>

@@ -22,7 +22,7 @@ namespace Garmero.Droid
         #region Funções Públicas
         protected override void OnInitialize(View view)
         {
-            mCrossRadioGroup = this.FindViewById<CrossRadioGroup>(2131362480);
+            mCrossRadioGroup = this.FindViewById<CrossRadioGroup>(Resource.Id.cross_radio_group);
             mCnhRadio = this.FindViewById<CrossRadioButton>(Resource.Id.cnhRadio);
             mRgRadio = this.FindViewById<CrossRadioButton>(Resource.Id.rgRadio);
             // Any radio other than the CNH one stores RG.

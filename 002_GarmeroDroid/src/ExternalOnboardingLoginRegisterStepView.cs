@@ -24,13 +24,13 @@ namespace Garmero.Droid
         #region Funções Públicas
         protected override void OnInitialize(View view)
         {
-            mHorizontalDots = this.FindViewById<HorizontalDots>(2131362957);
+            mHorizontalDots = this.FindViewById<HorizontalDots>(Resource.Id.horizontal_dots);
             mHorizontalDots.OnIndexSelected = (int position) =>
             {
                 mViewPager.SetCurrentItem(position, true);
             };
 
-            mViewPager = this.FindViewById<CustomViewPager>(2131364307);
+            mViewPager = this.FindViewById<CustomViewPager>(Resource.Id.view_pager);
             mViewPager.PageSelected += (_, args) => 
             {
                 SetImageView(args.Position);

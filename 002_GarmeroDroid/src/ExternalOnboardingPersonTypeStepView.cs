@@ -38,8 +38,8 @@ namespace Garmero.Droid
             SetBackgroundLayoutHeight(mFisicaView);
             SetBackgroundLayoutHeight(mJuridicaView);
 
-            FillView(mFisicaView, "Com o meu CPF", "Para pessoas físicas", 2131231012);
-            FillView(mJuridicaView, "Com o meu CNPJ", "Para MEIs e empresas de todos os portes", 2131231014);
+            FillView(mFisicaView, "Com o meu CPF", "Para pessoas físicas", Resource.Drawable.drw_icon_external_onboarding_fisica);
+            FillView(mJuridicaView, "Com o meu CNPJ", "Para MEIs e empresas de todos os portes", Resource.Drawable.drw_icon_external_onboarding_juridica);
         }
 
         private void FillView(View view, string title, string description, int imageId)

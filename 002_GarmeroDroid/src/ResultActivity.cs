@@ -9,10 +9,7 @@ namespace Garmero.Droid
     [Activity(Theme = "@style/Theme.AppCompat.Translucent")]
     public class ResultActivity : BaseCompatActivity
     {
-        /// <summary>
-        /// Unnamed layout resource id; it must match the generated resource table.
-        /// </summary>
-        protected override int LayoutResource => 2131558706;
+        protected override int LayoutResource => Resource.Layout.empty_layout;
 
         /// <summary>
         /// Finishes itself first, then hands the result to the callback; this screen exists only to

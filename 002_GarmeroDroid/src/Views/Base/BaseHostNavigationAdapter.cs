@@ -58,14 +58,14 @@ namespace Garmero.Droid.Views.Base
             if (index > CurrentIndex)
             {
                 // This pair is used when the index grows, and the other pair otherwise.
-                enterTransitionAnimation = 2130771985;
-                exitTransitionAnimation = 2130771989;
+                enterTransitionAnimation = Resource.Animation.slide_in_from_right;
+                exitTransitionAnimation = Resource.Animation.slide_out_to_left;
                 mNavigationStack.Push(index);
             }
             else
             {
-                enterTransitionAnimation = 2130771990;
-                exitTransitionAnimation = 2130771982;
+                enterTransitionAnimation = Resource.Animation.slide_in_from_left;
+                exitTransitionAnimation = Resource.Animation.slide_out_to_right;
             }
 
             CurrentIndex = index;
