@@ -87,7 +87,7 @@ namespace Garmero.Droid
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            if (requestCode == 447)
+            if (requestCode == AnticipationContractOverviewActivity.REQUEST_CODE)
                 FinishExecution();
         }
 

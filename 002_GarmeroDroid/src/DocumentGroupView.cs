@@ -63,8 +63,8 @@ namespace Garmero.Droid
             var bundle = BundleUtils.CreateModel(documentModel);
             var intent = new Intent(mActivity, typeof(DocumentGroupDetailActivity));
             intent.PutExtras(bundle);
-            // Request code 57 identifies this result in the activity's OnActivityResult.
-            mActivity.StartActivityForResult(intent, 57);
+            // The request code identifies this result in the activity's OnActivityResult.
+            mActivity.StartActivityForResult(intent, DocumentGroupDetailActivity.REQUEST_CODE);
         }
     }
 }

@@ -64,8 +64,8 @@ namespace Garmero.Droid
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            // Only results from request code 324 are handled here; all others are ignored.
-            if (requestCode != 324)
+            // Only results from the PIN definition step are handled here; all others are ignored.
+            if (requestCode != GarmeroCardPinDefinitionActivity.REQUEST_CODE)
                 return;
 
             // Success or a blocked device closes this step and passes the same result back to the

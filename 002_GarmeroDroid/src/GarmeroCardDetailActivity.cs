@@ -190,7 +190,7 @@ namespace Garmero.Droid
                     requestMessage = "Cartão bloqueado com sucesso";
                     break;
 
-                case 325:
+                case GarmeroCardUnblockRequestActivity.REQUEST_CODE:
                     requestMessage = "Cartão desbloqueado com sucesso.";
                     break;
 
@@ -203,7 +203,7 @@ namespace Garmero.Droid
                     break;
 
                 // This code shows no message; the statement is redrawn with the card below.
-                case 885:
+                case GarmeroCardStatementDetailActivity.REQUEST_CODE:
                     break;
             }
 

@@ -386,16 +386,16 @@ namespace Garmero.Droid
                 // Any Ok result reloads the list from the start.
                 GarmeroMainThread.InvokeOnMainThreadAsync(ResetAndFetch);
 
-                // Only these request codes get a snackbar. 564 also needs a returned card model;
-                // without one it shows nothing.
+                // Only these request codes get a snackbar. The card detail one also needs a returned card
+                // model; without one it shows nothing.
                 var snackbarText = string.Empty;
-                if (requestCode == 147)
+                if (requestCode == GarmeroCardRequestTypeSelectActivity.REQUEST_CODE)
                     snackbarText = "Cartão solicitado com sucesso. Em até 15 dias ele será entregue no endereço informado.";
-                if (requestCode == 564 && data != null && IntentUtils.HasModel(data))
+                if (requestCode == GarmeroCardDetailActivity.REQUEST_CODE && data != null && IntentUtils.HasModel(data))
                     snackbarText = "Cartão " + IntentUtils.GetModel<GarmeroCardModel>(data).GetName() + " removido com sucesso.";
                 if (requestCode == 874)
                     snackbarText = "Cartão ativado com sucesso.";
-                if (requestCode == 325)
+                if (requestCode == GarmeroCardUnblockRequestActivity.REQUEST_CODE)
                     snackbarText = "Cartão desbloqueado com sucesso.";
 
                 if (!string.IsNullOrEmpty(snackbarText))

@@ -33,8 +33,8 @@ namespace Garmero.Droid
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            // Only results carrying request code 359 are handled; all others are ignored.
-            if (requestCode != 359)
+            // Only results from the authorization screen are handled; all others are ignored.
+            if (requestCode != GarmeroCardCriticalActionAuthorizationActivity.REQUEST_CODE)
                 return;
 
             // A blocked device also closes this screen, passing the result and data on so the
