@@ -37,7 +37,7 @@ namespace Garmero.Droid
         {
             PreventCornerOverlap = false;
             CardElevation = PixelConvert.DpToPx(6);
-            Radius = PixelConvert.DpToPx(10);
+            Radius = PixelConvert.DpToPx(DEFAULT_RADIO_IN_DP);
 
             LayoutChange += OnLayoutChange;
             Post(() =>
