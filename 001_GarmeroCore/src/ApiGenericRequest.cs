@@ -138,7 +138,7 @@ namespace Garmero.Core
             this.ParseRequestResponse<T>();
             // Slots are not cleared before a call, so after a failure this returns null or a value
             // left by an earlier call on this instance.
-            return (T)((object)ResponsePost);
+            return (T)ResponsePost;
         }
 
         public async Task Post(JsonObject jsonObject)
@@ -156,7 +156,7 @@ namespace Garmero.Core
             RequestMethod = RequestMethod.POST;
             await GarmeroRequest.Execute(jsonObject);
             this.ParseRequestResponse<T>();
-            return (T)((object)ResponsePost);
+            return (T)ResponsePost;
         }
 
         public async Task<T> Post<T>(Dictionary<string, object> parameters)
@@ -167,7 +167,7 @@ namespace Garmero.Core
             GarmeroRequest.ContentType = "application/x-www-form-urlencoded";
             await GarmeroRequest.Execute(RequestMethod.POST, parameters);
             this.ParseRequestResponse<T>();
-            return (T)((object)ResponsePost);
+            return (T)ResponsePost;
         }
 
         public async Task<T> Post<T>(Dictionary<string, RequestTypeAndValue> dic)
@@ -192,7 +192,7 @@ namespace Garmero.Core
 
              await GarmeroRequest.Execute(normalValues, files);
             this.ParseRequestResponse<T>();
-            return (T)((object)ResponsePost);
+            return (T)ResponsePost;
         }
 
         public async Task Get()
@@ -214,7 +214,7 @@ namespace Garmero.Core
             RequestMethod = RequestMethod.GET;
             await GarmeroRequest.Execute(RequestMethod.GET);
             this.ParseRequestResponse<T>();
-            return (T)((object)ResponseGet);
+            return (T)ResponseGet;
         }
 
         public async Task Get(Dictionary<string, object> parameters)
@@ -228,7 +228,7 @@ namespace Garmero.Core
             RequestMethod = RequestMethod.GET;
             await GarmeroRequest.Execute(RequestMethod.GET, parameters);
             this.ParseRequestResponse<T>();
-            return (T)((object)ResponseGet);
+            return (T)ResponseGet;
         }
 
         public async Task<DeleteModel> Delete(long id)
@@ -263,7 +263,7 @@ namespace Garmero.Core
             RequestMethod = RequestMethod.GENERIC_DELETE;
             await GarmeroRequest.Execute(RequestMethod.DELETE, dic);
             this.ParseRequestResponse<T>();
-            return (T)((object)ResponseGenericDelete);
+            return (T)ResponseGenericDelete;
         }
 
         public async Task<T> Delete<T>()
@@ -271,7 +271,7 @@ namespace Garmero.Core
             RequestMethod = RequestMethod.GENERIC_DELETE;
             await GarmeroRequest.Execute(RequestMethod.DELETE);
             this.ParseRequestResponse<T>();
-            return (T)((object)ResponseGenericDelete);
+            return (T)ResponseGenericDelete;
         }
 
         public async Task<ObjectListModel<T>> List<T>()

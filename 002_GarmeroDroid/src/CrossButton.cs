@@ -61,11 +61,11 @@ namespace Garmero.Droid
 
             if (array.IsNotNull())
             {
-                var style = TypedArrayUtils.GetEnum(array, (int) Resource.Styleable.CrossButton_crossStyle, CrossButtonStyle.WHITE);
+                var style = TypedArrayUtils.GetEnum(array, Resource.Styleable.CrossButton_crossStyle, CrossButtonStyle.WHITE);
                 // Text color defaults to black when the attribute is absent; the blue styles then
                 // override it.
-                var color = array.GetColor((int) Resource.Styleable.CrossButton_android_textColor, (int) Color.Black);
-                var title = array.GetText((int) Resource.Styleable.CrossButton_android_title);
+                var color = array.GetColor(Resource.Styleable.CrossButton_android_textColor, (int) Color.Black);
+                var title = array.GetText(Resource.Styleable.CrossButton_android_title);
                 mTextView.Text = title;
                 mTextView.SetTextColor(color);
                 SetStyle(style);

@@ -84,16 +84,16 @@ namespace Garmero.Droid
 
             var array = context.ObtainStyledAttributes(attrs, Resource.Styleable.DateTextView, 0, 0);
 
-            mTextInputLayout.PlaceholderText = TypedArrayUtils.GetString(array, (int) Resource.Styleable.DateTextView_placeholderText, string.Empty);
+            mTextInputLayout.PlaceholderText = TypedArrayUtils.GetString(array, Resource.Styleable.DateTextView_placeholderText, string.Empty);
 
-            var hint = TypedArrayUtils.GetString(array, (int) Resource.Styleable.DateTextView_hint, string.Empty);
+            var hint = TypedArrayUtils.GetString(array, Resource.Styleable.DateTextView_hint, string.Empty);
 
             if (!string.IsNullOrEmpty(hint))
                 SetHint(hint);
 
-            var color = array.GetColor((int) Resource.Styleable.DateTextView_android_textColor, 0);
-            var textSize = array.GetDimension((int) Resource.Styleable.DateTextView_android_textSize, 0);
-            var customFont = array.GetString((int) Resource.Styleable.DateTextView_customFont);
+            var color = array.GetColor(Resource.Styleable.DateTextView_android_textColor, 0);
+            var textSize = array.GetDimension(Resource.Styleable.DateTextView_android_textSize, 0);
+            var customFont = array.GetString(Resource.Styleable.DateTextView_customFont);
 
             EditText = view.FindViewById<EditText>(Resource.Id.Date);
             EditText.ContentDescription = mTextInputLayout.Hint;

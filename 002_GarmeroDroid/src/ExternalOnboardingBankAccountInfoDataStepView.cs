@@ -158,7 +158,7 @@ namespace Garmero.Droid
 
             if (!response.ResponseRequest)
             {
-                GarmeroSnackbar.Show((Activity)Activity, response);
+                GarmeroSnackbar.Show(Activity, response);
             }
 
             return response.ResponseRequest;

@@ -29,7 +29,7 @@ namespace Garmero.Droid
 
             if (!success)
             {
-                GarmeroSnackbar.Build((Activity)Activity).WithText(Resource.String.unexpected_error_try_again).Show();
+                GarmeroSnackbar.Build(Activity).WithText(Resource.String.unexpected_error_try_again).Show();
                 MobileAlertManager.Alert($"{nameof(ExternalOnboardingBankAccountInfoIntroductionStepView)}.Procced", "Não foi possível recuperar as contas bancárias.");
             }
 

@@ -49,17 +49,17 @@ namespace Garmero.Droid
 
             if (array != null)
             {
-                var style = TypedArrayUtils.GetEnum(array, (int) Resource.Styleable.GarmeroButton_button_style, GarmeroButtonStyle.PINK);
+                var style = TypedArrayUtils.GetEnum(array, Resource.Styleable.GarmeroButton_button_style, GarmeroButtonStyle.PINK);
                 // The style sets its own text color, so an explicit android:textColor is applied
                 // after it to take precedence.
                 SetGarmeroStyle(style);
 
-                var textColor = TypedArrayUtils.GetColor(array, (int) Resource.Styleable.GarmeroButton_android_textColor);
+                var textColor = TypedArrayUtils.GetColor(array, Resource.Styleable.GarmeroButton_android_textColor);
 
                 if (textColor.HasValue)
                     SetTextColor(textColor.Value);
 
-                var icon = TypedArrayUtils.GetDrawableCompat(array, (int) Resource.Styleable.GarmeroButton_drawableStart);
+                var icon = TypedArrayUtils.GetDrawableCompat(array, Resource.Styleable.GarmeroButton_drawableStart);
 
                 if (icon != null)
                     SetCompoundDrawablesWithIntrinsicBounds(icon, null, null, null);
