@@ -10,9 +10,7 @@ namespace Garmero.Core
             {
                 try
                 {
-                    CultureInfo info = new CultureInfo("pt-BR");
-
-                    return info;
+                    return new CultureInfo("pt-BR");
                 }
                 catch
                 {

@@ -270,9 +270,7 @@ namespace Garmero.Core
 				{
 					try
 					{
-						T obj = json.ToObject<T>();
-
-						return obj;
+						return json.ToObject<T>();
 					}
 					catch (Exception ex)
 					{

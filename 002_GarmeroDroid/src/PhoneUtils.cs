@@ -22,8 +22,7 @@ namespace Garmero.Droid
         public string GetDeviceModelWithDetails()
         {
             // Model and version are joined with no separator.
-            var phoneDescription = Phone.Model + Phone.Version;
-            return phoneDescription;
+            return Phone.Model + Phone.Version;
         }
     }
 }

@@ -23,9 +23,7 @@ namespace Garmero.Droid.Managers.Medias.Pickers
 
         public static async Task<List<string>> PickMany()
         {
-            var buffer = await OpenGallery(true);
-
-            return buffer;
+            return await OpenGallery(true);
         }
 
         public static async Task<string> OpenCamera()
