@@ -28,7 +28,7 @@ namespace Garmero.Core
 			ValueWatcher<T> watcher = CreateInstance<T>(func);
 			watcher.Watch(delay);
 
-			return await watcher.WaitValueChange(); ;
+			return await watcher.WaitValueChange();
 		}
 	}
 }
