@@ -42,8 +42,8 @@ namespace Garmero.Droid
             if (CriticalActionType == CriticalActionType.GARMERO_CARD_CHANGE_PIN) return IntentUtils.GetModel<GarmeroCardPinChangeRequestModel>(Intent);
             if (CriticalActionType == CriticalActionType.GARMERO_CARD_BLOCK) return IntentUtils.GetModel<SynchronousCriticalAction>(Intent);
             if (CriticalActionType == CriticalActionType.GARMERO_CARD_DELETE) return IntentUtils.GetModel<SynchronousCriticalAction>(Intent);
-            // Mended: the unblock screen stores a SynchronousCriticalAction too (the service requests and
-            // validates GARMERO_CARD_UNBLOCK); without this line the code request failed on a null model.
+            // The unblock screen stores a SynchronousCriticalAction too (the service requests and
+            // validates GARMERO_CARD_UNBLOCK); without this line the code request would fail on a null model.
             if (CriticalActionType == CriticalActionType.GARMERO_CARD_UNBLOCK) return IntentUtils.GetModel<SynchronousCriticalAction>(Intent);
 
             return null;

@@ -19,7 +19,7 @@ namespace Garmero.Droid
             if (paymentModel == null)
                 PaymentDunningRequestPaymentSelectionActivity.Start(activity);
             else
-                // DUNNING is no member of the first commit's PaymentDunningType: the credit bureau, the one type the request
+                // PaymentDunningType has no DUNNING member: the credit bureau, the one type the request
                 // steps handle (PaymentDunningService).
                 PaymentDunningRequestSelectedPaymentViewActivity.Start(activity, new PaymentAvailableForDunningModel(paymentModel), PaymentDunningType.CREDIT_BUREAU);
 
