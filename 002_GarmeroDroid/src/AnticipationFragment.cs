@@ -410,9 +410,9 @@ namespace Garmero.Droid
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            // 954 is the request code this handler answers to; other results pass through with
-            // only the base handling.
-            if (resultCode == Android.App.Result.Ok && requestCode == 954)
+            // The filter screen's request code is the one this handler answers to; other results
+            // pass through with only the base handling.
+            if (resultCode == Android.App.Result.Ok && requestCode == BatchAnticipationFilterActivity.REQUEST_CODE)
             {
                 // The result must hold a BatchAnticipationResultModel, since its flags are read
                 // without a null check.

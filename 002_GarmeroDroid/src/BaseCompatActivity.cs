@@ -734,7 +734,7 @@ namespace Garmero.Droid
                 }
 
                 // This request code is the one routed to OnLocationRequestResult.
-                if (requestCode == 5482)
+                if (requestCode == LocationUtils.LOCATION_REQUEST_CODE)
                 {
                     OnLocationRequestResult(resultCode == Result.Ok);
                 }

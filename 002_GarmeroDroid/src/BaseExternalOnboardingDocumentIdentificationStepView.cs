@@ -42,7 +42,7 @@ namespace Garmero.Droid
 
         private bool IsSelfieDocument => DocumentType == Core.DocumentType.IDENTIFICATION_SELFIE;
 
-        protected BaseExternalOnboardingDocumentIdentificationStepView(ExternalOnboardingHostActivity activity) : base(activity, 2131559078)
+        protected BaseExternalOnboardingDocumentIdentificationStepView(ExternalOnboardingHostActivity activity) : base(activity, Resource.Layout.simple_camera_layout)
         {
         }
 
@@ -102,7 +102,7 @@ namespace Garmero.Droid
                     mOverlayView.SetToCaptureState();
                     // CommitAllowingStateLoss lets the transaction run even if the activity state
                     // has already been saved, at the cost of the transaction possibly being lost.
-                    Activity.SupportFragmentManager.BeginTransaction().Add(2131362428, mCameraViewFragment, nameof(CameraViewFragment)).CommitAllowingStateLoss();
+                    Activity.SupportFragmentManager.BeginTransaction().Add(Resource.Id.container, mCameraViewFragment, nameof(CameraViewFragment)).CommitAllowingStateLoss();
                 }
                 catch (Exception e)
                 {
@@ -301,7 +301,7 @@ namespace Garmero.Droid
         {
             mOverlayView.SetToCaptureState();
 
-            MaterialDialogManager.Create(Activity, 2131888489);
+            MaterialDialogManager.Create(Activity, Resource.String.unexpected_error_try_again);
 
             MobileAlertManager.Alert(e, $"BaseExternalOnboardingDocumentIdentification.{nameof(OnCaptureError)}");
         }
@@ -341,7 +341,7 @@ namespace Garmero.Droid
 
             var materialDialog = MaterialDialogManager.Create(Activity, documentType, message);
             materialDialog.SetCancelable(false);
-            materialDialog.SetPositiveButton(2131887705, () => { taskCompletionSource.SetResult(true); });
+            materialDialog.SetPositiveButton(Resource.String.ok_got_it, () => { taskCompletionSource.SetResult(true); });
             await taskCompletionSource.Task;
 
             if (await CrossMedia.Current.Initialize())

@@ -109,7 +109,7 @@ namespace Garmero.Droid
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            if (requestCode == 841 && resultCode == Result.Ok)
+            if (requestCode == BatchAnticipationDocumentRequestActivity.REQUEST_CODE && resultCode == Result.Ok)
             {
                 var batchAnticipationSearchResultItemModel = data.GetModel<BatchAnticipationSearchResultItemModel>();
                 mBoletoItems.Replace(mCurrentItem, batchAnticipationSearchResultItemModel);
