@@ -32,8 +32,7 @@ namespace Garmero.Core
         {
             var encryptedBytes = Convert.FromBase64String(value);
             var decryptedBytes = mRsa.Decrypt(encryptedBytes, false);
-            var decrypted = Encoding.UTF8.GetString(decryptedBytes);
-            return decrypted;
+            return Encoding.UTF8.GetString(decryptedBytes);
         }
 
         /// <summary>
@@ -44,8 +43,7 @@ namespace Garmero.Core
         {
             var bytesToEncrypt = Encoding.UTF8.GetBytes(value);
             var encryptedBytes = mRsa.Encrypt(bytesToEncrypt, false);
-            var encryptedValue = Convert.ToBase64String(encryptedBytes);
-            return encryptedValue;
+            return Convert.ToBase64String(encryptedBytes);
         }
 
         public void Dispose()

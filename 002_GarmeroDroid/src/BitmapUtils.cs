@@ -253,8 +253,7 @@ namespace Garmero.Droid
                 }
 
                 var config = Bitmap.Config.Rgb565;
-                var result = Bitmap.CreateBitmap(pix, width, height, config);
-                return result;
+                return Bitmap.CreateBitmap(pix, width, height, config);
             }
             catch
             {
@@ -497,8 +496,7 @@ namespace Garmero.Droid
         public static Bitmap DecodeBase64(string base64Image)
         {
             var imageBytes = Android.Util.Base64.Decode(base64Image, Android.Util.Base64Flags.Default);
-            Bitmap bitmapImage = BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length);
-            return bitmapImage;
+            return BitmapFactory.DecodeByteArray(imageBytes, 0, imageBytes.Length);
         }
 
         /// <summary>

@@ -28,8 +28,7 @@ namespace Garmero.Droid
 
         public static GarmeroCardAcessoExtractGroup Create(Context context, List<GarmeroCardAcessoExtractModel> extractGroup, bool isLastItem)
             {
-            var view = new GarmeroCardAcessoExtractGroup(context, extractGroup, isLastItem);
-            return view;
+            return new GarmeroCardAcessoExtractGroup(context, extractGroup, isLastItem);
             }
 
         public GarmeroCardAcessoExtractGroup(Context context, List<GarmeroCardAcessoExtractModel> extractGroup, bool isLastGroup) : base(context)

@@ -82,9 +82,9 @@ namespace Garmero.Droid
                 
                 PaymentDunningTracker.OnPaymentSelected(mSelectedPayment);
                 
-                // Every request started from this screen uses one dunning type: the first commit's PaymentDunningType has no
-                // receivables-anticipation member; the credit bureau, the one type the request steps
-                // handle (PaymentDunningService).
+                // Every request started from this screen uses one dunning type: PaymentDunningType has
+                // no receivables-anticipation member, so it is the credit bureau, the one type the
+                // request steps handle (PaymentDunningService).
                 PaymentDunningRequestSelectedPaymentViewActivity.Start(this, mSelectedPayment, PaymentDunningType.CREDIT_BUREAU);
             };
             

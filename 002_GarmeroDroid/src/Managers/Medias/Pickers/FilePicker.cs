@@ -21,9 +21,7 @@ namespace Garmero.Droid.Managers.Medias.Pickers
 
         public static async Task<List<string>> PickMany()
         {
-            var buffer = await OpenFileManager(true);
-
-            return buffer;
+            return await OpenFileManager(true);
         }
 
         private static async Task<List<string>> OpenFileManager(bool multipleFiles) 
