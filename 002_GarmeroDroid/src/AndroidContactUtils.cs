@@ -121,13 +121,13 @@ namespace Garmero.Droid
                 string cep = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredPostal.Postcode));
                 string street = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredPostal.Street));
                 string city = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredPostal.City));
-                string neighborhood = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredPostal.Region));
-                string state = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredPostal.Neighborhood));
-                string number = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredPostal.Country));
+                string state = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredPostal.Region));
+                string neighborhood = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredPostal.Neighborhood));
+                string country = cursor.GetString(cursor.GetColumnIndex(ContactsContract.CommonDataKinds.StructuredPostal.Country));
 
                 // The postcode is reduced to digits before storing; the other fields are kept as
                 // returned.
-                addresses.Add(new ContactAddressModel(street, StringUtils.RemoveAllExceptNumbers(cep), number, neighborhood, city, state));
+                addresses.Add(new ContactAddressModel(street, StringUtils.RemoveAllExceptNumbers(cep), country, state, city, neighborhood));
             }
             cursor.Close();
 
