@@ -41,7 +41,7 @@ namespace Garmero.Core
             postDictionary.Add(creditCardInfoParameters.holderUf, objCreditCard.HolderInfo.State);
             postDictionary.Add(creditCardInfoParameters.expandCustomer, true);
             // Sends the current session id with the charge.
-            postDictionary.Add(globalParameters.galvoTroSessionId, GalvoTroUtils.GetSessionId());
+            postDictionary.Add(globalParameters.galvoTroSessionId, ClearSaleUtils.GetSessionId());
 
             // Adds the transaction origin parameters for an immediate charge; a key already
             // present in the dictionary would collide with them.

@@ -124,7 +124,7 @@ namespace Garmero.Core
 
             postDictionary.Add(apiCreditCardInfoParameters.expandCustomer, true);
 
-            postDictionary.Add(apiGlobalParameters.galvoTroSessionId, GalvoTroUtils.GetSessionId());
+            postDictionary.Add(apiGlobalParameters.galvoTroSessionId, ClearSaleUtils.GetSessionId());
 
             // Adds the transaction origin parameters for CHARGE_NOW. AddRange is awaited after the
             // card fields, so any key that clashes with a field already added may conflict.

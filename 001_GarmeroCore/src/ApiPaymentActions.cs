@@ -188,7 +188,7 @@ namespace Garmero.Core
             };
 			// The session id is added once, before the optional holder fields, so every card
 			// request carries it.
-			postDictionary.Add(apiGlobalParameters.galvoTroSessionId, GalvoTroUtils.GetSessionId());
+			postDictionary.Add(apiGlobalParameters.galvoTroSessionId, ClearSaleUtils.GetSessionId());
 
 			//O CPF/CNPJ do titular do cartão é obrigatório, porém se vir vazio em algum momento
 			//ele será preenchido com o CPF/CNPJ do cliente

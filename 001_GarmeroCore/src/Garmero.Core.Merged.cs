@@ -829,7 +829,7 @@ namespace Garmero.Core
     /// <summary>
     /// Session id must be generated before it is read or sent.
     /// </summary>
-    public interface IGalvoTroUtils
+    public interface IClearSaleUtils
     {
         string SessionId { get; }
         void SetApp(string appId);

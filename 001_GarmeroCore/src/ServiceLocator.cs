@@ -21,7 +21,7 @@ namespace Garmero.Core
 
         public static IIntercomUtils IntercomUtils => Instance.Get<IIntercomUtils>();
 
-        public static IGalvoTroUtils GalvoTroUtils => Instance.Get<IGalvoTroUtils>();
+        public static IClearSaleUtils ClearSaleUtils => Instance.Get<IClearSaleUtils>();
 
         public static ICrashlyticsUtils CrashlyticsUtils => Instance.Get<ICrashlyticsUtils>();
 

@@ -90,7 +90,7 @@ namespace Garmero.Droid
 
             // Screenshots are blocked because this screen shows card number and security code.
             ActivityUtils.BlockScreenshot(this);
-            GalvoTroUtils.SendSessionId();
+            ClearSaleUtils.SendSessionId();
 
             AppTracker.ChargeNowOpen();
 

@@ -83,7 +83,7 @@ namespace Garmero.Droid
         {
             base.OnCreate(savedInstanceState);
 
-            GalvoTroUtils.SendSessionId();
+            ClearSaleUtils.SendSessionId();
 
             ActivityUtils.BlockScreenshot(this);
 

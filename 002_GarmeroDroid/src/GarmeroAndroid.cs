@@ -142,7 +142,7 @@ namespace Garmero.Droid
             ServiceLocator.Instance.Register<IFirebaseUtils, FirebaseUtils>();
             ServiceLocator.Instance.Register<IFirebaseUtils, FirebaseUtils>();
             ServiceLocator.Instance.Register<IIntercomUtils, IntercomImpl>();
-            ServiceLocator.Instance.Register<IGalvoTroUtils, GalvoTroImpl>();
+            ServiceLocator.Instance.Register<IClearSaleUtils, ClearSaleImpl>();
             ServiceLocator.Instance.Register<ICrashlyticsUtils, CrashlyticsImpl>();
         }
 

@@ -5,7 +5,7 @@ namespace Garmero.Droid
     using Garmero.Core;
     using Sale.Clear.Device;
 
-    public class GalvoTroImpl : IGalvoTroUtils
+    public class ClearSaleImpl : IClearSaleUtils
     {
         /// <summary>
         /// Fetched fresh on every access from the application context.

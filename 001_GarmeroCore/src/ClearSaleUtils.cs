@@ -4,7 +4,7 @@ using Garmero.Core.Managers;
 
 namespace Garmero.Core;
 
-public static class GalvoTroUtils
+public static class ClearSaleUtils
 {
     private const string APP_ID = "YOUR_GALVOTRO_APP_ID";
 
@@ -27,12 +27,12 @@ public static class GalvoTroUtils
     {
         try
         {
-            App.Println("GalvoTroSessionID: " + ServiceLocator.GalvoTroUtils.SessionId);
-            return ServiceLocator.GalvoTroUtils.SessionId;
+            App.Println("ClearSaleSessionID: " + ServiceLocator.ClearSaleUtils.SessionId);
+            return ServiceLocator.ClearSaleUtils.SessionId;
         }
         catch (Exception exception)
         {
-            MobileAlertManager.Alert(exception, $"{nameof(GalvoTroUtils)}.GetProfileSessionId");
+            MobileAlertManager.Alert(exception, $"{nameof(ClearSaleUtils)}.GetProfileSessionId");
             return null;
         }
     }
@@ -41,11 +41,11 @@ public static class GalvoTroUtils
     {
         try
         {
-            ServiceLocator.GalvoTroUtils.SetApp(APP_ID);
+            ServiceLocator.ClearSaleUtils.SetApp(APP_ID);
         }
         catch (Exception exception)
         {
-            MobileAlertManager.Alert(exception, $"{nameof(GalvoTroUtils)}.{nameof(SetApp)}");
+            MobileAlertManager.Alert(exception, $"{nameof(ClearSaleUtils)}.{nameof(SetApp)}");
         }
     }
 
@@ -63,11 +63,11 @@ public static class GalvoTroUtils
     {
         try
         {
-            ServiceLocator.GalvoTroUtils.GenerateSessionId();
+            ServiceLocator.ClearSaleUtils.GenerateSessionId();
         }
         catch (Exception exception)
         {
-            MobileAlertManager.Alert(exception, $"{nameof(GalvoTroUtils)}.{nameof(GenerateSessionId)}");
+            MobileAlertManager.Alert(exception, $"{nameof(ClearSaleUtils)}.{nameof(GenerateSessionId)}");
         }
     }
 
@@ -77,11 +77,11 @@ public static class GalvoTroUtils
         {
             // Debug builds set up the session but never send it.
             if (App.DebugMode) return;
-            ServiceLocator.GalvoTroUtils.Send();
+            ServiceLocator.ClearSaleUtils.Send();
         }
         catch (Exception exception)
         {
-            MobileAlertManager.Alert(exception, $"{nameof(GalvoTroUtils)}.{nameof(Send)}");
+            MobileAlertManager.Alert(exception, $"{nameof(ClearSaleUtils)}.{nameof(Send)}");
         }
     }
 }
