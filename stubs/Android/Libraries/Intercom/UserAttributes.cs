@@ -1,5 +1,5 @@
 // Stands in for the Intercom SDK's UserAttributes (Binding.Intercom.Android), which the
-// generated Registration binding in 004_Android refers to. Plain: it holds nothing.
+// generated Registration binding in Garmero.Android refers to. Plain: it holds nothing.
 using System;
 using Android.Runtime;
 
