@@ -38,9 +38,9 @@ namespace Garmero.Droid
                     return ExternalOnboadingStepId.CNPJ;
             }
 
-            // With no postal code, resuming opens the house-number step (the address step), not the postal-code step.
+            // With no postal code, resuming opens the postal-code step, whose lookup fills the address.
             if ( data.Address.PostalCode.IsNullOrEmpty() )
-                return ExternalOnboadingStepId.ADDRESS;
+                return ExternalOnboadingStepId.POSTAL_CODE;
 
             if ( data.IsAddressCompleted() == false )
                 return ExternalOnboadingStepId.ADDRESS;

@@ -214,6 +214,20 @@ namespace Garmero.Tests
         }
 
         [Fact]
+        public async Task J04_ResumedSignUpWithoutPostalCodeAsksIt()
+        {
+            app.Install();
+            app.Seed(Server);
+            await app.LogIn(app.SeedUser(false));
+            app.Seed(@"{""api/v2/externalOnboarding/getCustomerInfo"": {""bankAccountInfo"": {}, ""commercialInfo"": {
+                ""personType"": ""FISICA"", ""cpfCnpj"": ""52998224725"", ""name"": ""Maria Souza"", ""birthDate"": ""1990-05-10""}}}");
+
+            // The address was never begun: the postal code is asked first, and its lookup fills the address.
+            Assert.Contains("external_onboarding_postal_code_step_postal_code", app.Boot());
+            Assert.Contains("Avenida Paulista", app.Run("type external_onboarding_postal_code_step_postal_code 01310-100", Next));
+        }
+
+        [Fact]
         public async Task J05_ResumedSignUpSavesBankAccountThenSendsDocuments()
         {
             app.Install();
