@@ -12,6 +12,13 @@ namespace Garmero.Droid.Views.AccountConfiguration.CriticalAction.TokenApp.Fragm
 
         protected override int LayoutResource => Resource.Layout.activity_token_app_about;
 
+        /// <summary>
+        /// For the system's recreation, which gives no proceed action.
+        /// </summary>
+        public TokenAppAboutFragment()
+        {
+        }
+
         public TokenAppAboutFragment(Action onProceedButtonClick)
         {
             mOnProceedButtonClick = onProceedButtonClick;
