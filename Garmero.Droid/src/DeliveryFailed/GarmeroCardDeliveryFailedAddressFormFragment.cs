@@ -27,6 +27,13 @@ namespace Garmero.Droid.DeliveryFailed
 
         private readonly Action<Fragment> mOnProceed;
 
+        /// <summary>
+        /// For the system's recreation; the dialog replaces this step with a new one as its view is created.
+        /// </summary>
+        public GarmeroCardDeliveryFailedAddressFormFragment()
+        {
+        }
+
         public GarmeroCardDeliveryFailedAddressFormFragment(Action<Fragment> onProceed)
         {
             mOnProceed = onProceed;
