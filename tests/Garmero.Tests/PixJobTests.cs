@@ -137,7 +137,8 @@ namespace Garmero.Tests
             app.Install();
             var email = app.SeedUser();
             app.Seed("{\"api/v2/pixTransactions\": [{\"id\": \"t1\", \"value\": 42.5, \"status\": \"DONE\", \"type\": \"CREDIT\", \"originType\": \"ADDRESS_KEY\", "
-                + "\"effectiveDate\": \"2026-12-13 10:00:00\", \"externalAccount\": {\"ispbName\": \"Banco Exemplo\", \"name\": \"João Silva\", \"cpfCnpj\": \"11144477735\"}}]}");
+                + "\"effectiveDate\": \"2026-12-13 10:00:00\", \"externalAccount\": {\"ispbName\": \"Banco Exemplo\", \"name\": \"João Silva\", \"cpfCnpj\": \"11144477735\"}}, "
+                + "{\"id\": \"t2\", \"value\": 30, \"status\": \"DONE\", \"type\": \"DEBIT_REFUND\", \"effectiveDate\": \"2026-12-13 11:00:00\", \"externalAccount\": {\"name\": \"Loja X\", \"cpfCnpj\": \"11144477735\"}}]}");
             await app.LogIn(email);
             app.Boot();
             // Shown while the app is open, tapped after leaving it (back on home): the click action
@@ -147,6 +148,10 @@ namespace Garmero.Tests
             Assert.StartsWith("activity: PixTransactionDetailActivity", await Do("notification 0"));
             Assert.Contains("display_text CustomTextView \"R$ 42,50\"", app.Screen);
             Assert.Contains("display_text CustomTextView \"João Silva\"", app.Screen);
+            // A Pix sent and refunded comes back from the one it went to: the payer.
+            app.Run("back", "push gcm.notification.sender=garmero google.message_id=px3 gcm.notification.title=Pix gcm.notification.color=#0030B9 "
+                + "gcm.notification.clickAction=OPEN action=PIX_DEBIT_REFUND_RECEIVED objectId=t2", "back");
+            Assert.Contains("display_text_hint CustomTextView \"Pagador\"", await Do("notification 0"));
 
             // A transaction the server doesn't hold: the server's 404, shown as its message.
             app.Run("back", "push gcm.notification.sender=garmero google.message_id=px2 gcm.notification.title=Pix gcm.notification.color=#0030B9 "

@@ -7,7 +7,7 @@ namespace Garmero.Core.Models.Pix.Transactions.Enums
         /// </summary>
         public static bool IsCredit(this PixTransactionType pixTransactionType)
         {
-            return pixTransactionType == PixTransactionType.CREDIT_REFUND ||
+            return pixTransactionType == PixTransactionType.DEBIT_REFUND ||
                    pixTransactionType == PixTransactionType.CREDIT;
         }
     }
