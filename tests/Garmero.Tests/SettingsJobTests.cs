@@ -92,6 +92,21 @@ namespace Garmero.Tests
         }
 
         [Fact]
+        public async Task J38_CompanyTheRegistryGivesNoNameForIsStillFilled()
+        {
+            app.Install();
+            string email = app.SeedUser();
+            app.Seed("{\"api/v3/account/getCommercialInfo\": {\"personType\": \"JURIDICA\", \"status\": \"PENDING\", \"company\": \"Souza Modas Ltda\", \"email\": \"" + email + "\"}, "
+                + "\"api/v2/revenueService/11222333000181\": {\"companyNames\": [], \"address\": \"Rua Augusta\", \"addressNumber\": \"50\"}}");
+            await Open("Minha conta", email);
+            string screen = app.Run("type " + F + "text_cnpj 11222333000181");
+            // The name the user gave stays for typing; the rest comes from the registry.
+            Assert.Contains(F + "text_companyName CustomTextInputEditText \"Souza Modas Ltda\"", screen);
+            Assert.Contains(F + "text_address CustomTextInputEditText \"Rua Augusta\"", screen);
+            Assert.Empty(Device.TakeErrors());
+        }
+
+        [Fact]
         public async Task J39_BankAccount()
         {
             app.Install();

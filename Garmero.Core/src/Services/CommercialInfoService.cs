@@ -21,9 +21,9 @@ namespace Garmero.Core.Services
             if (revenueRegisterService.CompanyNames != null)
             {
                 commercialInfo.CompanyNames = revenueRegisterService.CompanyNames;
-                // Keeps the user's chosen company name if the registry still lists it, otherwise
-                // falls back to the first one. An empty list would throw here.
-                if (!revenueRegisterService.CompanyNames.Contains(commercialInfo.Company))
+                // Keeps the user's chosen company name if the registry still lists it or lists
+                // none, otherwise falls back to the first one.
+                if (revenueRegisterService.CompanyNames.Count > 0 && !revenueRegisterService.CompanyNames.Contains(commercialInfo.Company))
                 {
                     commercialInfo.Company = revenueRegisterService.CompanyNames[0];
                 }
