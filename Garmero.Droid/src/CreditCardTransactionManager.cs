@@ -78,9 +78,8 @@ namespace Garmero.Droid
         }
 
         /// <summary>
-        /// mCanExecuteAgain blocks repeat taps until an activity result resets it.
-        /// ProcessTransaction never sets it back, so after a charge runs Execute stays a no-op
-        /// unless an activity result comes in.
+        /// mCanExecuteAgain blocks repeat taps until the charge has run or failed, or until a
+        /// location screen's result resets it.
         /// </summary>
         public void Execute()
         {
@@ -120,6 +119,7 @@ namespace Garmero.Droid
                     mIsProcessingTransaction = true;
                     progressDialog = GarmeroProgressDialog.Create(mBaseCompatActivity);
                     await mExecuteTransactionFunc();
+                    mCanExecuteAgain = true;
                 }
                 catch (CreditCardTransactionInvalidLocation)
                 {
@@ -135,6 +135,7 @@ namespace Garmero.Droid
                 catch (Exception ex)
                 {
                     MobileAlertManager.Alert(ex, "CreditCardTransactionLocationRequestHelper.ProcessTransaction");
+                    mCanExecuteAgain = true;
                 }
                 finally
                 {

@@ -241,6 +241,28 @@ namespace Garmero.Tests
         }
 
         [Fact]
+        public async Task J14_ChargePaidByCardCanBeConfirmedAgainAfterTheCardIsRefused()
+        {
+            await Start(Payments.Replace("\"BOLETO\", \"status\": \"PENDING\",", "\"CREDIT_CARD\", \"status\": \"PENDING\", \"id\": \"p1\","));
+            // The server refuses the card (its check on the number fails) until that check is lifted.
+            app.Seed("{\"api/v2/payment/p1/payWithCreditCard/checks\": {\"creditCardNumber\": \"Transação não autorizada\"}, "
+                + "\"api/v2/postalCode\": {\"success\": true, \"postalCode\": {\"address\": \"Avenida Paulista\", \"province\": \"Bela Vista\", \"cityId\": \"7\"}}, "
+                + "\"api/v2/city\": [{\"id\": \"7\", \"name\": \"São Paulo\"}]}");
+            Device.Location = (-23.5505, -46.6333);
+            app.Run(Charges, "item subList 0", "item paymentRecyclerView 0", "click fabMenu", "item fabMenu 4",
+                "type credit_card_number_text 4111111111111111", "type credit_card_name_text CARLA MENDES", "type credit_card_due_date_text 1230",
+                "type credit_card_security_code_text 123", "click credit_card_payment_continue_button", "type postalCodeTextBox 01310100",
+                "type holderAddressNumberText 1000", "type cpfCnpjTextBox 52998224725", "type mobilePhoneTextBox 11987654321",
+                "type emailTextBox carla@exemplo.com.br", "click btnContinue");
+            Assert.Contains("toast: \"Transação não autorizada\"", app.Run("click btnContinue"));
+
+            // Confirmed again once the server takes the card: the charge is paid.
+            app.Seed("{\"api/v2/payment/p1/payWithCreditCard/checks\": null}");
+            Assert.Contains("toast: \"Pagamento realizado com sucesso.\"", app.Run("click btnContinue"));
+            Assert.Single(app.Server.Store.Get("api/v2/payment/p1/payWithCreditCard", new JsonObject()).Item2["data"].AsArray());
+        }
+
+        [Fact]
         public async Task J14_ChargeReceivedInCashSendsValueAndDate()
         {
             await Start(Payments.Replace("\"PENDING\",", "\"PENDING\", \"canBeReceivedInCash\": true,"));
