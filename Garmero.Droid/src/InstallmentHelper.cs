@@ -46,7 +46,10 @@ namespace Garmero.Droid
 
             if (selectedOption == InstallmentAction.CREATE_INVOICE)
             {
-                WizardInvoiceActivity.Start(activity, installment);
+                if (enabled)
+                {
+                    WizardInvoiceActivity.Start(activity, installment);
+                }
             }
             else if (installmentPopupObject.ItemName == activity.GetString(Resource.String.action_remove_installment))
             {
