@@ -129,6 +129,18 @@ namespace Garmero.Droid
             }
             else if (selectedOption == InstallmentAction.REFUND)
             {
+                // Like anticipation, a disabled refund explains itself only when the model gives a
+                // reason.
+                if (!enabled)
+                {
+                    if (installment.RefundDisabledReason != null)
+                    {
+                        CustomToast.Create(installment.RefundDisabledReason, ToastLength.Long);
+                    }
+
+                    return;
+                }
+
                 var dialog = MaterialDialogManager.Create(activity, AndroidString.Format(Resource.String.text_refund_installment_dialog_title, installment.InstallmentCount), AndroidString.Format(Resource.String.text_refund_installment_dialog_message_one_year, installment.InstallmentCount, ValueFormat.FormatWithCurrencySymbol(installment.Value, false)));
 
                 // A list refresh happens only after a successful refund and only when a fragment
