@@ -116,13 +116,13 @@ namespace Garmero.Droid
             {
                 WebViewHelper.ShowPaymentCheckout(activity, installment);
             }
-            else if (selectedOption == InstallmentAction.VIEW_TRANSACTION_RECEIPT)
+            else if (selectedOption == InstallmentAction.VIEW_TRANSACTION_RECEIPT && enabled)
             {
                 var intentWebView = new Intent(activity, typeof(WebViewActivity));
                 intentWebView.PutExtra("url", installment.TransactionReceiptUrl);
                 activity.StartActivity(intentWebView);
             }
-            else if (selectedOption == InstallmentAction.SHARE_TRANSACTION_RECEIPT)
+            else if (selectedOption == InstallmentAction.SHARE_TRANSACTION_RECEIPT && enabled)
             {
                 string message = string.Format(activity.GetString(Resource.String.text_share_installment_receipt_message), ValueFormat.FormatWithCurrencySymbol(installment.Value, false), installment.InstallmentCount, installment.TransactionReceiptUrl);
                 ActivityUtils.StartActivity(ShareIntent.Create(activity.GetString(Resource.String.text_app_name), message));
