@@ -270,9 +270,8 @@ namespace Garmero.Droid
         {
             try
             {
-                // Any returned intent defaults to a document refresh. Only an explicit
-                // updateDocuments=false lets the code go on to the result handling below, and a
-                // document refresh returns early.
+                // Only the document screen's updateDocuments=true refreshes the documents and
+                // returns early; any other returned intent goes on to the result handling below.
                 if (data != null)
                 {
                     bool updateDocuments = true;
