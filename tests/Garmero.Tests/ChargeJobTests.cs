@@ -156,6 +156,16 @@ namespace Garmero.Tests
         }
 
         [Fact]
+        public async Task J12_PaymentLinkWithAnyAmountAsksNoValueAndItsSummaryShowsNone()
+        {
+            await Start("{\"api/v2/abTest/new\": {\"variant\": \"B\"}}"); // the split test gives the step-by-step wizard
+            var screen = app.Run(CreateLink, "click anyAmountRadioButton", "type nameEditText Doações", "click initialStepNextButton",
+                "check bankSlipCheckbox", "click configurationStepNextButton", "click imagesStepNextButton");
+            Assert.Contains("createPaymentLinkButton", screen);
+            Assert.DoesNotContain("valueTextView", screen);
+        }
+
+        [Fact]
         public async Task J11_ChargeNowWaitsOnTheLocationThenChargesTheCardWhereTheDeviceIs()
         {
             await Start("{\"api/v2/postalCode\": {\"success\": true, \"postalCode\": {\"address\": \"Avenida Paulista\", \"province\": \"Bela Vista\", \"cityId\": \"7\"}}, "

@@ -30,10 +30,10 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
             base.OnViewCreated(view, savedInstanceState);
             var amountRadioButton = FindViewById<RadioButton>(Resource.Id.anyAmountRadioButton);
             var definedAmountRadioButton = FindViewById<RadioButton>(Resource.Id.definedAmountRadioButton);
-            // Zero marks "any amount" and null marks "defined amount"; the configuration and
+            // Null marks "any amount" and zero marks "defined amount"; the configuration and
             // summary steps read this null-versus-zero difference, not the numeric value.
-            amountRadioButton.CheckedChanged += (object sender, RadioButton button) => StepHost.RequestModel.Value = new decimal();
-            definedAmountRadioButton.CheckedChanged += (object sender, RadioButton button) => StepHost.RequestModel.Value = null;
+            amountRadioButton.CheckedChanged += (object sender, RadioButton button) => StepHost.RequestModel.Value = null;
+            definedAmountRadioButton.CheckedChanged += (object sender, RadioButton button) => StepHost.RequestModel.Value = new decimal();
             mNameEditText = FindViewById<EditText>(Resource.Id.nameEditText);
             mDescriptionEditText = FindViewById<EditText>(Resource.Id.descriptionEditText);
             mNameEditText.TextChanged += OnTextChanged;
