@@ -430,12 +430,17 @@ namespace Garmero.Droid
             if (sendReceiptSwitch.Checked)
             {
                 // Responsible data and the notify flag are written onto the selected account only
-                // when the switch is on, and travel to the summary screen in its JSON.
+                // when the switch is on, and travel to the summary screen in its JSON; with the
+                // switch off the flag is cleared, as an earlier continue may have set it.
                 selectedBankAccountInfo!.ResponsibleName = responsibleNameText.Text;
                 selectedBankAccountInfo!.ResponsibleEmail = responsibleEmailText.Text;
                 selectedBankAccountInfo!.ResponsiblePhone = responsibleMobilePhoneText.Text;
                 selectedBankAccountInfo!.ResponsibleMessage = responsibleObservationsText.Text;
                 selectedBankAccountInfo.NotifyThirdPartyOnConfirmation = true;
+            }
+            else
+            {
+                selectedBankAccountInfo!.NotifyThirdPartyOnConfirmation = false;
             }
 
             IntentUtils.PutExtra(intent, "value", value);

@@ -90,6 +90,19 @@ namespace Garmero.Tests
         }
 
         [Fact]
+        public async Task J23_ReceiptTurnedOffAfterGoingBackNotifiesNoOne()
+        {
+            await OpenMyMoney(1, Account + ", \"api/v2/transfer/extraData\": {\"balance\": 1500}, "
+                + "\"api/v2/transfer/getSummary\": {\"transferAllowed\": true, \"estimatedDaysInfo\": {\"listOfReason\": []}}, \"api/v2/bank\": [{\"id\": \"1\", \"code\": \"001\"}]");
+            app.Run("click existsAccountButton/bt", "type valueText 50000", "check sendReceiptSwitch", "type responsibleMobilePhoneText 11987654321",
+                "type responsibleEmailText bia@exemplo.com.br", "click btnContinue");
+            Assert.StartsWith("activity: TransferRequestSummaryActivity", app.Screen);
+
+            app.Run("back", "check sendReceiptSwitch", "click btnContinue", "click btn_request");
+            Assert.Null(Assert.Single(Records("api/v2/transfer"))["notifyThirdPartyOnConfirmation"]);
+        }
+
+        [Fact]
         public async Task J24_BoletoTypedIsPaidThenCancelled()
         {
             const string Code = "00191234546789012345767890123457199990000012050";
