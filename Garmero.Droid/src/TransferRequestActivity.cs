@@ -245,10 +245,12 @@ namespace Garmero.Droid
 
         public void RetrieveFields()
         {
-            // Prefers the main approved account and otherwise takes the first in the list, which
-            // throws if the list is empty.
-            var defaultBankAccountInfo = bankAccounts!.Find(obj => obj.MainAccount && obj.StatusEnum == StatusEnum.APPROVED);
-            SelectBankAccountInfo(defaultBankAccountInfo ?? bankAccounts!.First());
+            // Prefers the main approved account and otherwise takes the first in the list; with an
+            // empty list nothing is selected and continuing stays off.
+            var defaultBankAccountInfo = bankAccounts!.Find(obj => obj.MainAccount && obj.StatusEnum == StatusEnum.APPROVED) ?? bankAccounts!.FirstOrDefault();
+            btnContinue.Enabled = defaultBankAccountInfo != null;
+            if (defaultBankAccountInfo != null)
+                SelectBankAccountInfo(defaultBankAccountInfo);
 
             // With one account, or multiple accounts disabled, the selector is hidden and made
             // inert.

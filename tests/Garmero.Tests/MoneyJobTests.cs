@@ -103,6 +103,15 @@ namespace Garmero.Tests
         }
 
         [Fact]
+        public async Task J23_TransferWithNoApprovedBankAccountCannotContinue()
+        {
+            await OpenMyMoney(1, "\"api/v2/finance/getDetailedBalance\": {\"balance\": 1500}, \"api/v2/bankAccountInfo\": [], \"api/v2/transfer/extraData\": {\"balance\": 1500}");
+            Android.Host.Device.TakeErrors();
+            Assert.Contains("btnContinue Button \"Continuar\" (disabled)", app.Run("click existsAccountButton/bt", "type valueText 50000"));
+            Assert.Empty(Android.Host.Device.TakeErrors());
+        }
+
+        [Fact]
         public async Task J24_BoletoTypedIsPaidThenCancelled()
         {
             const string Code = "00191234546789012345767890123457199990000012050";
