@@ -81,9 +81,9 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
         {
             base.Refresh();
             var minimumValueLinearLayout = FindViewById<LinearLayout>(Resource.Id.minimumValueLinearLayout);
-            // A null Value means the initial step chose a fixed amount to be typed here; a
-            // non-null Value (zero from the "any amount" choice) means the customer decides it, so
-            // only then is the minimum-value hint shown.
+            // A non-null Value (zero from the "defined amount" choice) means a fixed amount to be
+            // typed here, so only then is the minimum-value area shown; a null Value means the customer
+            // decides it.
             if (StepHost.RequestModel.Value != null)
             {
                 ViewVisibilityUtils.SetVisible(minimumValueLinearLayout, true);
