@@ -9,8 +9,8 @@ using System;
 namespace Garmero.Droid
 {
     /// <summary>
-    /// Wraps BiometricPrompt; an error or a failed attempt both invoke the cancel action, so the
-    /// caller cannot tell them apart.
+    /// Wraps BiometricPrompt; an error invokes the cancel action. A failed attempt (a finger not
+    /// recognized) invokes nothing, since the prompt stays open for another try.
     /// </summary>
     public class BiometricManager : BiometricPrompt.AuthenticationCallback
     {
@@ -46,7 +46,6 @@ namespace Garmero.Droid
         public override void OnAuthenticationFailed()
         {
             base.OnAuthenticationFailed();
-            mOnCancel?.Invoke();
         }
 
         /// <summary>
