@@ -1,4 +1,5 @@
 // Jobs of the prepaid card (J33–J37) from the app's start: a logged user opens the drawer's "Meu dinheiro", card tab.
+using System.Linq;
 using System.Text.Json.Nodes;
 using System.Threading.Tasks;
 using Xunit;
@@ -185,6 +186,29 @@ namespace Garmero.Tests
             await Task.Delay(800);
             Assert.Single(System.Text.RegularExpressions.Regex.Matches(app.Run("screen"), "Padaria Central"));
             Assert.Equal(1, loads);
+        }
+
+        [Fact]
+        public async Task J37_TwoDocumentsOfTheSameNameOpenAsTheirOwnFiles()
+        {
+            await OpenCards(ActiveCard.Replace("\"canRequestChargeback\": true,", "\"canRequestChargeback\": true, \"canRequestChargebackDocuments\": true,"));
+            app.Run("click ButtonLeft");
+            await Task.Delay(500);
+            app.Run("click garmeroCardStatement_itemLayout");
+            await Task.Delay(500);
+            app.Run("menu 1", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
+            await Task.Delay(800);
+            app.Run("type report_edit_text Não fiz esta compra", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
+            foreach (var folder in new[] { "a", "b" })
+            {
+                var receipt = System.IO.Path.Combine(System.IO.Directory.CreateTempSubdirectory(folder).FullName, "comprovante.pdf");
+                System.IO.File.WriteAllText(receipt, "%PDF-1.4 " + folder);
+                app.Run("click addAttachmentView", "item dialog 2", "file " + receipt);
+                await Task.Delay(500);
+            }
+            // Each row opens its own file, not one shared by the name.
+            app.Run("click icon#1", "click icon#2");
+            Assert.Equal(2, Android.Host.Device.ExternalIntents.Where(intent => intent.Data != null).Select(intent => intent.Data.ToString()).Distinct().Count());
         }
     }
 }

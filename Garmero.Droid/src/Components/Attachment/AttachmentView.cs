@@ -194,9 +194,10 @@ namespace Garmero.Droid.Components.Attachment
                 String previewFileDownloadDestinationFolder = attachmentAdapter.GetPreviewFileDownloadDestinationFolder();
                 String originalFileDownloadDestinationFolder = attachmentAdapter.GetOriginalFileDownloadDestinationFolder();
 
-                // Preview and original share the same file name in different folders. Two server
-                // files with the same OriginalName therefore use the same cache file.
-                String downloadFileName = BuildDownloadFileName(attachmentItemModel.GarmeroFile.OriginalName);
+                // Preview and original share the same file name in different folders. The name is
+                // keyed by the PublicId, so two server files with the same OriginalName keep their
+                // own cache files.
+                String downloadFileName = BuildDownloadFileName(attachmentItemModel.GarmeroFile.PublicId) + "_" + BuildDownloadFileName(attachmentItemModel.GarmeroFile.OriginalName);
 
                 attachmentItemModel.PreviewFileDownloadDestinationPath = System.IO.Path.Combine(previewFileDownloadDestinationFolder, downloadFileName);
                 attachmentItemModel.OriginalFileDownloadDestinationPath = System.IO.Path.Combine(originalFileDownloadDestinationFolder, downloadFileName);
