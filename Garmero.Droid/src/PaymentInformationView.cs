@@ -158,9 +158,8 @@ namespace Garmero.Droid
                 paymentPostalServiceStatusText.SetTextOrHide("Envio não agendado");
             }
 
-            // This overwrites the text set above. The row ends up showing the estimated delivery
-            // date only when both the postal status and that date are non-null, and it is hidden
-            // in every other case.
+            // Only when both the postal status and the estimated delivery date are non-null does
+            // the row show that date instead of the text set above; otherwise that text stays.
             if (mPaymentModel.PostalServiceStatus.IsNotNull())
             {
                 if (mPaymentModel.PostalServiceEstimateDeliveryDate.IsNotNull())
@@ -168,14 +167,6 @@ namespace Garmero.Droid
                     ViewVisibilityUtils.SetVisible(paymentPostalServiceStatusText, true);
                     paymentPostalServiceStatusText.SetTextOrHide(mPaymentModel.PostalServiceEstimateDeliveryDate);
                 }
-                else
-                {
-                    ViewVisibilityUtils.SetVisible(paymentPostalServiceStatusText, false);
-                }
-            }
-            else
-            {
-                ViewVisibilityUtils.SetVisible(paymentPostalServiceStatusText, false);
             }
 
             var postalServiceOptions = PaymentHelper.BuildPostalServiceOptionsSpinner(mPaymentModel);

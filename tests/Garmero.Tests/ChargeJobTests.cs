@@ -83,6 +83,7 @@ namespace Garmero.Tests
             Assert.StartsWith("activity: PaymentViewActivity", screen);
             Assert.Contains("\"R$ 250,00\"", screen);
             Assert.Contains("\"Mensalidade de dezembro\"", screen);
+            Assert.Contains("\"Envio não agendado\"", screen); // a boleto not sent by post says so
 
             app.Run("click paymentInformationView/imageEditLayout");
             screen = app.Run("type paymentInformationEditDescriptionEditText Mensalidade de janeiro", "menu actionSave", "click positive");
