@@ -206,7 +206,7 @@ namespace Garmero.Droid
                 postalServiceStatus.SetTextOrHide("Envio não agendado");
 
             // When a postal status exists, the estimated delivery date replaces the description
-            // text; without that date, or without a status, the status line is hidden.
+            // text; otherwise that text stays.
             if (mPaymentModel.PostalServiceStatus.IsNotNull())
             {
                 if (mPaymentModel.PostalServiceEstimateDeliveryDate.IsNotNull())
@@ -214,14 +214,6 @@ namespace Garmero.Droid
                     postalServiceStatus.SetVisible(true);
                     postalServiceStatus.SetTextOrHide(mPaymentModel.PostalServiceEstimateDeliveryDate);
                 }
-                else
-                {
-                    postalServiceStatus.SetVisible(false);
-                }
-            }
-            else
-            {
-                postalServiceStatus.SetVisible(false);
             }
 
             // Option at position 1 is treated as "act on postal service" by HasChanges and Save;

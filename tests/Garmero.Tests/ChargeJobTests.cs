@@ -85,7 +85,7 @@ namespace Garmero.Tests
             Assert.Contains("\"Mensalidade de dezembro\"", screen);
             Assert.Contains("\"Envio não agendado\"", screen); // a boleto not sent by post says so
 
-            app.Run("click paymentInformationView/imageEditLayout");
+            Assert.Contains("\"Envio não agendado\"", app.Run("click paymentInformationView/imageEditLayout"));
             screen = app.Run("type paymentInformationEditDescriptionEditText Mensalidade de janeiro", "menu actionSave", "click positive");
             Assert.StartsWith("activity: PaymentViewActivity", screen);
             Assert.Contains("\"Mensalidade de janeiro\"", screen);
