@@ -42,8 +42,8 @@ namespace Garmero.Droid.Components.Attachment
         private readonly ProgressBar mDownloadProgressBar;
 
         /// <summary>
-        /// Set only when an upload reports OnProgress. Both upload-finish branches call Cancel on
-        /// it, so they assume at least one OnProgress event came first.
+        /// Set when an upload reports STARTED, which the upload always reports before it finishes;
+        /// both upload-finish branches call Cancel on it.
         /// </summary>
         private Timer mSendingDotsAnimationTimer;
 
@@ -324,7 +324,7 @@ namespace Garmero.Droid.Components.Attachment
                 ViewVisibilityUtils.SetVisible(mDeleteOption, false);
                 ViewVisibilityUtils.SetVisible(mRetryOption, false);
                 ViewVisibilityUtils.SetVisible(mUploadProgressBar, true);
-                // Each OnProgress event starts a new timer and overwrites the field. Only the last
+                // Each STARTED event starts a new timer and overwrites the field. Only the last
                 // timer is cancelled later; the others are silenced only by mSendingDotsStopped.
                 StartSendingStatusAnimation();
 
