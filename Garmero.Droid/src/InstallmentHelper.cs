@@ -44,12 +44,9 @@ namespace Garmero.Droid
             var enabled = installmentPopupObject.Enabled;
             var installment = installmentPopupObject.Installment;
 
-            if (selectedOption == InstallmentAction.CREATE_INVOICE)
+            if (selectedOption == InstallmentAction.CREATE_INVOICE && enabled)
             {
-                if (enabled)
-                {
-                    WizardInvoiceActivity.Start(activity, installment);
-                }
+                WizardInvoiceActivity.Start(activity, installment);
             }
             else if (installmentPopupObject.ItemName == activity.GetString(Resource.String.action_remove_installment))
             {
@@ -127,20 +124,8 @@ namespace Garmero.Droid
                 string message = string.Format(activity.GetString(Resource.String.text_share_installment_receipt_message), ValueFormat.FormatWithCurrencySymbol(installment.Value, false), installment.InstallmentCount, installment.TransactionReceiptUrl);
                 ActivityUtils.StartActivity(ShareIntent.Create(activity.GetString(Resource.String.text_app_name), message));
             }
-            else if (selectedOption == InstallmentAction.REFUND)
+            else if (selectedOption == InstallmentAction.REFUND && enabled)
             {
-                // Like anticipation, a disabled refund explains itself only when the model gives a
-                // reason.
-                if (!enabled)
-                {
-                    if (installment.RefundDisabledReason != null)
-                    {
-                        CustomToast.Create(installment.RefundDisabledReason, ToastLength.Long);
-                    }
-
-                    return;
-                }
-
                 var dialog = MaterialDialogManager.Create(activity, AndroidString.Format(Resource.String.text_refund_installment_dialog_title, installment.InstallmentCount), AndroidString.Format(Resource.String.text_refund_installment_dialog_message_one_year, installment.InstallmentCount, ValueFormat.FormatWithCurrencySymbol(installment.Value, false)));
 
                 // A list refresh happens only after a successful refund and only when a fragment

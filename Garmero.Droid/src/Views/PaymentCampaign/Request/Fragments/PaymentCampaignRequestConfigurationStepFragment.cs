@@ -82,8 +82,8 @@ namespace Garmero.Droid.Views.PaymentCampaign.Request.Fragments
             base.Refresh();
             var minimumValueLinearLayout = FindViewById<LinearLayout>(Resource.Id.minimumValueLinearLayout);
             // A non-null Value (zero from the "defined amount" choice) means a fixed amount to be
-            // typed here, so only then is the minimum-value area shown; a null Value means the customer
-            // decides it.
+            // typed here, so only then is the minimum-value area shown; a null Value means the
+            // customer decides it.
             if (StepHost.RequestModel.Value != null)
             {
                 ViewVisibilityUtils.SetVisible(minimumValueLinearLayout, true);
