@@ -7,7 +7,7 @@ namespace Garmero.Droid
 	{
 		public static int GetValue(this LayoutParamsType layoutParamsType)
 		{
-			// Any value other than MatchParent maps to WrapContent.
+			// Any value other than MATCH_PARENT maps to WrapContent.
 			switch(layoutParamsType)
 			{
 				case LayoutParamsType.MATCH_PARENT:

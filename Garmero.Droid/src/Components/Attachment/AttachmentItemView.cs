@@ -324,8 +324,8 @@ namespace Garmero.Droid.Components.Attachment
                 ViewVisibilityUtils.SetVisible(mDeleteOption, false);
                 ViewVisibilityUtils.SetVisible(mRetryOption, false);
                 ViewVisibilityUtils.SetVisible(mUploadProgressBar, true);
-                // Each STARTED event starts a new timer and overwrites the field. Only the last
-                // timer is cancelled later; the others are silenced only by mSendingDotsStopped.
+                // Each STARTED event starts a new timer in the field, after cancelling the one
+                // before it.
                 StartSendingStatusAnimation();
 
                 ViewUtils.SetLoadingColor(mUploadProgressBar, ColorUtils.PRIMARY);
@@ -380,6 +380,7 @@ namespace Garmero.Droid.Components.Attachment
         private void StartSendingStatusAnimation()
         {
             mSendingDotsStopped = false;
+            mSendingDotsAnimationTimer?.Cancel();
 
             int count = 0;
             String[] dots = new String[]
