@@ -44,6 +44,19 @@ namespace Garmero.Tests
             return app.Run("screen");
         }
 
+        /// <summary>
+        /// From the card tab, opens the first purchase of the statement and its dispute's report step.
+        /// </summary>
+        async Task OpenDisputeReport()
+        {
+            app.Run("click ButtonLeft");
+            await Task.Delay(500);
+            app.Run("click garmeroCardStatement_itemLayout");
+            await Task.Delay(500);
+            app.Run("menu 1", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
+            await Task.Delay(800);
+        }
+
         JsonArray Records(string path) =>
             (JsonArray)app.Server.Store.Get(path, new JsonObject()).Item2["data"];
 
@@ -155,12 +168,7 @@ namespace Garmero.Tests
             // What the server sets on the purchase when it takes the dispute; this purchase's dispute takes documents.
             await OpenCards(ActiveCard.Replace("\"canRequestChargeback\": true,", "\"canRequestChargeback\": true, \"canRequestChargebackDocuments\": true,")
                 + ", \"api/v2/garmeroCard/c1/statements/t1/requestChargeback/new\": {\"canRequestChargeback\": false, \"chargebackDispute\": {\"isInProgressRequested\": true}}");
-            app.Run("click ButtonLeft");
-            await Task.Delay(500);
-            app.Run("click garmeroCardStatement_itemLayout");
-            await Task.Delay(500);
-            app.Run("menu 1", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
-            await Task.Delay(800);
+            await OpenDisputeReport();
             Assert.Contains("hint \"Descreva o ocorrido\" error \"Descreva o ocorrido com pelo menos 10 caracteres.\"", app.Run("type report_edit_text curta", "click activityGarmeroCardStatementChargebackRequestReportRefundButton"));
             var receipt = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "comprovante.pdf");
             System.IO.File.WriteAllText(receipt, "%PDF-1.4");
@@ -192,12 +200,7 @@ namespace Garmero.Tests
         public async Task J37_TwoDocumentsOfTheSameNameOpenAsTheirOwnFiles()
         {
             await OpenCards(ActiveCard.Replace("\"canRequestChargeback\": true,", "\"canRequestChargeback\": true, \"canRequestChargebackDocuments\": true,"));
-            app.Run("click ButtonLeft");
-            await Task.Delay(500);
-            app.Run("click garmeroCardStatement_itemLayout");
-            await Task.Delay(500);
-            app.Run("menu 1", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
-            await Task.Delay(800);
+            await OpenDisputeReport();
             app.Run("type report_edit_text Não fiz esta compra", "click activityGarmeroCardStatementChargebackRequestReportRefundButton");
             foreach (var folder in new[] { "a", "b" })
             {
